@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using System.Linq;
+using System.Net.Http;
+using System.Security;
+using System.Threading.Tasks;
+using System.Windows;
+using Google.Apis.Auth.OAuth2;
+using Google.Cloud.Firestore;
+using Grpc.Core;
+using JW_Scheduler.Analytics;
+using JW_Scheduler.Communication;
+using JW_Scheduler.DataHandling.Export;
+using JW_Scheduler.Functions;
+using JW_Scheduler.Functions.CleanUp;
+using JW_Scheduler.Functions.CloudConnection;
+using JW_Scheduler.Languages;
+using JW_Scheduler.Models;
+using JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.UI_Objects.TypeEnum;
+using JW_Scheduler.Windows;
+using MicroMvvm;
+using Newtonsoft.Json;
+using Type = JW_Scheduler.Models.Type;
+
+namespace JW_Scheduler.DataConnection
+{
+    public partial class AppConnector : ObservableObject
+    {
+        /// <summary>
+        /// Builds one Firestore write batch for every group change and commits it once, so the
+        /// updates, deletes and lastAccessed write are applied together or not at all. Group ID 0
+        /// is skipped on update; delete lists are used as given.
+        /// </summary>
+        private async Task<(AppStatus status, string message)> UpdateGroupObjects(List<int> otherGroupsToUpdate, List<int> fieldServiceGroupsToUpdate, List<int> otherGroupsToDelete, List<int> fieldServiceGroupsToDelete)
+        {
+            try
+            {
+                // Nothing reaches the store until CommitAsync; any exception before it discards
+                // the whole batch.
+                var batch = db.StartBatch();
+
+                var groupObjectCollection = this.db
+                    .Collection("congs")
+                    .Document(JWSchedulerDataObject.Congregation.ID)
+                    .Collection("groupObjects");
+
+                //Field service groups
+                foreach (var groupID in fieldServiceGroupsToUpdate.Where(groupID => groupID != 0))
+                {
+                    var groupObject = CreateFieldServiceGroupObject(groupID);
+
+                    // Unix milliseconds in UTC, e.g. 1,700,000,000,000 for a moment in November
+                    // 2023, so readers can compare timestamps across time zones.
+                    groupObject.timestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+
+                    var congregationEvents = new List<ExpandoObject>();
+                    // Only events whose Groups list contains this ID are sent; an empty result
+                    // still writes an empty cE list.
+                    foreach (var cE in JWSchedulerDataObject.CongregationEvents.Where(e => e.Groups.Contains(groupID)).ToList())
+                    {
+                        // Every event is serialized with the first language group, or null when
+                        // there are none.
+                        congregationEvents.Add(CreateCongregationEventObject(cE, JWSchedulerDataObject.LanguageGroupsAll.FirstOrDefault()));
+                    }
+                    groupObject.cE = congregationEvents;
+
+                    var duties = new List<ExpandoObject>();
+                    foreach (var duty in JWSchedulerDataObject.Duties.Where(e => e.Group == groupID).ToList())
+                    {
+                        duties.Add(CreateDutyObject(duty, false));
+                    }
+                    groupObject.dut = duties;
+
+                    // Merge keeps fields of the stored document that this object does not set.
+                    if (groupID != 0 && groupObject != null)
+                        batch.Set(groupObjectCollection.Document(groupID.ToString()), groupObject, SetOptions.MergeAll);
+                }
+
+                //Other groups
+                foreach (var groupID in otherGroupsToUpdate.Where(groupID => groupID != 0))
+                {
+                    var groupObject = CreateOtherGroupObject(groupID);
+
+                    groupObject.timestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+
+                    var congregationEvents = new List<ExpandoObject>();
+                    foreach (var cE in JWSchedulerDataObject.CongregationEvents.Where(e => e.Groups.Contains(groupID)).ToList())
+                    {
+                        congregationEvents.Add(CreateCongregationEventObject(cE, JWSchedulerDataObject.LanguageGroupsAll.FirstOrDefault()));
+                    }
+                    groupObject.cE = congregationEvents;
+
+                    var duties = new List<ExpandoObject>();
+                    foreach (var duty in JWSchedulerDataObject.Duties.Where(e => e.Group == groupID).ToList())
+                    {
+                        duties.Add(CreateDutyObject(duty, false));
+                    }
+                    groupObject.dut = duties;
+
+                    if (groupID != 0 && groupObject != null)
+                        batch.Set(groupObjectCollection.Document(groupID.ToString()), groupObject, SetOptions.MergeAll);
+                }
+
+                //Deleting
+                foreach (var groupID in fieldServiceGroupsToDelete)
+                {
+                    batch.Delete(groupObjectCollection.Document(groupID.ToString()));
+                }
+                foreach (var groupID in otherGroupsToDelete)
+                {
+                    batch.Delete(groupObjectCollection.Document(groupID.ToString()));
+                }
+
+                //Set Updated
+                var congregationDoc = this.db
+                    .Collection("congs")
+                    .Document(JWSchedulerDataObject.Congregation.ID);
+                dynamic congregation = new ExpandoObject();
+                // Merged so only lastAccessed changes on the congregation document.
+                congregation.lastAccessed = DateTime.UtcNow;
+                batch.Set(congregationDoc, congregation, SetOptions.MergeAll);
+
+                await batch.CommitAsync();
+
+                return new(AppStatus.Connected, "");
+            }
+            catch (Exception ex)
+            {
+                // Errors are returned rather than thrown; the message carries the full exception
+                // text for the caller.
+                return new(AppStatus.Error, "AppConnector - UpdateGroupObjects()" + Environment.NewLine + ex);
+            }
+        }
+    }
+}

@@ -1,0 +1,182 @@
+using Google.Cloud.Firestore;
+using JW_Scheduler.Helpers;
+using JW_Scheduler.Models;
+using JW_Scheduler.UI_Objects.Enums;
+using MicroMvvm;
+using System;
+using System.Dynamic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using System.Windows;
+
+namespace JW_Scheduler.DataConnection
+{
+    public partial class AppConnector :ObservableObject
+    {
+        private readonly JWSchedulerDataObject JWSchedulerDataObject;
+        private FirestoreDb db;
+        private Firebase.Auth.FirebaseAuthLink firebaseAuthLink;
+
+        #region Constructor
+        public AppConnector(JWSchedulerDataObject jwSchedulerDataObject)
+        {
+            JWSchedulerDataObject = jwSchedulerDataObject;
+        }
+        #endregion
+
+        #region Connect to Firestore        
+        public async Task<(AppStatus appStatus, string error)> Connect(string congregationID, string code)
+        {   
+            try
+            {
+
+                var firebaseApiKey = Properties.Resources.FirebaseApiKey;
+                var firebaseProjectId = Properties.Resources.FirebaseProjectId;
+
+                // 1. Validate the credentials and fetch the token
+                var (token, error) = await GetAuthenticationToken(congregationID, code);
+
+                // Any non-empty error from the token step stops the connection before a database
+                // is created.
+                if (!string.IsNullOrEmpty(error))
+                {                   
+                        return (AppStatus.Error, error);
+                }
+
+                // 2. Authenticate with Firebase using the custom token
+                db = CreateFirestoreDbWithToken((string)token, firebaseApiKey, firebaseProjectId);
+
+                return (AppStatus.Connected, "");
+            }
+            catch (Exception ex)
+            {
+                return (AppStatus.Error, ex.ToString());
+            }
+        }
+
+        // Create Firestore DB instance using the Firebase token
+        private FirestoreDb CreateFirestoreDbWithToken(string token, string firebaseApiKey, string firebaseProjectId)
+        {
+            try
+            {
+
+                var firebaseConfig = new Firebase.Auth.FirebaseConfig(firebaseApiKey);
+                var authProvider = new Firebase.Auth.FirebaseAuthProvider(firebaseConfig);
+
+               // Blocks on the sign-in task; a failed sign-in surfaces here and is caught below,
+               // leaving the method to return null.
+               firebaseAuthLink = authProvider.SignInWithCustomTokenAsync(token).Result;
+
+                // Create a custom call credentials to refresh the token as needed
+                var callCredentials = Grpc.Core.CallCredentials.FromInterceptor(
+                    async (context, metadata) =>
+                    {
+                        // Runs before every gRPC call, so an expired sign-in is renewed in place
+                        // and later calls pick up the new link through the shared field.
+                        if (firebaseAuthLink.IsExpired())
+                        {
+                            // Refresh the token since it's expired
+                            firebaseAuthLink = await firebaseAuthLink.GetFreshAuthAsync();
+                        }                        
+
+                        // With an empty token the metadata is left untouched and the call goes out
+                        // without this bearer header.
+                        if (!string.IsNullOrEmpty(firebaseAuthLink.FirebaseToken))
+                        {                            
+                            // Clearing first leaves exactly one authorization header, so a bearer
+                            // value set elsewhere is not sent alongside the Firebase token.
+                            metadata.Clear();
+                            metadata.Add("authorization", $"Bearer {firebaseAuthLink.FirebaseToken}");
+                        }
+                        
+                    });
+
+                // Create the channel credentials using SSL and attach the custom call credentials
+                var channelCredentials = Grpc.Core.ChannelCredentials.Create(new Grpc.Core.SslCredentials(), callCredentials);
+
+                // Create the Firestore client with the new channel credentials
+                var firestoreClientBuilder = new Google.Cloud.Firestore.V1.FirestoreClientBuilder
+                {
+                    ChannelCredentials = channelCredentials // Assign the custom channel credentials here
+                };
+
+                // Return the FirestoreDb instance
+                return FirestoreDb.Create(firebaseProjectId, firestoreClientBuilder.Build());
+
+            }
+            catch (Exception ex)
+            {
+                // A null return is not checked by Connect, which still reports Connected; the
+                // first later call on db then throws.
+                return null;
+            }
+        }
+
+        // Get Authentication token
+        public async Task<(object Token, string Error)> GetAuthenticationToken(string congID, string pin)
+        {
+            ExpandoObject result;
+            string error;
+
+            var url = Properties.Resources.AuthenticateUserUrl;
+
+            (result, error) = await FireBaseMethods.CallFirebaseFunctionAsync(url, congID, pin);
+
+            // Check for an error
+            if (!string.IsNullOrEmpty(error))
+            {
+                return (null, error);
+            }
+
+            // Take the token as an object
+            object token = (object)result.First().Value;           
+
+            // Return the token if validation passed
+            return (token, "");
+        }
+
+        #endregion
+
+        #region Update Methods
+
+
+        /// <summary>
+        /// Requires a prior successful Connect; with db still null the null dereference is caught
+        /// and reported as an Error.
+        /// </summary>
+        public async Task<(AppStatus appStatus, string error)> UpdateCongregationData()
+        {
+            try
+            {
+                //Instantiate a Batch
+                var batch = db.StartBatch();
+
+                // References to the entire Congregation document.
+                DocumentReference congRef = db.Collection("congs").Document(JWSchedulerDataObject.Congregation.ID);
+
+                dynamic congData = new ExpandoObject();
+                // The stored code is SHA-256 of (SHA-256 of the ID, concatenated with the PIN), so
+                // the PIN itself is never written to the record.
+                congData.code = HelperMethods.ComputeSha256Hash(HelperMethods.ComputeSha256Hash(JWSchedulerDataObject.Congregation.ID) + JWSchedulerDataObject.Congregation.CongregationPIN);
+                congData.deleted = false;
+                // Stored as UTC so the last-access time does not depend on the desktop's time
+                // zone.
+                congData.lastAccessed = DateTime.UtcNow;
+                // Set or update the document with the congregation data
+                batch.Set(congRef, congData, SetOptions.MergeAll);
+
+                // Commit the batch to Firestore
+                await batch.CommitAsync();
+
+                return (AppStatus.Connected, "");
+            }
+            catch (Exception ex)
+            {
+                return (AppStatus.Error, "UpdateCongregation: " + ex.ToString());
+            }
+        }
+
+        #endregion
+    }
+}

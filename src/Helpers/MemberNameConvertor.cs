@@ -1,0 +1,41 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Data;
+using JW_Scheduler.Models;
+
+namespace JW_Scheduler.Helpers
+{
+    /// <summary>
+    /// Binding values: index 0 a member ID, index 1 the data object. Gives the member's display
+    /// name, or an empty string for ID 0, no data object or no match.
+    /// </summary>
+    public class MemberNameConvertor: IMultiValueConverter
+    {
+        public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
+        {
+            // The unboxing cast throws if the first binding value is not a boxed int, including
+            // when it is UnsetValue during binding setup.
+            int MemberID = (int)values[0];
+            JWSchedulerDataObject JWSchedulerDataObject = (JWSchedulerDataObject)values[1];
+
+            // An ID of 0 is treated as "no member assigned" and skips the lookup.
+            if (MemberID != 0 && JWSchedulerDataObject != null)
+            {
+                Member member = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == MemberID);
+
+                if (member != null)
+                {
+                    return member.DisplayName;
+                }
+            }
+
+            return "";
+        }
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,74 @@
+using MicroMvvm;
+
+namespace JW_Scheduler.Models
+{
+    /// <summary>
+    /// One file to attach to outgoing mail, with flags shaping how it is labelled.
+    /// </summary>
+    public class EmailAttachment : ObservableObject
+    {
+        private string _name = "";
+        public string Name
+        {
+            get { return _name; }
+            set
+            {
+                if (_name != value)
+                {
+                    _name = value;
+                    RaisePropertyChanged("Name");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Starts empty rather than null, so code reading the path sees an empty string when
+        /// nothing has been chosen.
+        /// </summary>
+        private string _filePath = "";
+        public string FilePath
+        {
+            get { return _filePath; }
+            set
+            {
+                if (_filePath != value)
+                {
+                    _filePath = value;
+                    RaisePropertyChanged("FilePath");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Plain flags defaulting to false; they take effect only where the sending code reads
+        /// them.
+        /// </summary>
+        private bool _multiplePersons;
+        public bool MultiplePersons
+        {
+            get { return _multiplePersons; }
+            set
+            {
+                if (_multiplePersons != value)
+                {
+                    _multiplePersons = value;
+                    RaisePropertyChanged("MultiplePersons");
+                }
+            }
+        }
+
+        private bool _showGroupName;
+        public bool ShowGroupName
+        {
+            get { return _showGroupName; }
+            set
+            {
+                if (_showGroupName != value)
+                {
+                    _showGroupName = value;
+                    RaisePropertyChanged("ShowGroupName");
+                }
+            }
+        }
+    }
+}

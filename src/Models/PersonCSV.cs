@@ -1,0 +1,93 @@
+using JW_Scheduler.Helpers;
+using JW_Scheduler.UI_Objects.Data_Classes;
+using JW_Scheduler.UI_Objects.Enums;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using Newtonsoft.Json.Linq;
+using System.ComponentModel.DataAnnotations;
+using System.Security.Policy;
+
+namespace JW_Scheduler.Models
+{
+    /// <summary>
+    /// Flat row for spreadsheet import. The same data can arrive under several header spellings,
+    /// such as Name or First/Last, DOB or DateOfBirth, and RP or RegularPioneer, so each spelling
+    /// has its own column.
+    /// </summary>
+    public class PersonCSV
+    {
+        /// <summary>
+        /// Text columns default to an empty string, so a column missing from the file reads as ""
+        /// and not null.
+        /// </summary>
+        public string Name { get; set; } = "";
+        public string FirstName { get; set; } = "";
+        public string MiddleName { get; set; } = "";
+        public string LastName { get; set; } = "";
+        public string First { get; set; } = "";
+        public string Middle { get; set; } = "";
+        public string Last { get; set; } = "";
+        public string Phone { get; set; } = "";
+        public string PhoneHome { get; set; } = "";
+        public string PhoneCell { get; set; } = "";
+        public string PhoneWork { get; set; } = "";
+        public string Address { get; set; } = "";
+        public string Email { get; set; } = "";
+        public string Gender { get; set; } = "";
+        public string Male { get; set; } = "";
+        public string Female { get; set; } = "";
+        /// <summary>
+        /// Numeric IDs are nullable so a blank cell can be held as null; a column that is absent
+        /// keeps 0.
+        /// </summary>
+        public int? FieldServiceGroupID { get; set; } = 0;
+        public int? GroupID { get; set; } = 0;
+        public string GroupName { get; set; } = "";
+        public string GroupResponsibility { get; set; } = "";
+        public string FamilyHead { get; set; } = "";
+        public int? FamilyID { get; set; } = 0;
+        public string FamilyName { get; set; } = "";
+        public string CLMStudent { get; set; } = "";
+        public string AllowedHall { get; set; } = "";
+        public string Privilege { get; set; } = "";
+        public string Active { get; set; } = "";
+        public string Regular { get; set; } = "";
+        public string Elder { get; set; } = "";
+        public string MS { get; set; } = "";
+        public string Publisher { get; set; } = "";
+        public string UBP { get; set; } = "";
+        public string PioneerStatus { get; set; } = "";
+        public string RP { get; set; } = "";
+        public string AP { get; set; } = "";
+        public string SP { get; set; } = "";
+        public string RegularPioneer { get; set; } = "";
+        public string AuxiliaryPioneer { get; set; } = "";
+        public string SpecialPioneer { get; set; } = "";
+        public string Missionary { get; set; } = "";
+        public string CustomInformation1 { get; set; } = "";
+        public string CustomSpiritual1 { get; set; } = "";
+        public string CustomSpiritual1Date { get; set; } = "";
+        public string CustomSpiritual2 { get; set; } = "";
+        public string CustomSpiritual2Date { get; set; } = "";
+        public string CustomSpiritual3 { get; set; } = "";
+        public string CustomSpiritual3Date { get; set; } = "";
+        public string CustomSpiritual4 { get; set; } = "";
+        public string CustomSpiritual4Text { get; set; } = "";
+        public string CustomSpiritual5 { get; set; } = "";
+        public string CustomSpiritual5Text { get; set; } = "";
+        public string CustomSpiritual6 { get; set; } = "";
+        public string CustomSpiritual6Text { get; set; } = "";
+        public string Anointed { get; set; } = "";
+        public string Disfellowshipped { get; set; } = "";
+        public string ElderlyInfirm { get; set; } = "";
+        public string Child { get; set; } = "";
+        public string RPNumber { get; set; } = "";
+        public string Notes { get; set; } = "";
+        public string DOB { get; set; } = "";
+        public string DateOfBirth { get; set; } = "";
+        public string DateOfBaptism { get; set; } = "";
+        public string DateOfRP { get; set; } = "";
+        public string DateOfDisfellowshipped { get; set; } = "";
+        public string DateOfFirstMonth { get; set; } = "";
+    }
+}

@@ -1,0 +1,9 @@
+namespace JW_Scheduler.Models
+{
+    /// <summary>
+    /// Has no members, so an instance carries no data.
+    /// </summary>
+    public class PublicTalkHistory
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace JW_Scheduler.ViewModels.CongregationViewModels
+{
+    /// <summary>
+    /// Placeholder view model with no state or behaviour yet.
+    /// </summary>
+    internal class LiteratureItemsViewModel
+    {
+        public LiteratureItemsViewModel()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Windows;
+
+namespace JW_Scheduler.ViewModels.CongregationViewModels
+{
+    internal class TerritoriesMapsViewModel
+    {
+        public TerritoriesMapsViewModel()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using JW_Scheduler.Helpers;
+using JW_Scheduler.Models;
+using JW_Scheduler.UI_Objects;
+using JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.Views.OtherViews;
+using MicroMvvm;
+using System.Windows;
+
+namespace JW_Scheduler.ViewModels
+{
+    /// <summary>
+    /// Holds no state or commands yet, and it is not observable.
+    /// </summary>
+    internal class MembersAssignViewModel
+    {
+        #region ==================================================
+
+		public MembersAssignViewModel()
+		{
+
+		}
+
+        #endregion
+    }
+}

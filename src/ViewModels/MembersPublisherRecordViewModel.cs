@@ -1,0 +1,26 @@
+using JW_Scheduler.Helpers;
+using JW_Scheduler.Models;
+using JW_Scheduler.UI_Objects;
+using JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.UserControls.MainContent.Shared;
+using JW_Scheduler.Views.OtherViews;
+using System.Windows;
+
+
+namespace JW_Scheduler.ViewModels
+{
+    /// <summary>
+    /// Holds no state or commands yet, and it is not observable.
+    /// </summary>
+    internal class MembersPublisherRecordViewModel
+    {
+        #region ==================================================
+
+		public MembersPublisherRecordViewModel()
+		{
+
+		}
+
+        #endregion
+    }
+}

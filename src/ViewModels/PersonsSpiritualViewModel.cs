@@ -1,0 +1,13 @@
+namespace JW_Scheduler.ViewModels
+{
+	/// <summary>
+	/// Holds no state or behaviour yet.
+	/// </summary>
+	class PersonsSpiritualViewModel
+	{
+		public PersonsSpiritualViewModel ()
+		{
+			
+		}
+	}
+}

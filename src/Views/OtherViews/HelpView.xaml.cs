@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace JW_Scheduler.Views.OtherViews
+{
+    /// <summary>
+    /// Interaction logic for HelpView.xaml
+    /// </summary>
+    public partial class HelpView : UserControl
+    {
+        public HelpView()
+        {
+            // Loads the markup only; this view has no behaviour of its own.
+            InitializeComponent();
+        }
+    }
+}

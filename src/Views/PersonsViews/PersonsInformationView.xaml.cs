@@ -1,0 +1,17 @@
+using System.Windows;
+using JW_Scheduler.ViewModels.PersonsViewModels;
+using System.Windows.Controls;
+
+namespace JW_Scheduler.Views.PersonsViews
+{
+    public partial class PersonsInformationView
+    {
+        /// <summary>
+        /// InitializeComponent must run before any named element from the XAML is used.
+        /// </summary>
+        public PersonsInformationView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace JW_Scheduler.Views.ScheduleViews
+{
+    /// <summary>
+    /// Interaction logic for COVisitScheduleView.xaml
+    /// </summary>
+    public partial class COVisitScheduleView : UserControl
+    {
+        public COVisitScheduleView()
+        {
+            // Builds the XAML-defined visual tree; without it this control renders empty.
+            InitializeComponent();
+        }
+    }
+}

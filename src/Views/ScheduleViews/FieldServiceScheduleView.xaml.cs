@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace JW_Scheduler.Views.ScheduleViews
+{
+    /// <summary>
+    /// Interaction logic for FieldServiceScheduleView.xaml
+    /// </summary>
+    public partial class FieldServiceScheduleView : UserControl
+    {
+        public FieldServiceScheduleView()
+        {
+            // Builds the XAML-defined visual tree; without it this control renders empty.
+            InitializeComponent();
+        }
+    }
+}

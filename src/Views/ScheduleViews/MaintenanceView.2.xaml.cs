@@ -1,0 +1,17 @@
+using JW_Scheduler.ViewModels.ScheduleViewModels;
+using System.Windows.Controls;
+
+namespace JW_Scheduler.Views.ScheduleViews
+{
+    public partial class MaintenanceView : UserControl
+    {
+        /// <summary>
+        /// Code-behind only loads the XAML; all state and commands come from the
+        /// MaintenanceViewModel set as DataContext.
+        /// </summary>
+        public MaintenanceView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace JW_Scheduler.Views.ScheduleViews
+{
+    /// <summary>
+    /// Interaction logic for MaintenanceView.xaml
+    /// </summary>
+    public partial class MaintenanceView : UserControl
+    {
+        public MaintenanceView()
+        {
+            // InitializeComponent loads the XAML layout; named controls are null until it runs.
+            InitializeComponent();
+        }
+    }
+}
