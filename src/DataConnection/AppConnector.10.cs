@@ -9,12 +9,8 @@ using System.Dynamic;
 
 namespace JW_Scheduler.DataConnection
 {
-    public class AppConnector : ObservableObject
+    public partial class AppConnector : ObservableObject
     {
-        #region Private Fields
-        private readonly JWSchedulerDataObject JWSchedulerDataObject;
-        #endregion
-
         #region Methods
         private List<ExpandoObject> CreateTerritoriesObject(int personID)
         {

@@ -1,7 +1,7 @@
 using Google.Cloud.Firestore;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using Newtonsoft.Json;
 using System;
@@ -13,13 +13,8 @@ using System.Windows.Resources;
 
 namespace JW_Scheduler.DataConnection
 {
-	public class AppConnector : ObservableObject
+	public partial class AppConnector : ObservableObject
     {
-		#region Object Initalization
-		private readonly JWSchedulerDataObject JWSchedulerDataObject;
-
-        #endregion
-
         #region Data Objects
         private ExpandoObject CreateCLMAssignmentObject(CLMAssignment cLMAssignment)
         {

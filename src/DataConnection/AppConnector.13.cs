@@ -3,7 +3,7 @@ using Google.Cloud.Firestore;
 using Google.Cloud.Firestore.V1;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using Microsoft.Win32;
 using System;
@@ -20,7 +20,7 @@ using System.Windows.Media.Animation;
 
 namespace JW_Scheduler.DataConnection
 {
-    public class AppConnector : ObservableObject
+    public partial class AppConnector : ObservableObject
     {
         /// <summary>
         /// Returns null when any step throws, after logging, so callers must handle a missing

@@ -3,10 +3,7 @@ using Google.Cloud.Firestore;
 using MicroMvvm;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using JW_Scheduler.Business;
-using JW_Scheduler.Data_Objects.Schedule;
-using JW_Scheduler.UI_Objects.Classes;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -31,7 +28,7 @@ namespace JW_Scheduler.DataConnection
             try
             {
                 dynamic response;
-                (response, Source) = await GetAuthenticationToken(congregationID, code);
+                (response, Source) = await GetAuthenticationToken(code, congregationID);
 
                 Console.WriteLine("  response.result: " + response?.result);
 

@@ -9,20 +9,10 @@ using System.Windows;
 using Google.Apis.Auth.OAuth2;
 using Google.Cloud.Firestore;
 using Grpc.Core;
-using JW_Scheduler.Analytics;
-using JW_Scheduler.Communication;
-using JW_Scheduler.DataHandling.Export;
-using JW_Scheduler.Functions;
-using JW_Scheduler.Functions.CleanUp;
-using JW_Scheduler.Functions.CloudConnection;
-using JW_Scheduler.Languages;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.UI_Objects.TypeEnum;
-using JW_Scheduler.Windows;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using Newtonsoft.Json;
-using Type = JW_Scheduler.Models.Type;
 
 namespace JW_Scheduler.DataConnection
 {

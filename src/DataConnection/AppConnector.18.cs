@@ -4,8 +4,6 @@ using Ionic.Zip;
 using MicroMvvm;
 using Newtonsoft.Json;
 using JW_Scheduler.Models;
-using JW_Scheduler.Models.FirestoreModels;
-using JW_Scheduler.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,4 +1,4 @@
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Models;
 using Google.Cloud.Firestore;
 using MicroMvvm;
@@ -13,8 +13,6 @@ namespace JW_Scheduler.DataConnection
 	public partial class AppConnector : ObservableObject
 	{
         #region Data Objects
-        private readonly JWSchedulerDataObject JWSchedulerDataObject;
-
         #region Congregation Management
         private ExpandoObject CreateCongregationEventObject(CongregationEvent congregationEvent, OtherGroup languageGroup)
         {

@@ -1,12 +1,8 @@
 using Google.Cloud.Firestore;
-using JW_Scheduler.DataConnection.Enums;
-using JW_Scheduler.Dialogues;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.PartnerAPIs;
-using JW_Scheduler.Pages;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using Newtonsoft.Json;
 using System;

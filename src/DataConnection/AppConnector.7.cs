@@ -1,18 +1,12 @@
 using Firebase.Auth;
 using Google.Cloud.Firestore.V1;
-using JW_Scheduler.Dialog;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.Pages.App;
-using JW_Scheduler.Services;
-using JW_Scheduler.Services.DatabaseService;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using Microsoft.Win32;
 using MicroMvvm;
-using MicroMvvm.DbAccess;
 using Newtonsoft.Json;
-using ServiceReference1;
 using Syncfusion.Windows.Tools.Controls;
 using System;
 using System.Collections.Generic;
@@ -27,8 +21,6 @@ namespace JW_Scheduler.DataConnection
 {
     public partial class AppConnector : ObservableObject
     {
-        private readonly JWSchedulerDataObject JWSchedulerDataObject;
-
         #region Create Person Object
         private ExpandoObject CreatePersonObject(int personID)
         {

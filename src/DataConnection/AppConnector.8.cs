@@ -3,7 +3,6 @@ using System.Linq;
 using System.Dynamic;
 using System.Windows;
 using System.Windows.Controls;
-using JW_Scheduler.Controls;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using System.Net.Http;

@@ -1,7 +1,7 @@
 using Google.Cloud.Firestore;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using System;
 using System.Dynamic;
@@ -26,35 +26,6 @@ namespace JW_Scheduler.DataConnection
         #endregion
 
         #region Connect to Firestore        
-        public async Task<(AppStatus appStatus, string error)> Connect(string congregationID, string code)
-        {   
-            try
-            {
-
-                var firebaseApiKey = Properties.Resources.FirebaseApiKey;
-                var firebaseProjectId = Properties.Resources.FirebaseProjectId;
-
-                // 1. Validate the credentials and fetch the token
-                var (token, error) = await GetAuthenticationToken(congregationID, code);
-
-                // Any non-empty error from the token step stops the connection before a database
-                // is created.
-                if (!string.IsNullOrEmpty(error))
-                {                   
-                        return (AppStatus.Error, error);
-                }
-
-                // 2. Authenticate with Firebase using the custom token
-                db = CreateFirestoreDbWithToken((string)token, firebaseApiKey, firebaseProjectId);
-
-                return (AppStatus.Connected, "");
-            }
-            catch (Exception ex)
-            {
-                return (AppStatus.Error, ex.ToString());
-            }
-        }
-
         // Create Firestore DB instance using the Firebase token
         private FirestoreDb CreateFirestoreDbWithToken(string token, string firebaseApiKey, string firebaseProjectId)
         {
@@ -111,29 +82,6 @@ namespace JW_Scheduler.DataConnection
                 // first later call on db then throws.
                 return null;
             }
-        }
-
-        // Get Authentication token
-        public async Task<(object Token, string Error)> GetAuthenticationToken(string congID, string pin)
-        {
-            ExpandoObject result;
-            string error;
-
-            var url = Properties.Resources.AuthenticateUserUrl;
-
-            (result, error) = await FireBaseMethods.CallFirebaseFunctionAsync(url, congID, pin);
-
-            // Check for an error
-            if (!string.IsNullOrEmpty(error))
-            {
-                return (null, error);
-            }
-
-            // Take the token as an object
-            object token = (object)result.First().Value;           
-
-            // Return the token if validation passed
-            return (token, "");
         }
 
         #endregion

@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace JW_Scheduler.DataConnection
 {
-    internal static class DataImporterCSV
+    internal static partial class DataImporterCSV
     {
         /// <summary>
         /// Returns an error text and the rows read so far; on failure the list keeps every record

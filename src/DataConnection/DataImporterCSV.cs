@@ -1,7 +1,7 @@
 using CsvHelper;
 using CsvHelper.Configuration;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -82,7 +82,7 @@ namespace JW_Scheduler.DataConnection
                     person.Address = personCSVRecord.Address;
                     person.Email = personCSVRecord.Email;
 
-                    if (personCSVRecord.Gender.ToLower() == "male" || personCSVRecord.Gender.ToLower() == "personCSV")
+                    if (personCSVRecord.Gender.ToLower() == "male" || personCSVRecord.Gender.ToLower() == "m")
                     {
                         person.Gender = UI_Objects.Enums.Gender.Male; ;
                     }
@@ -124,7 +124,7 @@ namespace JW_Scheduler.DataConnection
                             person.FieldServiceGroupID = f.ID;
                         }
                     }
-                    if (personCSVRecord.GroupResponsibility.ToUpper() == "OVERSEER") { person.GroupResponsibility = GroupResponsibilities.Assistant; }
+                    if (personCSVRecord.GroupResponsibility.ToUpper() == "OVERSEER") { person.GroupResponsibility = GroupResponsibilities.Overseer; }
                     else if (personCSVRecord.GroupResponsibility.ToUpper() == "SERVANT") { person.GroupResponsibility = GroupResponsibilities.Servant; }
                     else if (personCSVRecord.GroupResponsibility.ToUpper() == "ASSISTANT") { person.GroupResponsibility = GroupResponsibilities.Assistant; }
 
@@ -135,7 +135,7 @@ namespace JW_Scheduler.DataConnection
                     if (personCSVRecord.FamilyName != "") { person.FamilyName = personCSVRecord.FamilyName; }
                     if (personCSVRecord.CLMStudent.ToUpper() == "TRUE") { person.CLMStudent = true; }
                     if (personCSVRecord.AllowedHall.ToUpper() == "MAINONLY") { person.AllowedHall = 1; }
-                    else if (personCSVRecord.AllowedHall.ToUpper() == "AUXONLY") { person.AllowedHall = 1; }
+                    else if (personCSVRecord.AllowedHall.ToUpper() == "AUXONLY") { person.AllowedHall = 2; }
                     if (personCSVRecord.Anointed.ToUpper() == "TRUE") { person.Anointed = true; }
                     if (personCSVRecord.ElderlyInfirm.ToUpper() == "TRUE") { person.ElderlyInfirm = true; }
                     if (personCSVRecord.CustomInformation1.ToUpper() == "TRUE") { person.CustomInformation1 = true; }

@@ -1,8 +1,7 @@
-using JW_Scheduler.DataConnection.Backups_and_Exports;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;

@@ -4,12 +4,12 @@ using System.Dynamic;
 using System.Linq;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using static JW_Scheduler.Helpers.HelperMethods;
 
 namespace JW_Scheduler.DataConnection
 {
-    public static class DataImporterKHS
+    public static partial class DataImporterKHS
     {
         static (string message, List<Duty> duties) ImportDuties(JWSchedulerDataObject jWSchedulerDataObject, string fileName, string dateFormat = "")
         {

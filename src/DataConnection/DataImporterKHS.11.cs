@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using System.IO;
 using JW_Scheduler.Helpers;
 using System.Windows.Documents;
@@ -9,7 +9,7 @@ using JW_Scheduler.UI_Objects;
 
 namespace JW_Scheduler.DataConnection
 {
-	public static class DataImporterKHS
+	public static partial class DataImporterKHS
 	{
 		/// <summary>
 		/// Builds cleaning duties from a CSV export and never throws: every warning and caught

@@ -15,11 +15,9 @@ using QRCoder;
 using System.Diagnostics.Eventing.Reader;
 using System.Security.RightsManagement;
 using System.Windows.Controls;
-using Spire.Doc;
 using System.Windows;
 
 using Google.Apis.Gmail.v1.Data;
-using Spire.Doc.Documents;
 
 
 using Google.Apis.Gmail.v1;
@@ -32,7 +30,7 @@ using System.Net.WebSockets;
 
 namespace JW_Scheduler.DataConnection
 {
-    public static class DataImporterKHS
+    public static partial class DataImporterKHS
     {
         private static (string, List<Territory>, List<TerritoryAssignment>) ImportTerritoryAssignmentRecords(JWSchedulerDataObject jWSchedulerDataObject, string fileName, string dateFormat = "")
         {

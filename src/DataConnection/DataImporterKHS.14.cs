@@ -2,8 +2,7 @@ using System.Security.Cryptography;
 using System.Windows;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.UI_Objects.Pages;
+using static JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.DataConnection
 {

@@ -14,7 +14,7 @@ namespace JW_Scheduler.DataConnection
     /// Maps a congregation spreadsheet export onto the scheduler data: the home congregation is
     /// updated in place, other congregations and their circuits are returned as new lists.
     /// </summary>
-    public static class DataImporterKHS
+    public static partial class DataImporterKHS
     {
         /// <summary>
         /// Errors never throw out of this method; they come back in infoMessage, with the lists

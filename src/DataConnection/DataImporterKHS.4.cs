@@ -1,9 +1,6 @@
 using CsvHelper;
 using JW_Scheduler.Helpers;
-using JW_Scheduler.Management;
 using JW_Scheduler.Models;
-using JW_Scheduler.Models.Management;
-using JW_Scheduler.Models.ScheduleGenerator;
 using JW_Scheduler.ViewModels;
 using System;
 using System.Collections.Generic;

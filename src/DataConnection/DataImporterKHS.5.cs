@@ -11,7 +11,7 @@ namespace JW_Scheduler.DataConnection
     /// Static importer for field service group data exported as CSV by KHS; builds new objects
     /// without touching existing collections.
     /// </summary>
-    public static class DataImporterKHS
+    public static partial class DataImporterKHS
     {
         #region Import - Field Service Groups - KHS (private)
 

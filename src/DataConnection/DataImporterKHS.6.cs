@@ -7,7 +7,6 @@ using CsvHelper;
 using System.IO;
 using Ionic.Zlib;
 using System.Security.Policy;
-using JW_Scheduler.Forms;
 using Google.Cloud.Firestore.V1;
 
 namespace JW_Scheduler.DataConnection

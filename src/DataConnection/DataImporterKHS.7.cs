@@ -8,7 +8,7 @@ using System.IO;
 
 namespace JW_Scheduler.DataConnection
 {
-    public static class DataImporterKHS
+    public static partial class DataImporterKHS
     {
 		private static (string ResultString, List<PublisherReport> PublisherReports) ImportPublisherReports(JWSchedulerDataObject jWSchedulerDataObject, string fileName)
 		{

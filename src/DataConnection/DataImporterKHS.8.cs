@@ -8,7 +8,7 @@ using Enums = JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.DataConnection
 {
-    public static class DataImporterKHS
+    public static partial class DataImporterKHS
     {
         /// <summary>
         /// Turns each spreadsheet row into that week's talk, chairman and reader assignments,

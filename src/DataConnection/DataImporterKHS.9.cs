@@ -8,7 +8,7 @@ namespace JW_Scheduler.DataConnection
   using JW_Scheduler.Helpers;
   using JW_Scheduler.Models;
   using JW_Scheduler.UI_Objects;
-  using JW_Scheduler.UI_Objects.Enums;
+  using static JW_Scheduler.UI_Objects.Enums;
 
   public static partial class DataImporterKHS
   {

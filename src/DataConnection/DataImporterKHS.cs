@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using CsvHelper;
 using CsvHelper.Configuration;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.UI_Objects.Pages;
+using static JW_Scheduler.UI_Objects.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Xml.Linq;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.DataConnection
 {

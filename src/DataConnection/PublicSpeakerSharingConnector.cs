@@ -5,7 +5,7 @@ using Google.Cloud.Firestore.V1;
 using Grpc.Core;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
 using Newtonsoft.Json;

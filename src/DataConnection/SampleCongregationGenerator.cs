@@ -1,7 +1,5 @@
-using JW_Scheduler.Languages;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.Views.Pages;
 using RandomNameGeneratorLibrary;
 using System;
 using System.Collections.Generic;

@@ -1,9 +1,7 @@
 using Google.Cloud.Firestore;
-using JW_Scheduler.Converters;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.Windows;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using Newtonsoft.Json;
 using RandomNameGeneratorLibrary;

@@ -5,7 +5,7 @@ using Google.Cloud.Firestore;
 using Google.Protobuf.WellKnownTypes;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using MimeKit;
 using MimeKit.Utils;

@@ -6,8 +6,7 @@ using Google.Cloud.Firestore.V1;
 using Ionic.Zip;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.UI_Objects.Popups;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using Newtonsoft.Json;
 using System;
@@ -15,7 +14,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 using System.Windows;
-using static JW_Scheduler.DataConnection.DataAccess;
 
 namespace JW_Scheduler.DataConnection
 

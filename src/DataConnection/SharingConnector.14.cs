@@ -13,7 +13,7 @@ using RandomNameGeneratorLibrary;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using System;
 using System.Collections.Generic;

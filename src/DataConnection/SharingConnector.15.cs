@@ -3,13 +3,12 @@
 using Google.Cloud.Firestore;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using Newtonsoft.Json;
 using System.IO.Compression;
 using System.Net.Mail;
 using System.Windows;
-using JW_Scheduler.Dashboards;
 
 namespace JW_Scheduler.DataConnection
 {

@@ -1,9 +1,8 @@
 #pragma warning disable CS0168
 using Google.Cloud.Firestore;
-using JW_Scheduler.FileOperations;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.ViewModels;
 using MicroMvvm;
 using Newtonsoft.Json;
@@ -18,9 +17,6 @@ using System.Security.Cryptography;
 using System.Threading.Tasks;
 using System.Windows;
 using static Grpc.Core.Metadata;
-using static JW_Scheduler.UI_Objects.Enums.ConnectionEnums;
-using static JW_Scheduler.UI_Objects.Enums.ExecutionTypes;
-using static JW_Scheduler.UI_Objects.Enums.ProgramEnums;
 using static JW_Scheduler.UI_Objects.ProgramConstants;
 using static System.Windows.Forms.DataFormats;
 

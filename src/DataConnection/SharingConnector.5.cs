@@ -19,8 +19,7 @@ using Google.Cloud.Firestore;
 
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.UI_Objects.ExtensionMethods;
+using static JW_Scheduler.UI_Objects.Enums;
 
 using MicroMvvm;
 
@@ -30,9 +29,6 @@ using Newtonsoft.Json;
 
 using QRCoder;
 
-using Spire.Doc;
-using Spire.Doc.Documents;
-using Spire.Doc.Fields;
 
 namespace JW_Scheduler.DataConnection
 {

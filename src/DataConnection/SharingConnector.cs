@@ -7,7 +7,7 @@ using Ionic.Zip;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using Microsoft.WindowsAPICodePack.Shell;
 using MicroMvvm;
 using Newtonsoft.Json;
@@ -30,12 +30,10 @@ using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using System.Management;
 using System.Windows.Media.Effects;
-using JW_Scheduler.JWPUBFetcher.Models.EPUB;
-using JW_Scheduler.JWPUBFetcher.Models;
 
 namespace JW_Scheduler.DataConnection
 {
-	public class SharingConnector : ObservableObject
+	public partial class SharingConnector : ObservableObject
 	{
 		/// <summary>
 		/// Validates the ID, exchanges it with the verification code for a server reply, and maps

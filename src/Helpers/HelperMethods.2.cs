@@ -1,37 +1,24 @@
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using static JW_Scheduler.HomeSchedule;
-using static JW_Scheduler.HomeSchedule.StudentClass;
 using System.Data.Common;
 using System.Windows;
 using System.Windows.Controls;
 using FontAwesome6;
-using static JW_Scheduler.Settings.ClassValidationRules;
-using static JW_Scheduler.AssignmentClusterControl;
 using LiveCharts;
 using System.Diagnostics.Tracing;
-using JW_Scheduler.ValidationRules;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 using String = System.String;
-using lib;
 using System.Windows.Shell;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using static JW_Scheduler.HomeSchedule.Congregation;
 using CsvHelper;
-using JW_Scheduler.Converters;
 using CsvHelper.Configuration;
 using System.Windows.Threading;
-using DecryptStringEncryption;
 using System.Windows.Media.Media3D;
-using JW_Scheduler.Services;
 using QRCoder;
 using System.IO.Compression;
 using MicroMvvm;
-using static JW_Scheduler.UC.UC_SchoolParticipation;
-using static JW_Scheduler.DataManager;
 using System.Runtime.CompilerServices;
-using JW_Scheduler.Helpers.Enums;
 using System.Dynamic;
 namespace JW_Scheduler.Helpers
 {

@@ -12,7 +12,7 @@ namespace JW_Scheduler.Helpers
     /// foreach. Each row must enumerate as KeyValuePair&lt;string, object&gt; items, because the
     /// typed foreach casts every element and throws InvalidCastException otherwise.
     /// </summary>
-    public static class HelperMethods
+    public static partial class HelperMethods
     {
         // Maps CSV record fields to lower-case member names
         public static List<dynamic> Clean_KHS_CSV_Records(List<dynamic> records)

@@ -1,6 +1,6 @@
 using CsvHelper;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -325,7 +325,7 @@ namespace JW_Scheduler.Helpers
         /// </summary>
         /// <param name="congregationID"></param>
         /// <returns></returns>
-        internal static bool IsCongregationIDValid(string congregationID)
+        internal static bool IsCongregationIDValid(this string congregationID)
         {
             // The whitespace guard runs first so the regex never sees null.
             return !string.IsNullOrWhiteSpace(congregationID) && ProgramConstants.CONGREGATION_ID_REGEX.IsMatch(congregationID);
@@ -342,9 +342,17 @@ namespace JW_Scheduler.Helpers
         /// <summary>
         /// Only these two assignment types count as field service.
         /// </summary>
-        internal static bool IsFieldServiceAssignment(AssignmentTypes assignmentType)
+        internal static bool IsFieldServiceAssignment(this AssignmentTypes assignmentType)
         {
             return assignmentType == AssignmentTypes.FieldServiceConductor || assignmentType == AssignmentTypes.CustomFieldService;
+        }
+
+        /// <summary>
+        /// A new ObservableCollection holding the items in their order.
+        /// </summary>
+        public static System.Collections.ObjectModel.ObservableCollection<T> ToObservableCollection<T>(this IEnumerable<T> source)
+        {
+            return new System.Collections.ObjectModel.ObservableCollection<T>(source);
         }
 
         /// <summary>

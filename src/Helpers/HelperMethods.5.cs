@@ -1,36 +1,7 @@
 using Google.Cloud.Firestore;
-using JW_Scheduler.Dictionaries;
-using JW_Scheduler.IO;
-using JW_Scheduler.IO.MyFirestoreService;
-using JW_Scheduler.IO.MyJSONFileService;
 using JW_Scheduler.Models;
-using JW_Scheduler.Models.FieldService;
-using JW_Scheduler.Models.Literature;
-using JW_Scheduler.Models.Person;
-using JW_Scheduler.Models.PublicWitnessing;
-using JW_Scheduler.Templates.Models.Request.Person;
-using JW_Scheduler.Templates.Models.Response;
-using JW_Scheduler.Templates.Models.Response.Person;
-using JW_Scheduler.Templates.Views;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.UI_Pages;
-using JW_Scheduler.UI_Pages.Congregation;
-using JW_Scheduler.UI_Pages.FieldService;
-using JW_Scheduler.UI_Pages.Groups;
-using JW_Scheduler.UI_Pages.Literature;
-using JW_Scheduler.UI_Pages.Person;
-using JW_Scheduler.UI_Pages.PublicSpeaker;
-using JW_Scheduler.UI_Pages.PublicWitnessing;
-using JW_Scheduler.UI_Pages.Settings;
-using JW_Scheduler.ViewModels.Congregation;
-using JW_Scheduler.ViewModels.Groups;
-using JW_Scheduler.ViewModels.Literature;
-using JW_Scheduler.ViewModels.Person;
-using JW_Scheduler.ViewModels.Publishers;
-using JW_Scheduler.ViewModels.Settings;
-using JW_Scheduler.ViewModels.Territory;
-using JW_Scheduler.ViewModels.UI_Pages.FieldService;
+using static JW_Scheduler.UI_Objects.Enums;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using RandomNameGeneratorLibrary;
@@ -48,7 +19,6 @@ using System.Net.Mime;
 using System.Security.Cryptography;
 using System.Windows;
 using System.Windows.Controls;
-using static JW_Scheduler.IO.MyFirestoreService.FirestoreService;
 
 namespace JW_Scheduler.Helpers
 {

@@ -23,8 +23,6 @@ using System.Windows.Documents;
 using JW_Scheduler.Models;
 using static JW_Scheduler.UI_Objects.Enums;
 using DayOfWeek = System.DayOfWeek;
-using RTFToHTML = JW_Scheduler.UI_Objects.Converters;
-using ModelsReport = JW_Scheduler.Models.Report;
 
 namespace JW_Scheduler.Helpers
 {
@@ -65,7 +63,7 @@ namespace JW_Scheduler.Helpers
 			}
 		}
 
-		public static DateTime GetNextWeekday(DateTime start, DayOfWeek day)
+		public static DateTime GetNextWeekday(this DateTime start, DayOfWeek day)
 		{
 			// The result is 0 to 6 days ahead, and start is returned if it is already that day.
 			// For example, Wednesday (3) to Monday (1) gives (1-3+7)%7 = 5.
@@ -126,14 +124,14 @@ namespace JW_Scheduler.Helpers
 		{
 			return fileFormat switch
 			{
-				ReportFileFormats.WORD => ".docx",
+				ReportFileFormats.Word => ".docx",
 				ReportFileFormats.PDF => ".pdf",
 				ReportFileFormats.XPS => ".xps",
 				_ => ".png",
 			};
 		}
 
-		public static bool IsInternetError(string errorMessage)
+		public static bool IsInternetError(this string errorMessage)
 		{
 			// Matching is on message text, case-insensitive.
 			return errorMessage.ToUpper().Contains("STREAM REMOVED") ||
@@ -526,7 +524,7 @@ namespace JW_Scheduler.Helpers
 		/// congregation's settings win over the congregation. With neither, the meeting is on
 		/// Sunday at 00:00:00.
 		/// </summary>
-		public static DateTime SaturdayDateToCongregationWeekendMeetingDateTime(DateTime date, Congregation congregation, PublicSpeakerCongregation publicSpeakerCongregation = null)
+		public static DateTime SaturdayDateToCongregationWeekendMeetingDateTime(this DateTime date, Congregation congregation, PublicSpeakerCongregation publicSpeakerCongregation = null)
 		{
 			DayOfWeek weekendDayOfWeek = DayOfWeek.Sunday;
 			DateTime weekendTimeOfDayLocal = DateTime.MinValue;

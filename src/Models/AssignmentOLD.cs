@@ -2,7 +2,7 @@ using Newtonsoft.Json;
 using System;
 using System.ComponentModel;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 
 namespace JW_Scheduler.Models

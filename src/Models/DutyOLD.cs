@@ -1,4 +1,4 @@
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using System;
 

@@ -1,7 +1,7 @@
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using System;
 using System.Collections.Generic;
@@ -89,7 +89,7 @@ namespace JW_Scheduler.Models
         /// fromSharing is true when the removal came in from another user. In that case nothing is
         /// queued back for sharing, so a received deletion is not echoed out again.
         /// </summary>
-        public void RemoveFieldServiceLocation(int id, bool fromSharing)
+        public void RemoveFieldServiceLocation(int id, bool fromSharing = false)
         {
             var fieldServiceLocation = FieldServiceLocations.FirstOrDefault(x => x.ID == id);
 
@@ -177,7 +177,7 @@ namespace JW_Scheduler.Models
         /// Returns an empty string when the ID is unknown, for example when a meeting refers to a
         /// location that has since been deleted.
         /// </summary>
-        public string GetLocationName(int locationID, bool includeAddress)
+        public string GetLocationName(int locationID, bool includeAddress = false)
         {
             var fieldServiceLocation = FieldServiceLocationsList.FirstOrDefault(x => x.ID == locationID);
             if (fieldServiceLocation != null)
@@ -333,7 +333,7 @@ namespace JW_Scheduler.Models
         /// it. Work beyond storing it is done only for local edits; data from sharing is stored as
         /// received.
         /// </summary>
-        public void AddUpdateFieldServiceMeeting(FieldServiceMeeting fieldServiceMeeting, bool fromSharing)
+        public void AddUpdateFieldServiceMeeting(FieldServiceMeeting fieldServiceMeeting, bool fromSharing = false)
         {
             // The handler is attached before the meeting is stored. The replaced instance keeps
             // its own subscription.
@@ -526,7 +526,7 @@ namespace JW_Scheduler.Models
         /// deletions; a deletion received from sharing leaves assignments for their own shared
         /// records.
         /// </summary>
-        public void RemoveFieldServiceMeeting(int id, bool fromSharing)
+        public void RemoveFieldServiceMeeting(int id, bool fromSharing = false)
         {
             var fieldServiceMeeting = FieldServiceMeetings.FirstOrDefault(x => x.ID == id);
 
@@ -681,7 +681,7 @@ namespace JW_Scheduler.Models
         /// Templates are stamped only when sharing is enabled and the change is local. Without
         /// sharing, they are saved but their timestamp stays unchanged.
         /// </summary>
-        public void AddUpdateFieldServiceTemplate(FieldServiceTemplate fieldServiceTemplate, bool fromSharing)
+        public void AddUpdateFieldServiceTemplate(FieldServiceTemplate fieldServiceTemplate, bool fromSharing = false)
         {
             fieldServiceTemplate.PropertyChanged += _fieldServiceTemplateChangedEventHandler;
 
@@ -757,7 +757,7 @@ namespace JW_Scheduler.Models
         /// The template is taken out before the deletion is queued, and the queued entry keeps the
         /// removed template's ID and name.
         /// </summary>
-        public void RemoveFieldServiceTemplate(int id, bool fromSharing)
+        public void RemoveFieldServiceTemplate(int id, bool fromSharing = false)
         {
             var template = FieldServiceTemplates.FirstOrDefault(x => x.ID == id);
 

@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.Helpers;
-using static JW_Scheduler.DataConnection.FirestoreDatabase;
 using Google.Cloud.Firestore;
 using System.IO.Compression;
 using System.Collections.Generic;
@@ -94,7 +93,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void AddUpdatePublicWitnessingLocation(PublicWitnessingLocation publicWitnessingLocation, bool fromSharing)
+        public void AddUpdatePublicWitnessingLocation(PublicWitnessingLocation publicWitnessingLocation, bool fromSharing = false)
         {
             // The handler is attached before the item goes into the list, so a later edit to the
             // item is queued and saved. Passing an object that is already in the list attaches the
@@ -199,7 +198,7 @@ namespace JW_Scheduler.Models
             StartResetSaveTimer();
         }
 
-        public void RemovePublicWitnessingLocation(int id, bool fromSharing)
+        public void RemovePublicWitnessingLocation(int id, bool fromSharing = false)
         {
             // An unknown ID does nothing: the item is not removed, nothing is queued and no save
             // starts.
@@ -345,7 +344,7 @@ namespace JW_Scheduler.Models
         /// fromApp stops a reservation that came from the members' app from being sent back to the
         /// app. fromSharing stops both the shared queue and the app queue.
         /// </summary>
-        public void AddUpdatePublicWitnessingReservation(PublicWitnessingReservation publicWitnessingReservation, bool fromSharing, bool fromApp)
+        public void AddUpdatePublicWitnessingReservation(PublicWitnessingReservation publicWitnessingReservation, bool fromSharing = false, bool fromApp = false)
         {
             publicWitnessingReservation.PropertyChanged += _publicWitnessingReservationChangedEventHandler;
 
@@ -455,7 +454,7 @@ namespace JW_Scheduler.Models
         /// <summary>
         /// Reservation IDs are strings, unlike the int IDs used for locations and tasks.
         /// </summary>
-        public void RemovePublicWitnessingReservation(string id, bool fromSharing)
+        public void RemovePublicWitnessingReservation(string id, bool fromSharing = false)
         {
             PublicWitnessingReservation toRemove = PublicWitnessingReservations.FirstOrDefault(x => x.ID == id);
             if (toRemove != null)
@@ -621,7 +620,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void AddUpdateMaintenanceTask(MaintenanceTask maintenanceTask, bool fromSharing)
+        public void AddUpdateMaintenanceTask(MaintenanceTask maintenanceTask, bool fromSharing = false)
         {
             maintenanceTask.PropertyChanged += _maintenanceTaskChangedEventHandler;
 

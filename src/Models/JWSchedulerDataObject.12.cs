@@ -6,9 +6,8 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 using JW_Scheduler.DataConnection;
-using JW_Scheduler.Enums;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using ProgramConstants = JW_Scheduler.UI_Objects.ProgramConstants;
 
@@ -116,7 +115,7 @@ public partial class JWSchedulerDataObject : ObservableObject
     /// exists. The handler is attached before the swap, and the replaced instance keeps any handler
     /// it already had.
     /// </summary>
-    public void AddUpdateEmailTemplate(EmailTemplate emailTemplate, bool fromSharing)
+    public void AddUpdateEmailTemplate(EmailTemplate emailTemplate, bool fromSharing = false)
     {
         emailTemplate.PropertyChanged += _emailTemplateChangedEventHandler;
         
@@ -189,7 +188,7 @@ public partial class JWSchedulerDataObject : ObservableObject
         StartResetSaveTimer();
     }
 
-    public void RemoveEmailTemplate(int id, bool fromSharing)
+    public void RemoveEmailTemplate(int id, bool fromSharing = false)
     {
         EmailTemplate emailTemplate = EmailTemplates.FirstOrDefault(x => x.ID == id);
 
@@ -334,7 +333,7 @@ public partial class JWSchedulerDataObject : ObservableObject
     /// <summary>
     /// Mirrors AddUpdateEmailTemplate; only UserCreated tasks are shared.
     /// </summary>
-    public void AddUpdateCustomTask(CustomTask customTask, bool fromSharing)
+    public void AddUpdateCustomTask(CustomTask customTask, bool fromSharing = false)
     {
         customTask.PropertyChanged += _customTaskChangedEventHandler;
 
@@ -400,7 +399,7 @@ public partial class JWSchedulerDataObject : ObservableObject
         RaisePropertyChanged(nameof(MyTasks));
     }
 
-    public void RemoveCustomTask(int id, bool fromSharing)
+    public void RemoveCustomTask(int id, bool fromSharing = false)
     {
         CustomTask customTask = CustomTasks.FirstOrDefault(x => x.ID == id);
 

@@ -1,8 +1,7 @@
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
-using JW_Scheduler.Others;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using Newtonsoft.Json;
 using System;
@@ -522,29 +521,6 @@ namespace JW_Scheduler.Models
 
         }
 
-        public async Task<(bool, string)> RefreshRegistrationKeyAsync()
-        {
-            try
-            {
-                if (Congregation != null && Settings != null)
-                {
-                    // Both branches return success. The method fails only when Congregation or
-                    // Settings is null.
-                    if (ProgramConstants.IS_LICENSE_APP)
-                    {
-                        return (true, "");
-                    }
-
-                    return (true, "");
-                }
-                return (false, "RefreshRegistrationKeyAsync Error: Congregation.ID is null.");
-
-            }
-            catch (Exception ex)
-            {
-                return (false, "RefreshRegistrationKeyAsync Error: " + ex.ToString());
-            }
-        }
         
         // Methods    
         private void SetFreeTrialExpiry()

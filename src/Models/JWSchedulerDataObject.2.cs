@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Threading;
 using MicroMvvm;
 using JW_Scheduler.DataConnection;
-using JW_Scheduler.DataConnection.ViewModel;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.UI_Objects;
 

@@ -1,7 +1,7 @@
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
 using System;
@@ -521,7 +521,7 @@ namespace JW_Scheduler.Models
         /// Replaces the event with the same ID, or appends it when none is found; changes that come
         /// from sharing are neither re-stamped nor sent out again.
         /// </summary>
-        public void AddUpdateCongregationEvent(CongregationEvent congregationEvent, bool fromSharing)
+        public void AddUpdateCongregationEvent(CongregationEvent congregationEvent, bool fromSharing = false)
         {
             // The handler stays attached to any replaced object, and adding the same object again
             // attaches it twice.

@@ -6,11 +6,9 @@ using System.Linq;
 using System.Timers;
 using MicroMvvm;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
-using static JW_Scheduler.UI_Objects.Enums.CongregationEnums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.DataConnection;
 using static System.Net.Mime.MediaTypeNames;
-using static JW_Scheduler.DataConnection.ExportToExcel;
 using System.Windows.Interop;
 using Firebase.Auth;
 using LiveCharts;
@@ -145,7 +143,7 @@ namespace JW_Scheduler.Models
                 return (false, "LoadPublicSpeakers Error: " + ex);
             }
         }
-        public void AddUpdatePublicSpeaker(Person publicSpeaker, bool fromSharing)
+        public void AddUpdatePublicSpeaker(Person publicSpeaker, bool fromSharing = false)
         {
             // The handler goes on the incoming object, since that object replaces any older one
             // with the same ID.
@@ -243,7 +241,7 @@ namespace JW_Scheduler.Models
             // After 10000 failed tries, this value is returned without a clash check.
             return Random.Next(100000, 999999);
         }
-        public void RemovePublicSpeaker(string id, bool fromSharing)
+        public void RemovePublicSpeaker(string id, bool fromSharing = false)
         {
             Person publicSpeaker = PublicSpeakers.FirstOrDefault(x => x.ID == id);
 
@@ -417,7 +415,7 @@ namespace JW_Scheduler.Models
                 return (false, "LoadPublicSpeakerRequests Error: " + ex);
             }
         }
-        public void AddUpdatePublicSpeakerRequest(PublicSpeakerRequest publicSpeakerRequest, bool fromSharing)
+        public void AddUpdatePublicSpeakerRequest(PublicSpeakerRequest publicSpeakerRequest, bool fromSharing = false)
         {
             // Same replace-or-append rule as for speakers. Replacing keeps the request's position
             // in the list.
@@ -494,7 +492,7 @@ namespace JW_Scheduler.Models
             // congregation.
             RaisePropertyChanged("HasPublicSpeakerRequests");
         }
-        public void RemovePublicSpeakerRequest(int id, bool fromSharing)
+        public void RemovePublicSpeakerRequest(int id, bool fromSharing = false)
         {
             PublicSpeakerRequest publicSpeakerRequest = PublicSpeakerRequests.FirstOrDefault(x => x.ID == id);
 
@@ -684,7 +682,7 @@ namespace JW_Scheduler.Models
                 return (false, "LoadMeetingAttendanceRecords Error: " + ex);
             }
         }
-        public void AddUpdateMeetingAttendanceRecord(MeetingAttendanceRecord meetingAttendanceRecord, bool fromSharing)
+        public void AddUpdateMeetingAttendanceRecord(MeetingAttendanceRecord meetingAttendanceRecord, bool fromSharing = false)
         {
             // The handler is attached before the swap, so the stored object reports later edits.
             meetingAttendanceRecord.PropertyChanged += _meetingAttendanceRecordChangedEventHandler;

@@ -6,7 +6,7 @@ using System.Security.Cryptography;
 using MicroMvvm;
 using JW_Scheduler.UI_Objects;
 using System.Windows;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.DataConnection;
 
 namespace JW_Scheduler.Models
@@ -155,7 +155,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void AddUpdatePerson(Person person, bool fromSharing)
+        public void AddUpdatePerson(Person person, bool fromSharing = false)
         {
             // The handler is attached before the person is stored, so edits made to this instance
             // later are tracked. A replaced instance keeps its own handler.
@@ -480,7 +480,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void RemovePerson(string id, bool fromSharing)
+        public void RemovePerson(string id, bool fromSharing = false)
         {
             // An unknown id does nothing: no removal, no save and no notifications.
             var person = Persons.FirstOrDefault(x => x.ID == id);

@@ -1,5 +1,5 @@
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using System;
 using System.Collections.Generic;
@@ -281,7 +281,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void AddUpdateUnavailablePeriod(UnavailablePeriod unavailablePeriod, bool fromSharing, bool fromApp)
+        public void AddUpdateUnavailablePeriod(UnavailablePeriod unavailablePeriod, bool fromSharing = false, bool fromApp = false)
         {
             unavailablePeriod.PropertyChanged += _unavailablePeriodChangedEventHandler;
             // A period whose ID already exists replaces the old entry at the same position.
@@ -415,7 +415,7 @@ namespace JW_Scheduler.Models
             StartResetSaveTimer();
         }
 
-        public void RemoveUnavailablePeriod(int id, bool fromSharing, bool fromApp)
+        public void RemoveUnavailablePeriod(int id, bool fromSharing = false, bool fromApp = false)
         {
             UnavailablePeriod matched = UnavailablePeriods.FirstOrDefault(x => x.ID == id);
             if (matched != null)
@@ -726,7 +726,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void AddUpdateEmergencyContact(EmergencyContact emergencyContact, bool fromSharing)
+        public void AddUpdateEmergencyContact(EmergencyContact emergencyContact, bool fromSharing = false)
         {
             emergencyContact.PropertyChanged += _emergencyContactChangedEventHandler;
             EmergencyContact matched = EmergencyContacts.FirstOrDefault(x => x.ID == emergencyContact.ID);

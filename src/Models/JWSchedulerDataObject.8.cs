@@ -5,7 +5,7 @@ using System.Linq;
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.Helpers;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using System.ComponentModel;
 using System.Windows;
 
@@ -78,7 +78,7 @@ namespace JW_Scheduler.Models
         /// Does nothing when no contact has this ID. When fromSharing is true, the removal came
         /// from another user, so it is not stamped or sent back out again.
         /// </summary>
-        public void RemoveEmergencyContact(int id, bool fromSharing)
+        public void RemoveEmergencyContact(int id, bool fromSharing = false)
         {
             EmergencyContact emergencyContact = EmergencyContacts.FirstOrDefault(x => x.ID == id);
 
@@ -286,7 +286,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void AddUpdatePublisherReport(PublisherReport publisherReport, bool fromSharing)
+        public void AddUpdatePublisherReport(PublisherReport publisherReport, bool fromSharing = false)
         {
             // Adds the report, or replaces the one with the same ID in place. When fromSharing is
             // true, the report came from another user and is not stamped or re-sent.
@@ -382,7 +382,7 @@ namespace JW_Scheduler.Models
         /// <summary>
         /// Does nothing for an unknown ID. Shared removals are applied locally only.
         /// </summary>
-        public void RemovePublisherReport(string id, bool fromSharing)
+        public void RemovePublisherReport(string id, bool fromSharing = false)
         {
             PublisherReport publisherReport = PublisherReports.FirstOrDefault(x => x.ID == id);
 
@@ -569,7 +569,7 @@ namespace JW_Scheduler.Models
         /// Replaces the schedule with the same ID in place, otherwise adds it. Unlike publisher
         /// reports, this changes the collection on the calling thread.
         /// </summary>
-        public void AddUpdateCLMSchedule(CLMSchedule cLMSchedule, bool fromSharing)
+        public void AddUpdateCLMSchedule(CLMSchedule cLMSchedule, bool fromSharing = false)
         {
             cLMSchedule.PropertyChanged += _CLMScheduleChangedEventHandler;
             CLMSchedule cLMScheduleCheck = CLMSchedules.FirstOrDefault(x => x.ID == cLMSchedule.ID);

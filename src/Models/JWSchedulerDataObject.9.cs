@@ -1,6 +1,6 @@
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using System;
 using System.Collections.Generic;
@@ -415,7 +415,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void AddUpdateAssignment(Assignment assignment, bool fromSharing)
+        public void AddUpdateAssignment(Assignment assignment, bool fromSharing = false)
         {
             // The handler is attached before the record goes into the collection. Later edits to
             // this instance go through AssignmentChanged.

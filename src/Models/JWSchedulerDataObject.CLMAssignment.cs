@@ -1,6 +1,6 @@
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using System;
 using System.Collections.Generic;
@@ -84,7 +84,7 @@ namespace JW_Scheduler.Models
         /// true, the change came from another user, so it is not stamped or sent on again; it is
         /// only saved.
         /// </summary>
-        public void AddUpdateCLMAssignment(CLMAssignment cLMAssignment, bool fromSharing)
+        public void AddUpdateCLMAssignment(CLMAssignment cLMAssignment, bool fromSharing = false)
         {
             // This handler is attached to the incoming object, but not detached from the object it
             // replaces. Later property changes on this object run the full change path.
@@ -251,7 +251,7 @@ namespace JW_Scheduler.Models
             DiagnosticsReport.CLMAssignments = true;
         }
 
-        public void RemoveCLMAssignment(int id, bool fromSharing)
+        public void RemoveCLMAssignment(int id, bool fromSharing = false)
         {
             // An unknown ID does nothing at all: no save and no notification.
             var cLMAssignment = CLMAssignments.FirstOrDefault(x => x.ID == id);

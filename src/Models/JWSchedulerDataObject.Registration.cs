@@ -1,7 +1,6 @@
 using ImageResizer;
 using JW_Scheduler.Helpers;
-using JW_Scheduler.UI_Objects.Data_Classes.License_Server;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using System;
 using System.Security.Policy;
 using System.Threading.Tasks;

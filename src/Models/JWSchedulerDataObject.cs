@@ -6,7 +6,7 @@ using System.ComponentModel;
 using System.Windows;
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using Ionic.Zip;
 using Newtonsoft.Json.Linq;
 using Syncfusion.Licensing;

@@ -1,7 +1,7 @@
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using System;
 using System.Collections.Generic;
@@ -14,7 +14,7 @@ namespace JW_Scheduler.Models
 {
   public partial class JWSchedulerDataObject : ObservableObject
   {
-    public void RemoveMaintenanceTask(int id, bool fromSharing)
+    public void RemoveMaintenanceTask(int id, bool fromSharing = false)
     {
       MaintenanceTask maintenanceTask = this.MaintenanceTasks.FirstOrDefault<MaintenanceTask>((Func<MaintenanceTask, bool>) (x => x.ID == id));
       if (maintenanceTask == null)
@@ -196,7 +196,7 @@ namespace JW_Scheduler.Models
 
     public void AddUpdateMaintenanceTaskCategory(
       MaintenanceTaskCategory maintenanceTaskCategory,
-      bool fromSharing)
+      bool fromSharing = false)
     {
       // The handler is attached before the category is inserted. Passing an object that is already
       // in the collection attaches the handler again, so each change is then handled twice.
@@ -257,7 +257,7 @@ namespace JW_Scheduler.Models
       this.RaisePropertyChanged("MaintenanceTaskCategoryList");
     }
 
-    public void RemoveMaintenanceTaskCategory(int id, bool fromSharing)
+    public void RemoveMaintenanceTaskCategory(int id, bool fromSharing = false)
     {
       MaintenanceTaskCategory maintenanceTaskCategory = this.MaintenanceTaskCategories.FirstOrDefault<MaintenanceTaskCategory>((Func<MaintenanceTaskCategory, bool>) (x => x.ID == id));
       if (maintenanceTaskCategory == null)
@@ -369,7 +369,7 @@ namespace JW_Scheduler.Models
       }
     }
 
-    public void AddUpdateCOVisitActivity(COVisitActivity cOVisitActivity, bool fromSharing)
+    public void AddUpdateCOVisitActivity(COVisitActivity cOVisitActivity, bool fromSharing = false)
     {
       cOVisitActivity.PropertyChanged += this._cOVisitActivityChangedEventHandler;
       int index = this.COVisitActivities.IndexOf(this.COVisitActivities.FirstOrDefault<COVisitActivity>((Func<COVisitActivity, bool>) (x => x.ID == cOVisitActivity.ID)));
@@ -451,7 +451,7 @@ namespace JW_Scheduler.Models
       this.DiagnosticsReport.COVisitActivity = new bool?(true);
     }
 
-    public void RemoveCOVisitActivity(int id, bool fromSharing)
+    public void RemoveCOVisitActivity(int id, bool fromSharing = false)
     {
       COVisitActivity cOVisitActivity = this.COVisitActivities.FirstOrDefault<COVisitActivity>((Func<COVisitActivity, bool>) (x => x.ID == id));
       if (cOVisitActivity == null)

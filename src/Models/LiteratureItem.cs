@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using static JW_Scheduler.Helpers.Literature_Helper;
 
 namespace JW_Scheduler.Models
 {

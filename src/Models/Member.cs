@@ -20,9 +20,9 @@ namespace JW_Scheduler.Models
         }
 
         /// <summary>
-        /// Copies in a MemberOLD, don't want to write out every single line, so this works
+        /// Copies in a PersonOLD (the old member record), don't want to write out every single line, so this works
         /// </summary>
-        public Member(MemberOLD memberOLD)
+        public Member(PersonOLD memberOLD)
         {
             // CongregationID and Timestamp are not copied, so they keep their defaults (null and
             // 0) until set separately. ID then reads as "-" followed by the MemberID, for example

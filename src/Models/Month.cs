@@ -1,4 +1,3 @@
-using JW_Scheduler.Services;
 using System;
 
 namespace JW_Scheduler.Models

@@ -1,6 +1,4 @@
-using JW_Scheduler.Controls;
-using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.UI_Windows;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Media;
 using MicroMvvm;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.Models
 {

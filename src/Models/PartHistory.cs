@@ -1,7 +1,7 @@
 using MicroMvvm;
 using System;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.Models
 {

@@ -7,7 +7,7 @@ using System.ComponentModel.DataAnnotations;
 using MicroMvvm;
 using System.Collections.ObjectModel;
 using Google.Cloud.Firestore;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.Models
 {

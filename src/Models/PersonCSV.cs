@@ -1,6 +1,5 @@
 using JW_Scheduler.Helpers;
-using JW_Scheduler.UI_Objects.Data_Classes;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;

@@ -1,5 +1,4 @@
 using JW_Scheduler.Helpers;
-using JW_Scheduler.ViewModels.CoWorkers;
 using MicroMvvm;
 using Newtonsoft.Json;
 using System;

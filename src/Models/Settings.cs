@@ -6,7 +6,7 @@ using System.Windows.Media;
 using MicroMvvm;
 using Newtonsoft.Json;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.Models
 {

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using Newtonsoft.Json;
 

@@ -20,7 +20,8 @@ namespace JW_Scheduler.UI_Objects
             All,
             MembersAndFieldService,
             PublicTalks,
-            CLM
+            CLM,
+            MembersAndCLM = CLM
         }
 
         public enum ShowPublisherContactInformationTypes
@@ -81,7 +82,8 @@ namespace JW_Scheduler.UI_Objects
             ConnectionError,
             ServerError,
             InternetError,
-            Connected
+            Connected,
+            NotSet = NotConnected
         }
 
         public enum LiteratureViews
@@ -114,7 +116,8 @@ namespace JW_Scheduler.UI_Objects
         {
             All,
             MainOnly,
-            AuxOnly
+            AuxOnly,
+            Both = All
         }
 
         public enum PublicSpeakerTypes
@@ -127,7 +130,8 @@ namespace JW_Scheduler.UI_Objects
         {
             Away,
             ExistingTalk,
-            Event
+            Event,
+            Member = Away
         }
 
         /// <summary>
@@ -143,7 +147,13 @@ namespace JW_Scheduler.UI_Objects
             Other,
             Convention,
             None,
-            MeetingDayChange
+            MeetingDayChange,
+            SpecialTalk,
+            Abbreviated,
+            CircuitOverseerVisit = CircuitOverseer,
+            COVisits = CircuitOverseer,
+            MidweekNoMeeting = NoMeeting,
+            ProgramCancelled = NoMeeting
         }
 
         public enum PublicSpeakerSharingStatus
@@ -171,7 +181,11 @@ namespace JW_Scheduler.UI_Objects
             Cancelled,
             Approved,
             Denied,
-            Unavailable
+            Unavailable,
+            None = NotRequested,
+            Free = NotRequested,
+            Active = NotRequested,
+            Pending = Requested
         }
 
         /// <summary>
@@ -197,7 +211,14 @@ namespace JW_Scheduler.UI_Objects
             MS,
             Elder,
             UBP,
-            No
+            No,
+            E = Elder,
+            P = PUB,
+            Pub = PUB,
+            Publisher = PUB,
+            BP = PUB,
+            Servant = MS,
+            None = No
         }
 
         /// <summary>
@@ -219,7 +240,10 @@ namespace JW_Scheduler.UI_Objects
             CongregationPremiumLFM,
             CongregationPremiumFree,
             FreeTrial,
-            Error
+            Error,
+            Congregation,
+            None = NoKey,
+            Undefined = NoKey
         }
 
         public enum CustomTaskTypes
@@ -346,7 +370,13 @@ namespace JW_Scheduler.UI_Objects
             COVersion,
             Individual,
             CongregationStandard,
-            CongregationPremium
+            CongregationPremium,
+            Loading,
+            Offline,
+            Demo = Expired,
+            FreeVersion = Expired,
+            ProgramNotActivated = Expired,
+            Undefined = Expired
         }
 
         public enum SchoolPartTypes
@@ -363,7 +393,9 @@ namespace JW_Scheduler.UI_Objects
             Video,
             Assistant,
             AuxiliaryCounselor,
-            Discussion
+            Discussion,
+            None = NonSchool,
+            Blank = NonSchool
         }
 
         public enum CongregationResponsibilitiesCategories
@@ -422,7 +454,8 @@ namespace JW_Scheduler.UI_Objects
             PublicWitnessingReservation,
             TerritoryType,
             MaintenanceTask,
-            MaintenanceTaskCategory
+            MaintenanceTaskCategory,
+            NotApplicable = Unselected
         }
 
         /// <summary>
@@ -532,7 +565,10 @@ namespace JW_Scheduler.UI_Objects
             CodeMissing,
             CodeIncorrect,
             Error,
-            Connected
+            Connected,
+            Success,
+            Unset = NotConnected,
+            ServerError = Error
         }
 
         public enum AppViews
@@ -574,7 +610,12 @@ namespace JW_Scheduler.UI_Objects
             FieldServiceGroup,
             OtherGroup,
             PublicWitnessingSchedule,
-            PublicWitnessingReservation
+            PublicWitnessingReservation,
+            AwayPeriod,
+            ContactInformation,
+            PublisherReport,
+            TerritoryCheckIn,
+            Member = Person
         }
 
         public enum AppDataActions
@@ -593,7 +634,11 @@ namespace JW_Scheduler.UI_Objects
             Change,
             Remove,
             ChangeOrder,
-            Import
+            Import,
+            MemberRefresh = PersonRefresh,
+            MemberDelegateChanged = PersonDelegateChanged,
+            MemberResetDevices = PersonResetDevices,
+            MemberRequestCI = PersonRequestCI
         }
 
         public enum AppPersonsFilter
@@ -652,7 +697,8 @@ namespace JW_Scheduler.UI_Objects
             Meeting,
             Meal,
             Other,
-            None
+            None,
+            Travel
         }
 
         public enum COVisitMeetingTypes
@@ -660,7 +706,8 @@ namespace JW_Scheduler.UI_Objects
             LifeAndMinistryMeeting,
             WeekendMeeting,
             Pioneer,
-            EldersAndServants
+            EldersAndServants,
+            MidweekMeeting = LifeAndMinistryMeeting
         }
 
         public enum COVisitTimeCategories
@@ -727,7 +774,17 @@ namespace JW_Scheduler.UI_Objects
             PublicTalkCoordinatorsInReport,
             FieldServiceReportNotReceived,
             SharedPersonsNotConnected,
-            AppPersonsNotConnected
+            AppPersonsNotConnected,
+            AllPersonsWithChairmanOrAuxiliaryCounselorAssignments = EveryoneWithCLMAssignmentsNonSchool,
+            AllPersonsWithCBSConductors = EveryoneWithCLMAssignmentsNonSchool,
+            AllPersonsWithWatchtowerStudyConductors = EveryoneWithWeekendAssignments,
+            AllPersonsWithWeekendMeetingAssignments = EveryoneWithWeekendAssignments,
+            AllPersonsWithFieldServiceMeetingAssignments = EveryoneWithFieldServiceAssignments,
+            AllPersonsWithCongregationDuties = EveryoneWithDuties,
+            AllPersonsWithPublicTalkAssignments = PublicSpeaker,
+            AllPersonsWithFieldServiceReportNotReceivedSevenOrMoreMonths = FieldServiceReportNotReceived,
+            AllSharedPersonsWhosShareAccountHasBeenCreatedButNotConnectedToTheCongregation = SharedPersonsNotConnected,
+            AllAppPersonsWhosAppAccountHasBeenCreatedButNotConnectedToTheCongregation = AppPersonsNotConnected
         }
 
         public enum PublisherReportsFilters
@@ -866,7 +923,7 @@ namespace JW_Scheduler.UI_Objects
 
         public enum ReportFileFormats
         {
-            Document,
+            Word,
             PDF,
             Image,
             XPS
@@ -1024,7 +1081,11 @@ namespace JW_Scheduler.UI_Objects
             Living2,
             CBS,
             CBSReader,
-            Unknown
+            Unknown,
+
+            ChairmanCLM = Chairman,
+
+            None = Unknown
 
         }
 
@@ -1091,7 +1152,8 @@ namespace JW_Scheduler.UI_Objects
             GardenCareType1U1,
             GardenCareType1U2,
             GardenCareType2U1,
-            GardenCareType2U2
+            GardenCareType2U2,
+            StageMic = Hospitality
         }
 
         public enum DutyAssignByPeriods
@@ -1105,7 +1167,9 @@ namespace JW_Scheduler.UI_Objects
             Person,
             FieldServiceGroup,
             OtherGroup,
-            NeighborCongregation
+            NeighborCongregation,
+            FamilyMembers,
+            Individual = Person
         }
 
         public enum SlipOptions
@@ -1136,7 +1200,9 @@ namespace JW_Scheduler.UI_Objects
             No,
             AuxiliaryPioneer,
             RegularPioneer,
-            SpecialPioneer
+            SpecialPioneer,
+            None = No,
+            NonPioneer = No
         }
 
         /// <summary>
@@ -1264,7 +1330,12 @@ namespace JW_Scheduler.UI_Objects
             Custom1,
             FieldServiceConductor,
             Custom2,
-            CustomFieldService
+            CustomFieldService,
+            PublicTalk = LocalPublicTalk,
+            PUBLIC_TALK = LocalPublicTalk,
+            ServicePublicTalk = LocalPublicTalk,
+            Talk = LocalPublicTalk,
+            PublicWeekendTalk = AwayPublicTalk
         }
 
         public enum CircuitsLocationsAreasTypes
@@ -1284,7 +1355,9 @@ namespace JW_Scheduler.UI_Objects
         {
             FirstMiddleLastName,
             LastFirstMiddleName,
-            DisplayName
+            DisplayName,
+            FirstLastName = FirstMiddleLastName,
+            Normal = FirstMiddleLastName
         }
 
         public enum TimeCategories
@@ -1315,7 +1388,8 @@ namespace JW_Scheduler.UI_Objects
             NA,
             Overseer,
             Servant,
-            Assistant
+            Assistant,
+            None = NA
         }
 
         public enum AnointedOrOtherSheep

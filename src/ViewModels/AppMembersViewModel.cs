@@ -8,7 +8,7 @@ using System.Windows.Controls;
 using MicroMvvm;
 using Firebase.Storage;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Models;
 using System.Media;
 using JW_Scheduler.Helpers;

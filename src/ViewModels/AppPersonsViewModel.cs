@@ -1,34 +1,22 @@
 using Spire.Doc.Documents;
 using JW_Scheduler.Models;
 using JW_Scheduler.ViewModels;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using System;
 using System.Linq;
 using System.Windows.Controls;
 using System.Collections.Generic;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Views.OtherViews;
-using JW_Scheduler.Views.CongregationFieldServiceReportsViews;
-using JW_Scheduler.Views.FamilyViews;
-using JW_Scheduler.Views.ImportViews;
-using JW_Scheduler.Views.MenuViews;
-using JW_Scheduler.Views.PersonAwayViews;
 using JW_Scheduler.Views.PersonsViews;
-using JW_Scheduler.Views.PublishersCompletedTerritoriesViews;
-using JW_Scheduler.Views.PublisherViews;
-using JW_Scheduler.Views.RescheduleViews;
 using JW_Scheduler.Views.ScheduleViews;
 using JW_Scheduler.Views.SettingsViews;
-using JW_Scheduler.Views.TalkScheduleViews;
-using JW_Scheduler.Views.TerritoryViews;
-using JW_Scheduler.Views.WatchtowerStudyViews;
 using JW_Scheduler.Views.AppViews;
 using System.Windows;
 using System.Xml.Linq;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.Windows;
 using JW_Scheduler.Properties;
-using static Google.Cloud.Firestore.V1.StructuredAggregationQuery.Types;
+using MicroMvvm;
 using FontAwesome6;
 using System.Windows.Controls.Primitives;
 using System.IO.Compression;
@@ -151,7 +139,7 @@ namespace JW_Scheduler.ViewModels
                 var personsListApp = JWSchedulerDataObject.PersonsListApp;
 
 
-                if (SelectedAppPersonsFilter == (int)AppPersonsFilters.DataWaiting)
+                if (SelectedAppPersonsFilter == (int)AppPersonsFilter.DataWaiting)
                     personsListApp = JWSchedulerDataObject.PersonsListApp.Where(x =>
                                       JWSchedulerDataObject.ReceivedPublisherReports.ToList().Any(y => y.SenderID == x.PersonID) ||
                                       JWSchedulerDataObject.ReceivedAwayPeriods.ToList().Any(y => y.PersonID == x.ID) ||
@@ -160,13 +148,13 @@ namespace JW_Scheduler.ViewModels
                                       JWSchedulerDataObject.ReceivedLiteratureRequests.ToList().Any(y => y.PersonID == x.PersonID) ||
                                       JWSchedulerDataObject.ReceivedCompletedTerritories.ToList().Any(y => y.PublisherID == x.PersonID)).ToList();
 
-                else if (SelectedAppPersonsFilter == (int)AppPersonsFilters.NoAppConnected)
+                else if (SelectedAppPersonsFilter == (int)AppPersonsFilter.NotConnected)
                     personsListApp = JWSchedulerDataObject.PersonsListApp.Where(x => !x.IsAppConnected && x.DelegateID == 0).ToList();
-                else if (SelectedAppPersonsFilter == (int)AppPersonsFilters.NotLatestApp)
+                else if (SelectedAppPersonsFilter == (int)AppPersonsFilter.OldAppVersion)
                     personsListApp = JWSchedulerDataObject.PersonsListApp.Where(x => x.DelegateID == 0 && x.AppVersion != JWSchedulerDataObject.Settings.LatestAppVersion).ToList();
-                else if (SelectedAppPersonsFilter == (int)AppPersonsFilters.HasDelegate)
+                else if (SelectedAppPersonsFilter == (int)AppPersonsFilter.Delegated)
                     personsListApp = JWSchedulerDataObject.PersonsListApp.Where(x => x.DelegateID != 0).ToList();
-                else if (SelectedAppPersonsFilter == (int)AppPersonsFilters.WaitingForContactDetails)
+                else if (SelectedAppPersonsFilter == (int)AppPersonsFilter.WaitingForResponse)
                     personsListApp = JWSchedulerDataObject.PersonsListApp.Where(x => x.CheckCIWaiting).ToList();
 
                 if (SelectedGroupIndex == 0)

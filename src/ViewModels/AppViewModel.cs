@@ -2,7 +2,7 @@ using CsvHelper.Configuration;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views;
 using JW_Scheduler.Views.AppViews;
 using JW_Scheduler.Views.OtherViews;
@@ -621,7 +621,7 @@ namespace JW_Scheduler.ViewModels
 
         private bool CanEnableAppExecute()
         {
-            return JWSchedulerDataObject.Congregation.ID!.IsCongregationIDValid() && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.Inactive && JWSchedulerDataObject.UserAccess.NWPublisherAppAccess == ViewAccessTypes.Edit;
+            return JWSchedulerDataObject.Congregation.ID!.IsCongregationIDValid() && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ProgramNotActivated && JWSchedulerDataObject.UserAccess.NWPublisherAppAccess == ViewAccessTypes.Edit;
         }
 
         private async void EnableAppExecuteAsync()
@@ -794,7 +794,7 @@ namespace JW_Scheduler.ViewModels
 
         private bool CanOpenAppLogsExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramStatuses.Inactive && JWSchedulerDataObject.UserAccess.NWPublisherAppAccess == ViewAccessTypes.Edit;
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ProgramNotActivated && JWSchedulerDataObject.UserAccess.NWPublisherAppAccess == ViewAccessTypes.Edit;
         }
 
         private async void OpenAppLogsExecuteAsync()
@@ -1211,7 +1211,7 @@ namespace JW_Scheduler.ViewModels
 
         private bool CanChangePINExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramStatuses.Inactive && JWSchedulerDataObject.UserAccess.NWPublisherAppAccess == ViewAccessTypes.Edit;
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ProgramNotActivated && JWSchedulerDataObject.UserAccess.NWPublisherAppAccess == ViewAccessTypes.Edit;
         }
 
         private async void ChangePINExecuteAsync()

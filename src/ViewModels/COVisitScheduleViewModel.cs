@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows.Input;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
 
@@ -335,7 +335,7 @@ namespace JW_Scheduler.ViewModels
         {
             SelectedCOEvent = JWSchedulerDataObject.CongregationEvents.FirstOrDefault(x =>
                 x.StartDate.HasValue &&
-                x.StartDate.Value.Date >= DateTime.Now.AddDays(-7).Date && x.Type == CongregationEventType.COVisit &&
+                x.StartDate.Value.Date >= DateTime.Now.AddDays(-7).Date && x.Type == EventTypes.CircuitOverseer &&
                 x.LanguageGroupID == SelectedLanguageGroup?.ID);
             // The grid is refreshed before the selection is cleared. Clearing then runs the
             // SelectedActivity setter, which refreshes once more with no activity selected.

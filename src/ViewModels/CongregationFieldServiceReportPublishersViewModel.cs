@@ -1,8 +1,7 @@
 using CsvHelper;
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Models;
-using JW_Scheduler.Support_Classes;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
 using Microsoft.Win32;

@@ -1,5 +1,5 @@
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.CongregationViews;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
@@ -863,7 +863,7 @@ namespace JW_Scheduler.ViewModels
         {
             // New groups can be created only after the program has initialised and only by a user
             // with edit access to congregation groups.
-            return JWSchedulerDataObject.ProgramStatus != ProgramStates.Uninitilized && JWSchedulerDataObject.UserAccess.CongregationGroupsAccess == ViewAccessTypes.Edit; // Based on program status and user access
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Undefined && JWSchedulerDataObject.UserAccess.CongregationGroupsAccess == ViewAccessTypes.Edit; // Based on program status and user access
         }
         private void NewGroupOrFamilyExecute() // When button is pressed
         {
@@ -906,7 +906,7 @@ namespace JW_Scheduler.ViewModels
         {
             // The default field service group (ID 0) and the default family (ID -1) can never be
             // deleted. Other groups can always be deleted when the user has edit access.
-            return JWSchedulerDataObject.ProgramStatus != ProgramStates.Uninitilized && JWSchedulerDataObject.UserAccess.CongregationGroupsAccess == ViewAccessTypes.Edit
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Undefined && JWSchedulerDataObject.UserAccess.CongregationGroupsAccess == ViewAccessTypes.Edit
                 && ((SelectedGroupTypeIndex == 0 && SelectedFieldServiceGroup != null && SelectedFieldServiceGroup.ID != 0)
                     || (SelectedGroupTypeIndex == 1 && SelectedOtherGroup != null)
                     || (SelectedGroupTypeIndex == 2 && SelectedFamily != null && SelectedFamily.ID != -1));
@@ -969,7 +969,7 @@ namespace JW_Scheduler.ViewModels
         private bool CanOpenLanguageGroupInformationExecute()
         {
             // The information view needs a selected other group whose ID is not 0.
-            return JWSchedulerDataObject.ProgramStatus != ProgramStates.Uninitilized && SelectedOtherGroup != null && SelectedOtherGroup.ID != 0;
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Undefined && SelectedOtherGroup != null && SelectedOtherGroup.ID != 0;
         }
         private void OpenLanguageGroupInformationExecute()
         {

@@ -2,7 +2,7 @@ using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
 using Newtonsoft.Json;

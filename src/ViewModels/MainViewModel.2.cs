@@ -1,8 +1,6 @@
-using JW_Scheduler.Helper_Objects;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.Models.Talks;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using System.Windows;
 using System.Windows.Input;
@@ -14,6 +12,104 @@ namespace JW_Scheduler.ViewModels
         #region O Command Properties
 
         #region Congregation - Crong
+        public ICommand SelectCongregationView => new RelayCommand(SelectCongregationViewExecute, CanSelectCongregationViewExecute);
+        /// <summary>
+        /// The guard of the congregation screens below: a view must be showing that is neither the
+        /// welcome nor the getting-started screen, and the congregation ID must be valid.
+        /// </summary>
+        private bool CanSelectCongregationViewExecute()
+        {
+            if (SelectedViewModel != null && SelectedViewModel != WelcomeViewModel && SelectedViewModel != GettingStartedViewModel)
+            {
+                return HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID);
+            }
+            return false;
+        }
+        private void SelectCongregationViewExecute()
+        {
+            MainHeading = JWSchedulerDataObject.ProgramUI.Congregation;
+            SelectedViewModel = CongregationViewModel;
+            SelectedMainView = MainViews.CongregationView;
+        }
+
+        public ICommand SelectCongregationSharingView => new RelayCommand(SelectCongregationSharingViewExecute, CanSelectCongregationViewExecute);
+        private void SelectCongregationSharingViewExecute()
+        {
+            MainHeading = JWSchedulerDataObject.ProgramUI.CongregationSharing;
+            SelectedViewModel = CongregationSharingViewModel;
+            SelectedMainView = MainViews.CongregationView;
+        }
+
+        public ICommand SelectInformationBoardView => new RelayCommand(SelectInformationBoardViewExecute, CanSelectCongregationViewExecute);
+        private void SelectInformationBoardViewExecute()
+        {
+            MainHeading = JWSchedulerDataObject.ProgramUI.InformationBoard;
+            SelectedViewModel = InformationBoardViewModel;
+            SelectedMainView = MainViews.CongregationView;
+        }
+
+        public ICommand SelectCongregationEventsView => new RelayCommand(SelectCongregationEventsViewExecute, CanSelectCongregationViewExecute);
+        private void SelectCongregationEventsViewExecute()
+        {
+            MainHeading = JWSchedulerDataObject.ProgramUI.Events;
+            SelectedViewModel = CongregationEventsViewModel;
+            SelectedMainView = MainViews.CongregationView;
+        }
+
+        public ICommand SelectGroupsAndFamiliesView => new RelayCommand(SelectGroupsAndFamiliesViewExecute, CanSelectCongregationViewExecute);
+        private void SelectGroupsAndFamiliesViewExecute()
+        {
+            MainHeading = JWSchedulerDataObject.ProgramUI.GroupsAndFamilies;
+            SelectedViewModel = GroupsAndFamiliesViewModel;
+            SelectedMainView = MainViews.CongregationView;
+        }
+
+        public ICommand SelectCongregationFieldServiceReportView => new RelayCommand(SelectCongregationFieldServiceReportViewExecute, CanSelectCongregationViewExecute);
+        /// <summary>
+        /// This restores the last field service report pane. Every value other than JWorg and
+        /// Publishers opens the congregation pane.
+        /// </summary>
+        private void SelectCongregationFieldServiceReportViewExecute()
+        {
+            MainHeading = JWSchedulerDataObject.ProgramUI.FieldServiceReports;
+
+            switch (SelectedCongregationFieldServiceReportView)
+            {
+                case CongregationFieldServiceReportViews.JWorg:
+                    SelectedCongregationFieldServiceReportViewModel = CongregationFieldServiceReportJWorgViewModel;
+                    break;
+                case CongregationFieldServiceReportViews.Publishers:
+                    SelectedCongregationFieldServiceReportViewModel = CongregationFieldServiceReportPublishersViewModel;
+                    break;
+                default:
+                    SelectedCongregationFieldServiceReportViewModel = CongregationFieldServiceReportCongregationViewModel;
+                    break;
+            }
+            SelectedViewModel = CongregationFieldServiceReportViewModel;
+            SelectedMainView = MainViews.CongregationView;
+        }
+
+        public ICommand SelectCongregationFieldServiceReportCongregationView => new RelayCommand(SelectCongregationFieldServiceReportCongregationViewExecute, CanSelectCongregationViewExecute);
+        private void SelectCongregationFieldServiceReportCongregationViewExecute()
+        {
+            SelectedCongregationFieldServiceReportViewModel = CongregationFieldServiceReportCongregationViewModel;
+            SelectedCongregationFieldServiceReportView = CongregationFieldServiceReportViews.Congregation;
+        }
+
+        public ICommand SelectCongregationFieldServiceReportJWorgView => new RelayCommand(SelectCongregationFieldServiceReportJWorgViewExecute, CanSelectCongregationViewExecute);
+        private void SelectCongregationFieldServiceReportJWorgViewExecute()
+        {
+            SelectedCongregationFieldServiceReportViewModel = CongregationFieldServiceReportJWorgViewModel;
+            SelectedCongregationFieldServiceReportView = CongregationFieldServiceReportViews.JWorg;
+        }
+
+        public ICommand SelectCongregationFieldServiceReportPublishersView => new RelayCommand(SelectCongregationFieldServiceReportPublishersViewExecute, CanSelectCongregationViewExecute);
+        private void SelectCongregationFieldServiceReportPublishersViewExecute()
+        {
+            SelectedCongregationFieldServiceReportViewModel = CongregationFieldServiceReportPublishersViewModel;
+            SelectedCongregationFieldServiceReportView = CongregationFieldServiceReportViews.Publishers;
+        }
+
         /// <summary>
         /// Every read of this property builds a new RelayCommand. A binding normally reads it once,
         /// so each bound control holds its own instance. The same is true of every command property

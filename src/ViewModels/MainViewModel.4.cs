@@ -3,7 +3,7 @@ using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.Properties;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.ViewModels.CongregationViewModels;
 using JW_Scheduler.ViewModels.Printing;
 using JW_Scheduler.Views.Assignments;

@@ -3,7 +3,7 @@ using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.MeViews;
 using JW_Scheduler.Views.OtherViews;
 using JW_Scheduler.Views.PrintingViews;
@@ -398,9 +398,18 @@ namespace JW_Scheduler.ViewModels
             PublicSpeakerSharingCongregationsViewModel = new PublicSpeakerSharingCongregationsViewModel(JWSchedulerDataObject);
             CongregationResponsibilitiesViewModel = new CongregationResponsibilitiesViewModel(JWSchedulerDataObject);
             TerritoriesViewModel = new TerritoriesViewModel(JWSchedulerDataObject);
+            TerritoryInformationViewModel = new TerritoryInformationViewModel();
+            TerritoryAssignmentRecordsViewModel = new TerritoryAssignmentRecordsViewModel();
+            TerritoryMapViewModel = new TerritoryMapViewModel();
             LiteratureViewModel = new LiteratureViewModel(JWSchedulerDataObject);
+            LiteratureRequestsViewModel = new LiteratureRequestsViewModel();
+            LiteratureItemsViewModel = new LiteratureItemsViewModel();
 
             PersonsViewModel = new PersonsViewModel(JWSchedulerDataObject);
+            PersonsInformationViewModel = new PersonsInformationViewModel();
+            PersonsSpiritualViewModel = new PersonsSpiritualViewModel();
+            PersonsAssignViewModel = new PersonsAssignViewModel();
+            PersonsPublisherRecordViewModel = new PersonsPublisherRecordViewModel();
             ScheduleViewModel = new ScheduleViewModel(JWSchedulerDataObject);
             CLMViewModel = new CLMViewModel(JWSchedulerDataObject);
             PublicTalkIncomingScheduleViewModel = new PublicTalkIncomingScheduleViewModel(JWSchedulerDataObject);
@@ -412,6 +421,8 @@ namespace JW_Scheduler.ViewModels
             GardenCareViewModel = new GardenCareViewModel(JWSchedulerDataObject);
             FieldServiceScheduleViewModel = new FieldServiceScheduleViewModel(JWSchedulerDataObject);
             PublicWitnessingViewModel = new PublicWitnessingViewModel(JWSchedulerDataObject);
+            PublicWitnessingScheduleViewModel = new PublicWitnessingScheduleViewModel();
+            PublicWitnessingCartsViewModel = new PublicWitnessingCartsViewModel();
             COVisitScheduleViewModel = new COVisitScheduleViewModel(JWSchedulerDataObject);
 
             PrintingViewModel = new PrintingViewModel(JWSchedulerDataObject);

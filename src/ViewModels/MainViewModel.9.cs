@@ -1,12 +1,8 @@
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
-using JW_Scheduler.IO_Operations;
-using JW_Scheduler.IO_Operations.Backup;
-using JW_Scheduler.IO_Operations.Other;
 using JW_Scheduler.Models;
-using JW_Scheduler.Server;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.ViewModels.Assignment;
 using JW_Scheduler.Views.AppViews;
 using JW_Scheduler.Views.CongregationViews;

@@ -1,8 +1,9 @@
 using CsvHelper;
 using CsvHelper.Configuration;
 using Ionic.Zip;
-using JW_Scheduler.Functions;
-using JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.DataConnection;
+using JW_Scheduler.Models;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.ViewModels.CongregationViewModels;
 using JW_Scheduler.ViewModels.MeViewModels;
 using JW_Scheduler.ViewModels.Printing;
@@ -12,6 +13,8 @@ using Newtonsoft.Json;
 using Spire.Doc;
 using Spire.Doc.Fields;
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.IO;
 using System.IO.Compression;
@@ -40,7 +43,323 @@ namespace JW_Scheduler.ViewModels
                 RestoreFieldServiceSchedules || RestorePublicWitnessing || RestoreCOVisitSchedules || RestoreEmailTemplates;
         }
 
+        #region Fields
+        private readonly FileReader FileReader;
+        private readonly FileWriter FileWriter;
+        private readonly PropertyChangedEventHandler _newEmailChangedEventHandler;
+        // Set once by the constructor; MainWindow_LoadedAsync runs its start-up steps only when the
+        // program data and the congregation's data loaded.
+        private readonly bool loadedSuccesfully;
+
+        private WelcomeViewModel _welcomeViewModel;
+        private ErrorLoadingViewModel _errorLoadingViewModel;
+        private GettingStartedViewModel _gettingStartedViewModel;
+        private CongregationViewModel _congregationViewModel;
+        private CongregationSharingViewModel _congregationSharingViewModel;
+        private InformationBoardViewModel _InformationBoardViewModel;
+        private CongregationEventsViewModel _congregationEventsViewModel;
+        private GroupsAndFamiliesViewModel _groupsAndFamiliesViewModel;
+        private CircuitsLocationsAndAreasViewModel _circuitsLocationsAndAreasViewModel;
+        private PublicSpeakersViewModel _publicSpeakersViewModel;
+        private PublicSpeakerSharingViewModel _publicSpeakerSharingViewModel;
+        private PublicSpeakerSharingRequestsSentViewModel _publicSpeakerSharingRequestsSentViewModel;
+        private PublicSpeakerSharingRequestsReceivedViewModel _publicSpeakerSharingRequestsReceivedViewModel;
+        private PublicSpeakerSharingCongregationsViewModel _publicSpeakerSharingCongregationsViewModel;
+        private CongregationMeetingAttendanceViewModel _congregationMeetingAttendanceViewModel;
+        private CongregationFieldServiceReportViewModel _congregationFieldServiceReportViewModel;
+        private CongregationFieldServiceReportCongregationViewModel _congregationFieldServiceReportCongregationViewModel;
+        private CongregationFieldServiceReportJWorgViewModel _congregationFieldServiceReportJWorgViewModel;
+        private CongregationFieldServiceReportPublishersViewModel _congregationFieldServiceReportPublishersViewModel;
+        private CongregationResponsibilitiesViewModel _congregationAssignmentsViewModel;
+        private TerritoriesViewModel _territoriesViewModel;
+        private TerritoryInformationViewModel _territoryInformationViewModel;
+        private TerritoryAssignmentRecordsViewModel _territoryAssignmentRecordsViewModel;
+        private TerritoryMapViewModel _territoryMapViewModel;
+        private LiteratureViewModel _literatureViewModel;
+        private LiteratureRequestsViewModel _literatureRequestsViewModel;
+        private LiteratureItemsViewModel _literatureItemsViewModel;
+        private PersonsViewModel _personsViewModel;
+        private PersonsInformationViewModel _personsInformationViewModel;
+        private PersonsSpiritualViewModel _personsSpiritualViewModel;
+        private PersonsAssignViewModel _personsAssignViewModel;
+        private PersonsPublisherRecordViewModel _personsPublisherRecordViewModel;
+        private ScheduleViewModel _scheduleViewModel;
+        private CLMViewModel _cLMViewModel;
+        private PublicTalkIncomingScheduleViewModel _publicTalkIncomingScheduleViewModel;
+        private PublicTalkOutgoingScheduleViewModel _publicTalkOutgoingScheduleViewModel;
+        private PublicTalksCombinedViewModel _publicTalksCombinedViewModel;
+        private DutiesScheduleViewModel _dutiesScheduleViewModel;
+        private CleaningScheduleViewModel _cleaningScheduleViewModel;
+        private MaintenanceViewModel _maintenanceViewModel;
+        private GardenCareViewModel _gardenCareViewModel;
+        private FieldServiceScheduleViewModel _fieldServiceScheduleViewModel;
+        private PublicWitnessingViewModel _publicWitnessingViewModel;
+        private PublicWitnessingScheduleViewModel _publicWitnessingScheduleViewModel;
+        private PublicWitnessingCartsViewModel _publicWitnessingCartsViewModel;
+        private COVisitScheduleViewModel _cOVisitScheduleViewModel;
+        private PrintingViewModel _printingViewModel;
+        private SaveAndPrintViewModel _saveAndPrintViewModel;
+        private EmailViewModel _emailViewModel;
+        private AppViewModel _appViewModel;
+        private AppPersonsViewModel _appPersonsViewModel;
+        private AppSendDataViewModel _appSendDataViewModel;
+        private HelpViewModel _helpViewModel;
+        private MeViewModel _meViewModel;
+        private TasksViewModel _tasksViewModel;
+        private RegistrationViewModel _registrationViewModel;
+        private SettingsViewModel _settingsViewModel;
+        private UpdatesViewModel _updatesViewModel;
+        private UpdateAvailableViewModel _updateAvailableViewModel;
+
+        private object selectedViewModel;
+        private MainViews _selectedMainView;
+        private object _selectedCongregationFieldServiceReportViewModel;
+        private object _selectedPublicSpeakerSharingViewModel;
+        private object _selectedTerritoriesViewModel;
+        private object _selectedLiteratureViewModel;
+        private object _selectedPersonsViewModel;
+        private object _selectedPublicWitnessingViewModel;
+        private CongregationFieldServiceReportViews _selectedCongregationFieldServiceReportView;
+        private PublicSpeakerViews _selectedPublicSpeakerSharingView;
+        private TerritoriesViews _selectedTerritoriesView;
+        private LiteratureViews _selectedLiteratureView;
+        private PersonsViews _selectedPersonsView;
+        private PublicWitnessingViews _selectedPublicWitnessingView;
+
+        private string _mainHeading = "";
+        private string _gettingStartedMessage = "";
+        private string _password = "";
+        private bool _isProcessingQuickStep;
+        private bool _isProcessingOpenCongregation;
+        private bool _updating;
+        private Month _quickStepSelectedMonth;
+        private Month _quickStepSelectedStartMonth;
+        private Month _quickStepSelectedEndMonth;
+        #endregion Fields
+
+        /// <summary>
+        /// Builds the shared data object and loads the program data and then the congregation's
+        /// data. When both load, every screen's view model is created and the connectors are
+        /// started; otherwise the error loading screen is shown. The main window must already be
+        /// Application.Current.MainWindow, because its Loaded event is hooked here (its Closing
+        /// handler calls CloseProgram).
+        /// </summary>
+        public MainViewModel()
+        {
+            JWSchedulerDataObject = new JWSchedulerDataObject();
+            FileReader = new FileReader(JWSchedulerDataObject);
+            FileWriter = new FileWriter(JWSchedulerDataObject);
+            _newEmailChangedEventHandler = new PropertyChangedEventHandler(EmailChanged);
+
+            var (success, error) = JWSchedulerDataObject.LoadProgramData();
+            if (success)
+                (success, error) = JWSchedulerDataObject.LoadMyData();
+            loadedSuccesfully = success;
+
+            if (loadedSuccesfully)
+            {
+                JWSchedulerDataObject.LoadConnections();
+                UpdateConnector = new UpdateConnector(JWSchedulerDataObject);
+                UpdateConnector.PropertyChanged += UpdateConnectorChanged;
+                JWSchedulerDataObject.SharingConnector.PropertyChanged += SharingStatusChanged;
+
+                CreateViewModels();
+            }
+            else
+            {
+                LogWriter.WriteLog("======> MainViewModel - Loading Error: " + error);
+                ErrorLoadingViewModel = new ErrorLoadingViewModel();
+                SelectedViewModel = ErrorLoadingViewModel;
+            }
+
+            Application.Current.MainWindow.Loaded += MainWindow_LoadedAsync;
+        }
+
         #region Properties
+        public JWSchedulerDataObject JWSchedulerDataObject { get; }
+
+        public UpdateConnector UpdateConnector { get; }
+
+        public string MainHeading
+        {
+            get { return _mainHeading; }
+            set
+            {
+                if (_mainHeading != value)
+                {
+                    _mainHeading = value;
+                    RaisePropertyChanged("MainHeading");
+                }
+            }
+        }
+
+        public bool IsProcessingQuickStep
+        {
+            get { return _isProcessingQuickStep; }
+            set
+            {
+                if (_isProcessingQuickStep != value)
+                {
+                    _isProcessingQuickStep = value;
+                    RaisePropertyChanged("IsProcessingQuickStep");
+                }
+            }
+        }
+
+        public bool IsProcessingOpenCongregation
+        {
+            get { return _isProcessingOpenCongregation; }
+            set
+            {
+                if (_isProcessingOpenCongregation != value)
+                {
+                    _isProcessingOpenCongregation = value;
+                    RaisePropertyChanged("IsProcessingOpenCongregation");
+                }
+            }
+        }
+
+        public bool Updating
+        {
+            get { return _updating; }
+            set
+            {
+                if (_updating != value)
+                {
+                    _updating = value;
+                    RaisePropertyChanged("Updating");
+                }
+            }
+        }
+
+        //used by the Welcome view
+        public string FirstName { get; set; } = "";
+        public string Email { get; set; } = "";
+
+        public string GettingStartedMessage
+        {
+            get { return _gettingStartedMessage; }
+            set
+            {
+                if (_gettingStartedMessage != value)
+                {
+                    _gettingStartedMessage = value;
+                    RaisePropertyChanged("GettingStartedMessage");
+                }
+            }
+        }
+
+        public string Password
+        {
+            get { return _password; }
+            set
+            {
+                if (_password != value)
+                {
+                    _password = value;
+                    RaisePropertyChanged("Password");
+                }
+            }
+        }
+
+        //used by the Congregation Delete view
+        public bool AlsoDeleteFromSharing { get; set; }
+        public bool AlsoDisableApp { get; set; }
+
+        //used by the Beta Version Testing views
+        public string BetaProblemsFoundText { get; set; } = "";
+        public string BetaCommentsText { get; set; } = "";
+        public ObservableCollection<EmailAttachment> EmailAttachments { get; } = new ObservableCollection<EmailAttachment>();
+        public EmailAttachment SelectedEmailAttachment { get; set; }
+        public string AttachmentsText => string.Join(", ", EmailAttachments.Select(x => x.Name));
+
+        //used by the Quick Step Options view
+        public QuickStepOptions QuickStepOption { get; set; }
+        public ObservableCollection<Month> QuickStepMonthsList { get; } = new ObservableCollection<Month>();
+        public ObservableCollection<Week> QuickStepWeeks { get; } = new ObservableCollection<Week>();
+
+        /// <summary>
+        /// Choosing a month lists that month's meeting weeks in QuickStepWeeks.
+        /// </summary>
+        public Month QuickStepSelectedMonth
+        {
+            get { return _quickStepSelectedMonth; }
+            set
+            {
+                if (_quickStepSelectedMonth != value)
+                {
+                    _quickStepSelectedMonth = value;
+                    RaisePropertyChanged("QuickStepSelectedMonth");
+                    SetQuickStepWeeks();
+                }
+            }
+        }
+
+        public Month QuickStepSelectedStartMonth
+        {
+            get { return _quickStepSelectedStartMonth; }
+            set
+            {
+                if (_quickStepSelectedStartMonth != value)
+                {
+                    _quickStepSelectedStartMonth = value;
+                    RaisePropertyChanged("QuickStepSelectedStartMonth");
+                }
+            }
+        }
+
+        public Month QuickStepSelectedEndMonth
+        {
+            get { return _quickStepSelectedEndMonth; }
+            set
+            {
+                if (_quickStepSelectedEndMonth != value)
+                {
+                    _quickStepSelectedEndMonth = value;
+                    RaisePropertyChanged("QuickStepSelectedEndMonth");
+                }
+            }
+        }
+
+        public ReportFileFormats QuickStepSelectedReportFileFormat { get; set; }
+        public int QuickStepSelectedQuickStepCLMReminderType { get; set; }
+        public int QuickStepSelectedPublicTalkEmailType { get; set; }
+        public bool QuickStepCopyPublicTalkCoordinator { get; set; }
+        public bool QuickStepEmergencyContactListCondensed { get; set; }
+
+        //used by the Restore Data view
+        public bool RestoreEverything { get; set; }
+        public bool RestoreCongregationData { get; set; }
+        public bool RestoreAnnouncements { get; set; }
+        public bool RestoreDocuments { get; set; }
+        public bool RestoreEvents { get; set; }
+        public bool RestoreFSR { get; set; }
+        public bool RestoreFieldServiceGroups { get; set; }
+        public bool RestoreOtherGroups { get; set; }
+        public bool RestoreCircuits { get; set; }
+        public bool RestoreLocations { get; set; }
+        public bool RestoreNeighborCongregationsAndSpeakers { get; set; }
+        public bool RestorePublicSpeakerRequests { get; set; }
+        public bool RestoreMeetingAttendanceRecords { get; set; }
+        public bool RestoreTerritories { get; set; }
+        public bool RestoreTerritoryAssignmentRecords { get; set; }
+        public bool RestoreLiterature { get; set; }
+        public bool RestorePersons { get; set; }
+        public bool RestorePublisherReports { get; set; }
+        public int RestorePublisherReportsYear { get; set; }
+        public int RestorePublisherReportsMonth { get; set; }
+        public List<string> RestorePublisherReportsYears { get; set; } = new List<string>();
+        public bool RestoreFamilies { get; set; }
+        public bool RestoreCLMAssignments { get; set; }
+        public bool RestorePublicTalks { get; set; }
+        public bool RestoreOtherAssignments { get; set; }
+        public bool RestoreDuties { get; set; }
+        public bool RestoreMaintenance { get; set; }
+        public bool RestoreFieldServiceSchedules { get; set; }
+        public bool RestorePublicWitnessing { get; set; }
+        public bool RestoreCOVisitSchedules { get; set; }
+        public bool RestoreEmailTemplates { get; set; }
+
         public WelcomeViewModel WelcomeViewModel
         {
             get { return _welcomeViewModel; }
@@ -1018,411 +1337,6 @@ namespace JW_Scheduler.ViewModels
         #endregion Properties
 
 
-        //AUTOMATICALLY SAVE WHEN CLOSING THE WINDOW
-        /// <summary>
-        /// This will get executed when the user closes the window, saving the current state before shutting down.
-        /// </summary>
-        private async void MainWindow_Closing(object sender, CancelEventArgs e)
-        {
-            // make sure anything in a textbox has been saved
-            Keyboard.ClearFocus();
-
-            #region REMOVE SHARED CONGREGATION FROM FIRESTORE
-
-            // Shared data is withdrawn from Firestore on close only when this copy is not flagged
-            // as running on two computers; with that flag set the shared record stays in place for
-            // the other machine.
-            if (JWSchedulerDataObject.Congregation.ShareData && !JWSchedulerDataObject.GlobalProperty.RunningOnTwoComputers)
-                await CongregationDataFunction.RemoveUnsharedCongregation();
-
-            #endregion
-
-            #region SAVE CONFIGURATION
-
-            JWSchedulerDataObject.GlobalProperty.SaveWindowPosition = SaveWindowPosition;
-            JWSchedulerDataObject.GlobalProperty.WindowPositionLeft = Convert.ToInt32(System.Windows.Application.Current.MainWindow.Left);
-            JWSchedulerDataObject.GlobalProperty.WindowPositionTop = Convert.ToInt32(System.Windows.Application.Current.MainWindow.Top);
-
-            JWSchedulerDataObject.GlobalProperty.ApplyCurrentWeekSelectedDate = ApplyCurrentWeekSelectedDate;
-            JWSchedulerDataObject.GlobalProperty.ActivateAutomaticSwitchToNewWeek = ActivateAutomaticSwitchToNewWeek;
-            JWSchedulerDataObject.GlobalProperty.ActivateAutomaticSwitchToNewWeekPublicTalks = ActivateAutomaticSwitchToNewWeekPublicTalks;
-            JWSchedulerDataObject.GlobalProperty.ActivateAutomaticSwitchToNewWeekDutiesMeeting = ActivateAutomaticSwitchToNewWeekDutiesMeeting;
-            JWSchedulerDataObject.GlobalProperty.ActivateAutomaticSwitchToNewWeekFieldService = ActivateAutomaticSwitchToNewWeekFieldService;
-            JWSchedulerDataObject.GlobalProperty.ActivateAutomaticSwitchToNewWeekPublicWitnessing = ActivateAutomaticSwitchToNewWeekPublicWitnessing;
-            JWSchedulerDataObject.GlobalProperty.ActivateAutomaticSwitchToNewMonthFieldService = ActivateAutomaticSwitchToNewMonthFieldService;
-
-            // Each block below follows the same rule. On a Saturday, a selection still on week 0
-            // stores 1, and it moves to week 1 if the current-week radio button is checked. On
-            // other days the stored value is 2 when that radio button is checked and 1 otherwise.
-            // On a Saturday, a selection on any week other than week 0 leaves the stored value
-            // unchanged.
-            if (SelectedSchedule[0] != null)
-            {
-                //If Saturday and next week radio button is selected, must select next week with Saturday
-                if (System.DateTime.Today.Date.DayOfWeek.ToString() == "Saturday")
-                {
-                    // Week 0 is compared by its Week text, so the match depends on
-                    // ScheduleWeeksText producing the same string as the one held in the
-                    // selection.
-                    if (SelectedSchedule[0].Week == ScheduleFunction.ScheduleWeeksText(0).Week)
-                    {
-                        JWSchedulerDataObject.GlobalProperty.CurrentWeekSelectedDate = 1;
-                        if (CurrentWeekSelectedDate.IsChecked == true)
-                        {
-                            // Blanking the cached week text makes the next load treat the
-                            // current-week schedule as not yet loaded, so its values are rebuilt
-                            // for the new week.
-                            SelectedSchedule[0] = ScheduleFunction.ScheduleWeeksText(1);
-                            // Used to reset the values in this week's schedule
-                            ScheduleData.CurrentWeek.WeeklySchedule.Week = "";
-                        }
-                        else
-                        {
-                            SelectedSchedule[0] = ScheduleFunction.ScheduleWeeksText(0);
-                        }
-                    }
-
-                }
-                else
-                {
-
-                    if (CurrentWeekSelectedDate.IsChecked == true)
-                        JWSchedulerDataObject.GlobalProperty.CurrentWeekSelectedDate = 2;
-                    else
-                        JWSchedulerDataObject.GlobalProperty.CurrentWeekSelectedDate = 1; ;
-                }
-            }
-
-            if (SelectedScheduleForPublicTalks[0] != null)
-            {
-                //If Saturday and next week radio button is selected and the Saturday, must select next week with Saturday
-                if (System.DateTime.Today.Date.DayOfWeek.ToString() == "Saturday")
-                {
-                    if (SelectedScheduleForPublicTalks[0].Week == ScheduleFunction.ScheduleWeeksText(0).Week)
-                    {
-                        JWSchedulerDataObject.GlobalProperty.CurrentWeekSelectedDatePublicTalks = 1;
-                        if (CurrentWeekSelectedDatePublicTalk.IsChecked == true)
-                        {
-                            SelectedScheduleForPublicTalks[0] = ScheduleFunction.ScheduleWeeksText(1);
-                            // Used to reset the values in this week's schedule for Public Talks
-                            Public_Talk.CurrentWeek.PublicTalkSchedule.Week = "";
-                        }
-                        else
-                        {
-                            SelectedScheduleForPublicTalks[0] = ScheduleFunction.ScheduleWeeksText(0);
-                        }
-                    }
-
-                }
-                else
-                {
-
-                    if (CurrentWeekSelectedDatePublicTalk.IsChecked == true)
-                        JWSchedulerDataObject.GlobalProperty.CurrentWeekSelectedDatePublicTalks = 2;
-                    else
-                        JWSchedulerDataObject.GlobalProperty.CurrentWeekSelectedDatePublicTalks = 1; ;
-                }
-            }
-
-            if (SelectedScheduleForOtherMeetings[0] != null)
-            {
-                //If Saturday and next month radio button is selected and the Saturday, must select next month with Saturday
-                if (System.DateTime.Today.Date.DayOfWeek.ToString() == "Saturday")
-                {
-                    if (SelectedScheduleForOtherMeetings[0].Week == ScheduleFunction.ScheduleWeeksText(0).Week)
-                    {
-                        JWSchedulerDataObject.GlobalProperty.CurrentWeekSelectedDateOtherMeetings = 1;
-                        if (CurrentWeekSelectedDateOtherMeeting.IsChecked == true)
-                        {
-                            SelectedScheduleForOtherMeetings[0] = ScheduleFunction.ScheduleWeeksText(1);
-                            // Used to reset the values in this Month's schedule for Duties
-                            Duty.CurrentWeek.DutySchedule.Week = "";
-                        }
-                        else
-                        {
-                            SelectedScheduleForOtherMeetings[0] = ScheduleFunction.ScheduleWeeksText(0);
-                        }
-                    }
-
-                }
-                else
-                {
-
-                    if (CurrentWeekSelectedDateOtherMeeting.IsChecked == true)
-                        JWSchedulerDataObject.GlobalProperty.CurrentWeekSelectedDateOtherMeetings = 2;
-                    else
-                        JWSchedulerDataObject.GlobalProperty.CurrentWeekSelectedDateOtherMeetings = 1; ;
-                }
-            }
-
-            if (SelectedScheduleForMonthFieldService[0] != null)
-            {
-                //If Saturday and next month radio button is selected and the Saturday, must select next month with Saturday
-                if (System.DateTime.Today.Date.DayOfWeek.ToString() == "Saturday")
-                {
-                    // Field service runs by month, so this block compares against
-                    // ScheduleMonthsText rather than the week text, but it keeps the same 1/2
-                    // storage rule.
-                    if (SelectedScheduleForMonthFieldService[0].Week == ScheduleFunction.ScheduleMonthsText(0).Week)
-                    {
-                        JWSchedulerDataObject.GlobalProperty.CurrentWeekSelectedDateMonthFieldService = 1;
-                        if (CurrentWeekSelectedDateMonthFieldService.IsChecked == true)
-                        {
-                            SelectedScheduleForMonthFieldService[0] = ScheduleFunction.ScheduleMonthsText(1);
-                            // Used to reset the values in this Month's schedule for FieldService
-                            FieldServiceSchedule.CurrentWeek.CurrentMonth.Month = "";
-                        }
-                        else
-                        {
-                            SelectedScheduleForMonthFieldService[0] = ScheduleFunction.ScheduleMonthsText(0);
-                        }
-                    }
-
-                }
-                else
-                {
-
-                    if (CurrentWeekSelectedDateMonthFieldService.IsChecked == true)
-                        JWSchedulerDataObject.GlobalProperty.CurrentWeekSelectedDateMonthFieldService = 2;
-                    else
-                        JWSchedulerDataObject.GlobalProperty.CurrentWeekSelectedDateMonthFieldService = 1;
-                }
-            }
-
-            if (SelectedScheduleForPublicWitnessing[0] != null)
-            {
-                //If Saturday and next week radio button is selected and the Saturday, must select next week with Saturday
-                if (System.DateTime.Today.Date.DayOfWeek.ToString() == "Saturday")
-                {
-                    if (SelectedScheduleForPublicWitnessing[0].Week == ScheduleFunction.ScheduleWeeksText(0).Week)
-                    {
-                        JWSchedulerDataObject.GlobalProperty.CurrentWeekSelectedDatePublicWitnessing = 1;
-                        if (CurrentWeekSelectedDatePublicWitnessing.IsChecked == true)
-                        {
-                            SelectedScheduleForPublicWitnessing[0] = ScheduleFunction.ScheduleWeeksText(1);
-                            // Used to reset the values in this week's schedule
-                            PublicWitnessingSchedule.CurrentWeek.WeeklySchedule.Week = "";
-                        }
-                        else
-                        {
-                            SelectedScheduleForPublicWitnessing[0] = ScheduleFunction.ScheduleWeeksText(0);
-                        }
-                    }
-
-                }
-                else
-                {
-
-                    if (CurrentWeekSelectedDatePublicWitnessing.IsChecked == true)
-                        JWSchedulerDataObject.GlobalProperty.CurrentWeekSelectedDatePublicWitnessing = 2;
-                    else
-                        JWSchedulerDataObject.GlobalProperty.CurrentWeekSelectedDatePublicWitnessing = 1;
-                }
-            }
-
-            #endregion
-
-            #region SAVE CONGREGATION
-
-            //save the congregation
-            if (IncludeAnnouncements && InformationBoard_MyGroupProvidedAnnouncementsSelected == false)
-            {
-                // Every write below goes into AvailableCongregations at SelectedCongregationIndex,
-                // so that index must be valid for the list when the window closes or the indexer
-                // throws.
-                JWSchedulerDataObject.AvailableCongregations[SelectedCongregationIndex].Congregation.Announcements = Announcements;
-            }
-
-            if (IncludeGroups)
-            {
-                JWSchedulerDataObject.AvailableCongregations[SelectedCongregationIndex].Congregation.AdditionalFSGroup = AdditionalFieldServiceGroup;
-                JWSchedulerDataObject.AvailableCongregations[SelectedCongregationIndex].Congregation.OtherGroup = OtherGroup;
-            }
-
-            if (IncludeDocuments)
-            {
-                JWSchedulerDataObject.AvailableCongregations[SelectedCongregationIndex].Congregation.Documents = Documents;
-            }
-
-            if (IncludeEvents)
-            {
-                JWSchedulerDataObject.AvailableCongregations[SelectedCongregationIndex].Congregation.Events = Events;
-            }
-
-            if (IncludeCircuits && Location_MyCongregationCircuitSelected == false)
-            {
-                JWSchedulerDataObject.AvailableCongregations[SelectedCongregationIndex].Congregation.CircuitVisits = CircuitVisits;
-            }
-
-            // Locations are saved when either locations or neighboring congregations are included,
-            // because neighboring congregations also rely on the location list.
-            if (IncludeLocations || IncludeNeighboringCongregations)
-            {
-                JWSchedulerDataObject.AvailableCongregations[SelectedCongregationIndex].Congregation.Locations = Locations;
-            }
-
-            if (IncludeLocations && Location_MyCongregationCircuitSelected == false)
-            {
-                JWSchedulerDataObject.AvailableCongregations[SelectedCongregationIndex].Congregation.Boundaries = Boundaries;
-            }
-
-            if (IncludeNeighboringCongregations && PublicSpeaker_MyNeighborCongregationsSelected == false)
-            {
-                JWSchedulerDataObject.AvailableCongregations[SelectedCongregationIndex].Congregation.NeighboringCongregations = NeighboringCongregations;
-            }
-
-            //called when the MainWindow is being closed (in MainViewModel.cs)
-            if (Helper.IsLiveCongregation())
-            {
-                SaveToExcel.SaveFieldServiceReportToExcel();
-
-                // used to delete all of the other reports in the collection
-                Helper.GetFieldServiceReportDataSource().LocalFieldServiceReports.LoadAllMonths();
-                Helper.GetFieldServiceReportDataSource().LocalFieldServiceReports.SaveToExcelQueryForCurrentMonth(Helper.GetFieldServiceReportDataSource().LocalFieldServiceReports);
-
-                if (IncludeMeetingAttendance && MeetingAttendance_MyCongregationSelected == true)
-                {
-                    Helper.GetMeetingAttendanceDataSource().LocalMeetingAttendanceRecords.SaveToExcel();
-                }
-
-                if (IncludePublicSpeakers && PublicSpeaker_MyCongregationSelected == true)
-                {
-                    Helper.GetSpeakersCongregationDataSource().LocalSpeakerCongregations.SaveToExcelQuery();
-                }
-
-                if (IncludeTerritories)
-                {
-                    Helper.GetTerritoryDataSource().LocalTerritories.SaveToExcel();
-                }
-
-                if (IncludeTerritoryRecords)
-                {
-                    Helper.GetTerritoryRecordDataSource().TerritoryRecords.SaveToExcel();
-                }
-
-                if (IncludeLiterature)
-                {
-                    Helper.GetLiteratureDataSource().Literature.SaveToExcelQuery();
-                    Helper.GetLiteratureDataSource().LocalLiteratureRequests.SaveToExcelQuery();
-                }
-
-            }
-            #endregion
-
-            #region GANGE LANGUAGE BACK TO THE ORIGINAL LANGUAGE
-
-            // A flag set for a session without internet means English was substituted for the
-            // session. The real language was kept in MetaLanguageID, so it is restored before
-            // saving and MetaLanguageID is reset to 0.
-            if (JWSchedulerDataObject.GlobalProperty.NoInternetConnectionLanguageEnglish)
-            {
-                JWSchedulerDataObject.GlobalProperty.NoInternetConnectionLanguageEnglish = false;
-
-                JWSchedulerDataObject.GlobalProperty.LanguageID = JWSchedulerDataObject.GlobalProperty.MetaLanguageID;
-                ProgramLanguageFunction.SetProgramLanguage(JWSchedulerDataObject.GlobalProperty.MetaLanguageID);
-
-                JWSchedulerDataObject.GlobalProperty.MetaLanguageID = 0;
-            }
-
-            #endregion
-
-            #region MOVE ICON FROM COMMON DOCUMENTS TO ROAMING
-
-            // This runs only while an icon still sits in the public documents folder and the
-            // configured path points elsewhere. The jpg and ico are copied over any existing files
-            // and then deleted, so the move happens once.
-            if (JWSchedulerDataObject.GlobalProperty.IconJPGPath != @"C:\Users\Public\Documents\QM_Program\icon.jpg" && File.Exists(@"C:\Users\Public\Documents\QM_Program\icon.jpg"))
-            {
-                File.Copy(@"C:\Users\Public\Documents\QM_Program\icon.jpg", JWSchedulerDataObject.GlobalProperty.IconJPGPath, true);
-                JWSchedulerDataObject.GlobalProperty.IconJPGPath = Helper.SaveGlobalVariable() + @"\icon.jpg";
-                // The ico is copied without checking that it exists; a missing ico throws here
-                // after the jpg has already been copied.
-                File.Copy(@"C:\Users\Public\Documents\QM_Program\icon.ico", JWSchedulerDataObject.GlobalProperty.IconPath, true);
-                File.Delete(@"C:\Users\Public\Documents\QM_Program\icon.jpg");
-                File.Delete(@"C:\Users\Public\Documents\QM_Program\icon.ico");
-                // The old global configuration file is deleted only if importing it returns
-                // something.
-                if (ImportExportConfigurationOptions.ImportGlobalProperty(true) != null)
-                    File.Delete(@"C:\Users\Public\Documents\QM_Program\Configuration\Global_Property.json");
-            }
-
-            #endregion
-
-            #region SAVE BACKUP FILE LOCATION
-
-            JWSchedulerDataObject.GlobalProperty.AutomaticSaveOnCloseLocation = AutomaticSaveOnCloseLocation;
-            JWSchedulerDataObject.GlobalProperty.IncludeBackupFileDate = IncludeBackupFileDate;
-
-            #endregion
-
-            #region CHECK TO SEE IF USER NEEDS TO BE SIGNED OUT            
-
-            CheckIfUserNeedsToBeSignedOut();
-
-            #endregion
-
-            #region REMOVE ERROR LOG
-
-            // The error log sits beside the executable. Deletion failures, such as a missing file
-            // or no write access, are ignored so that closing continues.
-            string errorFileName = System.AppDomain.CurrentDomain.BaseDirectory + "MainWindowErrorLog.txt";
-            try
-            {
-                File.Delete(errorFileName);
-            }
-            catch (Exception)
-            {
-                //file doesn't need to be deleted
-            }
-
-            #endregion
-
-            //CLOSE DATABASE
-            if (JWSchedulerDataObject.Person.PersonData != null)
-            {
-                // The database is disconnected only when person data was loaded.
-                await DatabaseFunction.DisconnectFromWatchTowerDatabase();
-            }
-
-            //SAVE TO CLOUD
-            var customTask = Task.Factory.StartNew(async () =>
-            {
-                #region UPLOAD CLOUD CONFIGURATION FILE
-
-                // With no persons loaded there is nothing to upload or clear, so both cloud calls
-                // are skipped.
-                if (JWSchedulerDataObject.Person.Persons.Count != 0)
-                    await DatabaseFunction.UploadCloudConfigurationFileToCloud();
-
-                #endregion
-
-                #region CLEAN UP FIRESTORE PERSONS
-
-                if (JWSchedulerDataObject.Person.Persons.Count != 0)
-                    await DatabaseFunction.ClearTempCollection();
-
-                #endregion
-
-                #region CLEAN UP TEMP PIC IN USER'S TEMPPATH
-
-                CleanUpTempPicture();
-
-                #endregion
-            });
-
-            // Waits at most 500 ms for the cloud work before carrying on to shutdown. Whatever has
-            // not finished by then is cut off when the application shuts down, so the upload and
-            // cleanup are best effort.
-            await Task.WhenAny(customTask, Task.Delay(500));
-
-            // The monitor thread is aborted so it cannot keep the process alive after shutdown.
-            if (MonitorTask.IsAlive)
-            {
-                MonitorTask.Abort();
-            }
-
-            Application.Current.Shutdown();
-        }
 
         #region Commands       
         public ICommand UpdateGettingStartedMessage
@@ -1504,6 +1418,34 @@ namespace JW_Scheduler.ViewModels
             if (!String.IsNullOrWhiteSpace(FirstName) && !String.IsNullOrWhiteSpace(Email.Trim()))
                 return true;
             return false;
+        }
+
+        /// <summary>
+        /// Keeps the name and email entered on the welcome screen and moves on to the first screen.
+        /// </summary>
+        private void WelcomeViewStartExecute()
+        {
+            JWSchedulerDataObject.Settings.FirstName = FirstName.Trim();
+            JWSchedulerDataObject.Settings.Email = Email.Trim();
+            SelectInitialViewModel();
+        }
+
+        /// <summary>
+        /// Saves the data now, writes a manual backup and copies it to the file the user chooses.
+        /// Cancelling the file dialog backs up nothing.
+        /// </summary>
+        private async void BackupAllDataExecute()
+        {
+            var saveFileDialog = new Microsoft.Win32.SaveFileDialog { FileName = DateTime.Now.ToString("yyyy-MM-dd") + ".zip", DefaultExt = ".zip", Filter = "Zip (*.zip)|*.zip" };
+            if (saveFileDialog.ShowDialog() == true)
+            {
+                await JWSchedulerDataObject.SaveNow();
+                string backupFilePath = FileWriter.WriteBackup(true);
+                if (backupFilePath != "")
+                {
+                    File.Copy(backupFilePath, saveFileDialog.FileName, true);
+                }
+            }
         }
         #endregion Commands
     }

@@ -1,7 +1,7 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
 using System;
@@ -161,7 +161,7 @@ namespace JW_Scheduler.ViewModels
         private bool CanEnablePublicSpeakerSharingExecute()
         {
             // Demo installs and users without edit rights on sharing can never switch sharing on.
-            return JWSchedulerDataObject.ProgramStatus != ProgramStatus.Demo &&
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Demo &&
                    JWSchedulerDataObject.UserAccess.PublicSpeakerSharingAccess == ViewAccessTypes.Edit;
         }
 

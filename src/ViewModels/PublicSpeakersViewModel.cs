@@ -4,7 +4,7 @@ using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.ReportPrinters.PublicTalks;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.ImportExportViews;
 using JW_Scheduler.Views.OtherViews;
 using JW_Scheduler.Views.PublicSpeakerSharingViews;
@@ -436,7 +436,7 @@ namespace JW_Scheduler.ViewModels
         {
             // Edit actions need a loaded program (status not None) and Edit rights for public talk
             // scheduling. The same two checks guard every changing command below.
-            return JWSchedulerDataObject.ProgramStatus != EProgramStatus.None && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Undefined && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
 
         private void AddPublicSpeakerCongregationExecute()
@@ -468,7 +468,7 @@ namespace JW_Scheduler.ViewModels
             // linked messages and the away-speaker list.
             return SelectedPublicSpeakerCongregation != null
                 && SelectedPublicSpeakerCongregation.ID != JWSchedulerDataObject.Congregation.ID
-                && JWSchedulerDataObject.ProgramStatus != EProgramStatus.None
+                && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Undefined
                 && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
 
@@ -502,7 +502,7 @@ namespace JW_Scheduler.ViewModels
 
         private bool CanImportPublicSpeakerCongregationsExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != EProgramStatus.None && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Undefined && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
 
         private void ImportPublicSpeakerCongregationsExecute()
@@ -521,7 +521,7 @@ namespace JW_Scheduler.ViewModels
 
         private bool CanExportPublicSpeakerCongregationsExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != EProgramStatus.None && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Undefined && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
 
         private void ExportPublicSpeakerCongregationsExecute()
@@ -544,7 +544,7 @@ namespace JW_Scheduler.ViewModels
             // delete rules.
             return SelectedPublicSpeakerCongregation != null
                 && SelectedPublicSpeakerCongregation.ID != JWSchedulerDataObject.Congregation.ID
-                && JWSchedulerDataObject.ProgramStatus != EProgramStatus.None
+                && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Undefined
                 && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
 
@@ -567,7 +567,7 @@ namespace JW_Scheduler.ViewModels
             // Export is allowed for our own congregation too; the export dialogs then use the
             // away-speaker list.
             return SelectedPublicSpeakerCongregation != null
-                && JWSchedulerDataObject.ProgramStatus != EProgramStatus.None
+                && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Undefined
                 && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
 
@@ -1630,7 +1630,7 @@ namespace JW_Scheduler.ViewModels
         {
             return SelectedPublicSpeakerCongregation != null
                 && SelectedPublicSpeakerCongregation.ID != JWSchedulerDataObject.Congregation.ID
-                && JWSchedulerDataObject.ProgramStatus != EProgramStatus.None
+                && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Undefined
                 && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
 
@@ -1665,7 +1665,7 @@ namespace JW_Scheduler.ViewModels
             return SelectedPublicSpeaker != null
                 && SelectedPublicSpeakerCongregation != null
                 && SelectedPublicSpeakerCongregation.ID != JWSchedulerDataObject.Congregation.ID
-                && JWSchedulerDataObject.ProgramStatus != EProgramStatus.None
+                && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Undefined
                 && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
 

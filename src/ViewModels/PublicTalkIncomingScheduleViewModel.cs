@@ -7,7 +7,7 @@ using System.Windows.Media;
 using System.Linq;
 using JW_Scheduler.Models;
 using JW_Scheduler.Helpers;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.ScheduleViews;
 using JW_Scheduler.Views.OtherViews;
 using JW_Scheduler.Views.PublicSpeakerSharingViews;
@@ -1920,7 +1920,7 @@ namespace JW_Scheduler.ViewModels
         }
         private bool CanAutoAssignExecute()
         {
-            return SelectedDisplayWeekendSchedule != null && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.NoData && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
+            return SelectedDisplayWeekendSchedule != null && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Undefined && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
         private void AutoAssignExecute()
         {
@@ -1950,7 +1950,7 @@ namespace JW_Scheduler.ViewModels
         }
         bool CanSwapExecute()
         {
-            return SelectedDisplayWeekendSchedule != null && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.NoData && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
+            return SelectedDisplayWeekendSchedule != null && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Undefined && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
         void SwapExecute()
         {
@@ -2018,7 +2018,7 @@ namespace JW_Scheduler.ViewModels
         }
         bool CanEditPastHistoryExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramStatuses.NoData && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Undefined && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
         void EditPastHistoryExecute()
         {

@@ -13,14 +13,12 @@ using JW_Scheduler.Models;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Properties;
 using System.Windows.Forms;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using System.Diagnostics.Eventing.Reader;
 using System.Net.Mail;
 using JW_Scheduler.Views.OtherViews;
 using Paragraph = Spire.Doc.Documents.Paragraph;
 using System.Security.Cryptography;
-using JW_Scheduler.Data_Access;
-using JW_Scheduler.Views.MessageViews;
 using JW_Scheduler.Views.ScheduleViews;
 using MicroMvvm;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using JW_Scheduler.Helpers;
-using JW_Scheduler.Managers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.Views;

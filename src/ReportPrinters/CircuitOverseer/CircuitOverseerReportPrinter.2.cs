@@ -11,7 +11,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using Enums = JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.ReportPrinters.CircuitOverseer

@@ -2,7 +2,7 @@ using CsvHelper;
 using Google.Apis.Auth.OAuth2;
 using Google.Cloud.Firestore;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using QRCoder;

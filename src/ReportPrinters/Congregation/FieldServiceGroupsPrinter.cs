@@ -1,6 +1,6 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using Spire.Doc;
 using Spire.Doc.Documents;
 using System;

@@ -1,15 +1,12 @@
 using Spire.Doc;
 using Spire.Doc.Collections;
 using Spire.Doc.Documents;
-using Spire.Doc.Fields.OMath;
 using Spire.Doc.Interface;
 using Spire.Doc.Tables;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.Services;
-using JW_Scheduler.Services.Firestore;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using FontAwesome6;
 using System;
@@ -266,7 +263,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                         // Blank parts get an empty text here, and their table rows are removed
                         // further down.
-                        if (matchedCLMMeeting.Apply3Type == Apply3Types.Blank)
+                        if (matchedCLMMeeting.Apply3Type == SchoolPartTypes.Blank)
                         {
                             templateDocument.Replace("<AP3>", "", true, true);
                         }
@@ -275,7 +272,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                             templateDocument.Replace("<AP3>", matchedCLMMeeting.Apply3Theme, true, true);
                         }
 
-                        if (matchedCLMMeeting.Apply4Type == Apply4Types.Blank)
+                        if (matchedCLMMeeting.Apply4Type == SchoolPartTypes.Blank)
                         {
                             templateDocument.Replace("<AP4>", "", true, true);
                         }
@@ -342,12 +339,12 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                             templateDocument.Sections[sectionIndex].Tables[tableIndex].Rows.RemoveAt(14);
                         }
 
-                        if (matchedCLMMeeting.Apply4Type == Apply4Types.Blank)
+                        if (matchedCLMMeeting.Apply4Type == SchoolPartTypes.Blank)
                         {
                             templateDocument.Sections[sectionIndex].Tables[tableIndex].Rows.RemoveAt(11);
                         }
 
-                        if (matchedCLMMeeting.Apply3Type == Apply3Types.Blank)
+                        if (matchedCLMMeeting.Apply3Type == SchoolPartTypes.Blank)
                         {
                             templateDocument.Sections[sectionIndex].Tables[tableIndex].Rows.RemoveAt(10);
                         }
@@ -887,7 +884,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     }
 
                     // Midweek Duties
-                    if (JWSchedulerDataObject.Congregation.DutiesAssignBy == DutyAssignBy.None)
+                    if ((DutyAssignByPeriods)JWSchedulerDataObject.Congregation.DutiesAssignBy == DutyAssignByPeriods.Week)
                     {
                         templateDocument.Replace("<MIDWEEK_DUTIES>", programUI.Duties, true, true);
                         templateDocument.Sections[sectionIndex].Tables.RemoveAt(tableIndex);

@@ -7,7 +7,7 @@ using System.Linq;
 using System.Windows;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using M = Spire.Doc.Documents;
 
@@ -403,7 +403,7 @@ namespace JW_Scheduler.ReportPrinters.Duties
 
                 // A format that matches none of these branches saves nothing but still returns
                 // success.
-                if (fileFormat == ReportFileFormats.DOCX)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     doc.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
                 }

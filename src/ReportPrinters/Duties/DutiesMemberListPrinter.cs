@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc;
 using Spire.Doc.Documents;
@@ -172,7 +172,7 @@ namespace JW_Scheduler.ReportPrinters.Duties
                 doc.Replace("<CUSTOM_DUTY4_COUNT>", tempList.Count().ToString(), true, true);
 
 
-                if (fileFormat == ReportFileFormats.DOCX)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     doc.SaveToFile(outputFile, FileFormat.Docx);
                 }

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc;
 using Spire.Doc.Documents;
@@ -101,7 +101,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
 
 
 
-                if (fileFormat == ReportFileFormats.DOCX)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     doc.SaveToFile(outputFile, FileFormat.Docx);
                 }

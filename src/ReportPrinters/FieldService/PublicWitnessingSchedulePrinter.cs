@@ -2,6 +2,7 @@ using JW_Scheduler.Models;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc;
 using Spire.Doc.Documents;
+using Spire.Doc.Fields;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -9,6 +10,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows;
+using HorizontalAlignment = Spire.Doc.Documents.HorizontalAlignment;
 
 namespace JW_Scheduler.ReportPrinters.FieldService
 {

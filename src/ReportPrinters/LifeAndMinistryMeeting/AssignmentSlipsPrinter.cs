@@ -1,13 +1,9 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.ViewModels;
-using JW_Scheduler.ViewModels.JWP;
-using JW_Scheduler.ViewModels.MusicSetList;
-using JW_Scheduler.Views.MainViews.OptionsMenu;
 using JW_Scheduler.Views.OtherViews;
-using JW_Scheduler.Views.UserControls;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -222,7 +218,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                             // parts would overwrite their own attachment.
                                             string attachmentName = HelperMethods.CleanFileName(person.ID + "_" +person.DisplayName + " " + languageUI.Assignment + " " + documentIndex.ToString() + HelperMethods.GetAttachmentExtension(fileFormat));
                                             outputFile = ProgramConstants.ATTACHMENTS_FOLDER + attachmentName;
-                                            if (fileFormat == ReportFileFormats.Docx) templateDocument.SaveToFile(outputFile, FileFormat.Docx);
+                                            if (fileFormat == ReportFileFormats.Word) templateDocument.SaveToFile(outputFile, FileFormat.Docx);
                                             else if (fileFormat == ReportFileFormats.PDF) templateDocument.SaveToFile(outputFile, FileFormat.PDF);
                                             else if (fileFormat == ReportFileFormats.XPS) templateDocument.SaveToFile(outputFile, FileFormat.XPS);
                                             else if (fileFormat == ReportFileFormats.Image) templateDocument.SaveToImages(0, ImageType.Bitmap).Save(outputFile, ImageFormat.Png);
@@ -436,7 +432,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                             // for different weeks also sort apart.
                                             string attachmentName = HelperMethods.CleanFileName(person.ID + "_" + cLMAssignment.Date.ToString("yyyyMMdd") + "_" + person.DisplayName + " " + languageUI.Assignment + " " + documentIndex.ToString() + HelperMethods.GetAttachmentExtension(fileFormat));
                                             outputFile = ProgramConstants.ATTACHMENTS_FOLDER + attachmentName;
-                                            if (fileFormat == ReportFileFormats.Docx) templateDocument.SaveToFile(outputFile, FileFormat.Docx);                                           
+                                            if (fileFormat == ReportFileFormats.Word) templateDocument.SaveToFile(outputFile, FileFormat.Docx);                                           
                                             else if (fileFormat == ReportFileFormats.PDF) templateDocument.SaveToFile(outputFile, FileFormat.PDF);
                                             else if (fileFormat == ReportFileFormats.XPS) templateDocument.SaveToFile(outputFile, FileFormat.XPS);
                                             else if (fileFormat == ReportFileFormats.Image) templateDocument.SaveToImages(0, ImageType.Bitmap).Save(outputFile, ImageFormat.Png);
@@ -467,7 +463,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                 // the document loaded before the loop.
                 if (!sendIndividually)
                 {
-                    if (fileFormat == ReportFileFormats.Docx) templateDocument.SaveToFile(outputFile, FileFormat.Docx);
+                    if (fileFormat == ReportFileFormats.Word) templateDocument.SaveToFile(outputFile, FileFormat.Docx);
                     else if (fileFormat == ReportFileFormats.PDF) templateDocument.SaveToFile(outputFile, FileFormat.PDF);
                     else if (fileFormat == ReportFileFormats.XPS) templateDocument.SaveToFile(outputFile, FileFormat.XPS);
                     else if (fileFormat == ReportFileFormats.Image) templateDocument.SaveToImages(0, ImageType.Bitmap).Save(outputFile, ImageFormat.Png);

@@ -16,7 +16,7 @@ using System.Windows;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 
 namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting

@@ -8,7 +8,7 @@ using JW_Scheduler.Helpers;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.Views.OtherViews;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using Spire.Doc;
 using Spire.Doc.Documents;
 using Spire.Doc.Fields;
@@ -150,10 +150,10 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                     // Congregation meeting day is the default. Every ID other than -2 uses the
                     // group's own meeting day, which is a different test from the ID > 0 used for
                     // texts above.
-                    DateTime meetingDay = week.Date.MondayDateToCongregationMidweekMeetingDateTime(JWSchedulerDataObject);
+                    DateTime meetingDay = HelperMethods.MondayDateToCongregationMidweekMeetingDateTime(week.Date, JWSchedulerDataObject);
                     if (LanguageGroup.ID != -2)
                     {
-                        meetingDay = week.Date.MondayDateToGroupMidweekMeetingDateTime(LanguageGroup);
+                        meetingDay = HelperMethods.MondayDateToGroupMidweekMeetingDateTime(week.Date, LanguageGroup);
                     }
                     var congEvent = JWSchedulerDataObject.GetEventThisMidweek(week.Date, LanguageGroup.ID);
                     if (congEvent != null)

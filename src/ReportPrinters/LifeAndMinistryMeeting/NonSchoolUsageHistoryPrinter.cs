@@ -1,6 +1,6 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc;
 using Spire.Doc.Documents;
@@ -310,7 +310,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                 #endregion
 
                 // A format not listed here saves nothing, but still returns true.
-                if (fileFormat == ReportFileFormats.docx)
+                if (fileFormat == ReportFileFormats.Word)
                     document.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
                 else if (fileFormat == ReportFileFormats.PDF)
                     document.SaveToFile(outputFile, Spire.Doc.FileFormat.PDF);

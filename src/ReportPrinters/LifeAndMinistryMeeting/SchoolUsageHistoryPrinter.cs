@@ -1,6 +1,6 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc;
 using Spire.Doc.Documents;
@@ -174,7 +174,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                 }
 
                 // Any other format value saves nothing but still returns true.
-                if (fileFormat == ReportFileFormats.DOCX)
+                if (fileFormat == ReportFileFormats.Word)
                     doc.SaveToFile(outputFile, FileFormat.Docx);
                 else if (fileFormat == ReportFileFormats.PDF)
                     doc.SaveToFile(outputFile, FileFormat.PDF);

@@ -1,7 +1,7 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc;
 using Spire.Doc.Documents;
@@ -140,7 +140,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                     section = templateDocument.Sections[m];
                                 }
 
-                                if (meeting.Apply4Type == AdditionalPartTypes.NonSchool)
+                                if (meeting.Apply4Type == SchoolPartTypes.NonSchool)
                                 {
                                     // Table 5 is removed before table 4 so that the first removal
                                     // does not shift the index of the second. Reversing the order
@@ -149,7 +149,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                     section.Tables.RemoveAt(5);
                                 }
 
-                                if (meeting.Apply3Type == AdditionalPartTypes.NonSchool)
+                                if (meeting.Apply3Type == SchoolPartTypes.NonSchool)
                                 {
                                     section.Tables.RemoveAt(4);
                                 }

@@ -215,7 +215,7 @@ namespace JW_Scheduler.ReportPrinters.Members
                 }
 
                 // Export in proper format
-                if (fileFormat == UI_Objects.Enums.ReportFileFormats.DOCX)
+                if (fileFormat == UI_Objects.Enums.ReportFileFormats.Word)
                 {
                     doc.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
                 }

@@ -1,7 +1,7 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc;
 using Spire.Doc.Documents;
@@ -268,7 +268,7 @@ namespace JW_Scheduler.ReportPrinters.Members
                                 // overwritten and ignored; files go to the attachments folder.
                                 outputFile = ProgramConstants.ATTACHMENTS_FOLDER + OutputFileName;
 
-                                if (fileFormat == ReportFileFormats.DOCX)
+                                if (fileFormat == ReportFileFormats.Word)
                                 {
                                     document.SaveToFile(outputFile, FileFormat.Docx);
                                 }
@@ -299,7 +299,7 @@ namespace JW_Scheduler.ReportPrinters.Members
 
                 if (!sendIndividually)
                 {
-                    if (fileFormat == ReportFileFormats.DOCX)
+                    if (fileFormat == ReportFileFormats.Word)
                     {
                         document.SaveToFile(outputFile, FileFormat.Docx);
                     }

@@ -1,7 +1,7 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc;
 using Spire.Doc.Documents;
@@ -101,7 +101,7 @@ namespace JW_Scheduler.ReportPrinters.Members
 
                 document.Replace("<MEMBERS_LIST>", GeneratedMembersList, true, true);
 
-                if (fileFormat == ReportFileFormats.DOCX)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     document.SaveToFile(outputFile, FileFormat.Docx);
                 }

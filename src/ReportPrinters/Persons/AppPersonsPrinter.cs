@@ -1,7 +1,7 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc;
 using Spire.Doc.Documents;
@@ -225,7 +225,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                                 // entry above uses PersonID.
                                 outputFile = ProgramConstants.ATTACHMENTS_FOLDER + overseerOrServant.ID + "_" + group.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.AppPersons + HelperMethods.GetAttachmentExtension(fileFormat);
 
-                                if (fileFormat == ReportFileFormats.DOCX)
+                                if (fileFormat == ReportFileFormats.Word)
                                 {
                                     templateDocumentTemplate.SaveToFile(outputFile, FileFormat.Docx);
                                 }
@@ -254,7 +254,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                 // Document.
                 if (!sendIndividually)
                 {
-                    if (fileFormat == ReportFileFormats.DOCX)
+                    if (fileFormat == ReportFileFormats.Word)
                     {
                         templateDocumentTemplate.SaveToFile(outputFile, FileFormat.Docx);
                     }

@@ -3,7 +3,7 @@ using Spire.Doc.Documents;
 using Spire.Doc.Fields;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using System;
 using System.Collections.Generic;

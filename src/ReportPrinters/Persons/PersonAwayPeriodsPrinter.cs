@@ -6,7 +6,7 @@ using System.Windows;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc;
 using Spire.Doc.Documents;
@@ -192,7 +192,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
 
                             var unavailableText = "";
                             var unavailablePeriods = JWSchedulerDataObject.UnavailablePeriods
-                                 .Where(x => x.Type == UnavailableTypes.Person && x.PersonID == person.ID)
+                                 .Where(x => x.Type == UnavailablePeriodTypes.Away && x.PersonID == person.ID)
                                  .OrderBy(x => x.FromDate);
                             foreach (var unavailablePeriod in unavailablePeriods)
                             {
@@ -240,7 +240,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                                 // again in this mode.
                                 outputFile = ProgramConstants.ATTACHMENTS_FOLDER + fileName;
 
-                                if (fileFormat == ReportFileFormats.MSWord)
+                                if (fileFormat == ReportFileFormats.Word)
                                 {
                                     // MS Word
                                     document.SaveToFile(outputFile, FileFormat.Docx);
@@ -276,7 +276,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                 // to the caller's path.
                 if (!sendIndividually)
                 {
-                    if (fileFormat == ReportFileFormats.MSWord)
+                    if (fileFormat == ReportFileFormats.Word)
                     {
                         // MS Word
                         document.SaveToFile(outputFile, FileFormat.Docx);

@@ -1,7 +1,7 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc;
 using Spire.Doc.Documents;
@@ -106,7 +106,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                                         contactlist.Add(person);
 
                                         // Add the family members next
-                                        foreach (Person familyPerson in [.. currentPersons.Where(x => x.FamilyID > 0 && x.FamilyID == person.FamilyID).OrderBy(x => x.DOB)])
+                                        foreach (Person familyPerson in currentPersons.Where(x => x.FamilyID > 0 && x.FamilyID == person.FamilyID).OrderBy(x => x.DOB).ToList())
                                         {
                                             if (!contactlist.Any(x => x.PersonID == familyPerson.PersonID))
                                             {
@@ -310,7 +310,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
             }
             catch (IOException)
             {
-                _ = Application.Current.Dispatcher.Invoke(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     _ = new CustomErrorView(JWSchedulerDataObject.ProgramUI.FileAlreadyExistsPleaseClose)
                     {
@@ -327,7 +327,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                 // the exception was thrown. It only has a line number when debug symbols are
                 // present.
                 int line = st.GetFrame(st.FrameCount - 1).GetFileLineNumber();
-                _ = Application.Current.Dispatcher.Invoke(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     _ = new CustomErrorLargeView("SaveSchedule() - Line: " + line + Environment.NewLine + ex.ToString())
                     {

@@ -1,7 +1,7 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc;
 using Spire.Doc.Documents;
@@ -114,7 +114,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
             }
             catch (IOException)
             {
-                _ = Application.Current.Dispatcher.Invoke(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     _ = new CustomErrorView(JWSchedulerDataObject.ProgramUI.FileAlreadyExistsPleaseClose)
                     {
@@ -128,7 +128,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
             {
                 StackTrace st = new StackTrace(ex, true);
                 int line = st.GetFrame(st.FrameCount - 1).GetFileLineNumber();
-                _ = Application.Current.Dispatcher.Invoke(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     _ = new CustomErrorLargeView("SaveSchedule() - Line: " + line + Environment.NewLine + ex.ToString())
                     {

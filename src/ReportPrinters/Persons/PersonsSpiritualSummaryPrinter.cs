@@ -1,7 +1,7 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc;
 using Spire.Doc.Documents;
@@ -275,7 +275,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                                 // same name still get separate files. It is written to the
                                 // attachments folder, and the outputFile passed in is replaced.
                                 outputFile = ProgramConstants.ATTACHMENTS_FOLDER + $"{fsgOverseer.ID}_" + group.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.PersonsSpiritualSummary + HelperMethods.GetAttachmentExtension(fileFormat);
-                                if (fileFormat == ReportFileFormats.DOCX)
+                                if (fileFormat == ReportFileFormats.Word)
                                 {
                                     document.SaveToFile(outputFile, FileFormat.Docx);
                                 }
@@ -309,7 +309,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                 // saved once here.
                 if (!sendIndividually)
                 {
-                    if (fileFormat == ReportFileFormats.DOCX)
+                    if (fileFormat == ReportFileFormats.Word)
                     {
                         document.SaveToFile(outputFile, FileFormat.Docx);
                     }

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Windows;
 
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 
 using Spire.Doc;
@@ -174,7 +174,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                     }
                 }
 
-                if (fileFormat == ReportFileFormats.Docx)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     doc.SaveToFile(outputFile, FileFormat.Docx);
                 }

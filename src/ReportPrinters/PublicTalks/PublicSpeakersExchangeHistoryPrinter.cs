@@ -1,6 +1,6 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc;
 using Spire.Doc.Collections;
@@ -159,7 +159,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
 
 
                 // Any other format value saves nothing, yet still returns true.
-                if (fileFormat == ReportFileFormats.DOCX)
+                if (fileFormat == ReportFileFormats.Word)
                     // Save File 
                     documentDOCX.SaveToFile(outputFile, FileFormat.Docx);
                 else if (fileFormat == ReportFileFormats.PDF)

@@ -1,10 +1,7 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.ValueConverters;
-using JW_Scheduler.ViewModels.Views;
-using JW_Scheduler.Views.MySchedule;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc.Documents;
 using System;

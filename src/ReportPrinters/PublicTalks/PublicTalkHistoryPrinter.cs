@@ -1,6 +1,6 @@
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc;
 using Spire.Doc.Documents;
@@ -122,7 +122,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                     }
                 }
 
-                if (fileFormat == ReportFileFormats.DOCX)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     templateDocument.SaveToFile(outputFile, FileFormat.Docx);
                 }

@@ -9,8 +9,7 @@ using System.Windows;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.ViewModels.OtherViewModels;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc;
 using Spire.Doc.Documents;
@@ -154,7 +153,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
 
             // A non-Normal event replaces the outline title. The song and the speaker are still
             // printed for the assigned talk.
-            if (specialEvent == null || specialEvent.Type == CongregationEventTypes.Normal)
+            if (specialEvent == null || specialEvent.Type == EventTypes.None)
             {
               if (outline != null)
               {
@@ -179,7 +178,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
               titleText += " (" + programUI.Song + " " + publicTalkAssignment.Song + ")";
 
             // The service talk line is only added for Normal events that have a theme.
-            if (specialEvent != null && specialEvent.Type == CongregationEventTypes.Normal && !string.IsNullOrEmpty(specialEvent.WeekendServiceTalkTheme))
+            if (specialEvent != null && specialEvent.Type == EventTypes.None && !string.IsNullOrEmpty(specialEvent.WeekendServiceTalkTheme))
               titleText
                 += Environment.NewLine
                    + programUI.ServiceTalk + ": " + specialEvent.WeekendServiceTalkTheme + " (" + programUI.ClosingSong + " " + specialEvent.WeekendClosingSong + ")";
@@ -617,7 +616,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
           {
             var outline = outlines.FirstOrDefault(x => x.Number == publicTalkAssignment.OutlineNumber);
 
-            if (theEvent == null || theEvent.Type == CongregationEventTypes.Normal)
+            if (theEvent == null || theEvent.Type == EventTypes.None)
             {
               if (outline != null)
               {
@@ -639,7 +638,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
             if (publicTalkAssignment.Song != null && publicTalkAssignment.Song != 0)
               title += " (" + programUI.Song + " " + publicTalkAssignment.Song + ")";
 
-            if (theEvent != null && theEvent.Type == CongregationEventTypes.Normal)
+            if (theEvent != null && theEvent.Type == EventTypes.None)
               if (!string.IsNullOrEmpty(theEvent.WeekendServiceTalkTheme))
                 title
                   += Environment.NewLine
@@ -695,7 +694,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
 
           // For non-Normal events, the meeting date is replaced by the event's own dates. A
           // multi-day event with an end date shows as "start - end".
-          if (theEvent != null && theEvent.Type != CongregationEventTypes.Normal)
+          if (theEvent != null && theEvent.Type != EventTypes.None)
           {
             if(theEvent.OneDayOnly == false && theEvent.EndDate.HasValue)
               dateString = theEvent.StartDate.Value.ToString(this.JWSchedulerDataObject.Settings.DateFormat) + " - " + theEvent.EndDate.Value.ToString(this.JWSchedulerDataObject.Settings.DateFormat);

@@ -1,4 +1,4 @@
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.Views.OtherViews;
@@ -11,6 +11,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows;
+using HorizontalAlignment = Spire.Doc.Documents.HorizontalAlignment;
 
 namespace JW_Scheduler.ReportPrinters.PublicTalks
 {

@@ -1,5 +1,5 @@
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc;
 using Spire.Doc.Documents;
@@ -772,7 +772,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
 
                 // Any fileFormat value not listed in these branches writes no file, and the method
                 // still returns true.
-                if (fileFormat == ReportFileFormats.DOCX)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     workDoc.SaveToFile(outputFile, FileFormat.Docx);
                 }

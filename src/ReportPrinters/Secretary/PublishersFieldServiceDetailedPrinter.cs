@@ -1,7 +1,7 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc;
 using Spire.Doc.Documents;
@@ -431,7 +431,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                             else if (fileFormat == ReportFileFormats.Image)
                             {
                                 // Only the first page, at index 0, is rendered and saved as a PNG.
-                                Spire.Doc.Collections.ImageCollection images = document.SaveToImages(0, ImageType.Bitmap);
+                                System.Drawing.Image images = document.SaveToImages(0, ImageType.Bitmap);
                                 images.Save(outputFile, ImageFormat.Png);
                             }
                         }
@@ -460,7 +460,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        Spire.Doc.Collections.ImageCollection images = document.SaveToImages(0, ImageType.Bitmap);
+                        System.Drawing.Image images = document.SaveToImages(0, ImageType.Bitmap);
                         images.Save(outputFile, ImageFormat.Png);
                     }
 

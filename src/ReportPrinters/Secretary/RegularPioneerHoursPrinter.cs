@@ -1,5 +1,5 @@
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Spire.Doc;
 using Spire.Doc.Documents;
@@ -191,7 +191,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                 }
 
                 // Any other format value saves nothing and still returns true.
-                if (fileFormat == ReportFileFormats.docx)
+                if (fileFormat == ReportFileFormats.Word)
                     doc.SaveToFile(outputFile, FileFormat.Docx);
                 else if (fileFormat == ReportFileFormats.PDF)
                     doc.SaveToFile(outputFile, FileFormat.PDF);

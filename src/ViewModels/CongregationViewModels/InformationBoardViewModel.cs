@@ -1,7 +1,7 @@
 using MicroMvvm;
 using JW_Scheduler.Views.OtherViews;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using System.Linq;
 using System;
 using System.Windows.Input;

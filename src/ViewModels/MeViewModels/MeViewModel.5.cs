@@ -1,6 +1,6 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.FieldServiceViews;
 using JW_Scheduler.Views.LiteratureDistributionViews;
 using JW_Scheduler.Views.MeViews;
@@ -19,8 +19,6 @@ using JW_Scheduler.UI_Objects;
 using JW_Scheduler.Views.ConfigurationViews;
 using System.Windows;
 using JW_Scheduler.Views;
-using JW_Scheduler.Interfaces;
-using JW_Scheduler.Api;
 using System.Windows.Documents;
 using Newtonsoft.Json;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;

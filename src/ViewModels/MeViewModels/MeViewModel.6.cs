@@ -4,7 +4,7 @@ using System.Linq;
 using MicroMvvm;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.ViewModels.MeViewModels
 {

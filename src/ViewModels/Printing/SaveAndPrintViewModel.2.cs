@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using MicroMvvm;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using static JW_Scheduler.UI_Objects.ProgramConstants;
 
 namespace JW_Scheduler.ViewModels.Printing

@@ -2,9 +2,8 @@ using System;
 using System.Linq;
 using System.Windows;
 using JW_Scheduler.Models;
-using JW_Scheduler.Reports;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 
 namespace JW_Scheduler.ViewModels.Printing

@@ -1,21 +1,15 @@
-using JW_Scheduler.Vectors;
 using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
 
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using Label = System.Windows.Controls.Label;
 using System.Windows.Controls;
-using JW_Scheduler.Helpers.PDFFilesClasses;
-using JW_Scheduler.KingdomHallFunctions2Cs.KHFolderPath_Selection;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.Views.Printing;
 using Spire.Doc;
 using Spire.Doc.Documents;
-using JW_Scheduler.DataObjects;
-using JW_Scheduler.Build;
 using MicroMvvm;
 
 namespace JW_Scheduler.ViewModels.Printing

@@ -1,5 +1,4 @@
 using JW_Scheduler.Models;
-using JW_Scheduler.ReportPrinters.Baptised;
 using JW_Scheduler.ReportPrinters.CircuitOverseer;
 using JW_Scheduler.ReportPrinters.Congregation;
 using JW_Scheduler.ReportPrinters.Duties;
@@ -9,7 +8,7 @@ using JW_Scheduler.ReportPrinters.Maintenance;
 using JW_Scheduler.ReportPrinters.Persons;
 using JW_Scheduler.ReportPrinters.PublicTalks;
 using JW_Scheduler.ReportPrinters.Secretary;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Newtonsoft.Json;
 using System;

@@ -1,7 +1,7 @@
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using Microsoft.Win32;
 using MicroMvvm;
@@ -80,7 +80,7 @@ namespace JW_Scheduler.ViewModels.Printing
             IsProcessing = true;
             // The result is written inside the lambda and read only after the await finishes, so
             // no other synchronisation is needed.
-            await Task.Run(() => { result2 = ProcessReport(Enums.ProcessTypes.EmailPrinting, outputFile); });
+            await Task.Run(() => { result2 = ProcessReport(outputFile, SelectedFileFormat); });
             IsProcessing = false;
 
             if (result2)
@@ -149,7 +149,7 @@ namespace JW_Scheduler.ViewModels.Printing
 
             bool result = false;
             IsProcessing = true;
-            await Task.Run(() => { result = ProcessReport(Enums.ProcessTypes.Preview, outputFile); });
+            await Task.Run(() => { result = ProcessReport(outputFile, ReportFileFormats.PDF); });
             IsProcessing = false;
 
             if (result)
@@ -200,7 +200,7 @@ namespace JW_Scheduler.ViewModels.Printing
 
             bool result = false;
             IsProcessing = true;
-            await Task.Run(() => { result = ProcessReport(Enums.ProcessTypes.Print, outputFile); });
+            await Task.Run(() => { result = ProcessReport(outputFile, ReportFileFormats.Word); });
             IsProcessing = false;
 
             if (result)
@@ -274,7 +274,7 @@ namespace JW_Scheduler.ViewModels.Printing
             {
                 bool result = false;
                 IsProcessing = true;
-                await Task.Run(() => { result = ProcessReport(Enums.ProcessTypes.Save, outputFile); });
+                await Task.Run(() => { result = ProcessReport(outputFile, SelectedFileFormat); });
                 IsProcessing = false;
 
                 if (result)
@@ -614,7 +614,7 @@ namespace JW_Scheduler.ViewModels.Printing
                     FileName = getFileName
                 };
 
-                if (SelectedFileFormat == ReportFileFormats.DOCX)
+                if (SelectedFileFormat == ReportFileFormats.Word)
                 {
                     outputFile.DefaultExt = ".docx";
                     outputFile.Filter = "DOCX (.docx)|*.docx";

@@ -6,7 +6,7 @@ using Ionic.Zip;
 using System.Windows;
 using JW_Scheduler.Views.OtherViews;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
+using static JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.ViewModels.Printing
 {

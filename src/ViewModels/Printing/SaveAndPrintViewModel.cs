@@ -4,9 +4,7 @@ using System.Linq;
 using System.Windows.Controls;
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.Utilities;
-using JW_Scheduler.Utilities.General;
+using static JW_Scheduler.UI_Objects.Enums;
 using Google.Cloud.Firestore;
 using System.Collections.ObjectModel;
 
@@ -111,6 +109,11 @@ namespace JW_Scheduler.ViewModels.Printing
                     RaisePropertyChanged(nameof(IsProcessingName));
                 }
             }
+        }
+
+        public bool IsProcessingName
+        {
+            get { return ProcessingName != ""; }
         }
 
         public bool CanSelectLanguageGroup

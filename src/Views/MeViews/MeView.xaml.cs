@@ -1,7 +1,5 @@
 using JW_Scheduler.Helpers;
-using JW_Scheduler.ViewModels.ConfigurationViewsModels;
 using JW_Scheduler.ViewModels.MeViewModels;
-using JW_Scheduler.ViewModels.OtherViewmodels;
 using System.Windows;
 
 namespace JW_Scheduler.Views.MeViews

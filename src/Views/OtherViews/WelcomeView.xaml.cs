@@ -1,6 +1,4 @@
 using JW_Scheduler.Helpers;
-using JW_Scheduler.ViewModels.ConfigurationViewsModels;
-using JW_Scheduler.ViewModels.OtherViewmodels;
 using System.Windows;
 
 namespace JW_Scheduler.Views.OtherViews

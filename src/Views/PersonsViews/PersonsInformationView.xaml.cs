@@ -1,5 +1,4 @@
 using System.Windows;
-using JW_Scheduler.ViewModels.PersonsViewModels;
 using System.Windows.Controls;
 
 namespace JW_Scheduler.Views.PersonsViews

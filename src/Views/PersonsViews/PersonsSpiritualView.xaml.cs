@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using System.Windows;
-using JW_Scheduler.ViewModels.PersonsViewModels;
 
 namespace JW_Scheduler.Views.PersonsViews
 {

@@ -1,26 +1,17 @@
-using System.Windows.Input;
-using System.Windows;
+using System.Windows.Controls;
 
 namespace JW_Scheduler.Views.PersonsViews
 {
-    public partial class PersonAwayView
+    /// <summary>
+    /// Interaction logic for PersonsView.xaml
+    /// </summary>
+    public partial class PersonsView : UserControl
     {
-        public PersonAwayView()
+        public PersonsView()
         {
-            this.InitializeComponent();
-        }
-
-        private void Button_Click(object sender, RoutedEventArgs e)
-        {
-            // Setting DialogResult closes the dialog and makes ShowDialog return true.
-            this.DialogResult = true;
-        }
-
-        protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
-        {
-            base.OnMouseLeftButtonDown(e);
-            // DragMove lets the dialog be dragged from any spot not handling the click itself.
-            DragMove();
+            // Loads the markup; the pane that the main window selects (SelectedPersonsViewModel) is shown
+            // through the main window's templates.
+            InitializeComponent();
         }
     }
 }

@@ -1,0 +1,421 @@
+using System;
+using System.Diagnostics;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Windows;
+using JW_Scheduler.Models;
+using static JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.Views.OtherViews;
+using Spire.Doc;
+
+namespace JW_Scheduler.ReportPrinters.Congregation
+{
+    /// <summary>
+    /// Fills a Word template's angle-bracket placeholders with congregation role labels and the
+    /// members holding each role, then saves it in the chosen format.
+    /// </summary>
+    class CongregationResponsibilitiesPrinter
+    {
+        private readonly JWSchedulerDataObject JWSchedulerDataObject;
+
+        public CongregationResponsibilitiesPrinter(JWSchedulerDataObject jwSchedulerDataObject)
+        {
+            this.JWSchedulerDataObject = jwSchedulerDataObject;
+        }
+
+        /// <summary>
+        /// Returns true only when the template exists and the file was written; a missing template,
+        /// an IO error or any other exception gives false, the latter two after showing a dialog.
+        /// </summary>
+        public bool SaveSchedule(string templateFilePath, string outputFile, ReportFileFormats fileFormat)
+        {
+            try
+            {
+                Document doc = new Document(); //Create Word document
+
+                // A missing template is not an error here: nothing is written and the method
+                // returns false without any message.
+                if (doc != null && File.Exists(templateFilePath))
+                {
+                    doc.LoadFromFile(templateFilePath);
+
+                    // The two true arguments are Spire's case-sensitive and whole-word flags, so a
+                    // placeholder must match its spelling and case in the template exactly.
+                    doc.Replace("<CONGREGATION_NAME>", JWSchedulerDataObject.Congregation.Name, true, true);
+                    doc.Replace("<REPORT_NAME>", JWSchedulerDataObject.CongregationLanguageUI.CongregationResponsibilities, true, true);
+                    doc.Replace("<COBE>", JWSchedulerDataObject.CongregationLanguageUI.CoordinatorOfTheBodyOfElders, true, true);
+                    doc.Replace("<SECRETARY>", JWSchedulerDataObject.CongregationLanguageUI.Secretary, true, true);
+                    doc.Replace("<SERVICE_OVERSEER>", JWSchedulerDataObject.CongregationLanguageUI.ServiceOverseer, true, true);
+                    doc.Replace("<ATTENDANTS>", JWSchedulerDataObject.CongregationLanguageUI.Attendants, true, true);
+                    doc.Replace("<REPORTS>", JWSchedulerDataObject.CongregationLanguageUI.Reports, true, true);
+                    doc.Replace("<LITERATURE_AND_MAGAZINES>", JWSchedulerDataObject.CongregationLanguageUI.LiteratureAndMagazines, true, true);
+                    doc.Replace("<SOUND>", JWSchedulerDataObject.CongregationLanguageUI.Sound, true, true);
+                    doc.Replace("<VIDEO>", JWSchedulerDataObject.CongregationLanguageUI.Video, true, true);
+                    doc.Replace("<ACCOUNTS>", JWSchedulerDataObject.CongregationLanguageUI.Accounts, true, true);
+                    doc.Replace("<TERRITORY>", JWSchedulerDataObject.CongregationLanguageUI.Territory, true, true);
+                    doc.Replace("<PUBLIC_TALKS>", JWSchedulerDataObject.CongregationLanguageUI.PublicTalks, true, true);
+                    doc.Replace("<LIFE_AND_MINISTRY_MEETING>", JWSchedulerDataObject.CongregationLanguageUI.LifeAndMinistryMeeting, true, true);
+                    doc.Replace("<AUXILIARY_COUNSELOR>", JWSchedulerDataObject.CongregationLanguageUI.AuxiliaryCounselor, true, true);
+                    doc.Replace("<WATCHTOWER>", JWSchedulerDataObject.CongregationLanguageUI.Watchtower, true, true);
+                    doc.Replace("<MAINTENANCE>", JWSchedulerDataObject.CongregationLanguageUI.Maintenance, true, true);
+                    doc.Replace("<KH_OPERATING_COMMITTEE>", JWSchedulerDataObject.CongregationLanguageUI.KHOperatingCommittee, true, true);
+                    doc.Replace("<CLEANING>", JWSchedulerDataObject.CongregationLanguageUI.Cleaning, true, true);
+                    // The date uses the user's configured format string, so the printed date
+                    // follows the settings and not the machine culture.
+                    doc.Replace("<PRINTED_DATE>", JWSchedulerDataObject.CongregationLanguageUI.Printed + " " + DateTime.Now.ToString(JWSchedulerDataObject.Settings.DateFormat), true, true);
+
+                    //--ADD MEMBERS TO DOCUMENT--
+
+                    #region Coordinator of the Body of Elders & Assistant
+
+                    Member cobeMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.COBEMemberID);
+                    // FirstOrDefault gives null when an ID matches no member (for example an unset
+                    // role), and each pair below is tested for null before use.
+                    Member cobeAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.COBEAssistantMemberID);
+
+                    // If the role holder is null the placeholder is left untouched here, even when
+                    // an assistant is set; the assistant is never shown on their own, and the
+                    // leftover tag is removed by the regex near the end.
+                    if (cobeMember != null && cobeAssistantMember != null)
+                    {
+                        // The holder and the assistant go on separate lines, as in "Name" then
+                        // "Assistant: Name", both inside the one placeholder.
+                        doc.Replace("<COBE_MEMBER>", cobeMember.DisplayName + Environment.NewLine + JWSchedulerDataObject.CongregationLanguageUI.Assistant + ": " + cobeAssistantMember.DisplayName, true, true);
+                    }
+                    else if (cobeMember != null)
+                    {
+                        doc.Replace("<COBE_MEMBER>", cobeMember.DisplayName, true, true);
+                    }
+
+                    #endregion
+
+                    #region Secretary & Assistant
+
+                    Member secretaryMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.SecretaryMemberID);
+                    Member secretaryAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.SecretaryAssistantMemberID);
+
+                    if (secretaryMember != null && secretaryAssistantMember != null)
+                    {
+                        doc.Replace("<SECRETARY_MEMBER>", secretaryMember.DisplayName + Environment.NewLine + JWSchedulerDataObject.CongregationLanguageUI.Assistant + ": " + secretaryAssistantMember.DisplayName, true, true);
+                    }
+                    else if (secretaryMember != null)
+                    {
+                        doc.Replace("<SECRETARY_MEMBER>", secretaryMember.DisplayName, true, true);
+                    }
+
+                    #endregion
+
+                    #region Service Overseer & Assistant
+
+                    Member soMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.FSOMemberID);
+                    Member soAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.FSOAssistantMemberID);
+
+                    if (soMember != null && soAssistantMember != null)
+                    {
+                        doc.Replace("<SO_MEMBER>", soMember.DisplayName + Environment.NewLine + JWSchedulerDataObject.CongregationLanguageUI.Assistant + ": " + soAssistantMember.DisplayName, true, true);
+                    }
+                    else if (soMember != null)
+                    {
+                        doc.Replace("<SO_MEMBER>", soMember.DisplayName, true, true);
+                    }
+
+                    #endregion
+
+                    #region Attendants Servant & Assistant
+
+                    Member attendantsServantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.AttendantServantMemberID);
+                    Member attendantsAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.AttendantAssistantMemberID);
+
+                    if (attendantsServantMember != null && attendantsAssistantMember != null)
+                    {
+                        // Unlike the first three roles, servant roles prefix the holder with the
+                        // Servant label, but only when an assistant is also present; a lone holder
+                        // is printed bare.
+                        doc.Replace("<ATTENDANTS_MEMBERS>", JWSchedulerDataObject.CongregationLanguageUI.Servant + ": " + attendantsServantMember.DisplayName + Environment.NewLine
+                            + JWSchedulerDataObject.CongregationLanguageUI.Assistant + ": " + attendantsAssistantMember.DisplayName, true, true);
+                    }
+                    else if (attendantsServantMember != null)
+                    {
+                        doc.Replace("<ATTENDANTS_MEMBERS>", attendantsServantMember.DisplayName, true, true);
+                    }
+
+                    #endregion
+
+                    #region Reports Servant & Assistant
+
+                    Member reportsServantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.ReportsServantMemberID);
+                    Member reportsAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.ReportsAssistantMemberID);
+
+                    if (reportsServantMember != null && reportsAssistantMember != null)
+                    {
+                        doc.Replace("<REPORTS_MEMBERS>", JWSchedulerDataObject.CongregationLanguageUI.Servant + ": " + reportsServantMember.DisplayName + Environment.NewLine
+                            + JWSchedulerDataObject.CongregationLanguageUI.Assistant + ": " + reportsAssistantMember.DisplayName, true, true);
+                    }
+                    else if (reportsServantMember != null)
+                    {
+                        doc.Replace("<REPORTS_MEMBERS>", reportsServantMember.DisplayName, true, true);
+                    }
+
+                    #endregion
+
+                    #region Literature & Magazines
+
+                    Member literatureMagazineServantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.LiteratureMagazineServantMemberID);
+                    Member literatureMagazineAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.LiteratureMagazineAssistantMemberID);
+
+                    if (literatureMagazineServantMember != null && literatureMagazineAssistantMember != null)
+                    {
+                        doc.Replace("<LITERATURE_AND_MAGAZINES_MEMBERS>", JWSchedulerDataObject.CongregationLanguageUI.Servant + ": " + literatureMagazineServantMember.DisplayName + Environment.NewLine + 
+                            JWSchedulerDataObject.CongregationLanguageUI.Assistant + ": " + literatureMagazineAssistantMember.DisplayName, true, true);
+                    }
+                    else if (literatureMagazineServantMember != null)
+                    {
+                        doc.Replace("<LITERATURE_AND_MAGAZINES_MEMBERS>", literatureMagazineServantMember.DisplayName, true, true);
+                    }
+
+                    #endregion
+
+                    #region Sound & Video
+
+                    Member soundVideoServantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.SoundVideoServantMemberID);
+                    Member soundVideoAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.SoundVideoAssistantMemberID);
+
+                    if (soundVideoServantMember != null && soundVideoAssistantMember != null)
+                    {
+                        doc.Replace("<SOUND_AND_VIDEO_MEMBERS>", JWSchedulerDataObject.CongregationLanguageUI.Servant + ": " + soundVideoServantMember.DisplayName + Environment.NewLine + JWSchedulerDataObject.CongregationLanguageUI.Assistant + ": " + soundVideoAssistantMember.DisplayName, true, true);
+                    }
+                    else if (soundVideoServantMember != null)
+                    {
+                        doc.Replace("<SOUND_AND_VIDEO_MEMBERS>", soundVideoServantMember.DisplayName, true, true);
+                    }
+
+                    #endregion
+
+                    #region Accounts
+
+                    Member accountsServantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.AccountsServantMemberID);
+                    Member accountsAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.AccountsAssistantMemberID);
+
+                    if (accountsServantMember != null && accountsAssistantMember != null)
+                    {
+                        doc.Replace("<ACCOUNTS_MEMBERS>", JWSchedulerDataObject.CongregationLanguageUI.Servant + ": " + accountsServantMember.DisplayName + Environment.NewLine + JWSchedulerDataObject.CongregationLanguageUI.Assistant + ": " + accountsAssistantMember.DisplayName, true, true);
+                    }
+                    else if (accountsServantMember != null)
+                    {
+                        doc.Replace("<ACCOUNTS_MEMBERS>", accountsServantMember.DisplayName, true, true);
+                    }
+
+                    #endregion
+
+                    #region Territory
+
+                    Member territoryServantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.TerritoryServantMemberID);
+                    Member territoryAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.TerritoryAssistantMemberID);
+
+                    if (territoryServantMember != null && territoryAssistantMember != null)
+                    {
+                        doc.Replace("<TERRITORY_MEMBERS>", JWSchedulerDataObject.CongregationLanguageUI.Servant + ": " + territoryServantMember.DisplayName + Environment.NewLine
+                            + JWSchedulerDataObject.CongregationLanguageUI.Assistant + ": " + territoryAssistantMember.DisplayName, true, true);
+                    }
+                    else if (territoryServantMember != null)
+                    {
+                        doc.Replace("<TERRITORY_MEMBERS>", territoryServantMember.DisplayName, true, true);
+                    }
+
+                    #endregion
+
+                    #region Public Talks
+
+                    Member publicTalkCoordinator = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.PublicTalkCoordinatorMemberID);
+                    Member publicTalkAssistant = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.PublicTalkAssistantMemberID);
+
+                    if (publicTalkCoordinator != null && publicTalkAssistant != null)
+                    {
+                        // Public talks use the Coordinator label for the holder instead of
+                        // Servant; the bare-name rule for a lone holder is the same.
+                        doc.Replace("<PUBLIC_TALKS_MEMBERS>", JWSchedulerDataObject.CongregationLanguageUI.Coordinator + ": " + publicTalkCoordinator.DisplayName + Environment.NewLine
+                            + JWSchedulerDataObject.CongregationLanguageUI.Assistant + ": " + publicTalkAssistant.DisplayName, true, true);
+                    }
+                    else if (publicTalkCoordinator != null)
+                    {
+                        doc.Replace("<PUBLIC_TALKS_MEMBERS>", publicTalkCoordinator.DisplayName, true, true);
+                    }
+
+                    #endregion
+
+                    #region Life and Ministry Meeting
+
+                    Member clmOverseer = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.CLMOverseerMemberID);
+                    Member clmAssistant = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.CLMAssistantMemberID);
+
+                    if (clmOverseer != null && clmAssistant != null)
+                    {
+                        // This role uses the Overseer label for the holder.
+                        doc.Replace("<LIFE_AND_MINISTRY_MEETING_MEMBERS>", JWSchedulerDataObject.CongregationLanguageUI.Overseer + ": " + clmOverseer.DisplayName + Environment.NewLine + JWSchedulerDataObject.CongregationLanguageUI.Assistant + ": " + clmAssistant.DisplayName, true, true);
+                    }
+                    else if (clmOverseer != null)
+                    {
+                        doc.Replace("<LIFE_AND_MINISTRY_MEETING_MEMBERS>", clmOverseer.DisplayName, true, true);
+                    }
+
+                    #endregion
+
+                    #region Auxiliary Counselor
+
+                    // This role has no assistant, so only one member is looked up.
+                    Member auxiliaryCounselor = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.AuxiliaryCounselorMemberID);
+
+                    if (auxiliaryCounselor != null)
+                    {
+                        doc.Replace("<AUXILIARY_COUNSELOR_MEMBERS>", auxiliaryCounselor.DisplayName, true, true);
+                    }
+
+                    #endregion
+
+                    #region Watchtower
+
+                    Member watchtowerConductor = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.WatchtowerConductorMemberID);
+                    Member watchtowerBackup = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.WatchtowerBackupMemberID);
+
+                    if (watchtowerConductor != null && watchtowerBackup != null)
+                    {
+                        // The backup member is shown under the Assistant label, not a label of its
+                        // own.
+                        doc.Replace("<WATCHTOWER_MEMBERS>", JWSchedulerDataObject.CongregationLanguageUI.Conductor + ": " + watchtowerConductor.DisplayName + Environment.NewLine
+                            + JWSchedulerDataObject.CongregationLanguageUI.Assistant + ": " + watchtowerBackup.DisplayName, true, true);
+                    }
+                    else if (watchtowerConductor != null)
+                    {
+                        doc.Replace("<WATCHTOWER_MEMBERS>", watchtowerConductor.DisplayName, true, true);
+                    }
+
+                    #endregion
+
+                    #region Maintenance
+
+                    Member kingdomHallServantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.KingdomHallServantMemberID);
+                    Member kingdomHallAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.KingdomHallAssistantMemberID);
+
+                    if (kingdomHallServantMember != null && kingdomHallAssistantMember != null)
+                    {
+                        // Maintenance reads the KingdomHall member IDs and labels the holder as
+                        // Coordinator.
+                        doc.Replace("<MAINTENANCE_MEMBERS>", JWSchedulerDataObject.CongregationLanguageUI.Coordinator + ": " + kingdomHallServantMember.DisplayName + Environment.NewLine
+                            + JWSchedulerDataObject.CongregationLanguageUI.Assistant + ": " + kingdomHallAssistantMember.DisplayName, true, true);
+                    }
+                    else if (kingdomHallServantMember != null)
+                    {
+                        doc.Replace("<MAINTENANCE_MEMBERS>", kingdomHallServantMember.DisplayName, true, true);
+                    }
+
+                    #endregion
+
+                    #region KH Operating Committee
+
+                    Member operatingCommitteeMember1 = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.KHOperatingCommittee1MemberID);
+                    Member operatingCommitteeMember2 = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.KHOperatingCommittee2MemberID);
+
+                    // Both committee members are listed one per line with no labels; the second
+                    // member is never shown unless the first is set.
+                    if (operatingCommitteeMember1 != null && operatingCommitteeMember2 != null)
+                    {
+                        doc.Replace("<KH_OPERATING_COMMITTEE_MEMBERS>", operatingCommitteeMember1.DisplayName + Environment.NewLine + operatingCommitteeMember2.DisplayName, true, true);
+                    }
+                    else if (operatingCommitteeMember1 != null)
+                    {
+                        doc.Replace("<KH_OPERATING_COMMITTEE_MEMBERS>", operatingCommitteeMember1.DisplayName, true, true);
+                    }
+
+                    #endregion
+
+                    #region Cleaning
+
+                    Member cleaningServantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.CleaningServantMemberID);
+                    Member cleaningAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.CleaningAssistantMemberID);
+
+                    if (cleaningServantMember != null && cleaningAssistantMember != null)
+                    {
+                        // Cleaning also uses the Coordinator label for the holder.
+                        doc.Replace("<CLEANING_MEMBERS>", JWSchedulerDataObject.CongregationLanguageUI.Coordinator + ": " + cleaningServantMember.DisplayName + Environment.NewLine
+                            + JWSchedulerDataObject.CongregationLanguageUI.Assistant + ": " + cleaningAssistantMember.DisplayName, true, true);
+                    }
+                    else if (cleaningServantMember != null)
+                    {
+                        doc.Replace("<CLEANING_MEMBERS>", cleaningServantMember.DisplayName, true, true);
+                    }
+
+                    #endregion
+
+                    // Lazy match, so each angle-bracket tag is removed on its own instead of from
+                    // the first "<" to the last ">" on a line. Any role left unfilled above
+                    // therefore prints blank. This also strips any "<...>" text that came from
+                    // member names or labels, so this step must stay after all real replacements.
+                    Regex regex = new Regex("<.*?>");
+                    doc.Replace(regex, "");
+
+                    if (fileFormat == ReportFileFormats.Word)
+                    {
+                        doc.SaveToFile(outputFile, FileFormat.Docx);
+                    }
+                    else if (fileFormat == ReportFileFormats.PDF)
+                    {
+                        doc.SaveToFile(outputFile, FileFormat.PDF);
+                    }
+                    else if (fileFormat == ReportFileFormats.XPS)
+                    {
+                        doc.SaveToFile(outputFile, FileFormat.XPS);
+                    }
+                    else if (fileFormat == ReportFileFormats.Image)
+                    {
+                        // Only page index 0 is rendered, so an image export holds just the first
+                        // page, saved as PNG whatever the extension of outputFile.
+                        doc.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap).Save(outputFile, ImageFormat.Png);
+                    }
+
+                    // Closing is done only on the success path; an exception skips it.
+                    doc.Close();
+
+                    return true;
+                }
+
+                return false;
+            }
+            catch (IOException) //If the file is already opened, this error will be caught
+            {
+                // Dispatcher.Invoke lets this run from a non-UI thread, since WPF windows must be
+                // created on the UI thread.
+                Application.Current.Dispatcher.Invoke(() =>
+                {
+                    new CustomErrorView(this.JWSchedulerDataObject.ProgramUI.FileAlreadyExistsPleaseClose)
+                    {
+                        Owner = Application.Current.MainWindow,
+                        DataContext = this
+                    }.ShowDialog();
+                });
+
+                return false;
+            }
+            catch (Exception ex)
+            {
+                var st = new StackTrace(ex, true);
+                // The last frame of the exception's trace is used as the line reported to the
+                // user; it is 0 when no debug symbols are present.
+                var frame = st.GetFrame(st.FrameCount - 1);
+                var line = frame.GetFileLineNumber();
+
+                Application.Current.Dispatcher.Invoke(() =>
+                {
+                    new CustomErrorLargeView("SaveSchedule() - Line: " + line + Environment.NewLine + ex.ToString())
+                    {
+                        Owner = Application.Current.MainWindow,
+                        DataContext = this
+                    }.ShowDialog();
+                });
+
+                return false;
+            }
+        }
+    }
+}

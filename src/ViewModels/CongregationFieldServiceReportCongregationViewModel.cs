@@ -1,0 +1,12 @@
+namespace JW_Scheduler.ViewModels
+{
+    /// <summary>
+    /// The congregation pane of the field service reports screen; it holds no state, the pane shows the selected report of the CongregationFieldServiceReportViewModel.
+    /// </summary>
+    public class CongregationFieldServiceReportCongregationViewModel
+    {
+        public CongregationFieldServiceReportCongregationViewModel()
+        {
+        }
+    }
+}

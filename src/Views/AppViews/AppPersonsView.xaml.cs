@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace JW_Scheduler.Views.AppViews
+{
+    /// <summary>
+    /// Interaction logic for AppPersonsView.xaml
+    /// </summary>
+    public partial class AppPersonsView : UserControl
+    {
+        public AppPersonsView()
+        {
+            // Loads the markup; this view has no behaviour of its own.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace JW_Scheduler.Views.AppViews
+{
+    /// <summary>
+    /// Interaction logic for AppSendDataView.xaml
+    /// </summary>
+    public partial class AppSendDataView : UserControl
+    {
+        public AppSendDataView()
+        {
+            // Loads the markup; this view has no behaviour of its own.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System.Windows;
+
+namespace JW_Scheduler.Views.CongregationSharingViews
+{
+    /// <summary>
+    /// Interaction logic for CongregationSharingUserAccessView.xaml
+    /// </summary>
+    public partial class CongregationSharingUserAccessView : Window
+    {
+        /// <summary>
+        /// The caller sets Owner and DataContext (its view model), which the markup binds to.
+        /// </summary>
+        public CongregationSharingUserAccessView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Setting DialogResult closes the window, so the window must be opened with ShowDialog.
+        /// The caller reads true for OK; Cancel (IsCancel) closes it with false.
+        /// </summary>
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System.Windows;
+
+namespace JW_Scheduler.Views.OtherViews
+{
+    /// <summary>
+    /// Interaction logic for RestoreSharedCongregationView.xaml
+    /// </summary>
+    public partial class RestoreSharedCongregationView : Window
+    {
+        /// <summary>
+        /// The caller sets Owner and DataContext (its view model), which the markup binds to.
+        /// </summary>
+        public RestoreSharedCongregationView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Setting DialogResult closes the window, so the window must be opened with ShowDialog.
+        /// The caller reads true for OK; Cancel (IsCancel) closes it with false.
+        /// </summary>
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace JW_Scheduler.Views.PrintingViews
+{
+    /// <summary>
+    /// Interaction logic for PrintingView.xaml
+    /// </summary>
+    public partial class PrintingView : UserControl
+    {
+        public PrintingView()
+        {
+            // Loads the markup; this view has no behaviour of its own.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace JW_Scheduler.Views.PublicSpeakerSharingViews
+{
+    /// <summary>
+    /// Interaction logic for PublicSpeakerSharingCongregationsView.xaml
+    /// </summary>
+    public partial class PublicSpeakerSharingCongregationsView : UserControl
+    {
+        public PublicSpeakerSharingCongregationsView()
+        {
+            // Loads the markup; this view has no behaviour of its own.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System.Windows;
+
+namespace JW_Scheduler.Views.ScheduleViews
+{
+    /// <summary>
+    /// Interaction logic for CleaningAutoAssignView.xaml
+    /// </summary>
+    public partial class CleaningAutoAssignView : Window
+    {
+        /// <summary>
+        /// The caller sets Owner and DataContext (its view model), which the markup binds to.
+        /// </summary>
+        public CleaningAutoAssignView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Setting DialogResult closes the window, so the window must be opened with ShowDialog.
+        /// The caller reads true for OK; Cancel (IsCancel) closes it with false.
+        /// </summary>
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
+        }
+    }
+}
