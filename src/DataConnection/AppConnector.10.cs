@@ -18,7 +18,7 @@ namespace JW_Scheduler.DataConnection
             {
                 List<ExpandoObject> territoriesObject = new List<ExpandoObject>();
 
-                foreach (var territory in JWSchedulerDataObject.Territories.Where(t => t.PersonID == personID).ToList())
+                foreach (var territory in JWSchedulerDataObject.Territories.Where(t => t.PublisherID == personID).ToList())
                 {
                     dynamic ex = new ExpandoObject();
                     ex.ID = territory.ID;
@@ -26,7 +26,7 @@ namespace JW_Scheduler.DataConnection
                     // With a type code the name reads "Code-Number", for example "B-12"; without
                     // one it is just the number.
                     string strittyNumber = "";
-                    TerritoryType territoryType = JWSchedulerDataObject.TerritoryTypes.FirstOrDefault(tt => tt.TerritoryTypeUID == territory.TerritoryTypeUID);
+                    TerritoryType territoryType = JWSchedulerDataObject.TerritoryTypes.FirstOrDefault(tt => tt.ID == territory.TypeID);
                     if (territoryType != null && !string.IsNullOrWhiteSpace(territoryType.Code))
                     {
                         strittyNumber = territoryType.Code + "-" + territory.Number;
@@ -37,9 +37,9 @@ namespace JW_Scheduler.DataConnection
                     }
                     ex.name = strittyNumber; ;
 
-                    // Area name is only set when Locality matches a known area, so the field may
+                    // Area name is only set when AreaID matches a known area, so the field may
                     // be absent.
-                    TerritoryArea ta = JWSchedulerDataObject.TerritoryAreas.FirstOrDefault(tt => tt.TerritoryAreasUID == territory.Locality);
+                    TerritoryArea ta = JWSchedulerDataObject.TerritoryAreas.FirstOrDefault(tt => tt.ID == territory.AreaID);
 
                     if (ta != null)
                     {

@@ -27,7 +27,7 @@ namespace JW_Scheduler.DataConnection
 			// names in one list share the same key.
 			string hashedCongregationID = HelperMethods.ComputeSha256Hash(JWSchedulerDataObject.Congregation.ID);
 
-			foreach (COVisitActivity cOVisitActivity in JWSchedulerDataObject.COVisitActivities.Where(x => x.CongregationEventID == congregationEventID).OrderBy(x => x.Date).ThenBy(x => x.Time))
+			foreach (COVisitActivity cOVisitActivity in JWSchedulerDataObject.COVisitActivities.Where(x => x.EventID == congregationEventID).OrderBy(x => x.Date).ThenBy(x => x.Time))
 			{
 				dynamic expandoObject = new ExpandoObject();
 
@@ -44,7 +44,7 @@ namespace JW_Scheduler.DataConnection
 					expandoObject.n = cOVisitActivity.Notes;
 					expandoObject.l = HelperMethods.HideString(JWSchedulerDataObject.GetLocationName(cOVisitActivity.LocationID, true), hashedCongregationID);
 					// Falls back to an empty string when no field service location matches the ID.
-					expandoObject.lL = JWSchedulerDataObject.FieldServiceLocations.FirstOrDefault(x => x.LocationID == cOVisitActivity.LocationID)?.Link ?? "";
+					expandoObject.lL = JWSchedulerDataObject.FieldServiceLocations.FirstOrDefault(x => x.ID == cOVisitActivity.LocationID)?.Link ?? "";
 					expandoObject.pN = HelperMethods.HideString(JWSchedulerDataObject.GetPersonDisplayName(cOVisitActivity.PublisherID, false), hashedCongregationID);
 					expandoObject.pID = cOVisitActivity.PublisherID.ToString();
 				}

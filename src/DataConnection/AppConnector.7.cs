@@ -44,11 +44,8 @@ namespace JW_Scheduler.DataConnection
                     personObject.pin = HelperMethods.ComputeSha256Hash(HelperMethods.ComputeSha256Hash(JWSchedulerDataObject.Congregation.ID) + person.PIN);
 
                     List<ExpandoObject> personObjectsAddedDelegates = new List<ExpandoObject>();
-                    // Delegates are matched on person.ID, while the lookup above uses PersonID. A
-                    // person who is both app-assigned and the spouse is listed once, since Where
-                    // tests each person once.
-                    List<Person> delegatesTotal = JWSchedulerDataObject.PersonsListHere.Where(dg => (dg.AppAssignedByID == person.ID)
-                                                                                            || (dg.SpouseID == person.ID)).ToList();
+                    // Delegates are the persons whose DelegateID names this person.
+                    List<Person> delegatesTotal = JWSchedulerDataObject.PersonsListHere.Where(dg => dg.DelegateID == person.PersonID).ToList();
                     foreach (Person delegatePerson in delegatesTotal)
                     {
                         personObjectsAddedDelegates.Add(CreateDelegateObject(delegatePerson));
@@ -85,14 +82,14 @@ namespace JW_Scheduler.DataConnection
                     if (JWSchedulerDataObject.Congregation.AllowAppSubmitReport)
                     {
                         List<ExpandoObject> publisherReportObjects = new List<ExpandoObject>();
-                        // Only persons with AppAssignedByID set count here, not a spouse linked by
-                        // SpouseID alone. The member's own reports are not gathered unless the
-                        // member matches that filter.
-                        IEnumerable<Person> delegatedUserPersons = JWSchedulerDataObject.PersonsListHere.Where(dg => dg.AppAssignedByID == person.ID);
+                        // Only persons whose DelegateID names this person count here. The
+                        // member's own reports are not gathered unless the member matches that
+                        // filter.
+                        IEnumerable<Person> delegatedUserPersons = JWSchedulerDataObject.PersonsListHere.Where(dg => dg.DelegateID == person.PersonID);
                         foreach (Person delegatedPerson in delegatedUserPersons)
                         {
                             PublisherReport recentReport = JWSchedulerDataObject.PublisherReports.OrderByDescending(d => d.Date).FirstOrDefault(
-                                                                x => (x.PersonID == delegatedPerson.ID));
+                                                                x => (x.PersonID == delegatedPerson.PersonID));
                             if (recentReport != null)
                             {
                                 // Counts the months since September, when the year counted here
@@ -101,7 +98,7 @@ namespace JW_Scheduler.DataConnection
                                 int numOfReportsToAdd = (recentReport.Date.Month >= 9) ? recentReport.Date.Month - 9 : recentReport.Date.Month + 3;
                                 for (int i = 0; i <= numOfReportsToAdd; i++)
                                 {
-                                    PublisherReport report = JWSchedulerDataObject.PublisherReports.FirstOrDefault(x => (x.PersonID == delegatedPerson.ID
+                                    PublisherReport report = JWSchedulerDataObject.PublisherReports.FirstOrDefault(x => (x.PersonID == delegatedPerson.PersonID
                                                                     && x.Date.Month == recentReport.Date.Month + i
                                                                     && x.Date.Year == recentReport.Date.Year));
                                     if (report != null)

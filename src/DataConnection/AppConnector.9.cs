@@ -62,7 +62,7 @@ namespace JW_Scheduler.DataConnection
 
                 // Only Away periods ending today or later are sent; the person key is the
                 // congregation ID, a hyphen and the person ID, e.g. "12" and 5 give "12-5".
-                foreach (UnavailablePeriod awayperiod in JWSchedulerDataObject.UnavailablePeriods.Where(x => x.PersonID == JWSchedulerDataObject.Congregation.ID + "-" + personID && x.Type == UnavailablePeriodType.Away && x.ToDate.Date >= DateTime.Now.Date))
+                foreach (UnavailablePeriod awayperiod in JWSchedulerDataObject.UnavailablePeriods.Where(x => x.PersonID == JWSchedulerDataObject.Congregation.ID + "-" + personID && x.Type == UnavailablePeriodTypes.Away && x.ToDate.Date >= DateTime.Now.Date))
                 {
                     dynamic d = new ExpandoObject();
                     d.ID = awayperiod.ID;

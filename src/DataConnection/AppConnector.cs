@@ -3,6 +3,7 @@ using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using static JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
+using Newtonsoft.Json;
 using System;
 using System.Dynamic;
 using System.Linq;
@@ -17,6 +18,10 @@ namespace JW_Scheduler.DataConnection
         private readonly JWSchedulerDataObject JWSchedulerDataObject;
         private FirestoreDb db;
         private Firebase.Auth.FirebaseAuthLink firebaseAuthLink;
+        /// <summary>
+        /// Used to turn the schedules into documents for the app; empty values are left out.
+        /// </summary>
+        private readonly JsonSerializerSettings jsonSettings = new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore };
 
         #region Constructor
         public AppConnector(JWSchedulerDataObject jwSchedulerDataObject)
@@ -84,6 +89,14 @@ namespace JW_Scheduler.DataConnection
             }
         }
 
+        /// <summary>
+        /// The app hides what it sends the same way the desktop hides what it sends to the app,
+        /// with the hash of the congregation ID as key, so hiding again restores the text.
+        /// </summary>
+        private string Decrypt(string text)
+        {
+            return HelperMethods.HideString(text, HelperMethods.ComputeSha256Hash(JWSchedulerDataObject.Congregation.ID));
+        }
         #endregion
 
         #region Update Methods

@@ -80,5 +80,17 @@ namespace JW_Scheduler.DataConnection
         public string FIREBASE_JW_SCHEDULER_APP_STORAGE { get; set; } = "{[FIREBASE_JW_SCHEDULER_APP_STORAGE]}";
         public string SEND_NOTIFICATION_CODE { get; set; } = "{[SEND_NOTIFICATION_CODE]}";
 
+        /// <summary>
+        /// One language's entry in SharingRegions.
+        /// </summary>
+        public class SharingRegion
+        {
+            public string KKIoTFxRw { get; set; }
+            public bool NotifyUser { get; set; }
+            public string Language { get; set; }
+            public string Description { get; set; }
+            public string CongregationSpeakersLink { get; set; }
+        }
+
     }
 }

@@ -40,7 +40,7 @@ namespace JW_Scheduler.DataConnection
                     if (date != DateTime.MinValue)
                     {
                         // Need to adjust the date from 'meeting Start Date' to 'Monday Date'. Go back six days, then take the next Monday.
-                        date = GetNextWeekday(date.AddDays(-6), DayOfWeek.Monday);
+                        date = HelperMethods.GetNextWeekday(date.AddDays(-6), DayOfWeek.Monday);
 
                         // Adjust each record based off CSV Import type. Skip if not a number or 0
                         if (HelperMethods.HasProperty(row, "attendant1"))

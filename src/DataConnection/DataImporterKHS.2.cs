@@ -34,7 +34,7 @@ namespace JW_Scheduler.DataConnection
                 // through the KHS cleanup.
                 if (!isPublicSpeakerImport)
                 {
-                    list = HelperMethods.GetCSVRecords(fileName, hasHeaderRecord: true);
+                    list = HelperMethods.GetCSVRecords(fileName, true);
                     list = HelperMethods.Clean_KHS_CSV_Records(list);
                 }
                 else

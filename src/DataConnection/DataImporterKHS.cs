@@ -410,11 +410,11 @@ namespace JW_Scheduler.DataConnection
                         }
                         else if (importType == ImportTypes.CLM)
                         {
-                            // In a CLM-only import the row is matched on db_person_id together
-                            // with db_congregation_id. The match then goes through PersonID to a
-                            // person who is already stored. When no row in names.csv matches, the
-                            // assignment is dropped without a log line.
-                            var clmPerson = clmPersons.FirstOrDefault(p => p.db_person_id == assignment.db_person_id && p.db_congregation_id == assignment.db_congregation_id);
+                            // In a CLM-only import the row is matched on PersonID with the
+                            // persons read from names.csv. The match then goes through PersonID to
+                            // a person who is already stored. When no row in names.csv matches,
+                            // the assignment is dropped without a log line.
+                            var clmPerson = clmPersons.FirstOrDefault(p => p.PersonID == assignment.PersonID);
 
                             if (clmPerson != null)
                             {
@@ -451,10 +451,10 @@ namespace JW_Scheduler.DataConnection
                         }
                     }
 
-                    // Only events flagged for a talk, a closing song or an opening song are
-                    // counted and imported. The count and the loop must keep the same filter.
-                    log += System.Environment.NewLine + "  Congregation Events Found: " + events.Count(e => e.Talk == true || e.ClosingSong == true || e.OpeningSong == true) + System.Environment.NewLine;
-                    foreach (var congregationEvent in events.Where(e => e.Talk == true || e.ClosingSong == true || e.OpeningSong == true))
+                    // Only events with a midweek talk theme or a closing song are counted and
+                    // imported. The count and the loop must keep the same filter.
+                    log += System.Environment.NewLine + "  Congregation Events Found: " + events.Count(e => !string.IsNullOrWhiteSpace(e.MidweekServiceTalkTheme) || e.MidweekClosingSong > 0) + System.Environment.NewLine;
+                    foreach (var congregationEvent in events.Where(e => !string.IsNullOrWhiteSpace(e.MidweekServiceTalkTheme) || e.MidweekClosingSong > 0))
                     {
                         // An existing event is matched on exact StartDate, EndDate and Name. Only
                         // its midweek talk theme and closing song are replaced, and this update is
@@ -595,8 +595,8 @@ namespace JW_Scheduler.DataConnection
                         log += "   - Importing Duty: Hospitality, Date: " + duty.Date.ToString("yyyy-MM-dd") + ", User ID: " + duty.UserID + System.Environment.NewLine;
                     }
 
-                    log += System.Environment.NewLine + "  Congregation Events Found: " + events.Count(e => e.WeekendServiceTalkTheme == true) + System.Environment.NewLine;
-                    foreach (var congregationEvent in events.Where(e => e.WeekendServiceTalkTheme == true))
+                    log += System.Environment.NewLine + "  Congregation Events Found: " + events.Count(e => !string.IsNullOrWhiteSpace(e.WeekendServiceTalkTheme)) + System.Environment.NewLine;
+                    foreach (var congregationEvent in events.Where(e => !string.IsNullOrWhiteSpace(e.WeekendServiceTalkTheme)))
                     {
                         // Same matching rule as the midweek events. Only the weekend talk theme
                         // flag is copied here.

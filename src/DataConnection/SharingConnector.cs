@@ -21,6 +21,7 @@ using System.Runtime;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Threading;
 using System.Xaml;
@@ -35,6 +36,73 @@ namespace JW_Scheduler.DataConnection
 {
 	public partial class SharingConnector : ObservableObject
 	{
+		private readonly JWSchedulerDataObject JWSchedulerDataObject;
+		private FirestoreDb db;
+		private FirebaseAuthLink firebaseAuth;
+		/// <summary>
+		/// The congregation's "dataTimestamps" document. Its fields hold the last-updated stamp of
+		/// each data kind, and its subcollections hold the records themselves.
+		/// </summary>
+		private DocumentReference dataTimestamps;
+		private string _congregationID;
+		private string _responseToken;
+
+		public SharingConnector(JWSchedulerDataObject jwSchedulerDataObject)
+		{
+			JWSchedulerDataObject = jwSchedulerDataObject;
+		}
+
+		SharingStatusTypes _sharingStatus = SharingStatusTypes.NotConnected;
+		/// <summary>
+		/// Every change also refreshes the properties the sharing icons bind to.
+		/// </summary>
+		public SharingStatusTypes SharingStatus
+		{
+			get { return _sharingStatus; }
+			set
+			{
+				if (_sharingStatus != value)
+				{
+					_sharingStatus = value;
+					RaisePropertyChanged("SharingStatus");
+					RefreshSharingStatus();
+				}
+			}
+		}
+
+		string _errorMessage = "";
+		public string ErrorMessage
+		{
+			get { return _errorMessage; }
+			set
+			{
+				if (_errorMessage != value)
+				{
+					_errorMessage = value;
+					RaisePropertyChanged("ErrorMessage");
+				}
+			}
+		}
+
+		string _currentProgressText = "";
+		public string CurrentProgressText
+		{
+			get { return _currentProgressText; }
+			set
+			{
+				if (_currentProgressText != value)
+				{
+					_currentProgressText = value;
+					RaisePropertyChanged("CurrentProgressText");
+				}
+			}
+		}
+
+		/// <summary>
+		/// The version the server asks for, set when it answers VERSION_TOO_OLD.
+		/// </summary>
+		public string SharingServerVersion { get; set; } = "";
+
 		/// <summary>
 		/// Validates the ID, exchanges it with the verification code for a server reply, and maps
 		/// that reply to a SharingStatus. Failures never throw out of this method; they set
@@ -198,6 +266,81 @@ namespace JW_Scheduler.DataConnection
 					SharingStatus = SharingStatusTypes.ConnectionError;
 				}
 				ErrorMessage = "Connect General Error. Line: " + line + ". Error: " + e.ToString();
+			}
+		}
+
+		/// <summary>
+		/// Sends the encrypted request token to the region's authentication function. Returns the
+		/// reply (result, token, memberID, ...) or null when no reply came; the error text is then
+		/// in ErrorMessage.
+		/// </summary>
+		private async Task<dynamic> GetAuthenticationToken(string requestToken)
+		{
+			try
+			{
+				return await (JWSchedulerDataObject.SharingRegions.FirstOrDefault(x => x.ID == JWSchedulerDataObject.Settings.SharingServerRegion)?.CloudFunction + ".cloudfunctions.net/authenticate")
+					.WithHeader("Content-Type", "application/json; charset=utf-8").PostJsonAsync(new { data = requestToken }).ReceiveJson();
+			}
+			catch (Exception ex)
+			{
+				ErrorMessage = "GetAuthenticationToken Error: " + ex.Message;
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// Signs in with the custom token and opens the region's database with it; the sign-in is
+		/// renewed before any call once it has expired. Returns null if either step fails.
+		/// </summary>
+		private FirestoreDb CreateFirestoreDbWithToken(string token, string firebaseApiKey, string firebaseProjectId)
+		{
+			try
+			{
+				var authProvider = new FirebaseAuthProvider(new FirebaseConfig(firebaseApiKey));
+				firebaseAuth = authProvider.SignInWithCustomTokenAsync(token).Result;
+
+				CallCredentials callCredentials = CallCredentials.FromInterceptor(async (context, metadata) =>
+				{
+					if (firebaseAuth.IsExpired())
+					{
+						firebaseAuth = await firebaseAuth.GetFreshAuthAsync();
+					}
+
+					if (!string.IsNullOrEmpty(firebaseAuth.FirebaseToken))
+					{
+						metadata.Clear();
+						metadata.Add("authorization", $"Bearer {firebaseAuth.FirebaseToken}");
+					}
+				});
+
+				var channelCredentials = ChannelCredentials.Create(new SslCredentials(), callCredentials);
+				var clientBuilder = new FirestoreClientBuilder { ChannelCredentials = channelCredentials };
+
+				return FirestoreDb.Create(firebaseProjectId, clientBuilder.Build());
+			}
+			catch (Exception)
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// Stamps the congregation document with the time of this connection. Failures are only
+		/// written to ErrorMessage.
+		/// </summary>
+		private async Task UpdateLastAccessedAsync(string congregationID)
+		{
+			try
+			{
+				DocumentReference congregationDoc = JWSchedulerDataObject.Settings.SharingServerRegion >= 7 ?
+					db.Collection("c").Document(HelperMethods.GetCongregationIDHash(congregationID)) :
+					db.Collection("congs").Document(congregationID);
+
+				await congregationDoc.SetAsync(new Dictionary<string, object> { { "lastAccessed", DateTime.UtcNow } }, SetOptions.MergeAll);
+			}
+			catch (Exception ex)
+			{
+				ErrorMessage = "UpdateLastAccessedAsync Error: " + ex.ToString();
 			}
 		}
     }

@@ -19,7 +19,7 @@ namespace JW_Scheduler.Helpers
         /// <param name="fileName"></param>
         /// <param name="useSemicolon">CSV requires semi-colon instead on comma</param>
         /// <returns></returns>
-        public static List<object> GetCSVRecords(string fileName, bool useSemicolon = false)
+        public static List<dynamic> GetCSVRecords(string fileName, bool useSemicolon = false)
         {
             // CurrentCulture sets the default delimiter from the culture's list separator, so a
             // comma file may read differently on a machine whose separator is a semicolon. Headers

@@ -28,6 +28,13 @@ namespace JW_Scheduler.Helpers
 {
 	public static partial class HelperMethods
 	{
+		/// <summary>
+		/// Added to imported IDs so public speakers (200000+) and persons (300000+) from another program
+		/// do not clash with the program's own IDs.
+		/// </summary>
+		public const int PersonIDOffset_200000_PublicSpeakers = 200000;
+		public const int PersonIDOffset_300000_Persons = 300000;
+
 		public static Dictionary<string, string> GetCountryList(List<Region> regions)
 		{
 			Dictionary<string, string> countries = new Dictionary<string, string>();
@@ -89,7 +96,7 @@ namespace JW_Scheduler.Helpers
 		/// The service year starts in September and carries the next year's number, so September
 		/// 2023 gives 2024.
 		/// </summary>
-		public static int DateToServiceYear(DateTime date)
+		public static int DateToServiceYear(this DateTime date)
 		{
 			if(date.Month >= 9)
 			{
@@ -145,7 +152,7 @@ namespace JW_Scheduler.Helpers
 		/// <summary>
 		/// The output is 64 lowercase hex characters from the UTF-8 bytes.
 		/// </summary>
-		public static string ComputeSha256Hash(string rawData)
+		public static string ComputeSha256Hash(this string rawData)
 		{
 			// Create a SHA256   
 			using(SHA256 sha256Hash = SHA256.Create())
@@ -167,7 +174,7 @@ namespace JW_Scheduler.Helpers
 		/// Each character is XORed with the repeating key, so applying it again with the same key
 		/// restores the text. Empty or whitespace input, or an empty or whitespace key, gives "".
 		/// </summary>
-		public static string HideString(string text, string key)
+		public static string HideString(this string text, string key)
 		{
 			if(string.IsNullOrWhiteSpace(text) || string.IsNullOrWhiteSpace(key))
 			{
@@ -371,20 +378,20 @@ namespace JW_Scheduler.Helpers
 			{
 				warningText += JWSchedulerDataObject.GetAssignmentName(assignment.Type) + Environment.NewLine;
 			}
-			foreach(Duty duty in JWSchedulerDataObject.Duties.Where(x => x.Date.Date == date.Date && x.AssignTo == DutyAssignType.Publisher && x.UserID == person.PersonID))
+			foreach(Duty duty in JWSchedulerDataObject.Duties.Where(x => x.Date.Date == date.Date && x.AssignTo == DutyAssignedToTypes.Person && x.UserID == person.PersonID))
 			{
 				warningText += JWSchedulerDataObject.GetDutyName(duty.Type) + Environment.NewLine;
 			}
 			// Under ThisWeek, duties in the week are stored five days after the Saturday, for
 			// example Saturday the 6th to Thursday the 11th, so they clash with that weekend.
-			if(JWSchedulerDataObject.Congregation.DutiesAssignBy == DutiesAssignBy.ThisWeek && date.DayOfWeek == DayOfWeek.Saturday)
+			if(JWSchedulerDataObject.Congregation.DutiesAssignBy == (int)DutyAssignByPeriods.Week && date.DayOfWeek == DayOfWeek.Saturday)
 			{
-				foreach(Duty duty in JWSchedulerDataObject.Duties.Where(x => x.Date.Date == date.Date.AddDays(5) && x.AssignTo == DutyAssignType.Publisher && x.UserID == person.PersonID))
+				foreach(Duty duty in JWSchedulerDataObject.Duties.Where(x => x.Date.Date == date.Date.AddDays(5) && x.AssignTo == DutyAssignedToTypes.Person && x.UserID == person.PersonID))
 				{
 					warningText += JWSchedulerDataObject.GetDutyName(duty.Type) + Environment.NewLine;
 				}
 			}
-			if(JWSchedulerDataObject.Congregation.DutiesAssignBy == DutiesAssignBy.ThisWeek && isDuty)
+			if(JWSchedulerDataObject.Congregation.DutiesAssignBy == (int)DutyAssignByPeriods.Week && isDuty)
 			{
 				foreach(Assignment assignment in JWSchedulerDataObject.Assignments.Where(x => x.Date.Date == date.Date.AddDays(5) && x.PersonID == person.PersonID))
 				{
@@ -493,7 +500,7 @@ namespace JW_Scheduler.Helpers
 			}
 
 			// check if the meeting is in Christmas week, in which case, the meeting moves
-			if(jWSchedulerDataObject.CongregationEvents.Any(x => x.Type == CongregationEvents.ChristmasWeek && x.StartDate.HasValue && x.StartDate.Value.Date >= date && x.EndDate.HasValue && x.EndDate.Value <= date.AddDays(6)))
+			if(jWSchedulerDataObject.CongregationEvents.Any(x => x.Type == EventTypes.ChristmasWeek && x.StartDate.HasValue && x.StartDate.Value.Date >= date && x.EndDate.HasValue && x.EndDate.Value <= date.AddDays(6)))
 			{
 				midweekDayOfWeek = DayOfWeek.Tuesday;
 			}

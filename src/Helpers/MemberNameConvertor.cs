@@ -22,7 +22,7 @@ namespace JW_Scheduler.Helpers
             // An ID of 0 is treated as "no member assigned" and skips the lookup.
             if (MemberID != 0 && JWSchedulerDataObject != null)
             {
-                Member member = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == MemberID);
+                Person member = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == MemberID);
 
                 if (member != null)
                 {

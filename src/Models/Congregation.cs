@@ -403,6 +403,11 @@ namespace JW_Scheduler.Models
 
         string _kingdomHallAddress = "";
         /// <summary>
+        /// The access rights of each privilege, as JSON text.
+        /// </summary>
+        public string PrivilegeAccessRights { get; set; } = "";
+
+        /// <summary>
         /// Street address of this congregation's kingdom hall.
         /// </summary>
         [System.ComponentModel.DefaultValue("")]

@@ -491,8 +491,6 @@ namespace JW_Scheduler.Models
                     IPGlobalProperties ipgp = IPGlobalProperties.GetIPGlobalProperties();
                     messageStatus += "ipgp.GetUnicastAddresses(): " + ipgp.GetUnicastAddresses() + Environment.NewLine;
                     messageStatus += "ipgp.GetUnicastAddresses().Count: " + ipgp.GetUnicastAddresses().Count + Environment.NewLine;
-                    messageStatus += "ipgp.IsWellKnownPortsSupported: " + ipgp.IsWellKnownPortsSupported + Environment.NewLine;
-                    messageStatus += "ipgp.IsWellKnownPortsMonitoringSupported: " + ipgp.IsWellKnownPortsMonitoringSupported + Environment.NewLine;
                     // GetIPv4Properties can throw on an interface without IPv4. The catch then
                     // returns the diagnostics gathered so far.
                     messageStatus += "item.GetIPProperties().GetIPv4Properties().IsForwardingEnabled: " + item.GetIPProperties().GetIPv4Properties().IsForwardingEnabled + Environment.NewLine;
@@ -505,8 +503,6 @@ namespace JW_Scheduler.Models
                     messageStatus += "IPGlobalProperties.GetIPGlobalProperties().GetIPv4GlobalStatistics(): " + IPGlobalProperties.GetIPGlobalProperties().GetIPv4GlobalStatistics() + Environment.NewLine;
                     messageStatus += "IPGlobalProperties.GetIPGlobalProperties().GetIPv6GlobalStatistics(): " + IPGlobalProperties.GetIPGlobalProperties().GetIPv6GlobalStatistics() + Environment.NewLine;
                     messageStatus += "IPGlobalProperties.GetIPGlobalProperties().GetUnicastAddresses(): " + IPGlobalProperties.GetIPGlobalProperties().GetUnicastAddresses().Count + Environment.NewLine;
-                    messageStatus += "IPGlobalProperties.GetIPGlobalProperties().IsWellKnownPortsMonitoringSupported: " + IPGlobalProperties.GetIPGlobalProperties().IsWellKnownPortsMonitoringSupported + Environment.NewLine;
-                    messageStatus += "IPGlobalProperties.GetIPGlobalProperties().IsWellKnownPortsSupported: " + IPGlobalProperties.GetIPGlobalProperties().IsWellKnownPortsSupported + Environment.NewLine;
 
                 }
 

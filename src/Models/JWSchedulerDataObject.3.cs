@@ -374,7 +374,7 @@ namespace JW_Scheduler.Models
                 e.PropertyName == nameof(Congregation.WeekendMeetingDayNextYear) ||
                 e.PropertyName == nameof(Congregation.WeekendMeetingTimeNextYear) ||
                 e.PropertyName == nameof(Congregation.KingdomHallAddress) ||
-                e.PropertyName == nameof(Congregation.Shared) ||
+                e.PropertyName == nameof(Congregation.PublicSpeakerSharingEnabled) ||
                 e.PropertyName == nameof(Congregation.COBEPersonID) ||
                 e.PropertyName == nameof(Congregation.PublicTalkCoordinatorPersonID))
             {
@@ -489,7 +489,7 @@ namespace JW_Scheduler.Models
 
                     // A MusicAndSong event is kept only if it starts on a Tuesday and ends five
                     // days later, on the Sunday; any other shape is dropped.
-                    if (congregationEvent.Type == CongregationEventTypes.MusicAndSong && !(congregationEvent.StartDate != null && congregationEvent.EndDate != null && congregationEvent.StartDate.Value.DayOfWeek == DayOfWeek.Tuesday && congregationEvent.StartDate.Value.Date.AddDays(5) == congregationEvent.EndDate.Value.Date))
+                    if (congregationEvent.Type == EventTypes.MusicAndSong && !(congregationEvent.StartDate != null && congregationEvent.EndDate != null && congregationEvent.StartDate.Value.DayOfWeek == DayOfWeek.Tuesday && congregationEvent.StartDate.Value.Date.AddDays(5) == congregationEvent.EndDate.Value.Date))
                     {
                         _savingCongregationEvents = true;
                         StartResetSaveTimer();

@@ -1354,13 +1354,13 @@ namespace JW_Scheduler.Models
                 if (cLMMeeting != null)
                 {
                     // A part with NoAssignment leaves its label untouched rather than blanking it.
-                    if (cLMMeeting.Apply1Type != ApplyTypes.NoAssignment)
+                    if (cLMMeeting.Apply1Type != SchoolPartTypes.None)
                         Apply1Label = cLMMeeting.Apply1Theme;
-                    if (cLMMeeting.Apply2Type != ApplyTypes.NoAssignment)
+                    if (cLMMeeting.Apply2Type != SchoolPartTypes.None)
                         Apply2Label = cLMMeeting.Apply2Theme;
-                    if (cLMMeeting.Apply3Type != ApplyTypes.NoAssignment)
+                    if (cLMMeeting.Apply3Type != SchoolPartTypes.None)
                         Apply3Label = cLMMeeting.Apply3Theme;
-                    if (cLMMeeting.Apply4Type != ApplyTypes.NoAssignment)
+                    if (cLMMeeting.Apply4Type != SchoolPartTypes.None)
                         Apply4Label = cLMMeeting.Apply4Theme;
 
                     // During a circuit overseer visit, the congregation Bible study is replaced by
@@ -1385,11 +1385,11 @@ namespace JW_Scheduler.Models
                     }
 
                     // Only parts 3 and 4 can be hidden. Parts 1 and 2 are always shown.
-                    if (cLMMeeting.Apply3Type == ApplyTypes.NoAssignment)
+                    if (cLMMeeting.Apply3Type == SchoolPartTypes.None)
                         Apply3Visibilty = Visibility.Collapsed;
                     else
                         Apply3Visibilty = Visibility.Visible;
-                    if (cLMMeeting.Apply4Type == ApplyTypes.NoAssignment)
+                    if (cLMMeeting.Apply4Type == SchoolPartTypes.None)
                         Apply4Visibilty = Visibility.Collapsed;
                     else
                         Apply4Visibilty = Visibility.Visible;

@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using static JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.Models
 {
@@ -119,38 +120,38 @@ namespace JW_Scheduler.Models
         #region Methods
 
         /// <summary>
-        /// Maps CategoryName by exact, case-sensitive match to a NormalItem member name; any other
+        /// Maps CategoryName by exact, case-sensitive match to a LiteratureCategories member name; any other
         /// text, including empty, falls back to Searchable.
         /// </summary>
         public void UpdateCategory()
         {
-            if (CategoryName == nameof(NormalItem.AnnualItems))
+            if (CategoryName == nameof(LiteratureCategories.AnnualItems))
             {
-                Category = (int)NormalItem.AnnualItems;
+                Category = (int)LiteratureCategories.AnnualItems;
             }
-            else if (CategoryName == nameof(NormalItem.Bibles))
+            else if (CategoryName == nameof(LiteratureCategories.Bibles))
             {
-                Category = (int)NormalItem.Bibles;
+                Category = (int)LiteratureCategories.Bibles;
             }
-            else if (CategoryName == nameof(NormalItem.Books))
+            else if (CategoryName == nameof(LiteratureCategories.Books))
             {
-                Category = (int)NormalItem.Books;
+                Category = (int)LiteratureCategories.Books;
             }
-            else if (CategoryName == nameof(NormalItem.BrochuresAndBooklets))
+            else if (CategoryName == nameof(LiteratureCategories.BrochuresAndBooklets))
             {
-                Category = (int)NormalItem.BrochuresAndBooklets;
+                Category = (int)LiteratureCategories.BrochuresAndBooklets;
             }
-            else if (CategoryName == nameof(NormalItem.Tracts))
+            else if (CategoryName == nameof(LiteratureCategories.Tracts))
             {
-                Category = (int)NormalItem.Tracts;
+                Category = (int)LiteratureCategories.Tracts;
             }
-            else if (CategoryName == nameof(NormalItem.VideosDVDs))
+            else if (CategoryName == nameof(LiteratureCategories.VideosDVDs))
             {
-                Category = (int)NormalItem.VideosDVDs;
+                Category = (int)LiteratureCategories.VideosDVDs;
             }
             else
             {
-                Category = (int)NormalItem.Searchable;
+                Category = (int)LiteratureCategories.Searchable;
             }
         }
         #endregion

@@ -150,6 +150,8 @@ namespace JW_Scheduler.UI_Objects
             MeetingDayChange,
             SpecialTalk,
             Abbreviated,
+            MusicAndSong,
+            ChristmasWeek,
             CircuitOverseerVisit = CircuitOverseer,
             COVisits = CircuitOverseer,
             MidweekNoMeeting = NoMeeting,
@@ -1156,6 +1158,15 @@ namespace JW_Scheduler.UI_Objects
             StageMic = Hospitality
         }
 
+        /// <summary>
+        /// How Congregation.CleaningAssignBy assigns cleaning: 0 by week (fixed days), 1 by meeting.
+        /// </summary>
+        public enum CleaningAssignByTypes
+        {
+            FixedDaysOfWeek,
+            WeekendOrMidweekMeeting
+        }
+
         public enum DutyAssignByPeriods
         {
             Week,
@@ -1226,7 +1237,8 @@ namespace JW_Scheduler.UI_Objects
             BrochuresAndBooklets,
             Tracts,
             VideosDVDs,
-            Other
+            Other,
+            Searchable = Other
         }
 
         /// <summary>

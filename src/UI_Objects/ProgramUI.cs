@@ -36,6 +36,7 @@ namespace JW_Scheduler.UI_Objects
         public string AnnouncementsLetters { get; set; }
         public string Anointed { get; set; }
         public string Any { get; set; }
+        public List<string> AppDataTypes { get; set; } = new List<string>();
         public string AppDoneSendAppData { get; set; }
         public string AppFeaturesUpdated { get; set; }
         public string AppNotDoneOftenMessage { get; set; }
@@ -67,6 +68,7 @@ namespace JW_Scheduler.UI_Objects
         public string Attendant { get; set; }
         public string Attendants { get; set; }
         public string AttendantsServant { get; set; }
+        public string AutoAssignNotEnoughPersonsAvailable { get; set; }
         public string AuxOnly { get; set; }
         public string Auxiliary1Short { get; set; }
         public string Auxiliary2Short { get; set; }
@@ -92,6 +94,7 @@ namespace JW_Scheduler.UI_Objects
         public string AwayPeriods { get; set; }
         public string AwayPublicSpeaker { get; set; }
         public string AwayPublicSpeakersList { get; set; }
+        public string AwayPublicTalk { get; set; }
         public string AwayPublicTalksList { get; set; }
         public string BackupWithBrackets { get; set; }
         public string Baptised { get; set; }
@@ -161,6 +164,7 @@ namespace JW_Scheduler.UI_Objects
         public string Congregation { get; set; }
         public string CongregationAnalysisReport { get; set; }
         public string CongregationAppDisabled { get; set; }
+        public string CongregationAppPINChanged { get; set; }
         public string CongregationBibleStudy { get; set; }
         public string CongregationBibleStudyAbbreviation { get; set; }
         public string CongregationDeletedFromSharing { get; set; }
@@ -179,6 +183,7 @@ namespace JW_Scheduler.UI_Objects
         public string CongregationResponsibilities { get; set; }
         public string CongregationResponsibilitiesByPerson { get; set; }
         public string CongregationSharedButRequestNotSent { get; set; }
+        public string CongregationSharing { get; set; }
         public string CongregationSharingAppointedBrothers { get; set; }
         public string CongregationSharingNotEnabled { get; set; }
         public string CongregationSharingPasswordChanged { get; set; }
@@ -270,6 +275,7 @@ namespace JW_Scheduler.UI_Objects
         public string Evening { get; set; }
         public string EventName { get; set; }
         public List<string> EventTypes { get; set; } = new List<string>();
+        public string Events { get; set; }
         public string Everyone { get; set; }
         public string Expecting { get; set; }
         public string Expired { get; set; }
@@ -315,6 +321,7 @@ namespace JW_Scheduler.UI_Objects
         public string GroupOverseers { get; set; }
         public string GroupServant { get; set; }
         public string GroupServantAbbreviation { get; set; }
+        public string GroupsAndFamilies { get; set; }
         public string Help { get; set; }
         public string Home { get; set; }
         public string HomePhone { get; set; }
@@ -340,6 +347,7 @@ namespace JW_Scheduler.UI_Objects
         public string IncomingSpeakers { get; set; }
         public string Individual { get; set; }
         public string Information { get; set; }
+        public string InformationBoard { get; set; }
         public string InitialCall { get; set; }
         public string InitialCallAbbreviation { get; set; }
         public string Irregular { get; set; }
@@ -358,6 +366,7 @@ namespace JW_Scheduler.UI_Objects
         public string Lawn { get; set; }
         public string Letter { get; set; }
         public string LicenseNotFound { get; set; }
+        public string LifeAndMinistry { get; set; }
         public string LifeAndMinistryMeeting { get; set; }
         public string LifeAndMinistryMeetingOverseer { get; set; }
         public string LifeAndMinistryMeetingSchedule { get; set; }
@@ -522,6 +531,7 @@ namespace JW_Scheduler.UI_Objects
         public string PublicSpeakerSharing { get; set; }
         public string PublicSpeakerSharingCircuitMissing { get; set; }
         public string PublicSpeakerSharingConfirmDisable { get; set; }
+        public string PublicSpeakerSharingFirstAssignCOBEAndPTC { get; set; }
         public string PublicSpeakerSharingFirstEnterCOBEAndPTCDetails { get; set; }
         public string PublicSpeakerSharingRecommendFirstLeaveAllCircuits { get; set; }
         public string PublicSpeakerUnavailable { get; set; }
@@ -628,6 +638,7 @@ namespace JW_Scheduler.UI_Objects
         public string SharingAdministrator { get; set; }
         public string ShowAllowDataProcessingMessage { get; set; }
         public string ShowCLMTimingOnSchedule { get; set; }
+        public string ShowFieldServiceAssignments { get; set; }
         public string ShowFieldServiceGroupContactInformation { get; set; }
         public string ShowFieldServiceHistory { get; set; }
         public string ShowPublicWitnessing { get; set; }
@@ -667,6 +678,7 @@ namespace JW_Scheduler.UI_Objects
         public string TerritoriesNotWorkedDuringPastServiceYear { get; set; }
         public string TerritoriesOverdue { get; set; }
         public string Territory { get; set; }
+        public string TerritoryAssignment { get; set; }
         public string TerritoryAssignmentRecords { get; set; }
         public string TerritoryCards { get; set; }
         public string TerritoryCoverage { get; set; }
@@ -686,6 +698,7 @@ namespace JW_Scheduler.UI_Objects
         public string TreasuresFromGodsWordShort { get; set; }
         public string TwelveMonthAvg { get; set; }
         public string Type { get; set; }
+        public string Unassigned { get; set; }
         public List<string> UnavailablePeriodTypes { get; set; } = new List<string>();
         public string Unbaptised { get; set; }
         public string UnbaptisedPublisher { get; set; }

@@ -481,7 +481,7 @@ namespace JW_Scheduler.ViewModels
                 }
                 else
                 {
-                    return JWSchedulerDataObject.GetCongregationEventName(data.DataID);
+                    return JWSchedulerDataObject.GetCongregationEventName(data.DataID.ToString());
                 }
             }
             else if (data.Type == AppDataTypes.CongregationAnnouncement)
@@ -492,7 +492,7 @@ namespace JW_Scheduler.ViewModels
                 }
                 else
                 {
-                    return JWSchedulerDataObject.GetCongregationAnnouncementTitle(data.DataID)!;
+                    return JWSchedulerDataObject.GetCongregationAnnouncementTitle(data.DataID.ToString())!;
                 }
             }
             else if (data.Type == AppDataTypes.CongregationDocument)
@@ -503,7 +503,7 @@ namespace JW_Scheduler.ViewModels
                 }
                 else
                 {
-                    return JWSchedulerDataObject.GetCongregationDocumentTitle(data.DataID)!;
+                    return JWSchedulerDataObject.GetCongregationDocumentTitle(data.DataID.ToString())!;
                 }
             }
             else if (data.Type == AppDataTypes.CLMAssignment || data.Type == AppDataTypes.Assignment || data.Type == AppDataTypes.Duty)

@@ -715,49 +715,49 @@ namespace JW_Scheduler.ViewModels
                     // marked for the area, or every candidate already cleans on this date, the
                     // slot stays empty.
                     if (SelectDutyUserList.Count > 0)
-                        JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = date, Type = DutyTypes.CleaningType1U1, UserID = SelectDutyUserList.FirstOrDefault().GroupID, AssignTo = groupType }, false);
+                        JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = date, Type = DutyTypes.CleaningType1U1, UserID = SelectDutyUserList.FirstOrDefault().GroupID, NeighborCongregationID = SelectDutyUserList.FirstOrDefault().NeighborCongregationID, AssignTo = groupType }, false);
                 }
                 if (autoAssignCleaningType1Group2)
                 {
                     SetCleaningUsersList(date, DutyTypes.CleaningType1U2, groupType, true);
                     if (SelectDutyUserList.Count > 0)
-                        JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = date, Type = DutyTypes.CleaningType1U2, UserID = SelectDutyUserList.FirstOrDefault().GroupID, AssignTo = groupType }, false);
+                        JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = date, Type = DutyTypes.CleaningType1U2, UserID = SelectDutyUserList.FirstOrDefault().GroupID, NeighborCongregationID = SelectDutyUserList.FirstOrDefault().NeighborCongregationID, AssignTo = groupType }, false);
                 }
                 if (autoAssignCleaningType2Group1)
                 {
                     SetCleaningUsersList(date, DutyTypes.CleaningType2U1, groupType, true);
                     if (SelectDutyUserList.Count > 0)
-                        JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = date, Type = DutyTypes.CleaningType2U1, UserID = SelectDutyUserList.FirstOrDefault().GroupID, AssignTo = groupType }, false);
+                        JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = date, Type = DutyTypes.CleaningType2U1, UserID = SelectDutyUserList.FirstOrDefault().GroupID, NeighborCongregationID = SelectDutyUserList.FirstOrDefault().NeighborCongregationID, AssignTo = groupType }, false);
                 }
                 if (autoAssignCleaningType2Group2)
                 {
                     SetCleaningUsersList(date, DutyTypes.CleaningType2U2, groupType, true);
                     if (SelectDutyUserList.Count > 0)
-                        JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = date, Type = DutyTypes.CleaningType2U2, UserID = SelectDutyUserList.FirstOrDefault().GroupID, AssignTo = groupType }, false);
+                        JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = date, Type = DutyTypes.CleaningType2U2, UserID = SelectDutyUserList.FirstOrDefault().GroupID, NeighborCongregationID = SelectDutyUserList.FirstOrDefault().NeighborCongregationID, AssignTo = groupType }, false);
                 }
                 if (autoAssignCleaningType3Group1)
                 {
                     SetCleaningUsersList(date, DutyTypes.CleaningType3U1, groupType, true);
                     if (SelectDutyUserList.Count > 0)
-                        JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = date, Type = DutyTypes.CleaningType3U1, UserID = SelectDutyUserList.FirstOrDefault().GroupID, AssignTo = groupType }, false);
+                        JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = date, Type = DutyTypes.CleaningType3U1, UserID = SelectDutyUserList.FirstOrDefault().GroupID, NeighborCongregationID = SelectDutyUserList.FirstOrDefault().NeighborCongregationID, AssignTo = groupType }, false);
                 }
                 if (autoAssignCleaningType3Group2)
                 {
                     SetCleaningUsersList(date, DutyTypes.CleaningType3U2, groupType, true);
                     if (SelectDutyUserList.Count > 0)
-                        JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = date, Type = DutyTypes.CleaningType3U2, UserID = SelectDutyUserList.FirstOrDefault().GroupID, AssignTo = groupType }, false);
+                        JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = date, Type = DutyTypes.CleaningType3U2, UserID = SelectDutyUserList.FirstOrDefault().GroupID, NeighborCongregationID = SelectDutyUserList.FirstOrDefault().NeighborCongregationID, AssignTo = groupType }, false);
                 }
                 if (autoAssignCleaningType4Group1)
                 {
                     SetCleaningUsersList(date, DutyTypes.CleaningType4U1, groupType, true);
                     if (SelectDutyUserList.Count > 0)
-                        JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = date, Type = DutyTypes.CleaningType4U1, UserID = SelectDutyUserList.FirstOrDefault().GroupID, AssignTo = groupType }, false);
+                        JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = date, Type = DutyTypes.CleaningType4U1, UserID = SelectDutyUserList.FirstOrDefault().GroupID, NeighborCongregationID = SelectDutyUserList.FirstOrDefault().NeighborCongregationID, AssignTo = groupType }, false);
                 }
                 if (autoAssignCleaningType4Group2)
                 {
                     SetCleaningUsersList(date, DutyTypes.CleaningType4U2, groupType, true);
                     if (SelectDutyUserList.Count > 0)
-                        JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = date, Type = DutyTypes.CleaningType4U2, UserID = SelectDutyUserList.FirstOrDefault().GroupID, AssignTo = groupType }, false);
+                        JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = date, Type = DutyTypes.CleaningType4U2, UserID = SelectDutyUserList.FirstOrDefault().GroupID, NeighborCongregationID = SelectDutyUserList.FirstOrDefault().NeighborCongregationID, AssignTo = groupType }, false);
                 }
 
                 // In meeting mode each pass also fills the weekend meeting of the same week.
@@ -775,49 +775,49 @@ namespace JW_Scheduler.ViewModels
                     {
                         SetCleaningUsersList(weekendDate, DutyTypes.CleaningType1U1, groupType, true);
                         if (SelectDutyUserList.Count > 0)
-                            JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = weekendDate, Type = DutyTypes.CleaningType1U1, UserID = SelectDutyUserList.FirstOrDefault().GroupID, AssignTo = groupType }, false);
+                            JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = weekendDate, Type = DutyTypes.CleaningType1U1, UserID = SelectDutyUserList.FirstOrDefault().GroupID, NeighborCongregationID = SelectDutyUserList.FirstOrDefault().NeighborCongregationID, AssignTo = groupType }, false);
                     }
                     if (autoAssignCleaningType1Group2)
                     {
                         SetCleaningUsersList(weekendDate, DutyTypes.CleaningType1U2, groupType, true);
                         if (SelectDutyUserList.Count > 0)
-                            JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = weekendDate, Type = DutyTypes.CleaningType1U2, UserID = SelectDutyUserList.FirstOrDefault().GroupID, AssignTo = groupType }, false);
+                            JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = weekendDate, Type = DutyTypes.CleaningType1U2, UserID = SelectDutyUserList.FirstOrDefault().GroupID, NeighborCongregationID = SelectDutyUserList.FirstOrDefault().NeighborCongregationID, AssignTo = groupType }, false);
                     }
                     if (autoAssignCleaningType2Group1)
                     {
                         SetCleaningUsersList(weekendDate, DutyTypes.CleaningType2U1, groupType, true);
                         if (SelectDutyUserList.Count > 0)
-                            JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = weekendDate, Type = DutyTypes.CleaningType2U1, UserID = SelectDutyUserList.FirstOrDefault().GroupID, AssignTo = groupType }, false);
+                            JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = weekendDate, Type = DutyTypes.CleaningType2U1, UserID = SelectDutyUserList.FirstOrDefault().GroupID, NeighborCongregationID = SelectDutyUserList.FirstOrDefault().NeighborCongregationID, AssignTo = groupType }, false);
                     }
                     if (autoAssignCleaningType2Group2)
                     {
                         SetCleaningUsersList(weekendDate, DutyTypes.CleaningType2U2, groupType, true);
                         if (SelectDutyUserList.Count > 0)
-                            JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = weekendDate, Type = DutyTypes.CleaningType2U2, UserID = SelectDutyUserList.FirstOrDefault().GroupID, AssignTo = groupType }, false);
+                            JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = weekendDate, Type = DutyTypes.CleaningType2U2, UserID = SelectDutyUserList.FirstOrDefault().GroupID, NeighborCongregationID = SelectDutyUserList.FirstOrDefault().NeighborCongregationID, AssignTo = groupType }, false);
                     }
                     if (autoAssignCleaningType3Group1)
                     {
                         SetCleaningUsersList(weekendDate, DutyTypes.CleaningType3U1, groupType, true);
                         if (SelectDutyUserList.Count > 0)
-                            JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = weekendDate, Type = DutyTypes.CleaningType3U1, UserID = SelectDutyUserList.FirstOrDefault().GroupID, AssignTo = groupType }, false);
+                            JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = weekendDate, Type = DutyTypes.CleaningType3U1, UserID = SelectDutyUserList.FirstOrDefault().GroupID, NeighborCongregationID = SelectDutyUserList.FirstOrDefault().NeighborCongregationID, AssignTo = groupType }, false);
                     }
                     if (autoAssignCleaningType3Group2)
                     {
                         SetCleaningUsersList(weekendDate, DutyTypes.CleaningType3U2, groupType, true);
                         if (SelectDutyUserList.Count > 0)
-                            JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = weekendDate, Type = DutyTypes.CleaningType3U2, UserID = SelectDutyUserList.FirstOrDefault().GroupID, AssignTo = groupType }, false);
+                            JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = weekendDate, Type = DutyTypes.CleaningType3U2, UserID = SelectDutyUserList.FirstOrDefault().GroupID, NeighborCongregationID = SelectDutyUserList.FirstOrDefault().NeighborCongregationID, AssignTo = groupType }, false);
                     }
                     if (autoAssignCleaningType4Group1)
                     {
                         SetCleaningUsersList(weekendDate, DutyTypes.CleaningType4U1, groupType, true);
                         if (SelectDutyUserList.Count > 0)
-                            JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = weekendDate, Type = DutyTypes.CleaningType4U1, UserID = SelectDutyUserList.FirstOrDefault().GroupID, AssignTo = groupType }, false);
+                            JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = weekendDate, Type = DutyTypes.CleaningType4U1, UserID = SelectDutyUserList.FirstOrDefault().GroupID, NeighborCongregationID = SelectDutyUserList.FirstOrDefault().NeighborCongregationID, AssignTo = groupType }, false);
                     }
                     if (autoAssignCleaningType4Group2)
                     {
                         SetCleaningUsersList(weekendDate, DutyTypes.CleaningType4U2, groupType, true);
                         if (SelectDutyUserList.Count > 0)
-                            JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = weekendDate, Type = DutyTypes.CleaningType4U2, UserID = SelectDutyUserList.FirstOrDefault().GroupID, AssignTo = groupType }, false);
+                            JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = weekendDate, Type = DutyTypes.CleaningType4U2, UserID = SelectDutyUserList.FirstOrDefault().GroupID, NeighborCongregationID = SelectDutyUserList.FirstOrDefault().NeighborCongregationID, AssignTo = groupType }, false);
                     }
                 }
             }

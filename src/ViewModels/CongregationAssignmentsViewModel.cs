@@ -10,17 +10,20 @@ using System.Windows;
 namespace JW_Scheduler.ViewModels
 {
     /// <summary>
-    /// Holds no state or commands yet, and the only constructor takes no arguments.
+    /// Holds no state or commands yet; it only carries the data object of the congregation
+    /// responsibilities screen.
     /// </summary>
-    public class CongregationAssignmentsViewModel : ObservableObject
+    public class CongregationResponsibilitiesViewModel : ObservableObject
     {
 
 	    #region ==================================================
 
-		public CongregationAssignmentsViewModel()
+		public CongregationResponsibilitiesViewModel(JWSchedulerDataObject jwSchedulerDataObject)
 		{
-
+			JWSchedulerDataObject = jwSchedulerDataObject;
 		}
+
+		public JWSchedulerDataObject JWSchedulerDataObject { get; }
 
         #endregion
     }

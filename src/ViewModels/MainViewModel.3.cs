@@ -2,7 +2,6 @@ using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using static JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.ViewModels.TeachingTools;
 using MicroMvvm;
 using System;
 using System.Linq;

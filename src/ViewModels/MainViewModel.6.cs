@@ -1,7 +1,6 @@
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using static JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.ViewModels.Other;
 using JW_Scheduler.ViewModels.Printing;
 using JW_Scheduler.Views.MeViews;
 using JW_Scheduler.Views.OtherViews;

@@ -84,7 +84,7 @@ namespace JW_Scheduler.ViewModels
                     // This second pass only runs once every entry has passed the check above.
                     foreach (ZipEntry entry in zip1)
                     {
-                        entry.ExtractWithPassword(ProgramConstants.UPDATES_FOLDER, zip1.Password);
+                        entry.ExtractWithPassword(ProgramConstants.UPDATES_FOLDER, HelperMethods.GetStringSha256Hash(JWSchedulerDataObject.Config.ZIP_KEY));
                     }
                 }
             }

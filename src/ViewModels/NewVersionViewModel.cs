@@ -1,4 +1,5 @@
 using FontAwesome6;
+using JW_Scheduler.Models;
 using MicroMvvm;
 
 namespace JW_Scheduler.ViewModels
@@ -6,10 +7,13 @@ namespace JW_Scheduler.ViewModels
     /// <summary>
     /// Holds no state or commands; the new-version screen binds to it.
     /// </summary>
-    internal class NewVersionViewModel : ObservableObject
+    internal class UpdateAvailableViewModel : ObservableObject
     {
-        public NewVersionViewModel()
+        public UpdateAvailableViewModel(JWSchedulerDataObject jwSchedulerDataObject)
         {
+            JWSchedulerDataObject = jwSchedulerDataObject;
         }
+
+        public JWSchedulerDataObject JWSchedulerDataObject { get; }
     }
 }

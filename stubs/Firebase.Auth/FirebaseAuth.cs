@@ -100,12 +100,6 @@ namespace Firebase.Auth
 
         public Task<FirebaseAuthLink> SignInWithCustomTokenAsync(string customToken) => Refuse(nameof(SignInWithCustomTokenAsync), AuthErrorReason.SystemError);
 
-        public Task<FirebaseAuthLink> SignInWithEmailAndPasswordAsync(string email, string password) => Refuse(nameof(SignInWithEmailAndPasswordAsync), AuthErrorReason.SystemError);
-
-        public Task<FirebaseAuthLink> SignInAnonymouslyAsync() => Refuse(nameof(SignInAnonymouslyAsync), AuthErrorReason.SystemError);
-
-        public Task<FirebaseAuthLink> CreateUserWithEmailAndPasswordAsync(string email, string password, string displayName = "", bool sendVerificationEmail = false) => Refuse(nameof(CreateUserWithEmailAndPasswordAsync), AuthErrorReason.SystemError);
-
         public Task<FirebaseAuthLink> RefreshAuthAsync(FirebaseAuth auth) => Refuse(nameof(RefreshAuthAsync), AuthErrorReason.SystemError);
 
         private Task<FirebaseAuthLink> Refuse(string request, AuthErrorReason reason)

@@ -53,22 +53,10 @@ namespace Google.Cloud.Firestore
         /// <summary>Removes the field.</summary>
         public static object Delete { get; } = new Sentinel(SentinelKind.Delete, null);
 
-        /// <summary>Sets the field to the time of the commit.</summary>
-        public static object ServerTimestamp { get; } = new Sentinel(SentinelKind.ServerTimestamp, null);
-
         /// <summary>Adds the values that the array field does not hold yet.</summary>
         public static object ArrayUnion(params object[] values) => new Sentinel(SentinelKind.ArrayUnion, values ?? new object[0]);
 
-        /// <summary>Removes every occurrence of the values from the array field.</summary>
-        public static object ArrayRemove(params object[] values) => new Sentinel(SentinelKind.ArrayRemove, values ?? new object[0]);
-
-        /// <summary>Adds to the numeric field.</summary>
-        public static object Increment(long value) => new Sentinel(SentinelKind.Increment, new object[] { value });
-
-        /// <summary>Adds to the numeric field.</summary>
-        public static object Increment(double value) => new Sentinel(SentinelKind.Increment, new object[] { value });
-
-        internal enum SentinelKind { Delete, ServerTimestamp, ArrayUnion, ArrayRemove, Increment }
+        internal enum SentinelKind { Delete, ArrayUnion }
 
         internal sealed class Sentinel
         {
@@ -89,49 +77,33 @@ namespace Google.Cloud.Firestore
     /// <summary>Whether a Set replaces the document or merges into it.</summary>
     public sealed class SetOptions
     {
-        private SetOptions(bool merge, IReadOnlyList<FieldPath> fields)
+        private SetOptions(bool merge)
         {
             Merge = merge;
-            FieldMask = fields;
         }
 
         /// <summary>Replaces the whole document.</summary>
-        public static SetOptions Overwrite { get; } = new SetOptions(false, null);
+        public static SetOptions Overwrite { get; } = new SetOptions(false);
 
         /// <summary>Writes only the fields given, keeping the others.</summary>
-        public static SetOptions MergeAll { get; } = new SetOptions(true, null);
-
-        /// <summary>Writes only the named fields.</summary>
-        public static SetOptions MergeFields(params string[] fields) => new SetOptions(true, fields.Select(FieldPath.FromDotSeparatedString).ToList());
-
-        /// <summary>Writes only the named fields.</summary>
-        public static SetOptions MergeFields(params FieldPath[] fields) => new SetOptions(true, fields.ToList());
+        public static SetOptions MergeAll { get; } = new SetOptions(true);
 
         public bool Merge { get; }
-
-        public IReadOnlyList<FieldPath> FieldMask { get; }
     }
 
     /// <summary>A condition the document must meet for a write to go ahead.</summary>
     public sealed class Precondition
     {
-        private Precondition(bool? exists, Timestamp? updateTime)
+        private Precondition(bool? exists)
         {
             Exists = exists;
-            UpdateTime = updateTime;
         }
 
-        public static Precondition None { get; } = new Precondition(null, null);
+        public static Precondition None { get; } = new Precondition(null);
 
-        public static Precondition MustExist { get; } = new Precondition(true, null);
-
-        internal static Precondition MustNotExist { get; } = new Precondition(false, null);
-
-        public static Precondition LastUpdated(Timestamp timestamp) => new Precondition(null, timestamp);
+        public static Precondition MustExist { get; } = new Precondition(true);
 
         public bool? Exists { get; }
-
-        public Timestamp? UpdateTime { get; }
     }
 
     /// <summary>The outcome of one write.</summary>
@@ -162,18 +134,6 @@ namespace Google.Cloud.Firestore
         public FirestorePropertyAttribute(string name) { Name = name; }
 
         public string Name { get; }
-    }
-
-    /// <summary>Marks a property that receives the document's ID and is not written as a field.</summary>
-    [AttributeUsage(AttributeTargets.Property, Inherited = true)]
-    public sealed class FirestoreDocumentIdAttribute : Attribute
-    {
-    }
-
-    /// <summary>Marks a property whose default value is written as the commit time.</summary>
-    [AttributeUsage(AttributeTargets.Property, Inherited = true)]
-    public sealed class ServerTimestampAttribute : Attribute
-    {
     }
 
     /// <summary>What reading a field that the class lacks does.</summary>

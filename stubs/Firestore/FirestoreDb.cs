@@ -35,9 +35,6 @@ namespace Google.Cloud.Firestore
             return new FirestoreDb(projectId, DefaultDatabaseId, client);
         }
 
-        /// <summary>Opens the project's database asynchronously.</summary>
-        public static Task<FirestoreDb> CreateAsync(string projectId = null, FirestoreClient client = null) => Task.FromResult(Create(projectId, client));
-
         public string ProjectId { get; }
 
         public string DatabaseId { get; }
@@ -67,15 +64,6 @@ namespace Google.Cloud.Firestore
             return Collection(string.Join("/", segments.Take(segments.Length - 1))).Document(segments[segments.Length - 1]);
         }
 
-        /// <summary>All the collections with this ID, wherever they stand.</summary>
-        public Query CollectionGroup(string collectionId)
-        {
-            if (string.IsNullOrEmpty(collectionId) || collectionId.Contains("/")) throw new ArgumentException("A collection ID cannot be empty or contain '/'", nameof(collectionId));
-            return new Query(this, collectionId, true);
-        }
-
-        internal DocumentReference DocumentFromId(string relativePath) => Document(relativePath);
-
         private static string[] SplitPath(string path)
         {
             if (string.IsNullOrEmpty(path)) throw new ArgumentException("A path cannot be empty", nameof(path));
@@ -86,17 +74,6 @@ namespace Google.Cloud.Firestore
 
         /// <summary>A batch of writes committed together.</summary>
         public WriteBatch StartBatch() => new WriteBatch(this);
-
-        /// <summary>Reads several documents at one moment.</summary>
-        public Task<IList<DocumentSnapshot>> GetAllSnapshotsAsync(IEnumerable<DocumentReference> documents, CancellationToken cancellationToken = default(CancellationToken))
-        {
-            List<DocumentReference> list = documents.ToList();
-            return Task.FromResult<IList<DocumentSnapshot>>(Store.Read(() =>
-            {
-                Timestamp readTime = Store.Now;
-                return list.Select(d => DocumentSnapshot.From(d, Store.GetUnlocked(d.RelativePath), readTime)).ToList();
-            }));
-        }
 
         /// <summary>
         /// Runs the callback in a transaction: its reads are checked at commit, and if any document read
@@ -156,13 +133,6 @@ namespace Google.Cloud.Firestore
         internal bool IsEmpty => _writes.Count == 0;
 
         internal List<PendingWrite> Writes => _writes;
-
-        /// <summary>Creates the document; the commit fails if it exists.</summary>
-        public WriteBatch Create(DocumentReference documentReference, object documentData)
-        {
-            Add(new PendingWrite { Kind = PendingWrite.WriteKind.Create, Document = Check(documentReference), Data = ValueConverter.SerializeMap(documentData) });
-            return this;
-        }
 
         /// <summary>Writes the document, replacing it, or merging into it as the options say.</summary>
         public WriteBatch Set(DocumentReference documentReference, object documentData, SetOptions options = null)
@@ -273,17 +243,6 @@ namespace Google.Cloud.Firestore
                 foreach (DocumentSnapshot document in snapshot.Documents) ReadVersions[document.Reference.RelativePath] = document.UpdateTime;
             return snapshot;
         }
-
-        /// <summary>Reads several documents.</summary>
-        public async Task<IList<DocumentSnapshot>> GetAllSnapshotsAsync(IEnumerable<DocumentReference> documentReferences, CancellationToken cancellationToken = default(CancellationToken))
-        {
-            var result = new List<DocumentSnapshot>();
-            foreach (DocumentReference reference in documentReferences)
-                result.Add(await GetSnapshotAsync(reference, cancellationToken).ConfigureAwait(false));
-            return result;
-        }
-
-        public void Create(DocumentReference documentReference, object documentData) => _batch.Create(documentReference, documentData);
 
         public void Set(DocumentReference documentReference, object documentData, SetOptions options = null) => _batch.Set(documentReference, documentData, options);
 

@@ -25,7 +25,7 @@ namespace Google.Cloud.Firestore
     /// <summary>One write waiting for a commit.</summary>
     internal sealed class PendingWrite
     {
-        internal enum WriteKind { Create, Set, Update, Delete }
+        internal enum WriteKind { Set, Update, Delete }
 
         internal WriteKind Kind;
         internal DocumentReference Document;
@@ -104,23 +104,10 @@ namespace Google.Cloud.Firestore
         /// <summary>Only under the lock: the stored document at a path, or null.</summary>
         internal StoredDocument GetUnlocked(string path) => _documents.TryGetValue(path, out StoredDocument doc) ? doc : null;
 
-        /// <summary>Only under the lock: the documents directly in a collection, or, for a collection group, in every collection of that ID.</summary>
-        internal IEnumerable<KeyValuePair<string, StoredDocument>> CollectionUnlocked(string collectionPath, bool allDescendants)
+        /// <summary>Only under the lock: the documents directly in a collection.</summary>
+        internal IEnumerable<KeyValuePair<string, StoredDocument>> CollectionUnlocked(string collectionPath)
         {
-            foreach (var entry in _documents)
-            {
-                int slash = entry.Key.LastIndexOf('/');
-                string parent = entry.Key.Substring(0, slash);
-                if (allDescendants)
-                {
-                    int parentSlash = parent.LastIndexOf('/');
-                    if (parent.Substring(parentSlash + 1) == collectionPath) yield return entry;
-                }
-                else if (parent == collectionPath)
-                {
-                    yield return entry;
-                }
-            }
+            return _documents.Where(entry => entry.Key.Substring(0, entry.Key.LastIndexOf('/')) == collectionPath);
         }
 
         internal void AddListener(IStoreListener listener)
@@ -182,16 +169,8 @@ namespace Google.Cloud.Firestore
                     else if (write.Options != null && write.Options.Merge)
                     {
                         data = existing != null ? ValueConverter.DeepCopyMap(existing.Data) : new Dictionary<string, object>();
-                        if (write.Options.FieldMask == null)
-                        {
-                            foreach (var leaf in ValueConverter.Leaves(write.Data))
-                                ValueConverter.SetPath(data, leaf.Key, leaf.Value, commitTime);
-                        }
-                        else
-                        {
-                            foreach (FieldPath field in write.Options.FieldMask)
-                                ValueConverter.SetPath(data, field, ValueConverter.TryGetPath(write.Data, field, out object value) ? value : FieldValue.Delete, commitTime);
-                        }
+                        foreach (var leaf in ValueConverter.Leaves(write.Data))
+                            ValueConverter.SetPath(data, leaf.Key, leaf.Value, commitTime);
                     }
                     else
                     {
@@ -223,18 +202,12 @@ namespace Google.Cloud.Firestore
 
         private static void CheckPrecondition(PendingWrite write, StoredDocument existing, string path)
         {
-            if (write.Kind == PendingWrite.WriteKind.Create && existing != null)
-                throw new RpcException(new Status(StatusCode.AlreadyExists, "Document already exists: " + path));
             if (write.Kind == PendingWrite.WriteKind.Update && existing == null)
                 throw new RpcException(new Status(StatusCode.NotFound, "No document to update: " + path));
             Precondition precondition = write.Precondition;
             if (precondition == null) return;
             if (precondition.Exists == true && existing == null)
                 throw new RpcException(new Status(StatusCode.NotFound, "No document found: " + path));
-            if (precondition.Exists == false && existing != null)
-                throw new RpcException(new Status(StatusCode.AlreadyExists, "Document already exists: " + path));
-            if (precondition.UpdateTime.HasValue && (existing == null || existing.UpdateTime != precondition.UpdateTime.Value))
-                throw new RpcException(new Status(StatusCode.FailedPrecondition, "The document " + path + " was changed since the given update time"));
         }
 
         // ---- persistence ----
@@ -304,7 +277,6 @@ namespace Google.Cloud.Firestore
                 case Timestamp t: return new JObject { ["$timestamp"] = EncodeTime(t) };
                 case byte[] bytes: return new JObject { ["$bytes"] = Convert.ToBase64String(bytes) };
                 case DocumentReference reference: return new JObject { ["$reference"] = reference.RelativePath };
-                case GeoPoint point: return new JObject { ["$geo"] = new JArray(point.Latitude, point.Longitude) };
                 case List<object> list: return new JArray(list.Select(Encode));
                 case Dictionary<string, object> map: return new JObject { ["$map"] = EncodeMap(map) };
                 default: throw new InvalidOperationException("Cannot store a value of type " + value.GetType().Name);
@@ -332,7 +304,6 @@ namespace Google.Cloud.Firestore
             if (obj["$timestamp"] != null) return DecodeTime((string)obj["$timestamp"]);
             if (obj["$bytes"] != null) return Convert.FromBase64String((string)obj["$bytes"]);
             if (obj["$reference"] != null) return owner.Document((string)obj["$reference"]);
-            if (obj["$geo"] != null) return new GeoPoint((double)obj["$geo"][0], (double)obj["$geo"][1]);
             return DecodeMap((JObject)obj["$map"], owner);
         }
     }

@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 
 namespace Google.Cloud.Firestore
 {
-    /// <summary>A query on a collection (or a collection group). Each method returns a new query.</summary>
+    /// <summary>A query on a collection. Each method returns a new query.</summary>
     public class Query
     {
         private enum Operator { Equal, NotEqual, LessThan, LessThanOrEqual, GreaterThan, GreaterThanOrEqual, ArrayContains, ArrayContainsAny, In, NotIn }
@@ -33,37 +33,27 @@ namespace Google.Cloud.Firestore
 
         private readonly List<Filter> _filters;
         private readonly List<Ordering> _orderings;
-        private readonly int? _limit;
-        private readonly bool _limitToLast;
-        private readonly int _offset;
 
-        internal Query(FirestoreDb db, string collectionPath, bool allDescendants)
+        internal Query(FirestoreDb db, string collectionPath)
         {
             Database = db;
             CollectionPath = collectionPath;
-            AllDescendants = allDescendants;
             _filters = new List<Filter>();
             _orderings = new List<Ordering>();
         }
 
-        private Query(Query source, List<Filter> filters, List<Ordering> orderings, int? limit, bool limitToLast, int offset)
+        private Query(Query source, List<Filter> filters, List<Ordering> orderings)
         {
             Database = source.Database;
             CollectionPath = source.CollectionPath;
-            AllDescendants = source.AllDescendants;
             _filters = filters;
             _orderings = orderings;
-            _limit = limit;
-            _limitToLast = limitToLast;
-            _offset = offset;
         }
 
         public FirestoreDb Database { get; }
 
-        /// <summary>The collection's path below the database, or the collection ID of a collection group.</summary>
+        /// <summary>The collection's path below the database.</summary>
         internal string CollectionPath { get; }
-
-        internal bool AllDescendants { get; }
 
         // ---- filters ----
 
@@ -101,20 +91,17 @@ namespace Google.Cloud.Firestore
                 : ToFilterValue(fieldPath, value);
             var filters = _filters.ToList();
             filters.Add(new Filter { Field = fieldPath, Op = op, Value = stored });
-            return new Query(this, filters, _orderings, _limit, _limitToLast, _offset);
+            return new Query(this, filters, _orderings);
         }
 
         private object ToFilterValue(FieldPath fieldPath, object value)
         {
             if (fieldPath.IsDocumentId && value is string id)
-            {
-                if (AllDescendants) return Database.Document(id);
                 return Database.Collection(CollectionPath).Document(id);
-            }
             return ValueConverter.Serialize(value);
         }
 
-        // ---- order and limits ----
+        // ---- order ----
 
         public Query OrderBy(string fieldPath) => OrderBy(FieldPath.FromDotSeparatedString(fieldPath), false);
         public Query OrderBy(FieldPath fieldPath) => OrderBy(fieldPath, false);
@@ -125,28 +112,7 @@ namespace Google.Cloud.Firestore
         {
             var orderings = _orderings.ToList();
             orderings.Add(new Ordering { Field = fieldPath, Descending = descending });
-            return new Query(this, _filters, orderings, _limit, _limitToLast, _offset);
-        }
-
-        /// <summary>At most this many documents, from the start.</summary>
-        public Query Limit(int limit)
-        {
-            if (limit < 0) throw new ArgumentOutOfRangeException(nameof(limit));
-            return new Query(this, _filters, _orderings, limit, false, _offset);
-        }
-
-        /// <summary>At most this many documents, from the end; needs an order.</summary>
-        public Query LimitToLast(int limit)
-        {
-            if (limit < 0) throw new ArgumentOutOfRangeException(nameof(limit));
-            return new Query(this, _filters, _orderings, limit, true, _offset);
-        }
-
-        /// <summary>Skips this many documents.</summary>
-        public Query Offset(int offset)
-        {
-            if (offset < 0) throw new ArgumentOutOfRangeException(nameof(offset));
-            return new Query(this, _filters, _orderings, _limit, _limitToLast, offset);
+            return new Query(this, _filters, orderings);
         }
 
         // ---- running ----
@@ -187,19 +153,11 @@ namespace Google.Cloud.Firestore
         }
 
         /// <summary>Whether a commit at this document path can change the result.</summary>
-        internal bool Covers(string documentPath)
-        {
-            string parent = documentPath.Substring(0, documentPath.LastIndexOf('/'));
-            if (!AllDescendants) return parent == CollectionPath;
-            return parent.Substring(parent.LastIndexOf('/') + 1) == CollectionPath;
-        }
+        internal bool Covers(string documentPath) => documentPath.Substring(0, documentPath.LastIndexOf('/')) == CollectionPath;
 
         /// <summary>Only under the store's lock: the documents that match, in order.</summary>
         internal List<DocumentSnapshot> RunUnlocked(LocalDocumentStore store, Timestamp readTime)
         {
-            if (_limitToLast && _orderings.Count == 0)
-                throw new InvalidOperationException("LimitToLast needs at least one OrderBy");
-
             List<Ordering> orderings = _orderings.ToList();
             Filter inequality = _filters.FirstOrDefault(f => f.IsInequality);
             if (inequality != null && !orderings.Any(o => o.Field.Equals(inequality.Field)))
@@ -207,7 +165,7 @@ namespace Google.Cloud.Firestore
             bool lastDescending = orderings.Count > 0 && orderings[orderings.Count - 1].Descending;
 
             var matches = new List<KeyValuePair<string, StoredDocument>>();
-            foreach (var entry in store.CollectionUnlocked(CollectionPath, AllDescendants))
+            foreach (var entry in store.CollectionUnlocked(CollectionPath))
             {
                 DocumentReference reference = Database.Document(entry.Key);
                 if (_filters.All(f => Matches(f, reference, entry.Value.Data)) &&
@@ -229,20 +187,7 @@ namespace Google.Cloud.Firestore
                 return lastDescending ? -byName : byName;
             };
             matches.Sort(compare);
-
-            IEnumerable<KeyValuePair<string, StoredDocument>> result = matches;
-            if (_limitToLast)
-            {
-                result = matches.AsEnumerable().Reverse().Skip(_offset);
-                if (_limit.HasValue) result = result.Take(_limit.Value);
-                result = result.Reverse();
-            }
-            else
-            {
-                result = result.Skip(_offset);
-                if (_limit.HasValue) result = result.Take(_limit.Value);
-            }
-            return result.Select(e => DocumentSnapshot.From(Database.Document(e.Key), e.Value, readTime)).ToList();
+            return matches.Select(e => DocumentSnapshot.From(Database.Document(e.Key), e.Value, readTime)).ToList();
         }
 
         private static bool TryGetField(FieldPath field, DocumentReference reference, Dictionary<string, object> data, out object value)

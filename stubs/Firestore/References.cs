@@ -16,7 +16,7 @@ namespace Google.Cloud.Firestore
         private const string AutoIdAlphabet = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789";
 
         internal CollectionReference(FirestoreDb db, DocumentReference parent, string id)
-            : base(db, parent == null ? id : parent.RelativePath + "/" + id, false)
+            : base(db, parent == null ? id : parent.RelativePath + "/" + id)
         {
             Parent = parent;
             Id = id;
@@ -46,14 +46,6 @@ namespace Google.Cloud.Firestore
             DocumentReference document = new DocumentReference(Database, this, segments[0]);
             for (int i = 1; i < segments.Length; i += 2)
                 document = document.Collection(segments[i]).Document(segments[i + 1]);
-            return document;
-        }
-
-        /// <summary>Adds a new document with a random ID.</summary>
-        public async Task<DocumentReference> AddAsync(object documentData, CancellationToken cancellationToken = default(CancellationToken))
-        {
-            DocumentReference document = Document();
-            await document.CreateAsync(documentData, cancellationToken).ConfigureAwait(false);
             return document;
         }
 
@@ -118,10 +110,6 @@ namespace Google.Cloud.Firestore
             LocalDocumentStore store = Database.Store;
             return Task.FromResult(store.Read(() => DocumentSnapshot.From(this, store.GetUnlocked(RelativePath), store.Now)));
         }
-
-        /// <summary>Creates the document; fails if it exists.</summary>
-        public Task<WriteResult> CreateAsync(object documentData, CancellationToken cancellationToken = default(CancellationToken))
-            => CommitOne(Database.StartBatch().Create(this, documentData), cancellationToken);
 
         /// <summary>Writes the document, replacing it, or merging into it as the options say.</summary>
         public Task<WriteResult> SetAsync(object documentData, SetOptions options = null, CancellationToken cancellationToken = default(CancellationToken))

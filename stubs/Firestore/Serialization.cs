@@ -9,12 +9,11 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using Newtonsoft.Json.Linq;
 
 namespace Google.Cloud.Firestore
 {
     /// <summary>
-    /// Stored values are null, bool, long, double, string, Timestamp, byte[], GeoPoint, DocumentReference,
+    /// Stored values are null, bool, long, double, string, Timestamp, byte[], DocumentReference,
     /// List&lt;object&gt; and Dictionary&lt;string, object&gt;; sentinels may stand in maps being written.
     /// </summary>
     internal static class ValueConverter
@@ -50,14 +49,8 @@ namespace Google.Cloud.Firestore
                 case DateTime dt: return Timestamp.FromDateTime(dt).TruncateToMicroseconds();
                 case DateTimeOffset dto: return Timestamp.FromDateTimeOffset(dto).TruncateToMicroseconds();
                 case Timestamp ts: return ts.TruncateToMicroseconds();
-                case Google.Protobuf.WellKnownTypes.Timestamp pts: return Timestamp.FromProto(pts).TruncateToMicroseconds();
                 case byte[] bytes: return bytes.ToArray();
-                case GeoPoint gp: return gp;
                 case DocumentReference reference: return reference;
-                case JValue jv: return Serialize(jv.Value, allowSentinels);
-                case JObject jo:
-                    return jo.Properties().ToDictionary(p => p.Name, p => Serialize(p.Value, allowSentinels));
-                case JArray ja: return ja.Select(x => Serialize(x)).ToList();
                 case IDictionary<string, object> dict:
                     return dict.ToDictionary(kv => kv.Key, kv => Serialize(kv.Value, allowSentinels));
                 case IDictionary idict:
@@ -76,14 +69,7 @@ namespace Google.Cloud.Firestore
             {
                 var map = new Dictionary<string, object>();
                 foreach (MappedProperty property in MappedProperty.Of(type))
-                {
-                    if (property.IsDocumentId) continue;
-                    object propertyValue = property.Info.GetValue(value);
-                    if (property.IsServerTimestamp && IsDefault(propertyValue, property.Info.PropertyType))
-                        map[property.Name] = FieldValue.ServerTimestamp;
-                    else
-                        map[property.Name] = Serialize(propertyValue, allowSentinels);
-                }
+                    map[property.Name] = Serialize(property.Info.GetValue(value), allowSentinels);
                 return map;
             }
             if (IsAnonymous(type))
@@ -94,10 +80,8 @@ namespace Google.Cloud.Firestore
             throw new ArgumentException("Unable to create converter for type " + type.FullName + ": it is not a dictionary, an anonymous type or a [FirestoreData] class");
         }
 
-        private static bool IsDefault(object value, Type type) => value == null || (type.IsValueType && value.Equals(Activator.CreateInstance(type)));
-
         private static bool IsAnonymous(Type type) =>
-            type.GetCustomAttribute<CompilerGeneratedAttribute>() != null && type.Name.Contains("AnonymousType");
+            type.GetCustomAttribute<CompilerGeneratedAttribute>() != null && type.Name.StartsWith("<>") && type.Name.Contains("Anon");
 
         // ---- copies ----
 
@@ -116,9 +100,9 @@ namespace Google.Cloud.Firestore
 
         // ---- from stored values ----
 
-        internal static T Deserialize<T>(object value, FirestoreDb db, string documentId = null) => (T)Deserialize(value, typeof(T), db, documentId);
+        internal static T Deserialize<T>(object value) => (T)Deserialize(value, typeof(T));
 
-        internal static object Deserialize(object value, Type target, FirestoreDb db, string documentId = null)
+        internal static object Deserialize(object value, Type target)
         {
             if (target == typeof(object)) return DeepCopy(value);
 
@@ -148,12 +132,11 @@ namespace Google.Cloud.Firestore
             {
                 if (target == typeof(DateTime)) return ts.ToDateTime();
                 if (target == typeof(DateTimeOffset)) return ts.ToDateTimeOffset();
-                if (target == typeof(Google.Protobuf.WellKnownTypes.Timestamp)) return ts.ToProto();
             }
             if (value is Dictionary<string, object> map)
-                return DeserializeMap(map, target, db, documentId);
+                return DeserializeMap(map, target);
             if (value is List<object> list)
-                return DeserializeList(list, target, db);
+                return DeserializeList(list, target);
             throw new ArgumentException("Cannot convert a stored " + value.GetType().Name + " value to " + target.Name);
         }
 
@@ -161,7 +144,7 @@ namespace Google.Cloud.Firestore
             type == typeof(int) || type == typeof(long) || type == typeof(short) || type == typeof(byte) || type == typeof(sbyte) ||
             type == typeof(uint) || type == typeof(ulong) || type == typeof(ushort) || type == typeof(double) || type == typeof(float) || type == typeof(decimal);
 
-        private static object DeserializeMap(Dictionary<string, object> map, Type target, FirestoreDb db, string documentId)
+        private static object DeserializeMap(Dictionary<string, object> map, Type target)
         {
             Type dictionaryType = FindGeneric(target, typeof(IDictionary<,>));
             if (dictionaryType != null || target == typeof(IDictionary))
@@ -171,7 +154,7 @@ namespace Google.Cloud.Firestore
                 Type concrete = target.IsInterface ? typeof(Dictionary<,>).MakeGenericType(keyType, valueType) : target;
                 var result = (IDictionary)Activator.CreateInstance(concrete);
                 foreach (var kv in map)
-                    result[ConvertKey(kv.Key, keyType)] = Deserialize(kv.Value, valueType, db);
+                    result[ConvertKey(kv.Key, keyType)] = Deserialize(kv.Value, valueType);
                 return result;
             }
             if (target.GetCustomAttribute<FirestoreDataAttribute>() != null)
@@ -179,11 +162,9 @@ namespace Google.Cloud.Firestore
                 var attribute = target.GetCustomAttribute<FirestoreDataAttribute>();
                 object result = Activator.CreateInstance(target, true);
                 List<MappedProperty> properties = MappedProperty.Of(target);
-                foreach (MappedProperty property in properties.Where(p => p.IsDocumentId && documentId != null))
-                    property.Info.SetValue(result, property.Info.PropertyType == typeof(DocumentReference) ? (object)db?.DocumentFromId(documentId) : documentId.Substring(documentId.LastIndexOf('/') + 1));
                 foreach (var kv in map)
                 {
-                    MappedProperty property = properties.FirstOrDefault(p => p.Name == kv.Key && !p.IsDocumentId);
+                    MappedProperty property = properties.FirstOrDefault(p => p.Name == kv.Key);
                     if (property == null)
                     {
                         if (attribute.UnknownPropertyHandling == UnknownPropertyHandling.Throw)
@@ -191,7 +172,7 @@ namespace Google.Cloud.Firestore
                         continue;
                     }
                     if (property.Info.CanWrite)
-                        property.Info.SetValue(result, Deserialize(kv.Value, property.Info.PropertyType, db));
+                        property.Info.SetValue(result, Deserialize(kv.Value, property.Info.PropertyType));
                 }
                 return result;
             }
@@ -205,13 +186,13 @@ namespace Google.Cloud.Firestore
             return Convert.ChangeType(key, keyType, CultureInfo.InvariantCulture);
         }
 
-        private static object DeserializeList(List<object> list, Type target, FirestoreDb db)
+        private static object DeserializeList(List<object> list, Type target)
         {
             if (target.IsArray)
             {
                 Type elementType = target.GetElementType();
                 Array array = Array.CreateInstance(elementType, list.Count);
-                for (int i = 0; i < list.Count; i++) array.SetValue(Deserialize(list[i], elementType, db), i);
+                for (int i = 0; i < list.Count; i++) array.SetValue(Deserialize(list[i], elementType), i);
                 return array;
             }
             Type enumerableType = FindGeneric(target, typeof(IEnumerable<>));
@@ -223,11 +204,11 @@ namespace Google.Cloud.Firestore
                 object collection = Activator.CreateInstance(concrete);
                 MethodInfo add = concrete.GetMethod("Add", new[] { element });
                 if (add == null) throw new ArgumentException("Cannot convert an array to " + target.Name);
-                foreach (object item in list) add.Invoke(collection, new[] { Deserialize(item, element, db) });
+                foreach (object item in list) add.Invoke(collection, new[] { Deserialize(item, element) });
                 return collection;
             }
             var result = (IList)Activator.CreateInstance(concrete);
-            foreach (object item in list) result.Add(Deserialize(item, element, db));
+            foreach (object item in list) result.Add(Deserialize(item, element));
             return result;
         }
 
@@ -250,9 +231,8 @@ namespace Google.Cloud.Firestore
                 case string _: return 4;
                 case byte[] _: return 5;
                 case DocumentReference _: return 6;
-                case GeoPoint _: return 7;
-                case List<object> _: return 8;
-                default: return 9;
+                case List<object> _: return 7;
+                default: return 8;
             }
         }
 
@@ -283,12 +263,6 @@ namespace Google.Cloud.Firestore
                         return ba.Length.CompareTo(bb.Length);
                     }
                 case DocumentReference ra: return string.CompareOrdinal(ra.RelativePath, ((DocumentReference)b).RelativePath);
-                case GeoPoint ga:
-                    {
-                        GeoPoint gb = (GeoPoint)b;
-                        int c = ga.Latitude.CompareTo(gb.Latitude);
-                        return c != 0 ? c : ga.Longitude.CompareTo(gb.Longitude);
-                    }
                 case List<object> la:
                     {
                         var lb = (List<object>)b;
@@ -363,31 +337,12 @@ namespace Google.Cloud.Firestore
                     case FieldValue.SentinelKind.Delete:
                         current.Remove(last);
                         return;
-                    case FieldValue.SentinelKind.ServerTimestamp:
-                        current[last] = commitTime;
-                        return;
                     case FieldValue.SentinelKind.ArrayUnion:
                         {
                             var list = existing is List<object> old ? old.ToList() : new List<object>();
                             foreach (object item in sentinel.Values)
                                 if (!list.Any(x => ValueEquals(x, item))) list.Add(DeepCopy(item));
                             current[last] = list;
-                            return;
-                        }
-                    case FieldValue.SentinelKind.ArrayRemove:
-                        {
-                            var list = existing is List<object> old ? old.ToList() : new List<object>();
-                            list.RemoveAll(x => sentinel.Values.Any(item => ValueEquals(x, item)));
-                            current[last] = list;
-                            return;
-                        }
-                    case FieldValue.SentinelKind.Increment:
-                        {
-                            object operand = sentinel.Values[0];
-                            if (existing is long el && operand is long ol) current[last] = unchecked(el + ol);
-                            else if ((existing is long || existing is double))
-                                current[last] = Convert.ToDouble(existing, CultureInfo.InvariantCulture) + Convert.ToDouble(operand, CultureInfo.InvariantCulture);
-                            else current[last] = operand;
                             return;
                         }
                 }
@@ -440,8 +395,6 @@ namespace Google.Cloud.Firestore
 
         internal PropertyInfo Info { get; private set; }
         internal string Name { get; private set; }
-        internal bool IsDocumentId { get; private set; }
-        internal bool IsServerTimestamp { get; private set; }
 
         internal static List<MappedProperty> Of(Type type)
         {
@@ -452,36 +405,11 @@ namespace Google.Cloud.Firestore
                 foreach (PropertyInfo info in type.GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
                 {
                     var property = info.GetCustomAttribute<FirestorePropertyAttribute>();
-                    bool isId = info.GetCustomAttribute<FirestoreDocumentIdAttribute>() != null;
-                    if (property == null && !isId) continue;
-                    list.Add(new MappedProperty
-                    {
-                        Info = info,
-                        Name = property?.Name ?? info.Name,
-                        IsDocumentId = isId,
-                        IsServerTimestamp = info.GetCustomAttribute<ServerTimestampAttribute>() != null
-                    });
+                    if (property != null) list.Add(new MappedProperty { Info = info, Name = property.Name ?? info.Name });
                 }
                 Cache[type] = list;
                 return list;
             }
         }
-    }
-
-    /// <summary>A geographical point.</summary>
-    public struct GeoPoint : IEquatable<GeoPoint>
-    {
-        public GeoPoint(double latitude, double longitude)
-        {
-            Latitude = latitude;
-            Longitude = longitude;
-        }
-
-        public double Latitude { get; }
-        public double Longitude { get; }
-
-        public bool Equals(GeoPoint other) => Latitude.Equals(other.Latitude) && Longitude.Equals(other.Longitude);
-        public override bool Equals(object obj) => obj is GeoPoint other && Equals(other);
-        public override int GetHashCode() => Latitude.GetHashCode() * 31 + Longitude.GetHashCode();
     }
 }

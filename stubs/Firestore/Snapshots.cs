@@ -58,7 +58,7 @@ namespace Google.Cloud.Firestore
             if (!Exists) throw new InvalidOperationException("Document " + Reference.RelativePath + " does not exist");
             if (!ValueConverter.TryGetPath(_data, path, out object value))
                 throw new InvalidOperationException("Field " + path + " not found in document");
-            return ValueConverter.Deserialize<T>(value, Database);
+            return ValueConverter.Deserialize<T>(value);
         }
 
         /// <summary>The field at the dot-separated path, if there is one.</summary>
@@ -69,7 +69,7 @@ namespace Google.Cloud.Firestore
         {
             if (Exists && ValueConverter.TryGetPath(_data, path, out object raw))
             {
-                value = ValueConverter.Deserialize<T>(raw, Database);
+                value = ValueConverter.Deserialize<T>(raw);
                 return true;
             }
             value = default(T);
@@ -80,7 +80,7 @@ namespace Google.Cloud.Firestore
         public T ConvertTo<T>()
         {
             if (!Exists) return default(T);
-            return ValueConverter.Deserialize<T>(_data, Database, Reference.RelativePath);
+            return ValueConverter.Deserialize<T>(_data);
         }
 
         /// <summary>The fields as a dictionary (nested maps as dictionaries, arrays as lists); null when missing.</summary>

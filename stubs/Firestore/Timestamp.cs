@@ -44,12 +44,6 @@ namespace Google.Cloud.Firestore
         /// <summary>The current time, at microsecond precision.</summary>
         public static Timestamp GetCurrentTimestamp() => FromDateTime(DateTime.UtcNow).TruncateToMicroseconds();
 
-        /// <summary>The timestamp of a protobuf Timestamp.</summary>
-        public static Timestamp FromProto(Google.Protobuf.WellKnownTypes.Timestamp proto) => new Timestamp(proto.Seconds, proto.Nanos);
-
-        /// <summary>The protobuf form of this timestamp.</summary>
-        public Google.Protobuf.WellKnownTypes.Timestamp ToProto() => new Google.Protobuf.WellKnownTypes.Timestamp { Seconds = _seconds, Nanos = _nanoseconds };
-
         /// <summary>The UTC DateTime of this timestamp (to the tick).</summary>
         public DateTime ToDateTime() => new DateTime(UnixEpochTicks + _seconds * TicksPerSecond + _nanoseconds / 100, DateTimeKind.Utc);
 

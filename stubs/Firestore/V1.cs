@@ -2,8 +2,6 @@
 // document store on this machine. This file: the client and its builder. The builder takes the
 // channel credentials (Grpc.Core's type) as the program gives them; the local store has no server,
 // so the client only names the endpoint it stands for.
-using System.Threading;
-using System.Threading.Tasks;
 using Grpc.Core;
 
 namespace Google.Cloud.Firestore.V1
@@ -25,8 +23,6 @@ namespace Google.Cloud.Firestore.V1
         internal ChannelCredentials ChannelCredentials { get; }
 
         public static FirestoreClient Create() => new FirestoreClientBuilder().Build();
-
-        public static Task<FirestoreClient> CreateAsync(CancellationToken cancellationToken = default(CancellationToken)) => Task.FromResult(Create());
     }
 
     /// <summary>Makes a FirestoreClient with the given endpoint and credentials.</summary>
@@ -37,8 +33,6 @@ namespace Google.Cloud.Firestore.V1
         public ChannelCredentials ChannelCredentials { get; set; }
 
         public FirestoreClient Build() => new FirestoreClient(Endpoint ?? FirestoreClient.DefaultEndpoint, ChannelCredentials);
-
-        public Task<FirestoreClient> BuildAsync(CancellationToken cancellationToken = default(CancellationToken)) => Task.FromResult(Build());
     }
 
     /// <summary>An aggregation (count, sum, average) over a structured query.</summary>

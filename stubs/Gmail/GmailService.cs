@@ -2,8 +2,6 @@
 // service cannot be reached from here, so every request fails with an exception saying so; nothing
 // is reported as sent.
 using System;
-using System.Threading;
-using System.Threading.Tasks;
 using Google.Apis.Gmail.v1.Data;
 using Google.Apis.Services;
 
@@ -27,14 +25,6 @@ namespace Google.Apis.Gmail.v1
         public virtual string Name => "gmail";
 
         public UsersResource Users { get; }
-
-        /// <summary>The scopes the service knows.</summary>
-        public static class Scope
-        {
-            public static string GmailSend = "https://www.googleapis.com/auth/gmail.send";
-            public static string GmailCompose = "https://www.googleapis.com/auth/gmail.compose";
-            public static string MailGoogleCom = "https://mail.google.com/";
-        }
 
         public void Dispose() { }
     }
@@ -76,13 +66,6 @@ namespace Google.Apis.Gmail.v1
                 public Message Execute()
                 {
                     throw new InvalidOperationException("The Gmail service cannot be reached from this machine; the message was not sent.");
-                }
-
-                public Task<Message> ExecuteAsync() => ExecuteAsync(CancellationToken.None);
-
-                public Task<Message> ExecuteAsync(CancellationToken cancellationToken)
-                {
-                    return Task.Run(() => Execute(), cancellationToken);
                 }
             }
         }

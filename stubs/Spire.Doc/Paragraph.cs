@@ -198,7 +198,7 @@ namespace Spire.Doc.Fields
     /// <summary>
     /// A run of text (w:r).
     /// </summary>
-    public class TextRange : DocumentObject
+    public class TextRange : ParagraphBase
     {
         internal TextRange(Document document, W.Run element) : base(document)
         {
@@ -218,7 +218,7 @@ namespace Spire.Doc.Fields
             }
         }
 
-        public CharacterFormat CharacterFormat
+        public override CharacterFormat CharacterFormat
         {
             get { return new CharacterFormat(() => Element.RunProperties ?? (Element.RunProperties = new W.RunProperties())); }
         }

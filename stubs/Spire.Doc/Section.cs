@@ -23,6 +23,16 @@ namespace Spire.Doc
     }
 
     /// <summary>
+    /// An item inside a paragraph that carries character formatting.
+    /// </summary>
+    public abstract class ParagraphBase : DocumentObject
+    {
+        protected ParagraphBase(Document document) : base(document) { }
+
+        public abstract Formatting.CharacterFormat CharacterFormat { get; }
+    }
+
+    /// <summary>
     /// A container of paragraphs and tables.
     /// </summary>
     public class Body : DocumentObject

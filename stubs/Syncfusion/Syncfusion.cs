@@ -1,16 +1,13 @@
 // Replacement for the Syncfusion packages (paid licence, not served here): a plain stand-in with
 // the licence registration call and the tools namespace the program names. No licence is checked
-// or granted here: RegisterLicense only keeps the key it is given.
+// or granted here: RegisterLicense accepts the key and does nothing with it.
 namespace Syncfusion.Licensing
 {
     /// <summary>Takes the licence key of the control suite.</summary>
     public static class SyncfusionLicenseProvider
     {
-        internal static string RegisteredKey { get; private set; }
-
         public static void RegisterLicense(string licenseKey)
         {
-            RegisteredKey = licenseKey;
         }
     }
 }

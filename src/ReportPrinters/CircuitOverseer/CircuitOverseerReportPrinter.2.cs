@@ -11,6 +11,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using JW_Scheduler.Models;
+using JW_Scheduler.Views.OtherViews;
 using static JW_Scheduler.UI_Objects.Enums;
 using Enums = JW_Scheduler.UI_Objects.Enums;
 
@@ -73,10 +74,10 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 // range, or covers the start date. If several match, the one with the latest start
                 // date wins.
                 var recentCongregationFieldServiceReport = JWSchedulerDataObject.CongregationFieldServiceReports
-                                                               .Where(x => (x.CongregationFieldServiceReportPeriod.StartDate <= endDate.Date && x.CongregationFieldServiceReportPeriod.EndDate >= endDate.Date)
-                                                                        || (x.CongregationFieldServiceReportPeriod.StartDate <= startDate.Date && x.CongregationFieldServiceReportPeriod.EndDate >= endDate.Date)
-                                                                        || (x.CongregationFieldServiceReportPeriod.StartDate <= startDate.Date && x.CongregationFieldServiceReportPeriod.EndDate >= startDate.Date))
-                                                               .OrderByDescending(x => x.CongregationFieldServiceReportPeriod.StartDate)
+                                                               .Where(x => (x.Date.Date <= endDate.Date && x.Date.AddMonths(1).AddDays(-1).Date >= endDate.Date)
+                                                                        || (x.Date.Date <= startDate.Date && x.Date.AddMonths(1).AddDays(-1).Date >= endDate.Date)
+                                                                        || (x.Date.Date <= startDate.Date && x.Date.AddMonths(1).AddDays(-1).Date >= startDate.Date))
+                                                               .OrderByDescending(x => x.Date)
                                                                .FirstOrDefault();
                 // With no matching report, the active-publisher and percentage cells keep their
                 // template text.
@@ -94,8 +95,8 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                     }
                 }
                 congregationTable.Rows[1].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.FieldServiceGroups.Count.ToString();
-                congregationTable.Rows[0].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.PersonsListHere.Count(x => x.IsElder).ToString();
-                congregationTable.Rows[1].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.PersonsListHere.Count(x => x.IsMinisterialServant).ToString();
+                congregationTable.Rows[0].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.PersonsListHere.Count(x => x.Privilege == Privilege.Elder).ToString();
+                congregationTable.Rows[1].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.PersonsListHere.Count(x => x.Privilege == Privilege.MS).ToString();
                 // The percentage divides by the territory count, so this block is skipped when
                 // there are no territories.
                 if (JWSchedulerDataObject.Territories.Count > 0)
@@ -103,20 +104,20 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                     // Each territory is counted once however many times it was completed in the
                     // range. For example, one territory finished twice and another once gives 2.
                     int territories = JWSchedulerDataObject.TerritoryAssignments
-                                            .Where(x => x.CompletedDate >= startDate.Date && x.CompletedDate <= endDate.Date)
-                                            .GroupBy(x => x.TerritoryId)
+                                            .Where(x => x.DateCompleted >= startDate.Date && x.DateCompleted <= endDate.Date)
+                                            .GroupBy(x => x.TerritoryID)
                                             .Select(x => x.First()).Count();
                     // For example, 6 completed out of 40 territories shows 6 and (15%).
                     congregationTable.Rows[2].Cells[3].Paragraphs[0].Text = $"{territories}{Environment.NewLine}({Math.Round(((double)territories / (double)JWSchedulerDataObject.Territories.Count) * 100, 0)}%)";
                 }
-                congregationTable.Rows[0].Cells[5].Paragraphs[0].Text = JWSchedulerDataObject.PersonsListHere.Count(x => x.IsRegularPioneer).ToString();
-                congregationTable.Rows[1].Cells[5].Paragraphs[0].Text = JWSchedulerDataObject.PersonsListHere.Count(x => x.IsAuxiliaryPioneer).ToString();
+                congregationTable.Rows[0].Cells[5].Paragraphs[0].Text = JWSchedulerDataObject.PersonsListHere.Count(x => x.PioneerStatus == PioneerStatusTypes.RegularPioneer).ToString();
+                congregationTable.Rows[1].Cells[5].Paragraphs[0].Text = JWSchedulerDataObject.PersonsListHere.Count(x => x.PioneerStatus == PioneerStatusTypes.AuxiliaryPioneer).ToString();
                 // endDate.AddDays(1 - Day) is the first day of the end date's month, so only
                 // reports inside that one month are counted. For example, an end date on the 20th
                 // steps back 19 days.
                 int srCount = JWSchedulerDataObject.PublisherReports
-                                               .Where(x => x.ReportPeriod.StartDate >= endDate.Date.AddDays(1 - endDate.Date.Day) && x.ReportPeriod.EndDate <= endDate.Date && x.Study == PublisherReportStudy.RegularPioneer)
-                                                .GroupBy(x => x.PersonUniqueId)
+                                               .Where(x => x.Date.Date >= endDate.Date.AddDays(1 - endDate.Date.Day) && x.Date.Date <= endDate.Date && x.Hours != null && JWSchedulerDataObject.PersonsListHere.Any(y => y.PersonID == x.PersonID && y.PioneerStatus == PioneerStatusTypes.RegularPioneer))
+                                                .GroupBy(x => x.PersonID)
                                                 .Select(x => x.First())
                                                 .Count();
                 congregationTable.Rows[2].Cells[5].Paragraphs[0].Text = srCount.ToString();
@@ -124,7 +125,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 // This draws on Persons rather than PersonsListHere. Anyone with no baptism date
                 // and at least one assignment is listed.
                 List<Person> unbaptisedPublishers = JWSchedulerDataObject.Persons
-                                                        .Where(x => x.DateOfBaptism == null && x.Assignments.Count > 0)
+                                                        .Where(x => x.DateOfBaptism == null && x.Privilege == Privilege.UBP)
                                                         .OrderBy(x => x.DisplayName)
                                                         .ToList();
                 doc.Replace("<UNBAPTIZED_PUBLISHERS>", $"{JWSchedulerDataObject.CongregationLanguageUI.UnbaptisedPublishers} ({unbaptisedPublishers.Count})", true, true);
@@ -168,7 +169,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 unbaptisedPublishingWhole.Rows[1].Cells[3].Paragraphs[0].Text = unbaptisedTitleText4.TrimEnd('\r', '\n');
 
                 List<Person> irregularPublishers = JWSchedulerDataObject.PersonsListHere
-                                                        .Where(x => x.Spiritual == PublishersSpiritualCondition.Irregular)
+                                                        .Where(x => x.Active && !x.Regular)
                                                         .OrderBy(x => x.DisplayName)
                                                         .ToList();
                 doc.Replace("<IRREGULAR_PUBLISHERS>", JWSchedulerDataObject.CongregationLanguageUI.IrregularPublishers + " (" + irregularPublishers.Count + ")", true, true);
@@ -209,7 +210,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
 
                 // Inactive publishers are taken from Persons, not PersonsListHere.
                 List<Person> inactivePublishers = JWSchedulerDataObject.Persons
-                                                        .Where(x => x.Publisher == PublisherStatus.Inactive)
+                                                        .Where(x => x.Inactive)
                                                         .OrderBy(x => x.DisplayName)
                                                         .ToList();
                 doc.Replace("<INACTIVE_PUBLISHERS>", JWSchedulerDataObject.CongregationLanguageUI.InactivePublishers + " (" + inactivePublishers.Count + ")", true, true);
@@ -276,7 +277,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 // Only reports whose whole period lies inside the range contribute. Each non-blank
                 // list is added as its own line, in stored order and unsorted.
                 foreach (CongregationFieldServiceReport summationCongregationReport in JWSchedulerDataObject.CongregationFieldServiceReports
-                                                        .Where(x => x.CongregationFieldServiceReportPeriod.StartDate >= startDate.Date && x.CongregationFieldServiceReportPeriod.EndDate <= endDate.Date))
+                                                        .Where(x => x.Date.Date >= startDate.Date && x.Date.AddMonths(1).AddDays(-1).Date <= endDate.Date))
                 {
                     if (!string.IsNullOrWhiteSpace(summationCongregationReport.ReactivatedPublishersList))
                         reactivatedPublishersText += summationCongregationReport.ReactivatedPublishersList + Environment.NewLine;
@@ -311,36 +312,36 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 // Enumerable.Average throws InvalidOperationException when no report starts on or
                 // after the cut-off. That exception is then caught as a general error below.
                 var threeMonthsAgoPublishers = JWSchedulerDataObject.CongregationFieldServiceReports
-                                                   .Where(x => x.CongregationFieldServiceReportPeriod.StartDate >= threeMonthsAgo)
+                                                   .Where(x => x.Date >= threeMonthsAgo)
                                                    .Average(x => x.PublishersCount);
                 var sixMonthsAgoPublishers = JWSchedulerDataObject.CongregationFieldServiceReports
-                                                   .Where(x => x.CongregationFieldServiceReportPeriod.StartDate >= sixMonthsAgo)
+                                                   .Where(x => x.Date >= sixMonthsAgo)
                                                    .Average(x => x.PublishersCount);
                 var twelveMonthsAgoPublishers = JWSchedulerDataObject.CongregationFieldServiceReports
-                                                   .Where(x => x.CongregationFieldServiceReportPeriod.StartDate >= twelveMonthsAgo)
+                                                   .Where(x => x.Date >= twelveMonthsAgo)
                                                    .Average(x => x.PublishersCount);
 
                 //Meeting Attendance - Midweek
                 var midweekAttendance3Months = JWSchedulerDataObject.MeetingAttendanceRecords
-                                                   .Where(x => x.Type == MeetingType.Midweek && x.Date.Date >= threeMonthsAgo);
+                                                   .Where(x => x.AverageMidweek != null && x.Date.Date >= threeMonthsAgo);
                 var midweekAttendance6Months = JWSchedulerDataObject.MeetingAttendanceRecords
-                                                   .Where(x => x.Type == MeetingType.Midweek && x.Date.Date >= sixMonthsAgo);
+                                                   .Where(x => x.AverageMidweek != null && x.Date.Date >= sixMonthsAgo);
                 var midweekAttendance12Months = JWSchedulerDataObject.MeetingAttendanceRecords
-                                                   .Where(x => x.Type == MeetingType.Midweek && x.Date.Date >= twelveMonthsAgo);
+                                                   .Where(x => x.AverageMidweek != null && x.Date.Date >= twelveMonthsAgo);
                 // Any() guards the 3-month Average. The 6-month set always contains the 3-month
                 // set, so it is non-empty too.
                 if (midweekAttendance3Months.Any())
                 {
                     var paragraph = summaryCongregationDataTable.Rows[1].Cells[1].Paragraphs[0];
-                    var averageMidweek = midweekAttendance3Months.Average(x => x.Total).ToString("0.0");
-                    // The percentage is average online attendance divided by average publishers.
-                    // For example, 30 online against 60 publishers shows (50%).
+                    var averageMidweek = midweekAttendance3Months.Average(x => x.AverageMidweek.Value).ToString("0.0");
+                    // The percentage is average attendance divided by average publishers. For
+                    // example, 90 attending against 60 publishers shows (150%).
                     if (threeMonthsAgoPublishers > 0)
-                        averageMidweek += $" ({Math.Round(midweekAttendance3Months.Average(x => x.OnlineTotal) / threeMonthsAgoPublishers * 100, 0)}%)";
+                        averageMidweek += $" ({Math.Round(midweekAttendance3Months.Average(x => x.AverageMidweek.Value) / threeMonthsAgoPublishers * 100, 0)}%)";
                     var text = paragraph.AppendText($"{averageMidweek}");
                     // The colour compares the 3-month average against the 6-month average. Each
                     // period is compared with the next longer one.
-                    text.CharacterFormat.TextColor = GetTextColour(midweekAttendance3Months.Average(x => x.Total), midweekAttendance6Months.Average(x => x.Total));
+                    text.CharacterFormat.TextColor = GetTextColour(midweekAttendance3Months.Average(x => x.AverageMidweek.Value), midweekAttendance6Months.Average(x => x.AverageMidweek.Value));
                     // AppendText adds to whatever text the template cell already holds, so the
                     // cell's placeholder paragraph must be empty.
                     text.CharacterFormat.FontSize = 12;
@@ -349,11 +350,11 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 if (midweekAttendance6Months.Any())
                 {
                     var paragraph = summaryCongregationDataTable.Rows[2].Cells[1].Paragraphs[0];
-                    var averageMidweek = midweekAttendance6Months.Average(x => x.Total).ToString("0.0");
+                    var averageMidweek = midweekAttendance6Months.Average(x => x.AverageMidweek.Value).ToString("0.0");
                     if (sixMonthsAgoPublishers > 0)
-                        averageMidweek += $" ({Math.Round(midweekAttendance6Months.Average(x => x.OnlineTotal) / sixMonthsAgoPublishers * 100, 0)}%)";
+                        averageMidweek += $" ({Math.Round(midweekAttendance6Months.Average(x => x.AverageMidweek.Value) / sixMonthsAgoPublishers * 100, 0)}%)";
                     var text = paragraph.AppendText($"{averageMidweek}");
-                    text.CharacterFormat.TextColor = GetTextColour(midweekAttendance6Months.Average(x => x.Total), midweekAttendance12Months.Average(x => x.Total));
+                    text.CharacterFormat.TextColor = GetTextColour(midweekAttendance6Months.Average(x => x.AverageMidweek.Value), midweekAttendance12Months.Average(x => x.AverageMidweek.Value));
                     text.CharacterFormat.FontSize = 12;
                 }
 
@@ -361,49 +362,49 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 if (midweekAttendance12Months.Any())
                 {
                     var paragraph = summaryCongregationDataTable.Rows[3].Cells[1].Paragraphs[0];
-                    var average = midweekAttendance12Months.Average(x => x.Total).ToString("0.0");
+                    var average = midweekAttendance12Months.Average(x => x.AverageMidweek.Value).ToString("0.0");
                     if (twelveMonthsAgoPublishers > 0)
-                        average += $" ({Math.Round(midweekAttendance12Months.Average(x => x.OnlineTotal) / twelveMonthsAgoPublishers * 100, 0)}%)";
+                        average += $" ({Math.Round(midweekAttendance12Months.Average(x => x.AverageMidweek.Value) / twelveMonthsAgoPublishers * 100, 0)}%)";
                     paragraph.AppendText(average).CharacterFormat.FontSize = 12;
                 }
 
                 //Meeting Attendance - Weekend
                 var weekendAttendance3Months = JWSchedulerDataObject.MeetingAttendanceRecords
-                                                   .Where(x => x.Type == MeetingType.Weekend && x.Date.Date >= threeMonthsAgo);
+                                                   .Where(x => x.AverageWeekend != null && x.Date.Date >= threeMonthsAgo);
                 var weekendAttendance6Months = JWSchedulerDataObject.MeetingAttendanceRecords
-                                                   .Where(x => x.Type == MeetingType.Weekend && x.Date.Date >= sixMonthsAgo);
+                                                   .Where(x => x.AverageWeekend != null && x.Date.Date >= sixMonthsAgo);
                 var weekendAttendance12Months = JWSchedulerDataObject.MeetingAttendanceRecords
-                                                   .Where(x => x.Type == MeetingType.Weekend && x.Date.Date >= twelveMonthsAgo);
+                                                   .Where(x => x.AverageWeekend != null && x.Date.Date >= twelveMonthsAgo);
                 // Weekend figures follow the same layout as midweek in column 2, with rows 1 to 3
                 // for 3, 6 and 12 months.
                 if (weekendAttendance3Months.Any())
                 {
                     var paragraph = summaryCongregationDataTable.Rows[1].Cells[2].Paragraphs[0];
-                    var averageWeekend = weekendAttendance3Months.Average(x => x.Total).ToString("0.0");
+                    var averageWeekend = weekendAttendance3Months.Average(x => x.AverageWeekend.Value).ToString("0.0");
                     if (threeMonthsAgoPublishers > 0)
-                        averageWeekend += $" ({Math.Round(weekendAttendance3Months.Average(x => x.OnlineTotal) / threeMonthsAgoPublishers * 100, 0)}%)";
+                        averageWeekend += $" ({Math.Round(weekendAttendance3Months.Average(x => x.AverageWeekend.Value) / threeMonthsAgoPublishers * 100, 0)}%)";
                     var text = paragraph.AppendText($"{averageWeekend}");
-                    text.CharacterFormat.TextColor = GetTextColour(weekendAttendance3Months.Average(x => x.Total), weekendAttendance6Months.Average(x => x.Total));
+                    text.CharacterFormat.TextColor = GetTextColour(weekendAttendance3Months.Average(x => x.AverageWeekend.Value), weekendAttendance6Months.Average(x => x.AverageWeekend.Value));
                     text.CharacterFormat.FontSize = 12;
                 }
 
                 if (weekendAttendance6Months.Any())
                 {
                     var paragraph = summaryCongregationDataTable.Rows[2].Cells[2].Paragraphs[0];
-                    var averageWeekend = weekendAttendance6Months.Average(x => x.Total).ToString("0.0");
+                    var averageWeekend = weekendAttendance6Months.Average(x => x.AverageWeekend.Value).ToString("0.0");
                     if (sixMonthsAgoPublishers > 0)
-                        averageWeekend += $" ({Math.Round(weekendAttendance6Months.Average(x => x.OnlineTotal) / sixMonthsAgoPublishers * 100, 0)}%)";
+                        averageWeekend += $" ({Math.Round(weekendAttendance6Months.Average(x => x.AverageWeekend.Value) / sixMonthsAgoPublishers * 100, 0)}%)";
                     var text = paragraph.AppendText($"{averageWeekend}");
-                    text.CharacterFormat.TextColor = GetTextColour(weekendAttendance6Months.Average(x => x.Total), weekendAttendance12Months.Average(x => x.Total));
+                    text.CharacterFormat.TextColor = GetTextColour(weekendAttendance6Months.Average(x => x.AverageWeekend.Value), weekendAttendance12Months.Average(x => x.AverageWeekend.Value));
                     text.CharacterFormat.FontSize = 12;
                 }
 
                 if (weekendAttendance12Months.Any())
                 {
                     var paragraph = summaryCongregationDataTable.Rows[3].Cells[2].Paragraphs[0];
-                    var average = weekendAttendance12Months.Average(x => x.Total).ToString("0.0");
+                    var average = weekendAttendance12Months.Average(x => x.AverageWeekend.Value).ToString("0.0");
                     if (twelveMonthsAgoPublishers > 0)
-                        average += $" ({Math.Round(weekendAttendance12Months.Average(x => x.OnlineTotal) / twelveMonthsAgoPublishers * 100, 0)}%)";
+                        average += $" ({Math.Round(weekendAttendance12Months.Average(x => x.AverageWeekend.Value) / twelveMonthsAgoPublishers * 100, 0)}%)";
                     paragraph.AppendText(average).CharacterFormat.FontSize = 12;
                 }
 
@@ -427,8 +428,8 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                     x => x.RegularPioneersCount, x => x.RegularPioneersPlacements, x => x.RegularPioneersVideoShowings,
                     x => x.RegularPioneersHours, x => x.RegularPioneersReturnVisits, x => x.RegularPioneersBibleStudies);
                 FillFieldServiceRows(hoursSummaryDataWhole, 10, threeMonthsAgo, sixMonthsAgo, twelveMonthsAgo,
-                    x => x.TotalCount, x => x.TotalPlacements, x => x.TotalVideoShowings,
-                    x => x.TotalHours, x => x.TotalReturnVisits, x => x.TotalBibleStudies);
+                    x => x.PublishersCount + x.AuxiliaryPioneersCount + x.RegularPioneersCount, x => x.PublishersPlacements + x.AuxiliaryPioneersPlacements + x.RegularPioneersPlacements, x => x.PublishersVideoShowings + x.AuxiliaryPioneersVideoShowings + x.RegularPioneersVideoShowings,
+                    x => x.PublishersHours + x.AuxiliaryPioneersHours + x.RegularPioneersHours, x => x.PublishersReturnVisits + x.AuxiliaryPioneersReturnVisits + x.RegularPioneersReturnVisits, x => x.PublishersBibleStudies + x.AuxiliaryPioneersBibleStudies + x.RegularPioneersBibleStudies);
 
                 //PartI-PublisherReports
                 Table fsSummaryReports1 = doc.Sections[0].Tables[9] as Table;
@@ -458,7 +459,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
             {
                 Application.Current.Dispatcher.Invoke(() =>
                 {
-                    JW_Scheduler.UI_Objects.Popups.MessageBoxWPF box = new JW_Scheduler.UI_Objects.Popups.MessageBoxWPF(JWSchedulerDataObject.CongregationLanguageUI.ErrorDocumentStillOpen, MessageType.Information);
+                    new CustomErrorView(JWSchedulerDataObject.CongregationLanguageUI.ErrorDocumentStillOpen) { Owner = Application.Current.MainWindow, DataContext = this }.ShowDialog();
                 });
                 return false;
             }
@@ -470,7 +471,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 var line = trace.GetFrame(trace.FrameCount - 1).GetFileLineNumber();
                 Application.Current.Dispatcher.Invoke(() =>
                 {
-                    JW_Scheduler.UI_Objects.Popups.MessageBoxWPF box = new JW_Scheduler.UI_Objects.Popups.MessageBoxWPF($"{JWSchedulerDataObject.CongregationLanguageUI.ErrorUnkown}{Environment.NewLine}{Environment.NewLine}({GetType().Name}/{nameof(Save)}): Line {line}){Environment.NewLine}{ex.Message}", MessageType.Error);
+                    new CustomErrorLargeView($"{JWSchedulerDataObject.CongregationLanguageUI.ErrorUnkown}{Environment.NewLine}{Environment.NewLine}({GetType().Name}/{nameof(Save)}): Line {line}){Environment.NewLine}{ex.Message}") { Owner = Application.Current.MainWindow, DataContext = this }.ShowDialog();
                 });
                 return false;
             }
@@ -542,10 +543,10 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
         /// Averages over reports starting on or after the given date. Throws
         /// InvalidOperationException when none match.
         /// </summary>
-        private static double AverageSince(DateTime since, Func<CongregationFieldServiceReport, double> selector)
+        private double AverageSince(DateTime since, Func<CongregationFieldServiceReport, double> selector)
         {
             return JWSchedulerDataObject.CongregationFieldServiceReports
-                       .Where(x => x.CongregationFieldServiceReportPeriod.StartDate >= since)
+                       .Where(x => x.Date >= since)
                        .Average(selector);
         }
     }

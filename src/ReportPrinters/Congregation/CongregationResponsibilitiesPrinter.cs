@@ -70,10 +70,10 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                     #region Coordinator of the Body of Elders & Assistant
 
-                    Member cobeMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.COBEMemberID);
+                    Person cobeMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.COBEPersonID);
                     // FirstOrDefault gives null when an ID matches no member (for example an unset
                     // role), and each pair below is tested for null before use.
-                    Member cobeAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.COBEAssistantMemberID);
+                    Person cobeAssistantMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.COBEAssistant1PersonID);
 
                     // If the role holder is null the placeholder is left untouched here, even when
                     // an assistant is set; the assistant is never shown on their own, and the
@@ -93,8 +93,8 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                     #region Secretary & Assistant
 
-                    Member secretaryMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.SecretaryMemberID);
-                    Member secretaryAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.SecretaryAssistantMemberID);
+                    Person secretaryMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.SecretaryPersonID);
+                    Person secretaryAssistantMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.SecretaryAssistant1PersonID);
 
                     if (secretaryMember != null && secretaryAssistantMember != null)
                     {
@@ -109,8 +109,8 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                     #region Service Overseer & Assistant
 
-                    Member soMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.FSOMemberID);
-                    Member soAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.FSOAssistantMemberID);
+                    Person soMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.ServiceOverseerPersonID);
+                    Person soAssistantMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.ServiceOverseerAssistant1PersonID);
 
                     if (soMember != null && soAssistantMember != null)
                     {
@@ -125,8 +125,8 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                     #region Attendants Servant & Assistant
 
-                    Member attendantsServantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.AttendantServantMemberID);
-                    Member attendantsAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.AttendantAssistantMemberID);
+                    Person attendantsServantMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.AttendantsServantPersonID);
+                    Person attendantsAssistantMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.AttendantsServantAssistant1PersonID);
 
                     if (attendantsServantMember != null && attendantsAssistantMember != null)
                     {
@@ -145,8 +145,8 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                     #region Reports Servant & Assistant
 
-                    Member reportsServantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.ReportsServantMemberID);
-                    Member reportsAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.ReportsAssistantMemberID);
+                    Person reportsServantMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.ReportsServantPersonID);
+                    Person reportsAssistantMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.ReportsServantAssistant1PersonID);
 
                     if (reportsServantMember != null && reportsAssistantMember != null)
                     {
@@ -162,8 +162,8 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                     #region Literature & Magazines
 
-                    Member literatureMagazineServantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.LiteratureMagazineServantMemberID);
-                    Member literatureMagazineAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.LiteratureMagazineAssistantMemberID);
+                    Person literatureMagazineServantMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.LiteratureServantPersonID);
+                    Person literatureMagazineAssistantMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.LiteratureServantAssistant1PersonID);
 
                     if (literatureMagazineServantMember != null && literatureMagazineAssistantMember != null)
                     {
@@ -179,8 +179,8 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                     #region Sound & Video
 
-                    Member soundVideoServantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.SoundVideoServantMemberID);
-                    Member soundVideoAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.SoundVideoAssistantMemberID);
+                    Person soundVideoServantMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.SoundAndVideoServantPersonID);
+                    Person soundVideoAssistantMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.SoundAndVideoServantAssistant1PersonID);
 
                     if (soundVideoServantMember != null && soundVideoAssistantMember != null)
                     {
@@ -195,8 +195,8 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                     #region Accounts
 
-                    Member accountsServantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.AccountsServantMemberID);
-                    Member accountsAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.AccountsAssistantMemberID);
+                    Person accountsServantMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.AccountsServantPersonID);
+                    Person accountsAssistantMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.AccountsServantAssistant1PersonID);
 
                     if (accountsServantMember != null && accountsAssistantMember != null)
                     {
@@ -211,8 +211,8 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                     #region Territory
 
-                    Member territoryServantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.TerritoryServantMemberID);
-                    Member territoryAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.TerritoryAssistantMemberID);
+                    Person territoryServantMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.TerritoryServantPersonID);
+                    Person territoryAssistantMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.TerritoryServantAssistant1PersonID);
 
                     if (territoryServantMember != null && territoryAssistantMember != null)
                     {
@@ -228,8 +228,8 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                     #region Public Talks
 
-                    Member publicTalkCoordinator = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.PublicTalkCoordinatorMemberID);
-                    Member publicTalkAssistant = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.PublicTalkAssistantMemberID);
+                    Person publicTalkCoordinator = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.PublicTalkCoordinatorPersonID);
+                    Person publicTalkAssistant = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.PublicTalkCoordinatorAssistant1PersonID);
 
                     if (publicTalkCoordinator != null && publicTalkAssistant != null)
                     {
@@ -247,8 +247,8 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                     #region Life and Ministry Meeting
 
-                    Member clmOverseer = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.CLMOverseerMemberID);
-                    Member clmAssistant = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.CLMAssistantMemberID);
+                    Person clmOverseer = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.LMMOPersonID);
+                    Person clmAssistant = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.LMMOAssistant1PersonID);
 
                     if (clmOverseer != null && clmAssistant != null)
                     {
@@ -265,7 +265,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     #region Auxiliary Counselor
 
                     // This role has no assistant, so only one member is looked up.
-                    Member auxiliaryCounselor = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.AuxiliaryCounselorMemberID);
+                    Person auxiliaryCounselor = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.AuxiliaryCounselorPersonID);
 
                     if (auxiliaryCounselor != null)
                     {
@@ -276,8 +276,8 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                     #region Watchtower
 
-                    Member watchtowerConductor = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.WatchtowerConductorMemberID);
-                    Member watchtowerBackup = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.WatchtowerBackupMemberID);
+                    Person watchtowerConductor = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.WatchtowerStudyConductorPersonID);
+                    Person watchtowerBackup = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.WatchtowerStudyConductorAssistant1PersonID);
 
                     if (watchtowerConductor != null && watchtowerBackup != null)
                     {
@@ -295,8 +295,8 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                     #region Maintenance
 
-                    Member kingdomHallServantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.KingdomHallServantMemberID);
-                    Member kingdomHallAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.KingdomHallAssistantMemberID);
+                    Person kingdomHallServantMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.MaintenanceCoordinatorPersonID);
+                    Person kingdomHallAssistantMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.MaintenanceCoordinatorAssistant1PersonID);
 
                     if (kingdomHallServantMember != null && kingdomHallAssistantMember != null)
                     {
@@ -314,8 +314,8 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                     #region KH Operating Committee
 
-                    Member operatingCommitteeMember1 = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.KHOperatingCommittee1MemberID);
-                    Member operatingCommitteeMember2 = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.KHOperatingCommittee2MemberID);
+                    Person operatingCommitteeMember1 = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.KingdomHallOperatingCommittee1PersonID);
+                    Person operatingCommitteeMember2 = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.KingdomHallOperatingCommittee2PersonID);
 
                     // Both committee members are listed one per line with no labels; the second
                     // member is never shown unless the first is set.
@@ -332,8 +332,8 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                     #region Cleaning
 
-                    Member cleaningServantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.CleaningServantMemberID);
-                    Member cleaningAssistantMember = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.MemberID == JWSchedulerDataObject.Congregation.CleaningAssistantMemberID);
+                    Person cleaningServantMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.CleaningCoordinatorPersonID);
+                    Person cleaningAssistantMember = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.CleaningCoordinatorAssistant1PersonID);
 
                     if (cleaningServantMember != null && cleaningAssistantMember != null)
                     {

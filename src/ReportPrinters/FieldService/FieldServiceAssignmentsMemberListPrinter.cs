@@ -53,7 +53,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
                 string list = "";
                 // ToList fixes the selection once, so the list text and the count below come from
                 // the same members.
-                var tempList = JWSchedulerDataObject.MembersListActive.Where(x => x.UseForPublicWitnessing).ToList();
+                var tempList = JWSchedulerDataObject.PersonsListActive.Where(x => x.UseForPublicWitnessing).ToList();
                 foreach (var item in tempList)
                 {
                     list += item.DisplayName;
@@ -71,7 +71,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
 
 
                 list = "";
-                tempList = JWSchedulerDataObject.MembersListActive.Where(x => x.UseForFSPrayers).ToList();
+                tempList = JWSchedulerDataObject.PersonsListActive.Where(x => x.UseForFSPrayers).ToList();
                 foreach (var item in tempList)
                 {
                     list += item.DisplayName;
@@ -86,7 +86,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
 
 
                 list = "";
-                tempList = JWSchedulerDataObject.MembersListActive.Where(x => x.UseForConductFSGroups).ToList();
+                tempList = JWSchedulerDataObject.PersonsListActive.Where(x => x.UseForConductFSGroups).ToList();
                 foreach (var item in tempList)
                 {
                     list += item.DisplayName;

@@ -67,7 +67,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
 
                 // The end bound is the first day after the end month, so every day of the end
                 // month is included, e.g. an end month of March gives dates before 1 April.
-                IEnumerable<Assignment> assignments = JWSchedulerDataObject.Assignments.Where(x => x.Type == AssignmentType.PublicTalk && x.Date.Date >= startMonth.Date.Date && x.Date.Date < endMonth.Date.AddMonths(1).Date);
+                IEnumerable<Assignment> assignments = JWSchedulerDataObject.Assignments.Where(x => x.Type == AssignmentTypes.PublicTalk && x.Date.Date >= startMonth.Date.Date && x.Date.Date < endMonth.Date.AddMonths(1).Date);
 
                 if (visitingOnly)
                 {

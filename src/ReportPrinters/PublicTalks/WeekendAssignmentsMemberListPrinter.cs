@@ -53,7 +53,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                 // role flag, join their names with newlines, then fill the _LIST and _COUNT
                 // placeholders. With no matching members the list becomes empty and the count
                 // becomes "0".
-                List<Member> memberList = JWSchedulerDataObject.MembersListActive.Where(x => x.UseForWeekendChairman == true).ToList();
+                List<Person> memberList = JWSchedulerDataObject.PersonsListActive.Where(x => x.UseForWeekendChairman == true).ToList();
                 foreach (var member in memberList)
                 {
                     stringMembers += member.DisplayName;
@@ -71,7 +71,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
 
                 //Local Public Speakers
                 stringMembers = "";
-                memberList = JWSchedulerDataObject.MembersListActive.Where(x => x.UseForPublicTalksLocal == true).ToList();
+                memberList = JWSchedulerDataObject.PersonsListActive.Where(x => x.UseForPublicTalksLocal == true).ToList();
                 foreach (var member in memberList)
                 {
                     stringMembers += member.DisplayName;
@@ -86,7 +86,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
 
                 //Away Public Speakers
                 stringMembers = "";
-                memberList = JWSchedulerDataObject.MembersListActive.Where(x => x.UseForPublicTalksAway == true).ToList();
+                memberList = JWSchedulerDataObject.PersonsListActive.Where(x => x.UseForPublicTalksAway == true).ToList();
                 foreach (var member in memberList)
                 {
                     stringMembers += member.DisplayName;
@@ -101,7 +101,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
 
                 //Watchtower Readers
                 stringMembers = "";
-                memberList = JWSchedulerDataObject.MembersListActive.Where(x => x.UseForWatchtowerReader == true).ToList();
+                memberList = JWSchedulerDataObject.PersonsListActive.Where(x => x.UseForWatchtowerReader == true).ToList();
                 foreach (var member in memberList)
                 {
                     stringMembers += member.DisplayName;
@@ -116,7 +116,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
 
                 //Hospitality
                 stringMembers = "";
-                memberList = JWSchedulerDataObject.MembersListActive.Where(x => x.UseForHospitality == true).ToList();
+                memberList = JWSchedulerDataObject.PersonsListActive.Where(x => x.UseForHospitality == true).ToList();
                 foreach (var member in memberList)
                 {
                     stringMembers += member.DisplayName;

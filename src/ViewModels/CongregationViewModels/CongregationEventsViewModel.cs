@@ -560,7 +560,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         bool CanNewCongregationEventExecute()
         {
             return JWSchedulerDataObject.Congregation.ID != ""
-                && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.Free
+                && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.FreeVersion
                 && JWSchedulerDataObject.UserAccess.CongregationEventsAccess == ViewAccessTypes.Edit;
         }
         public void NewCongregationEventExecute()
@@ -588,7 +588,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         bool CanDeleteCongregationEventExecute()
         {
             return SelectedCongregationEvent != null
-                && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.Free
+                && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.FreeVersion
                 && JWSchedulerDataObject.UserAccess.CongregationEventsAccess == ViewAccessTypes.Edit;
         }
         void DeleteCongregationEventExecute()

@@ -1,7 +1,6 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using static JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.ViewModels.OtherViewModels;
 using JW_Scheduler.Views.OtherViews;
 using JW_Scheduler.Views.SettingsViews;
 using MicroMvvm;

@@ -31,8 +31,8 @@ namespace JW_Scheduler.Views.SettingsViews
         /// </summary>
         private void PasswordBox_PasswordChanged(object sender, RoutedEventArgs e)
         {
-            if (DataContext is Settings1ViewModel settings1ViewModel)
-                settings1ViewModel.NewPassword = PasswordBox.Password;
+            if (DataContext is SettingsViewModel settingsViewModel)
+                settingsViewModel.NewPassword = PasswordBox.Password;
         }
     }
 }

@@ -1,0 +1,183 @@
+using Google.Cloud.Firestore;
+using JW_Scheduler.Helpers;
+using JW_Scheduler.Models;
+using static JW_Scheduler.UI_Objects.Enums;
+using MicroMvvm;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace JW_Scheduler.DataConnection
+{
+    /// <summary>
+    /// What the phone app sends back. The app leaves each item in the congregation's "received"
+    /// collection as one document: pID is the sending person, t the kind (pR report, cI contact
+    /// information, aP away period, lR literature request, tC completed territory) and d the item,
+    /// hidden with the congregation key. Downloaded items are kept with their documents, so that
+    /// the ones the user has imported can be removed from the app's store.
+    /// </summary>
+    public partial class AppConnector : ObservableObject
+    {
+        private readonly Dictionary<object, DocumentReference> receivedDocuments = new Dictionary<object, DocumentReference>();
+
+        private DocumentReference CongregationReference => db.Collection("congs").Document(JWSchedulerDataObject.Congregation.ID);
+
+        /// <summary>
+        /// Replaces the received lists of the data object with what the app holds now.
+        /// </summary>
+        public async Task<(AppStatus status, string error)> DownloadAppPersonData()
+        {
+            try
+            {
+                var publisherReports = new List<PublisherReport>();
+                var contactInformation = new List<ContactInformation>();
+                var awayPeriods = new List<UnavailablePeriod>();
+                var literatureRequests = new List<LiteratureRequest>();
+                var completedTerritories = new List<Territory>();
+                receivedDocuments.Clear();
+
+                QuerySnapshot received = await CongregationReference.Collection("received").GetSnapshotAsync();
+                foreach (DocumentSnapshot document in received.Documents)
+                {
+                    if (!document.ContainsField("t") || !document.ContainsField("d") || !document.ContainsField("pID")) { continue; }
+
+                    int personID = Convert.ToInt32(document.GetValue<object>("pID"));
+                    string data = Decrypt(document.GetValue<string>("d"));
+                    object item = null;
+                    switch (document.GetValue<string>("t"))
+                    {
+                        case "pR":
+                            var report = JsonConvert.DeserializeObject<PublisherReport>(data);
+                            report.SenderID = personID;
+                            publisherReports.Add(report);
+                            item = report;
+                            break;
+                        case "cI":
+                            var information = CreateReceivedContactInformation(personID, JsonConvert.DeserializeObject<ExpandoObject>(data));
+                            if (information != null) { contactInformation.Add(information); }
+                            item = information;
+                            break;
+                        case "aP":
+                            var awayPeriod = JsonConvert.DeserializeObject<UnavailablePeriod>(data);
+                            awayPeriods.Add(awayPeriod);
+                            item = awayPeriod;
+                            break;
+                        case "lR":
+                            var literatureRequest = JsonConvert.DeserializeObject<LiteratureRequest>(data);
+                            literatureRequests.Add(literatureRequest);
+                            item = literatureRequest;
+                            break;
+                        case "tC":
+                            var territory = JsonConvert.DeserializeObject<Territory>(data);
+                            completedTerritories.Add(territory);
+                            item = territory;
+                            break;
+                    }
+                    if (item != null) { receivedDocuments[item] = document.Reference; }
+                }
+
+                JWSchedulerDataObject.ReceivedPublisherReports = publisherReports;
+                JWSchedulerDataObject.ReceivedContactInformation = contactInformation;
+                JWSchedulerDataObject.ReceivedAwayPeriods = awayPeriods;
+                JWSchedulerDataObject.ReceivedLiteratureRequests = literatureRequests;
+                JWSchedulerDataObject.ReceivedCompletedTerritories = completedTerritories;
+
+                return (AppStatus.Connected, "");
+            }
+            catch (Exception ex)
+            {
+                return (AppStatus.Error, "AppConnector - DownloadAppPersonData(): " + ex.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Removes from the app's store the received items that have been imported.
+        /// </summary>
+        public async Task<(AppStatus appStatus, string errorMessage)> ClearImportedData(List<PublisherReport> publisherReports, List<ContactInformation> contactInformation, List<LiteratureRequest> literatureRequests, List<UnavailablePeriod> awayPeriods, List<Territory> completedTerritories)
+        {
+            try
+            {
+                WriteBatch batch = db.StartBatch();
+                var imported = publisherReports.Cast<object>().Concat(contactInformation).Concat(literatureRequests).Concat(awayPeriods).Concat(completedTerritories);
+                foreach (object item in imported)
+                {
+                    if (item != null && receivedDocuments.TryGetValue(item, out DocumentReference reference))
+                    {
+                        batch.Delete(reference);
+                        receivedDocuments.Remove(item);
+                    }
+                }
+                await batch.CommitAsync();
+                return (AppStatus.Connected, "");
+            }
+            catch (Exception ex)
+            {
+                return (AppStatus.Error, "AppConnector - ClearImportedData(): " + ex.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Adds the entries to the app log that GetAppLogs reads, as one hidden JSON list.
+        /// </summary>
+        public async Task<(AppStatus appStatus, string errorMessage)> SendAppLogs(List<AppData> appDataList)
+        {
+            try
+            {
+                string logs = HelperMethods.HideString(JsonConvert.SerializeObject(appDataList), HelperMethods.ComputeSha256Hash(JWSchedulerDataObject.Congregation.ID));
+                await CongregationReference.Collection("localLogs").Document(DateTime.UtcNow.ToString("yyyyMMdd"))
+                    .SetAsync(new Dictionary<string, object> { { "logs", FieldValue.ArrayUnion(logs) } }, SetOptions.MergeAll);
+                return (AppStatus.Connected, "");
+            }
+            catch (Exception ex)
+            {
+                return (AppStatus.Error, "AppConnector - SendAppLogs(): " + ex.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Marks the congregation deleted for the app, the reverse of UpdateCongregationData.
+        /// </summary>
+        public async Task DisableApp()
+        {
+            try
+            {
+                await CongregationReference.SetAsync(new Dictionary<string, object> { { "deleted", true }, { "lastAccessed", DateTime.UtcNow } }, SetOptions.MergeAll);
+            }
+            catch (Exception ex)
+            {
+                LogWriter.WriteLog("AppConnector - DisableApp(): " + ex.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Takes in the reservations made in the app (the pWR list of the schedule document) and
+        /// then sends the schedule back with all reservations.
+        /// </summary>
+        public async Task<(AppStatus, string)> SyncPublicWitnessingReservations()
+        {
+            try
+            {
+                DocumentReference scheduleReference = CongregationReference.Collection("congregationObjects").Document("publicWitnessing");
+                DocumentSnapshot snapshot = await scheduleReference.GetSnapshotAsync();
+                if (snapshot.Exists && snapshot.ContainsField("pWR"))
+                {
+                    var reservations = JsonConvert.DeserializeObject<List<PublicWitnessingReservation>>(JsonConvert.SerializeObject(snapshot.GetValue<object>("pWR")));
+                    foreach (var reservation in reservations ?? new List<PublicWitnessingReservation>())
+                    {
+                        JWSchedulerDataObject.AddUpdatePublicWitnessingReservation(reservation, false, true);
+                    }
+                }
+
+                await scheduleReference.SetAsync(CreatePublicWitnessingScheduleObject(true));
+                return (AppStatus.Connected, "");
+            }
+            catch (Exception ex)
+            {
+                return (AppStatus.Error, "AppConnector - SyncPublicWitnessingReservations(): " + ex.ToString());
+            }
+        }
+    }
+}

@@ -1,0 +1,292 @@
+using JW_Scheduler.Helpers;
+using JW_Scheduler.Models;
+using static JW_Scheduler.UI_Objects.Enums;
+using MicroMvvm;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+
+namespace JW_Scheduler.ViewModels
+{
+    /// <summary>
+    /// The email screen: the recipients, the attachments and the subject and message taken from
+    /// an email template. Quick steps and the print screen fill it through AddQuickStepEmails,
+    /// AddEmail and AddEmailAttachments.
+    /// </summary>
+    internal class EmailViewModel : ObservableObject
+    {
+        private string _emailSubject = "";
+        private string _emailMessage = "";
+        private bool _emailTemplatesCustomSelected;
+        private EmailTemplate _selectedCustomEmailTemplate;
+        private EmailTemplate _selectedDefaultEmailTemplate;
+        private int _selectedEmailFilterPeriod;
+        private int _selectedSpecialEmailFilter;
+
+        public EmailViewModel(JWSchedulerDataObject jwSchedulerDataObject)
+        {
+            JWSchedulerDataObject = jwSchedulerDataObject;
+
+            // One period a week, Monday to Sunday, from four weeks back to six months ahead. The
+            // current week is selected.
+            for (DateTime date = HelperMethods.GetPreviousWeekday(DateTime.Now.Date, DayOfWeek.Monday).AddDays(-28); date <= DateTime.Now.AddMonths(6); date = date.AddDays(7))
+            {
+                EmailFilterPeriods.Add(new Week { Date = date, DisplayDate = HelperMethods.GetDateRangeString(date, date.AddDays(6), JWSchedulerDataObject.Settings.DateRangeFormat, JWSchedulerDataObject.ProgramLanguageCultureInfo, false, false) });
+            }
+            _selectedEmailFilterPeriod = 4;
+        }
+
+        public JWSchedulerDataObject JWSchedulerDataObject { get; }
+
+        /// <summary>
+        /// One entry per recipient, with the send type held in SendCc and SendBcc.
+        /// </summary>
+        public ObservableCollection<Email> Emails { get; } = new ObservableCollection<Email>();
+
+        /// <summary>
+        /// The persons the last AddQuickStepEmails gathered, in the order found.
+        /// </summary>
+        public List<Person> PersonsToEmail { get; private set; } = new List<Person>();
+
+        public ObservableCollection<EmailAttachment> EmailAttachments { get; } = new ObservableCollection<EmailAttachment>();
+
+        public string EmailSubject
+        {
+            get { return _emailSubject; }
+            set
+            {
+                if (_emailSubject != value)
+                {
+                    _emailSubject = value;
+                    RaisePropertyChanged("EmailSubject");
+                }
+            }
+        }
+
+        public string EmailMessage
+        {
+            get { return _emailMessage; }
+            set
+            {
+                if (_emailMessage != value)
+                {
+                    _emailMessage = value;
+                    RaisePropertyChanged("EmailMessage");
+                }
+            }
+        }
+
+        /// <summary>
+        /// True when the template is taken from the custom templates, false for the default ones.
+        /// </summary>
+        public bool EmailTemplatesCustomSelected
+        {
+            get { return _emailTemplatesCustomSelected; }
+            set
+            {
+                if (_emailTemplatesCustomSelected != value)
+                {
+                    _emailTemplatesCustomSelected = value;
+                    RaisePropertyChanged("EmailTemplatesCustomSelected");
+                }
+            }
+        }
+
+        public EmailTemplate SelectedCustomEmailTemplate
+        {
+            get { return _selectedCustomEmailTemplate; }
+            set
+            {
+                if (_selectedCustomEmailTemplate != value)
+                {
+                    _selectedCustomEmailTemplate = value;
+                    RaisePropertyChanged("SelectedCustomEmailTemplate");
+                }
+            }
+        }
+
+        public EmailTemplate SelectedDefaultEmailTemplate
+        {
+            get { return _selectedDefaultEmailTemplate; }
+            set
+            {
+                if (_selectedDefaultEmailTemplate != value)
+                {
+                    _selectedDefaultEmailTemplate = value;
+                    RaisePropertyChanged("SelectedDefaultEmailTemplate");
+                }
+            }
+        }
+
+        /// <summary>
+        /// The weeks the assignment filters can be limited to; each Date is the week's Monday.
+        /// </summary>
+        public List<Week> EmailFilterPeriods { get; } = new List<Week>();
+
+        /// <summary>
+        /// Index into EmailFilterPeriods; an index outside the list (such as -1) means every
+        /// assignment from today on.
+        /// </summary>
+        public int SelectedEmailFilterPeriod
+        {
+            get { return _selectedEmailFilterPeriod; }
+            set
+            {
+                if (_selectedEmailFilterPeriod != value)
+                {
+                    _selectedEmailFilterPeriod = value;
+                    RaisePropertyChanged("SelectedEmailFilterPeriod");
+                }
+            }
+        }
+
+        /// <summary>
+        /// An EmailSpecialFilterTypes value: who AddQuickStepEmails gathers.
+        /// </summary>
+        public int SelectedSpecialEmailFilter
+        {
+            get { return _selectedSpecialEmailFilter; }
+            set
+            {
+                if (_selectedSpecialEmailFilter != value)
+                {
+                    _selectedSpecialEmailFilter = value;
+                    RaisePropertyChanged("SelectedSpecialEmailFilter");
+                }
+            }
+        }
+
+        #region Methods
+
+        /// <summary>
+        /// Adds the person's address with the given send type. A person without an address, or
+        /// whose address is already listed, is not added again.
+        /// </summary>
+        public void AddEmail(Person person, EmailSendTypes emailSendType)
+        {
+            if (person == null || string.IsNullOrWhiteSpace(person.Email) || Emails.Any(x => x.EmailAddress == person.Email))
+                return;
+
+            Emails.Add(new Email
+            {
+                PersonID = person.ID,
+                Name = person.DisplayName,
+                EmailAddress = person.Email,
+                SendCc = emailSendType == EmailSendTypes.CC,
+                SendBcc = emailSendType == EmailSendTypes.BCC
+            });
+        }
+
+        public void AddEmailAttachments(EmailAttachment emailAttachment)
+        {
+            EmailAttachments.Add(emailAttachment);
+        }
+
+        /// <summary>
+        /// Removes every recipient and attachment, so a new email starts empty.
+        /// </summary>
+        public void ClearExistingEmails()
+        {
+            Emails.Clear();
+            PersonsToEmail = new List<Person>();
+            EmailAttachments.Clear();
+        }
+
+        /// <summary>
+        /// Gathers the persons the special filter names, within the selected field service group
+        /// (ID -1 for every group) and, for assignments and duties, the selected period, and adds
+        /// each of them as a To recipient.
+        /// </summary>
+        public void AddQuickStepEmails()
+        {
+            Week period = EmailFilterPeriods.ElementAtOrDefault(SelectedEmailFilterPeriod);
+            DateTime startDate = period?.Date.Date ?? DateTime.Now.Date;
+            DateTime endDate = period?.Date.Date.AddDays(6) ?? DateTime.MaxValue.Date;
+            Func<DateTime, bool> inPeriod = date => date.Date >= startDate && date.Date <= endDate;
+
+            int groupID = JWSchedulerDataObject.SelectedFieldServiceGroup?.ID ?? -1;
+            List<Person> persons = JWSchedulerDataObject.Persons.Where(x => !x.Moved && (groupID == -1 || x.FieldServiceGroupID == groupID)).ToList();
+
+            List<int> clmPersonIDs = JWSchedulerDataObject.CLMAssignments.Where(x => x.PersonID != 0 && inPeriod(x.Date)).Select(x => x.PersonID).ToList();
+            List<int> clmSchoolPersonIDs = JWSchedulerDataObject.CLMAssignments.Where(x => x.PersonID != 0 && x.IsSchoolPart && inPeriod(x.Date)).Select(x => x.PersonID).ToList();
+            List<int> weekendPersonIDs = JWSchedulerDataObject.Assignments.Where(x => x.PersonID != 0 && x.Type != AssignmentTypes.FieldServiceConductor && x.Type != AssignmentTypes.CustomFieldService && inPeriod(x.Date)).Select(x => x.PersonID).ToList();
+            List<int> fieldServicePersonIDs = JWSchedulerDataObject.Assignments.Where(x => x.PersonID != 0 && (x.Type == AssignmentTypes.FieldServiceConductor || x.Type == AssignmentTypes.CustomFieldService) && inPeriod(x.Date)).Select(x => x.PersonID).ToList();
+            List<int> dutyPersonIDs = JWSchedulerDataObject.Duties.Where(x => x.UserID != 0 && x.AssignTo == DutyAssignedToTypes.Person && inPeriod(x.Date)).Select(x => x.UserID).ToList();
+
+            List<Person> personsToEmail;
+            switch ((EmailSpecialFilterTypes)SelectedSpecialEmailFilter)
+            {
+                case EmailSpecialFilterTypes.EveryoneWithCLMAssignmentsAll:
+                    personsToEmail = persons.Where(x => clmPersonIDs.Contains(x.PersonID)).ToList();
+                    break;
+                case EmailSpecialFilterTypes.EveryoneWithCLMAssignmentsSchool:
+                    personsToEmail = persons.Where(x => clmSchoolPersonIDs.Contains(x.PersonID)).ToList();
+                    break;
+                case EmailSpecialFilterTypes.EveryoneWithCLMAssignmentsNonSchool:
+                    personsToEmail = persons.Where(x => clmPersonIDs.Contains(x.PersonID) && !clmSchoolPersonIDs.Contains(x.PersonID)).ToList();
+                    break;
+                case EmailSpecialFilterTypes.EveryoneWithWeekendAssignments:
+                    personsToEmail = persons.Where(x => weekendPersonIDs.Contains(x.PersonID)).ToList();
+                    break;
+                case EmailSpecialFilterTypes.EveryoneWithFieldServiceAssignments:
+                    personsToEmail = persons.Where(x => fieldServicePersonIDs.Contains(x.PersonID)).ToList();
+                    break;
+                case EmailSpecialFilterTypes.EveryoneWithDuties:
+                    personsToEmail = persons.Where(x => dutyPersonIDs.Contains(x.PersonID)).ToList();
+                    break;
+                case EmailSpecialFilterTypes.EveryoneWithAnyAssignmentsDuties:
+                    personsToEmail = persons.Where(x => clmPersonIDs.Contains(x.PersonID) || weekendPersonIDs.Contains(x.PersonID) || fieldServicePersonIDs.Contains(x.PersonID) || dutyPersonIDs.Contains(x.PersonID)).ToList();
+                    break;
+                case EmailSpecialFilterTypes.PublicSpeaker:
+                    // The speakers of the local public talks, whether of this congregation or
+                    // visiting.
+                    List<string> speakerIDs = JWSchedulerDataObject.Assignments.Where(x => x.Type == AssignmentTypes.LocalPublicTalk && !string.IsNullOrWhiteSpace(x.SpeakerID) && inPeriod(x.Date)).Select(x => x.SpeakerID).ToList();
+                    personsToEmail = JWSchedulerDataObject.Persons.Concat(JWSchedulerDataObject.PublicSpeakers).Where(x => speakerIDs.Contains(x.ID)).GroupBy(x => x.ID).Select(x => x.First()).ToList();
+                    break;
+                case EmailSpecialFilterTypes.PublicTalkCoordinators:
+                case EmailSpecialFilterTypes.PublicTalkCoordinatorsInReport:
+                    // A coordinator is no person of this congregation, so each is carried in a
+                    // Person that exists only for the address.
+                    personsToEmail = JWSchedulerDataObject.PublicSpeakerCongregations.Where(x => !string.IsNullOrWhiteSpace(x.PTCEmail)).Select(x => new Person { CongregationID = x.ID, FirstName = x.PTCName, Email = x.PTCEmail }).ToList();
+                    break;
+                case EmailSpecialFilterTypes.FieldServiceReportNotReceived:
+                    // Last month's report counts as not received while its hours are empty.
+                    DateTime lastMonth = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-1);
+                    personsToEmail = persons.Where(x => x.Active && !x.DoesNotReportHere && JWSchedulerDataObject.PublisherReports.Any(y => y.PersonID == x.PersonID && y.Date.Date == lastMonth.Date && y.Hours == null)).ToList();
+                    break;
+                case EmailSpecialFilterTypes.SharedPersonsNotConnected:
+                    personsToEmail = persons.Where(x => JWSchedulerDataObject.SharedPersons.Any(y => y.ID == x.PersonID && y.LastConnected == default(DateTime))).ToList();
+                    break;
+                case EmailSpecialFilterTypes.AppPersonsNotConnected:
+                    personsToEmail = persons.Where(x => x.IsAppPerson && !x.IsAppConnected && !x.DisableAppAccess).ToList();
+                    break;
+                default:
+                    // Everyone, and everyone in a report: the persons of the selected group.
+                    personsToEmail = persons;
+                    break;
+            }
+
+            PersonsToEmail = personsToEmail;
+            foreach (Person person in personsToEmail)
+            {
+                AddEmail(person, EmailSendTypes.To);
+            }
+        }
+
+        /// <summary>
+        /// Copies the subject and message of the selected template, custom or default as
+        /// EmailTemplatesCustomSelected says. No template leaves them as they are.
+        /// </summary>
+        public void LoadEmailTemplateExecute()
+        {
+            EmailTemplate emailTemplate = EmailTemplatesCustomSelected ? SelectedCustomEmailTemplate : SelectedDefaultEmailTemplate;
+            if (emailTemplate != null)
+            {
+                EmailSubject = emailTemplate.Subject;
+                EmailMessage = emailTemplate.Message;
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,35 @@
+using JW_Scheduler.ViewModels;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using Xunit;
+
+namespace JW_Scheduler.Tests.ViewModels
+{
+    public class MainViewModelTests
+    {
+        /// <summary>
+        /// The restore runs only when HasDataToRestore is true: with every flag off it is false, and
+        /// each single Restore flag (the publisher report year and month are selectors, not flags)
+        /// turns it true.
+        /// </summary>
+        [Fact]
+        public void HasDataToRestore_IsTrueForEachRestoreFlagAlone()
+        {
+            MethodInfo hasDataToRestore = typeof(MainViewModel).GetMethod("HasDataToRestore", BindingFlags.Instance | BindingFlags.NonPublic);
+            PropertyInfo[] restoreFlags = typeof(MainViewModel).GetProperties().Where(x => x.Name.StartsWith("Restore") && x.PropertyType == typeof(bool)).ToArray();
+            Assert.True(restoreFlags.Length > 20);
+
+            // The constructor loads the program data and hooks the main window, so it is skipped.
+            var empty = (MainViewModel)FormatterServices.GetUninitializedObject(typeof(MainViewModel));
+            Assert.False((bool)hasDataToRestore.Invoke(empty, null));
+
+            foreach (PropertyInfo restoreFlag in restoreFlags)
+            {
+                var mainViewModel = (MainViewModel)FormatterServices.GetUninitializedObject(typeof(MainViewModel));
+                restoreFlag.SetValue(mainViewModel, true);
+                Assert.True((bool)hasDataToRestore.Invoke(mainViewModel, null), restoreFlag.Name);
+            }
+        }
+    }
+}
