@@ -1,4 +1,3 @@
-// (Kept as .cs.txt so the build leaves it out; the lead may instead name it .cs with a Compile Remove.)
 // Left out of the build: MainWindow_Closing comes from another version of the program. It reads
 // members that this version does not have (GlobalProperty, AvailableCongregations, SelectedSchedule,
 // Helper, SaveToExcel, ImportExportConfigurationOptions, JW_Scheduler.Functions, ...) and nothing
