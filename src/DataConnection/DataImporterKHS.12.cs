@@ -123,11 +123,11 @@ namespace JW_Scheduler.DataConnection
                         }
 
 
-                        //Territory is "Completed"
+                        //Territory is "checked out"
                         if (dateOut != new DateTime())
                         {
                             territory.DateCompleted = null;
-                            territory.DateCompleted = dateOut;
+                            territory.DateAssigned = dateOut;
 
                             if (publisher != null)
     						{
@@ -143,10 +143,9 @@ namespace JW_Scheduler.DataConnection
                         //Territory is "checked in"
                         if (dateIn != new DateTime())
                         {
-                            if (dateIn > territory.DateCompleted)
+                            if (dateIn > territory.DateAssigned)
                             {
                                 territory.DateCompleted = dateIn;
-                                territory.DateCompleted = null;
                                 territory.PublisherID = 0;
 
                             }
@@ -166,7 +165,7 @@ namespace JW_Scheduler.DataConnection
 
                             if (dateOut != DateTime.MinValue)
                             {
-                                ta.DateCompleted = dateOut;
+                                ta.DateAssigned = dateOut;
                             }
 
                             if (dateIn != DateTime.MinValue)

@@ -754,7 +754,7 @@ namespace JW_Scheduler.DataConnection
                     foreach (var territoryAssignmentRecord in territoryAssignmentRecords)
                     {
                         dataObject.AddUpdateTerritoryAssignment(territoryAssignmentRecord, false);
-                        log += "   - Importing Territory Assignment" + (territoryAssignmentRecord.DateCompleted == null ? "" : ", Out: " + territoryAssignmentRecord.DateCompleted?.ToString("yyyy-MM-dd")) + (territoryAssignmentRecord.DateCompleted == null ? "" : ", In: " + territoryAssignmentRecord.DateCompleted?.ToString("yyyy-MM-dd")) + System.Environment.NewLine;
+                        log += "   - Importing Territory Assignment" + (territoryAssignmentRecord.DateAssigned == null ? "" : ", Out: " + territoryAssignmentRecord.DateAssigned?.ToString("yyyy-MM-dd")) + (territoryAssignmentRecord.DateCompleted == null ? "" : ", In: " + territoryAssignmentRecord.DateCompleted?.ToString("yyyy-MM-dd")) + System.Environment.NewLine;
                     }
                 }
                 else
