@@ -175,7 +175,7 @@ namespace JW_Scheduler.DataConnection
 
         /// <summary>
         /// Zips the data folder into the backups folder under the hashed zip key, the archive
-        /// that a restore extracts into the updates folder. An automatic backup (manual false)
+        /// that OpenDataset extracts back into the data folder. An automatic backup (manual false)
         /// then trims the folder to the newest BACKUPS_TO_KEEP files. Returns the archive path,
         /// or "" on failure.
         /// </summary>

@@ -1430,6 +1430,78 @@ namespace JW_Scheduler.ViewModels
             SelectInitialViewModel();
         }
 
+        public ICommand CreateNewCongregation
+        {
+            get { return new RelayCommand(() => CreateCongregationExecute(false)); }
+        }
+
+        public ICommand CreateSampleCongregation
+        {
+            get { return new RelayCommand(() => CreateCongregationExecute(true)); }
+        }
+
+        /// <summary>
+        /// Gives the new (or sample) congregation a unique ID, makes it the program's congregation
+        /// with full access, fills the sample data when asked and shows the congregation screen.
+        /// </summary>
+        private async void CreateCongregationExecute(bool sample)
+        {
+            IsProcessingOpenCongregation = true;
+            string congregationID = await GenerateUniqueCongregationID(sample);
+            JWSchedulerDataObject.UpdateCongregation(GettingStartedViewModel.CreateNewCongregation(congregationID, sample), false);
+            JWSchedulerDataObject.UpdateUserAccess(new UserAccess(Privilege.E));
+            if (sample)
+                await GettingStartedViewModel.CreateNewSampleCongregation();
+            IsProcessingOpenCongregation = false;
+            SelectCongregationViewExecute();
+        }
+
+        public ICommand OpenCongregationFromFile
+        {
+            get { return new RelayCommand(OpenCongregationFromFileExecute); }
+        }
+
+        /// <summary>
+        /// Asks for a backup file and opens the congregation in it. Cancelling opens nothing.
+        /// </summary>
+        private async void OpenCongregationFromFileExecute()
+        {
+            var openFileDialog = new Microsoft.Win32.OpenFileDialog { DefaultExt = ".zip", Filter = "Zip (*.zip)|*.zip" };
+            if (openFileDialog.ShowDialog() == true)
+            {
+                await OpenCongregation(openFileDialog.FileName);
+            }
+        }
+
+        public ICommand DeleteCongregation
+        {
+            get { return new RelayCommand(CloseCongregation); }
+        }
+
+        public ICommand BackupAllData
+        {
+            get { return new RelayCommand(BackupAllDataExecute); }
+        }
+
+        public ICommand RestoreData
+        {
+            // Only offered once at least one kind of data is chosen to restore.
+            get { return new RelayCommand(RestoreDataExecute, HasDataToRestore); }
+        }
+
+        /// <summary>
+        /// Asks for a backup file and restores the chosen kinds of data from it. Cancelling
+        /// restores nothing.
+        /// </summary>
+        private void RestoreDataExecute()
+        {
+            var openFileDialog = new Microsoft.Win32.OpenFileDialog { DefaultExt = ".zip", Filter = "Zip (*.zip)|*.zip" };
+            if (openFileDialog.ShowDialog() == true)
+            {
+                ProcessRestoreData(openFileDialog.FileName);
+            }
+        }
+
         /// <summary>
         /// Saves the data now, writes a manual backup and copies it to the file the user chooses.
         /// Cancelling the file dialog backs up nothing.

@@ -31,5 +31,19 @@ namespace JW_Scheduler.Tests.ViewModels
                 Assert.True((bool)hasDataToRestore.Invoke(mainViewModel, null), restoreFlag.Name);
             }
         }
+
+        /// <summary>
+        /// The restore job starts from the RestoreData command, which is offered only once a kind
+        /// of data is chosen to restore.
+        /// </summary>
+        [Fact]
+        public void RestoreData_IsOfferedOnlyOnceAKindIsChosen()
+        {
+            var mainViewModel = (MainViewModel)FormatterServices.GetUninitializedObject(typeof(MainViewModel));
+            Assert.False(mainViewModel.RestoreData.CanExecute(null));
+
+            mainViewModel.RestorePersons = true;
+            Assert.True(mainViewModel.RestoreData.CanExecute(null));
+        }
     }
 }
