@@ -327,7 +327,7 @@ namespace JW_Scheduler.ViewModels
         public bool QuickStepCopyPublicTalkCoordinator { get; set; }
         public bool QuickStepEmergencyContactListCondensed { get; set; }
 
-        //used by the Restore Data view
+        //used by the restore in the Congregation view
         public bool RestoreEverything { get; set; }
         public bool RestoreCongregationData { get; set; }
         public bool RestoreAnnouncements { get; set; }
