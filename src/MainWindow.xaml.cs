@@ -1,6 +1,7 @@
 using JW_Scheduler.ViewModels;
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Controls;
 
 namespace JW_Scheduler
 {
@@ -13,6 +14,15 @@ namespace JW_Scheduler
         public MainWindow()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// The typed password goes to the view model, whose EnterPassword compares its hash.
+        /// </summary>
+        private void PasswordBox_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            if (DataContext is MainViewModel mainViewModel)
+                mainViewModel.Password = ((PasswordBox)sender).Password;
         }
 
         /// <summary>
