@@ -1,3 +1,5 @@
+using Google.Apis.Auth.OAuth2;
+using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using static JW_Scheduler.UI_Objects.Enums;
@@ -6,6 +8,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Input;
 
 namespace JW_Scheduler.ViewModels
 {
@@ -285,6 +289,34 @@ namespace JW_Scheduler.ViewModels
             {
                 EmailSubject = emailTemplate.Subject;
                 EmailMessage = emailTemplate.Message;
+            }
+        }
+
+        /// <summary>
+        /// Sends the subject, message and attachments to each To recipient, with the Cc and Bcc
+        /// recipients copied in: through Gmail when the settings say SendFromGmail, otherwise
+        /// through the SMTP server of the settings. Each Email's Result shows the outcome, and
+        /// each send is added to the email log.
+        /// </summary>
+        public ICommand SendEmails { get { return new RelayCommand(SendEmailsExecuteAsync); } }
+        private async void SendEmailsExecuteAsync()
+        {
+            Settings settings = JWSchedulerDataObject.Settings;
+            List<Email> copies = Emails.Where(x => x.SendCc || x.SendBcc).ToList();
+            List<string> ccEmails = copies.Where(x => x.SendCc).Select(x => x.EmailAddress).ToList();
+            List<string> bccEmails = copies.Where(x => x.SendBcc).Select(x => x.EmailAddress).ToList();
+            List<EmailAttachment> attachments = EmailAttachments.ToList();
+            UserCredential userCredential = settings.SendFromGmail ? await GoogleAccessConnector.AuthenticateGoogle(settings.SenderEmail) : null;
+
+            foreach (Email email in Emails.Except(copies).ToList())
+            {
+                email.Result = EmailResultTypes.Sending;
+                SMTPEmailResult result = await Task.Run(() => settings.SendFromGmail
+                    ? GoogleEmailer.SendEmail(userCredential, settings.SenderEmail, settings.SenderName, email.EmailAddress, ccEmails, bccEmails, EmailSubject, EmailMessage, attachments)
+                    : SMTPEmailer.SendEmail(settings.SenderName, settings.SenderEmail, settings.SMTPServer, settings.SMTPPort, settings.SMTPUsername, settings.SMTPPassword, email.EmailAddress, ccEmails, bccEmails, EmailSubject, EmailMessage, attachments));
+                email.Result = result.ResultType;
+                // The copied recipients share the outcome of the message that carried them.
+                copies.ForEach(x => x.Result = result.ResultType);
             }
         }
         #endregion
