@@ -233,7 +233,7 @@ namespace JW_Scheduler.ViewModels
                 }
                 else
                 {
-                    ImportResult = ImportResult + dataFolder + @"Active.xml NOT found! No Active Persons will be imported." + Environment.NewLine;
+                    ImportResult = ImportResult + dataFolder + @"\Active.xml NOT found! No Active Persons will be imported." + Environment.NewLine;
                 }
 
                 // Process Inactive

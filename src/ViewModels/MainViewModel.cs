@@ -8,7 +8,9 @@ using JW_Scheduler.ViewModels.CongregationViewModels;
 using JW_Scheduler.ViewModels.MeViewModels;
 using JW_Scheduler.ViewModels.Printing;
 using JW_Scheduler.ViewModels.ScheduleViewModels;
+using JW_Scheduler.Views.ImportExportViews;
 using MicroMvvm;
+using Microsoft.WindowsAPICodePack.Dialogs;
 using Newtonsoft.Json;
 using Spire.Doc;
 using Spire.Doc.Fields;
@@ -1471,6 +1473,88 @@ namespace JW_Scheduler.ViewModels
             {
                 await OpenCongregation(openFileDialog.FileName);
             }
+        }
+
+        public ICommand OpenCongregationFromSharing
+        {
+            // While no congregation is set up the sharing screen takes the congregation ID and
+            // password; connecting there brings in the shared congregation's data.
+            get { return new RelayCommand(SelectCongregationSharingViewExecute); }
+        }
+
+        /// <summary>
+        /// The automatic backups in the backup folder, read again each time the list is shown.
+        /// </summary>
+        public List<AutomaticBackup> AutomaticBackups
+        {
+            get { return FileReader.LoadAutomaticBackups(); }
+        }
+
+        public ICommand OpenCongregationFromAutomaticBackup
+        {
+            get { return new RelayCommand<AutomaticBackup>(OpenCongregationFromAutomaticBackupExecute, automaticBackup => automaticBackup != null); }
+        }
+
+        /// <summary>
+        /// Opens the congregation in the chosen automatic backup.
+        /// </summary>
+        private async void OpenCongregationFromAutomaticBackupExecute(AutomaticBackup automaticBackup)
+        {
+            await OpenCongregation(automaticBackup.FilePath);
+        }
+
+        public ICommand ImportCongregation
+        {
+            get { return new RelayCommand<string>(ImportCongregationExecute); }
+        }
+
+        /// <summary>
+        /// Asks for the other program's data (a folder, or the Hourglass file), creates a new
+        /// congregation with full access, imports into it, then shows the import log and the
+        /// congregation screen. The type strings are those of UpdateGettingStartedMessage.
+        /// Cancelling the dialog imports nothing; the CSV import asks for its file itself.
+        /// </summary>
+        private async void ImportCongregationExecute(string type)
+        {
+            string dataPath = "";
+            if (type == "ImportHourglass")
+            {
+                var openFileDialog = new Microsoft.Win32.OpenFileDialog { DefaultExt = ".json", Filter = "JSON (*.json)|*.json" };
+                if (openFileDialog.ShowDialog() == true)
+                    dataPath = openFileDialog.FileName;
+            }
+            else if (type != "ImportCSV")
+            {
+                CommonOpenFileDialog dialog = new CommonOpenFileDialog { IsFolderPicker = true };
+                if (dialog.ShowDialog() == CommonFileDialogResult.Ok)
+                    dataPath = dialog.FileName;
+            }
+            if (dataPath == "" && type != "ImportCSV")
+                return;
+
+            IsProcessingOpenCongregation = true;
+            string congregationID = await GenerateUniqueCongregationID();
+            JWSchedulerDataObject.UpdateCongregation(GettingStartedViewModel.CreateNewCongregation(congregationID), false);
+            JWSchedulerDataObject.UpdateUserAccess(new UserAccess(Privilege.E));
+
+            // KHS and CLM Explorer dates are read with the program's KHS date format.
+            string importLog;
+            if (type == "ImportKHS")
+                importLog = await Task.Run(() => DataImporterKHS.ImportDataFromKHS(JWSchedulerDataObject, dataPath, ImportTypes.All, PublicSpeakersViewModel.SelectedKHSDateFormat));
+            else if (type == "ImportHourglass")
+                importLog = await Task.Run(() => DataImporterHourglass.ImportFromHourglass(JWSchedulerDataObject, dataPath));
+            else if (type == "ImportTSWin")
+                importLog = await Task.Run(() => GettingStartedViewModel.ProcessImportCongregationFromTSWin(dataPath));
+            else if (type == "ImportCLMExplorer")
+                importLog = await Task.Run(() => DataImporterCLMExplorer.ImportFromCLMExplorer(JWSchedulerDataObject, dataPath, ImportTypes.MembersAndCLM, PublicSpeakersViewModel.SelectedKHSDateFormat));
+            else
+                importLog = GettingStartedViewModel.ProcessImportCongregationFromCSV();
+            IsProcessingOpenCongregation = false;
+
+            // The import log window and its Save command are those of the public speakers screen.
+            PublicSpeakersViewModel.ImportLog = importLog;
+            new ImportLogView { Owner = Application.Current.MainWindow, DataContext = PublicSpeakersViewModel }.ShowDialog();
+            SelectCongregationViewExecute();
         }
 
         public ICommand DeleteCongregation
