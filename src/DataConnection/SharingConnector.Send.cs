@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Threading.Tasks;
 
 namespace JW_Scheduler.DataConnection
@@ -53,11 +54,12 @@ namespace JW_Scheduler.DataConnection
         }
 
         /// <summary>
-        /// Groups come before the persons in them, circuits and congregations before their
+        /// The congregation comes first, as the persons are matched to its ID. Groups come before the persons in them, circuits and congregations before their
         /// speakers, and territory types and areas before territories and their assignments.
         /// </summary>
         private async Task SyncData(DocumentSnapshot snapshot)
         {
+            await SyncCongregation(snapshot);
             await SyncFieldServiceGroups(snapshot);
             await SyncOtherGroups(snapshot);
             await SyncFamilies(snapshot);
@@ -96,6 +98,49 @@ namespace JW_Scheduler.DataConnection
             await SyncMaintenanceTaskCategories(snapshot);
             await SyncMaintenanceTasks(snapshot);
         }
+
+        /// <summary>
+        /// The congregation record is kept encrypted in the "data" field of the congregation
+        /// document, where SendCongregation puts it; its stamp is "congregationTimestamp" on the
+        /// stamps document, like every other kind.
+        /// </summary>
+        private async Task SyncCongregation(DocumentSnapshot snapshot)
+        {
+            try
+            {
+                if (snapshot.Exists && snapshot.ContainsField("congregationTimestamp"))
+                {
+                    long serverCongregationTimestamp = snapshot.GetValue<long>("congregationTimestamp");
+                    if (serverCongregationTimestamp > JWSchedulerDataObject.LastUpdatedRecord.CongregationTimestamp)
+                    {
+                        DocumentSnapshot congregationDocument = await GetCongregationDocument(_congregationID).GetSnapshotAsync();
+                        if (congregationDocument.Exists && congregationDocument.ContainsField("data"))
+                        {
+                            JWSchedulerDataObject.UpdateCongregation(JsonConvert.DeserializeObject<Congregation>(Decrypt(congregationDocument.GetValue<string>("data"))), true);
+                        }
+                        JWSchedulerDataObject.LastUpdatedRecord.CongregationTimestamp = serverCongregationTimestamp;
+                    }
+                    else if (serverCongregationTimestamp < JWSchedulerDataObject.LastUpdatedRecord.CongregationTimestamp && JWSchedulerDataObject.UserAccess.CongregationInformationAccess == ViewAccessTypes.Edit)
+                    {
+                        JWSchedulerDataObject.AddSharedDataToSend(new SharedData() { DataID = JWSchedulerDataObject.Congregation.ID, Type = SharedDataTypes.Congregation, FieldsChanged = "LOCAL DATA NEWER - THIS USUALLY INDICATES AN ERROR", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
+                    }
+                }
+                else
+                {
+                    JWSchedulerDataObject.LastUpdatedRecord.CongregationTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
+                    JWSchedulerDataObject.Congregation.Timestamp = JWSchedulerDataObject.LastUpdatedRecord.CongregationTimestamp;
+                    JWSchedulerDataObject.AddSharedDataToSend(new SharedData() { DataID = JWSchedulerDataObject.Congregation.ID, Type = SharedDataTypes.Congregation, FieldsChanged = "SETUP", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
+                }
+            }
+            catch (CryptographicException ex)
+            {
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.Congregation]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
+            }
+            catch (Exception ex)
+            {
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.Congregation]} - {JWSchedulerDataObject.ProgramUI.Error} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
+            }
+        }
         #endregion
 
         #region Send
@@ -118,7 +163,11 @@ namespace JW_Scheduler.DataConnection
                     var (collection, timestampField, timestamp, payload, deletedCollection) = GetSharedDataDocument(sharedData);
                     if (collection == null) { continue; }
 
-                    if (payload != null)
+                    if (payload != null && sharedData.Type == SharedDataTypes.Congregation)
+                    {
+                        batch.Set(GetCongregationDocument(congregationID), new Dictionary<string, object> { { "data", Encrypt(JsonConvert.SerializeObject(payload)) } }, SetOptions.MergeAll);
+                    }
+                    else if (payload != null)
                     {
                         batch.Set(dataTimestamps.Collection(collection).Document(sharedData.DataID), new Dictionary<string, object>
                         {
@@ -175,6 +224,7 @@ namespace JW_Scheduler.DataConnection
         /// method reads back. A null payload means the record is gone: kinds kept one record per
         /// document are then marked in their "Deleted" collection, and kinds kept as lists send
         /// the list that is left, so an emptied week or person clears on the other side too.
+        /// The congregation itself goes into the congregation document (see SendData).
         /// </summary>
         private (string collection, string timestampField, long timestamp, object payload, bool deletedCollection) GetSharedDataDocument(SharedData sharedData)
         {
@@ -185,6 +235,7 @@ namespace JW_Scheduler.DataConnection
 
             switch (sharedData.Type)
             {
+                case SharedDataTypes.Congregation: return ("congregation", "congregationTimestamp", stamp.CongregationTimestamp, data.Congregation, false);
                 case SharedDataTypes.CongregationEvent: return ("congregationEvents", "congregationEventsTimestamp", stamp.CongregationEventsTimestamp, deleted ? null : data.CongregationEvents.FirstOrDefault(x => x.ID.ToString() == id), true);
                 case SharedDataTypes.CongregationAnnouncement: return ("congregationAnnouncements", "congregationAnnouncementsTimestamp", stamp.CongregationAnnouncementsTimestamp, deleted ? null : data.CongregationAnnouncements.FirstOrDefault(x => x.ID.ToString() == id), true);
                 case SharedDataTypes.CongregationDocument: return ("congregationDocuments", "congregationDocumentsTimestamp", stamp.CongregationDocumentsTimestamp, deleted ? null : data.CongregationDocuments.FirstOrDefault(x => x.ID.ToString() == id), true);
