@@ -392,6 +392,25 @@ namespace JW_Scheduler.Models
             }
         }
 
+        public string EmailLog
+        {
+            get { return _emailLog; }
+            set
+            {
+                if (_emailLog != value)
+                {
+                    _emailLog = value;
+                    RaisePropertyChanged(nameof(EmailLog));
+                }
+            }
+        }
+
+        public void EmailLogChanged()
+        {
+            _savingEmailLog = true;
+            StartResetSaveTimer();
+        }
+
         public (bool, string) LoadEmailLog()
         {
             try

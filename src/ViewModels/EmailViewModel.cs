@@ -317,7 +317,9 @@ namespace JW_Scheduler.ViewModels
                 email.Result = result.ResultType;
                 // The copied recipients share the outcome of the message that carried them.
                 copies.ForEach(x => x.Result = result.ResultType);
+                JWSchedulerDataObject.EmailLog += "[" + DateTime.Now.ToString(settings.ShortDateFormat) + " " + DateTime.Now.ToString(settings.TimeFormat) + "]" + " " + result.ResultType + " => " + email.EmailAddress + " " + result.ErrorMessage + Environment.NewLine;
             }
+            JWSchedulerDataObject.EmailLogChanged();
         }
         #endregion
     }
