@@ -21,7 +21,7 @@ namespace JW_Scheduler.UI_Objects
             MembersAndFieldService,
             PublicTalks,
             CLM,
-            MembersAndCLM = CLM
+            MembersAndCLM
         }
 
         public enum ShowPublisherContactInformationTypes
