@@ -99,8 +99,8 @@ namespace JW_Scheduler.DataConnection
                                 for (int i = 0; i <= numOfReportsToAdd; i++)
                                 {
                                     PublisherReport report = JWSchedulerDataObject.PublisherReports.FirstOrDefault(x => (x.PersonID == delegatedPerson.PersonID
-                                                                    && x.Date.Month == recentReport.Date.Month + i
-                                                                    && x.Date.Year == recentReport.Date.Year));
+                                                                    && x.Date.Month == recentReport.Date.AddMonths(-i).Month
+                                                                    && x.Date.Year == recentReport.Date.AddMonths(-i).Year));
                                     if (report != null)
                                     {
                                         publisherReportObjects.Add(CreatePublisherReportObject(report, JWSchedulerDataObject.Congregation.AppShowFieldServiceHistory));
