@@ -1161,8 +1161,8 @@ namespace JW_Scheduler.ViewModels
                     JWSchedulerDataObject.ReceivedCompletedTerritories.Remove(completedTerritory);
 
                 var result2 = await JWSchedulerDataObject.AppConnector.ClearImportedData(personReceivedCongregationServiceReportsList, personContactInformationList, personLiteratureRequestsList, personUnavailablePeriodsList, personCompletedTerritoriesList);
-                AppStatus = result2.appStatus;
                 ErrorMessage = result2.errorMessage;
+                AppStatus = result2.appStatus;
 
                 RaisePropertyChanged(nameof(PersonListApp));
                 SetSelectedPersonDataWaitingDisplay();

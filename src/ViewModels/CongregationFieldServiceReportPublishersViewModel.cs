@@ -33,6 +33,8 @@ namespace JW_Scheduler.ViewModels
             // from the parent's PropertyChanged.
             _selectedCongregationFieldServiceReportChangedEventHandler = new PropertyChangedEventHandler(CongregationFieldServiceReportChanged);
             congregationFieldServiceReportViewModel.PropertyChanged += _selectedCongregationFieldServiceReportChangedEventHandler;
+            // The parent opens on a month before this handler is attached, so that month is taken over here.
+            SelectedCongregationFieldServiceReport = congregationFieldServiceReportViewModel.SelectedCongregationFieldServiceReport;
         }
         public JWSchedulerDataObject JWSchedulerDataObject { get; }
         /// <summary>
