@@ -29,6 +29,29 @@ namespace JW_Scheduler.Helpers
 	public static partial class HelperMethods
 	{
 		/// <summary>
+		/// Writes one data row of a report table. Row 1 exists in the template and is filled in
+		/// place; later rows are added and get new paragraphs.
+		/// </summary>
+		internal static void FillTableRow(Spire.Doc.Table table, int row, params string[] values)
+		{
+			if (row == 1)
+			{
+				for (int i = 0; i < values.Length; i++)
+				{
+					table.Rows[row].Cells[i].Paragraphs[0].Text = values[i];
+				}
+			}
+			else
+			{
+				table.AddRow(true);
+				for (int i = 0; i < values.Length; i++)
+				{
+					table.Rows[row].Cells[i].AddParagraph().Text = values[i];
+				}
+			}
+		}
+
+		/// <summary>
 		/// Added to imported IDs so public speakers (200000+) and persons (300000+) from another program
 		/// do not clash with the program's own IDs.
 		/// </summary>

@@ -1,3 +1,4 @@
+using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
@@ -62,7 +63,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 foreach (COVisitActivity activity in activities.Where(x => x.Type == COVisitActivities.Shepherding))
                 {
                     Person person = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == activity.COPartner1ID);
-                    FillRow(shepherdingTable, row, GetDateTimeText(activity),
+                    HelperMethods.FillTableRow(shepherdingTable, row, GetDateTimeText(activity),
                         JWSchedulerDataObject.GetPersonDisplayName(activity.COPartner1ID, true),
                         person?.Address ?? "",
                         activity.Notes ?? "");
@@ -76,7 +77,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 foreach (COVisitActivity activity in activities.Where(x => x.Type == COVisitActivities.Meal))
                 {
                     Person person = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == activity.PublisherID);
-                    FillRow(mealsTable, row, GetDateTimeText(activity) + Environment.NewLine + JWSchedulerDataObject.CongregationLanguageUI.COVisitTimeCategories.ElementAtOrDefault((int)activity.TimeCategory),
+                    HelperMethods.FillTableRow(mealsTable, row, GetDateTimeText(activity) + Environment.NewLine + JWSchedulerDataObject.CongregationLanguageUI.COVisitTimeCategories.ElementAtOrDefault((int)activity.TimeCategory),
                         JWSchedulerDataObject.GetPersonDisplayName(activity.PublisherID, true),
                         person?.Address ?? "",
                         activity.Notes ?? "");
@@ -132,29 +133,6 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
         {
             return activity.Date.ToString("dddd", JWSchedulerDataObject.CongregationLanguageCultureInfo) + " " + activity.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " +
                 activity.Time.ToString(JWSchedulerDataObject.Settings.TimeFormat, JWSchedulerDataObject.CongregationLanguageCultureInfo);
-        }
-
-        /// <summary>
-        /// Row 1 exists in the template and is filled in place; later rows are added and get new
-        /// paragraphs.
-        /// </summary>
-        private void FillRow(Table table, int row, params string[] values)
-        {
-            if (row == 1)
-            {
-                for (int i = 0; i < values.Length; i++)
-                {
-                    table.Rows[row].Cells[i].Paragraphs[0].Text = values[i];
-                }
-            }
-            else
-            {
-                table.AddRow(true);
-                for (int i = 0; i < values.Length; i++)
-                {
-                    table.Rows[row].Cells[i].AddParagraph().Text = values[i];
-                }
-            }
         }
     }
 }

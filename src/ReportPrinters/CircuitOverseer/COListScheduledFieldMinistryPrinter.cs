@@ -1,3 +1,4 @@
+using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
@@ -59,11 +60,11 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                     // With no arrangements the row only says so.
                     if (activity.NoArrangements)
                     {
-                        FillRow(table, row, GetDateTimeText(activity), JWSchedulerDataObject.CongregationLanguageUI.NoArrangements, "", "", "");
+                        HelperMethods.FillTableRow(table, row, GetDateTimeText(activity), JWSchedulerDataObject.CongregationLanguageUI.NoArrangements, "", "", "");
                     }
                     else
                     {
-                        FillRow(table, row, GetDateTimeText(activity),
+                        HelperMethods.FillTableRow(table, row, GetDateTimeText(activity),
                             activity.LocationID != 0 ? JWSchedulerDataObject.GetLocationName(activity.LocationID, true) : "",
                             GetPartnersText(activity.COPartner1ID, activity.COPartner2ID),
                             GetPartnersText(activity.COWifePartner1ID, activity.COWifePartner2ID),
@@ -129,29 +130,6 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
         private string GetPartnersText(int partner1ID, int partner2ID)
         {
             return string.Join(" & ", new[] { partner1ID, partner2ID }.Where(x => x != 0).Select(x => JWSchedulerDataObject.GetPersonDisplayName(x, false)));
-        }
-
-        /// <summary>
-        /// Row 1 exists in the template and is filled in place; later rows are added and get new
-        /// paragraphs.
-        /// </summary>
-        private void FillRow(Table table, int row, params string[] values)
-        {
-            if (row == 1)
-            {
-                for (int i = 0; i < values.Length; i++)
-                {
-                    table.Rows[row].Cells[i].Paragraphs[0].Text = values[i];
-                }
-            }
-            else
-            {
-                table.AddRow(true);
-                for (int i = 0; i < values.Length; i++)
-                {
-                    table.Rows[row].Cells[i].AddParagraph().Text = values[i];
-                }
-            }
         }
     }
 }

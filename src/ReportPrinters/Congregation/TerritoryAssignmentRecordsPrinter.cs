@@ -1,3 +1,4 @@
+using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using static JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
@@ -92,21 +93,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                             assignmentIndex++;
                         }
 
-                        if (rw == 1)
-                        {
-                            for (int i = 0; i < values.Length; i++)
-                            {
-                                table.Rows[rw].Cells[i].Paragraphs[0].Text = values[i];
-                            }
-                        }
-                        else
-                        {
-                            table.AddRow(true);
-                            for (int i = 0; i < values.Length; i++)
-                            {
-                                table.Rows[rw].Cells[i].AddParagraph().Text = values[i];
-                            }
-                        }
+                        HelperMethods.FillTableRow(table, rw, values);
                         rw++;
                     }
                     while (assignmentIndex < assignments.Count);

@@ -106,21 +106,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                             ? new string[] { person.DisplayName, "", "", "", "" }
                             : new string[] { person.DisplayName, report.BibleStudies?.ToString() ?? "", report.AP ? "X" : "", report.Hours?.ToString() ?? "", report.Remarks ?? "" };
 
-                        if (rw == 1)
-                        {
-                            for (int i = 0; i < values.Length; i++)
-                            {
-                                table.Rows[rw].Cells[i].Paragraphs[0].Text = values[i];
-                            }
-                        }
-                        else
-                        {
-                            table.AddRow(true);
-                            for (int i = 0; i < values.Length; i++)
-                            {
-                                table.Rows[rw].Cells[i].AddParagraph().Text = values[i];
-                            }
-                        }
+                        HelperMethods.FillTableRow(table, rw, values);
                         rw++;
                     }
 

@@ -108,21 +108,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                             values[m + 1] = GetReportMark(person, selectedMonth.Date.AddMonths(m - months + 1));
                         }
 
-                        if (rw == 1)
-                        {
-                            for (int i = 0; i < values.Length; i++)
-                            {
-                                table.Rows[rw].Cells[i].Paragraphs[0].Text = values[i];
-                            }
-                        }
-                        else
-                        {
-                            table.AddRow(true);
-                            for (int i = 0; i < values.Length; i++)
-                            {
-                                table.Rows[rw].Cells[i].AddParagraph().Text = values[i];
-                            }
-                        }
+                        HelperMethods.FillTableRow(table, rw, values);
                         rw++;
                     }
 

@@ -98,21 +98,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                         string phone = string.Join(Environment.NewLine, new[] { person.PhoneCell, person.PhoneHome }.Where(x => !string.IsNullOrWhiteSpace(x)));
                         string[] values = new string[] { person.DisplayName, phone, person.Email ?? "" };
 
-                        if (rw == 1)
-                        {
-                            for (int i = 0; i < values.Length; i++)
-                            {
-                                table.Rows[rw].Cells[i].Paragraphs[0].Text = values[i];
-                            }
-                        }
-                        else
-                        {
-                            table.AddRow(true);
-                            for (int i = 0; i < values.Length; i++)
-                            {
-                                table.Rows[rw].Cells[i].AddParagraph().Text = values[i];
-                            }
-                        }
+                        HelperMethods.FillTableRow(table, rw, values);
                         rw++;
                     }
 
