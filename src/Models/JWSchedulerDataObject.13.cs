@@ -480,6 +480,7 @@ namespace JW_Scheduler.Models
 
         public async Task<(bool, string)> LoadLicenseServerConnectionAsync()
         {
+            LicenseServerConnector = new LicenseServerConnector(this);
             var messageStatus = "LoadLicenseServerConnection failed!" + Environment.NewLine + Environment.NewLine;
             try
             {
@@ -508,6 +509,7 @@ namespace JW_Scheduler.Models
 
                 messageStatus = "Test";
 
+                await LicenseServerConnector.CreateLicenseServerConnectionAsync();
                 return (true, "");
             }
             catch (Exception ex)

@@ -2030,9 +2030,16 @@ namespace JW_Scheduler.Models
             }
         }
 
+        /// <summary>
+        /// Clears the congregation's own items; the built-in list stays, since the data files
+        /// hold only the congregation's own.
+        /// </summary>
         public void ClearAllLiteratureItems()
         {
-            LiteratureItems.Clear();
+            foreach (LiteratureItem item in LiteratureItems.Where(x => !x.Inbuilt).ToList())
+            {
+                LiteratureItems.Remove(item);
+            }
             LastUpdatedRecord.LiteratureItemsTimestamp = 0;
             _savingLiteratureItems = true;
             StartResetSaveTimer();

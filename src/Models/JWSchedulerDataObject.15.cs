@@ -160,39 +160,42 @@ namespace JW_Scheduler.Models
         #region Registration
         /// <summary>
         /// What the registration key allows: Expired for no key, an unreadable key or a key past
-        /// its expiry date; the circuit overseer version for a congregation exported for the CO.
+        /// its expiry date; the circuit overseer version for a congregation exported for the CO,
+        /// and only while its key is one the check accepts.
         /// </summary>
         public ProgramStatusTypes ProgramStatus
         {
             get
             {
-                if (Congregation != null && Congregation.ExportedForCO)
-                {
-                    return ProgramStatusTypes.COVersion;
-                }
                 if (RegistrationKey == null || RegistrationKey.ExpiryDate.Date < DateTime.Now.Date)
                 {
                     return ProgramStatusTypes.Expired;
                 }
+                ProgramStatusTypes status;
                 switch (RegistrationKey.Type)
                 {
                     case RegistrationKeyTypes.FreeTrial:
-                        return ProgramStatusTypes.FreeTrial;
+                        status = ProgramStatusTypes.FreeTrial; break;
                     case RegistrationKeyTypes.Individual:
                     case RegistrationKeyTypes.IndividualLFM:
                     case RegistrationKeyTypes.IndividualFree:
-                        return ProgramStatusTypes.Individual;
+                        status = ProgramStatusTypes.Individual; break;
                     case RegistrationKeyTypes.CongregationStandard:
                     case RegistrationKeyTypes.CongregationStandardLFM:
                     case RegistrationKeyTypes.CongregationStandardFree:
-                        return ProgramStatusTypes.CongregationStandard;
+                        status = ProgramStatusTypes.CongregationStandard; break;
                     case RegistrationKeyTypes.CongregationPremium:
                     case RegistrationKeyTypes.CongregationPremiumLFM:
                     case RegistrationKeyTypes.CongregationPremiumFree:
-                        return ProgramStatusTypes.CongregationPremium;
+                        status = ProgramStatusTypes.CongregationPremium; break;
                     default:
                         return ProgramStatusTypes.Expired;
                 }
+                if (Congregation != null && Congregation.ExportedForCO)
+                {
+                    return ProgramStatusTypes.COVersion;
+                }
+                return status;
             }
         }
         #endregion
@@ -305,18 +308,18 @@ namespace JW_Scheduler.Models
 
         /// <summary>
         /// Replaces the data folder with the files of a backup archive (as FileWriter.WriteBackup
-        /// makes it) and loads them.
+        /// makes it), through the getting started check of the archive, and loads them: the
+        /// congregation first, since loading the persons stamps them with its ID.
         /// </summary>
         public bool OpenDataset(string filePath)
         {
             try
             {
-                using (Ionic.Zip.ZipFile zip = Ionic.Zip.ZipFile.Read(filePath))
+                if (!new JW_Scheduler.ViewModels.GettingStartedViewModel(this).OpenCongregationFromFile(filePath))
                 {
-                    zip.Password = HelperMethods.GetStringSha256Hash(Config.ZIP_KEY);
-                    zip.ExtractAll(ProgramConstants.MY_DATA_FOLDER, Ionic.Zip.ExtractExistingFileAction.OverwriteSilently);
+                    return false;
                 }
-                return LoadMyData().Item1;
+                return LoadCongregation().Item1 && LoadMyData().Item1;
             }
             catch (Exception ex)
             {

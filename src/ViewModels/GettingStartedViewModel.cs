@@ -301,50 +301,39 @@ namespace JW_Scheduler.ViewModels
         }
 
         /// <summary>
-        /// Lets the user pick a CSV file and imports its persons. Returns only the log header when
-        /// the dialog is cancelled, and errors are appended to the log rather than thrown.
+        /// Imports the persons of the CSV file the user picked. Errors are appended to the log
+        /// rather than thrown.
         /// </summary>
-        public string ProcessImportCongregationFromCSV()
+        public string ProcessImportCongregationFromCSV(string fileName)
         {
             // Setup Log
             string ImportResult = DateTime.Now.ToString("yyyy-MM-dd") + " Import Log (CSV) " + ProgramConstants.PROGRAM_VERSION + " " + ProgramConstants.BUILD_VERSION.ToString() + Environment.NewLine;
 
             try
             {
-                OpenFileDialog op = new OpenFileDialog
+                string processCSVImportReturn = "";
+                List<Person> persons = new List<Person>();
+
+                (processCSVImportReturn, persons) = DataImporterCSV.ImportPersonsFromCSV(fileName, JWSchedulerDataObject);
+
+                ImportResult = ImportResult + processCSVImportReturn + Environment.NewLine;
+
+                ImportResult = ImportResult + "Found Persons: " + persons.Count.ToString() + Environment.NewLine;
+
+                foreach (Person person in persons)
                 {
-                    Filter = "CSV (.csv)|*.csv"
-                };
-                if (op.ShowDialog() == true)
-                {
-                    string processCSVImportReturn = "";
-                    List<Person> persons = new List<Person>();
+                    ImportResult = ImportResult + " - Importing: " + person.DisplayName + Environment.NewLine;
 
-                    (processCSVImportReturn, persons) = DataImporterCSV.ImportPersonsFromCSV(op.FileName, JWSchedulerDataObject);
+                    // IDs from the file are overwritten, so each imported person gets the next
+                    // free ID, a congregation ID and a PIN.
+                    person.PersonID = JWSchedulerDataObject.PersonsNextID();
+                    person.CongregationID = JWSchedulerDataObject.Congregation.ID;
+                    person.PIN = JWSchedulerDataObject.PersonsGeneratePIN();
 
-                    ImportResult = ImportResult + processCSVImportReturn + Environment.NewLine;
-
-                    ImportResult = ImportResult + "Found Persons: " + persons.Count.ToString() + Environment.NewLine;
-
-                    foreach (Person person in persons)
-                    {
-                        ImportResult = ImportResult + " - Importing: " + person.DisplayName + Environment.NewLine;
-
-                        // IDs from the file are overwritten, so each imported person gets the next
-                        // free ID, a congregation ID and a PIN.
-                        person.PersonID = JWSchedulerDataObject.PersonsNextID();
-                        person.CongregationID = JWSchedulerDataObject.Congregation.ID;
-                        person.PIN = JWSchedulerDataObject.PersonsGeneratePIN();
-
-                        JWSchedulerDataObject.AddUpdatePerson(person, false);
-                    }
-
+                    JWSchedulerDataObject.AddUpdatePerson(person, false);
                 }
 
-
                 return ImportResult;
-
-
             }
             catch (Exception EX)
             {

@@ -262,8 +262,6 @@ namespace JW_Scheduler.ViewModels
 
 			if (openSuccess)
 			{
-				JWSchedulerDataObject.LoadCongregation();
-
 				await Task.Run(() =>
 				{
 					var json = JsonConvert.SerializeObject(JWSchedulerDataObject.Congregation.PrivilegeAccessRights,

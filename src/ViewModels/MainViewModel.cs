@@ -1509,10 +1509,10 @@ namespace JW_Scheduler.ViewModels
         }
 
         /// <summary>
-        /// Asks for the other program's data (a folder, or the Hourglass file), creates a new
+        /// Asks for the other program's data (a folder, or the Hourglass or CSV file), creates a new
         /// congregation with full access, imports into it, then shows the import log and the
         /// congregation screen. The type strings are those of UpdateGettingStartedMessage.
-        /// Cancelling the dialog imports nothing; the CSV import asks for its file itself.
+        /// Cancelling the dialog imports nothing and creates no congregation.
         /// </summary>
         private async void ImportCongregationExecute(string type)
         {
@@ -1523,13 +1523,19 @@ namespace JW_Scheduler.ViewModels
                 if (openFileDialog.ShowDialog() == true)
                     dataPath = openFileDialog.FileName;
             }
-            else if (type != "ImportCSV")
+            else if (type == "ImportCSV")
+            {
+                var openFileDialog = new Microsoft.Win32.OpenFileDialog { Filter = "CSV (.csv)|*.csv" };
+                if (openFileDialog.ShowDialog() == true)
+                    dataPath = openFileDialog.FileName;
+            }
+            else
             {
                 CommonOpenFileDialog dialog = new CommonOpenFileDialog { IsFolderPicker = true };
                 if (dialog.ShowDialog() == CommonFileDialogResult.Ok)
                     dataPath = dialog.FileName;
             }
-            if (dataPath == "" && type != "ImportCSV")
+            if (dataPath == "")
                 return;
 
             IsProcessingOpenCongregation = true;
@@ -1548,7 +1554,7 @@ namespace JW_Scheduler.ViewModels
             else if (type == "ImportCLMExplorer")
                 importLog = await Task.Run(() => DataImporterCLMExplorer.ImportFromCLMExplorer(JWSchedulerDataObject, dataPath, ImportTypes.MembersAndCLM, PublicSpeakersViewModel.SelectedKHSDateFormat));
             else
-                importLog = GettingStartedViewModel.ProcessImportCongregationFromCSV();
+                importLog = GettingStartedViewModel.ProcessImportCongregationFromCSV(dataPath);
             IsProcessingOpenCongregation = false;
 
             // The import log window and its Save command are those of the public speakers screen.
