@@ -25,12 +25,12 @@ namespace JW_Scheduler.Views.OtherViews
         {
             base.OnMouseLeftButtonDown(e);
 
-            DragMove(); // Permet de déplacer la fenêtre en cliquant et en faisant glisser
+            DragMove(); // The window is moved by clicking and dragging anywhere in it
         }
 
         /// <summary>
         /// Setting DialogResult closes the window, so the window must be opened with ShowDialog.
-        /// The caller reads true for Oui.
+        /// The caller reads true for Yes.
         /// </summary>
         private void Button_Click(object sender, RoutedEventArgs e)
         {
@@ -38,7 +38,7 @@ namespace JW_Scheduler.Views.OtherViews
         }
 
         /// <summary>
-        /// Setting DialogResult to false closes the dialog and reports Non to the caller of
+        /// Setting DialogResult to false closes the dialog and reports No to the caller of
         /// ShowDialog.
         /// </summary>
         private void Button_ClickNo(object sender, RoutedEventArgs e)
