@@ -25,7 +25,7 @@ namespace JW_Scheduler.Views.OtherViews
         {
             base.OnMouseLeftButtonDown(e);
 
-            DragMove(); // The window is moved by clicking and dragging anywhere in it
+            DragMove(); // Permet de déplacer la fenêtre en cliquant et en faisant glisser
         }
 
         /// <summary>
