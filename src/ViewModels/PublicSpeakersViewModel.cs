@@ -1679,10 +1679,9 @@ namespace JW_Scheduler.ViewModels
             bool? result = customWarningView.ShowDialog();
             if (result == true)
             {
-                // The speaker is removed by ID, but SelectedPublicSpeaker still points at the
-                // removed Person afterwards.
                 JWSchedulerDataObject.RemovePublicSpeaker(SelectedPublicSpeaker.ID);
                 RaisePropertyChanged("PublicSpeakersList");
+                SelectedPublicSpeaker = null;
             }
         }
 
