@@ -1,10 +1,14 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using static JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.Views.ScheduleViews;
 using MicroMvvm;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows;
+using System.Windows.Input;
 
 namespace JW_Scheduler.ViewModels
 {
@@ -51,10 +55,69 @@ namespace JW_Scheduler.ViewModels
                 {
                     _selectedDisplayGardenCareSchedule = value;
                     RaisePropertyChanged("SelectedDisplayGardenCareSchedule");
+                    RaisePropertyChanged("DisplayDate");
 
                     // A null selection leaves the last date in place.
                     if (value != null)
                         _selectedDate = value.Date;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The picker's state, bound by CleaningSelectUserView as the cleaning screen binds it: the
+        /// duty type and name being chosen for, the assignee kind, the candidates and the pick.
+        /// </summary>
+        public DutyTypes SelectedDutyType { get; set; }
+        public string SelectedTypeName { get; set; }
+
+        public string DisplayDate
+        {
+            get { return SelectedDisplayGardenCareSchedule == null ? "" : SelectedDisplayGardenCareSchedule.DisplayDate; }
+        }
+
+        private ObservableCollection<SelectDutyPersonItem> _selectDutyUserList = new ObservableCollection<SelectDutyPersonItem>();
+        public ObservableCollection<SelectDutyPersonItem> SelectDutyUserList
+        {
+            get { return _selectDutyUserList; }
+            set
+            {
+                if (_selectDutyUserList != value)
+                {
+                    _selectDutyUserList = value;
+                    RaisePropertyChanged("SelectDutyUserList");
+                }
+            }
+        }
+
+        private SelectDutyPersonItem _selectedUser;
+        public SelectDutyPersonItem SelectedUser
+        {
+            get { return _selectedUser; }
+            set
+            {
+                if (_selectedUser != value)
+                {
+                    _selectedUser = value;
+                    RaisePropertyChanged("SelectedUser");
+                }
+            }
+        }
+
+        private int _selectedAssignToTypeIndex;
+        public int SelectedAssignToTypeIndex
+        {
+            get { return _selectedAssignToTypeIndex; }
+            set
+            {
+                if (_selectedAssignToTypeIndex != value)
+                {
+                    _selectedAssignToTypeIndex = value;
+                    RaisePropertyChanged("SelectedAssignToTypeIndex");
+
+                    // A new assignee kind reloads the candidates; the index follows
+                    // DutyAssignedToTypes.
+                    SetGardenCareUsersList(SelectedDutyType, (DutyAssignedToTypes)value);
                 }
             }
         }
@@ -115,5 +178,96 @@ namespace JW_Scheduler.ViewModels
                 return JWSchedulerDataObject.GetPublicSpeakerCongregationName(duty.NeighborCongregationID);
             return "";
         }
+
+        /// <summary>
+        /// Fills SelectDutyUserList with those who may take this garden care type: persons marked
+        /// for it, or every field service group, other group or neighbour congregation. Both slots
+        /// of a type share the mark and the history, and those who have had the type longest ago
+        /// (or never) come first.
+        /// </summary>
+        private void SetGardenCareUsersList(DutyTypes gardenCareType, DutyAssignedToTypes userType)
+        {
+            bool type1 = gardenCareType == DutyTypes.GardenCareType1U1 || gardenCareType == DutyTypes.GardenCareType1U2;
+            List<SelectDutyPersonItem> users = new List<SelectDutyPersonItem>();
+
+            if (userType == DutyAssignedToTypes.Person)
+                users = JWSchedulerDataObject.Persons.Where(x => type1 ? x.UseForGardenCareType1 : x.UseForGardenCareType2).OrderBy(x => x.FullNameReverse).Select(x => new SelectDutyPersonItem { GroupID = x.PersonID, Name = x.DisplayName }).ToList();
+            else if (userType == DutyAssignedToTypes.FieldServiceGroup)
+                users = JWSchedulerDataObject.FieldServiceGroups.OrderBy(x => x.Name).Select(x => new SelectDutyPersonItem { GroupID = x.ID, Name = x.Name }).ToList();
+            else if (userType == DutyAssignedToTypes.OtherGroup)
+                users = JWSchedulerDataObject.OtherGroups.OrderBy(x => x.Name).Select(x => new SelectDutyPersonItem { GroupID = x.ID, Name = x.Name }).ToList();
+            else if (userType == DutyAssignedToTypes.NeighborCongregation)
+                users = JWSchedulerDataObject.PublicSpeakerCongregations.OrderBy(x => x.Name).Select(x => new SelectDutyPersonItem { NeighborCongregationID = x.ID, Name = x.Name }).ToList();
+
+            foreach (SelectDutyPersonItem user in users)
+            {
+                user.RecentThisDuty = JWSchedulerDataObject.Duties.Where(x => (type1 ? x.Type == DutyTypes.GardenCareType1U1 || x.Type == DutyTypes.GardenCareType1U2 : x.Type == DutyTypes.GardenCareType2U1 || x.Type == DutyTypes.GardenCareType2U2)
+                    && x.AssignTo == userType && (string.IsNullOrEmpty(user.NeighborCongregationID) ? x.UserID == user.GroupID : x.NeighborCongregationID == user.NeighborCongregationID))
+                    .OrderByDescending(x => x.Date).FirstOrDefault()?.Date;
+            }
+
+            SelectDutyUserList = new ObservableCollection<SelectDutyPersonItem>(users.OrderBy(x => x.RecentThisDuty));
+        }
+
+        /// <summary>
+        /// Replaces the duty of this type on this date with one for the chosen person, group or
+        /// congregation; with none chosen the duty is only removed.
+        /// </summary>
+        public void SetGardenCareDuty(DateTime date, DutyTypes gardenCareType, SelectDutyPersonItem user, DutyAssignedToTypes userType)
+        {
+            foreach (Duty item in JWSchedulerDataObject.Duties.Where(x => x.Date.Date == date.Date && x.Type == gardenCareType).ToList())
+            {
+                JWSchedulerDataObject.RemoveDuty(item.ID, false);
+            }
+
+            if (user != null)
+                JWSchedulerDataObject.AddUpdateDuty(new Duty() { ID = JWSchedulerDataObject.DutyNextID(), Date = date, Type = gardenCareType, UserID = user.GroupID, NeighborCongregationID = user.NeighborCongregationID, AssignTo = userType }, false);
+        }
+
+        public ICommand SelectGardenCareType1U1 => new RelayCommand(() => SelectGardenCareUser(DutyTypes.GardenCareType1U1, JWSchedulerDataObject.Congregation.GardenCareType1), CanSelectGardenCareUser);
+        public ICommand SelectGardenCareType1U2 => new RelayCommand(() => SelectGardenCareUser(DutyTypes.GardenCareType1U2, JWSchedulerDataObject.Congregation.GardenCareType1), CanSelectGardenCareUser);
+        public ICommand SelectGardenCareType2U1 => new RelayCommand(() => SelectGardenCareUser(DutyTypes.GardenCareType2U1, JWSchedulerDataObject.Congregation.GardenCareType2), CanSelectGardenCareUser);
+        public ICommand SelectGardenCareType2U2 => new RelayCommand(() => SelectGardenCareUser(DutyTypes.GardenCareType2U2, JWSchedulerDataObject.Congregation.GardenCareType2), CanSelectGardenCareUser);
+
+        private bool CanSelectGardenCareUser()
+        {
+            return SelectedDisplayGardenCareSchedule != null;
+        }
+
+        /// <summary>
+        /// Opens the picker for one garden care slot of the selected row, as the cleaning screen's
+        /// SelectCleaningType commands do, and saves the pick when it changed.
+        /// </summary>
+        private void SelectGardenCareUser(DutyTypes gardenCareType, string typeName)
+        {
+            SelectedDutyType = gardenCareType;
+            SelectedTypeName = typeName;
+            DateTime date = SelectedDisplayGardenCareSchedule.Date;
+
+            Duty existingDuty = JWSchedulerDataObject.Duties.FirstOrDefault(x => x.Date.Date == date.Date && x.Type == gardenCareType);
+            if (existingDuty != null)
+                SelectedAssignToTypeIndex = (int)existingDuty.AssignTo;
+
+            SetGardenCareUsersList(gardenCareType, (DutyAssignedToTypes)SelectedAssignToTypeIndex);
+
+            SelectedUser = existingDuty != null ? SelectDutyUserList.FirstOrDefault(x => (x.GroupID != 0 && x.GroupID == existingDuty.UserID) || (x.NeighborCongregationID != "" && x.NeighborCongregationID == existingDuty.NeighborCongregationID)) : null;
+            int oldSelectedUserID = SelectedUser?.GroupID ?? 0;
+            string oldNeighborCongregationID = SelectedUser?.NeighborCongregationID ?? "";
+
+            CleaningSelectUserView cleaningSelectUserView = new CleaningSelectUserView()
+            {
+                Owner = Application.Current.MainWindow,
+                DataContext = this
+            };
+            if (cleaningSelectUserView.ShowDialog() == true)
+            {
+                if (SelectedUser == null || oldSelectedUserID != SelectedUser.GroupID || oldNeighborCongregationID != SelectedUser.NeighborCongregationID)
+                    SetGardenCareDuty(date, gardenCareType, SelectedUser, (DutyAssignedToTypes)SelectedAssignToTypeIndex);
+
+                SetGardenCareSchedule();
+            }
+        }
+
+        public ICommand ClearUser => new RelayCommand(() => SelectedUser = null, () => SelectedUser != null);
     }
 }
