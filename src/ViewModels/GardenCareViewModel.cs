@@ -1,6 +1,7 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using static JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.Views.OtherViews;
 using JW_Scheduler.Views.ScheduleViews;
 using MicroMvvm;
 using System;
@@ -269,5 +270,27 @@ namespace JW_Scheduler.ViewModels
         }
 
         public ICommand ClearUser => new RelayCommand(() => SelectedUser = null, () => SelectedUser != null);
+
+        public ICommand ClearAll => new RelayCommand(ClearAllExecute, CanSelectGardenCareUser);
+
+        /// <summary>
+        /// After the warning, removes every garden care duty of the selected row's date.
+        /// </summary>
+        private void ClearAllExecute()
+        {
+            CustomWarningView warningMessage = new CustomWarningView(JWSchedulerDataObject.ProgramUI.WarningPermanentlyDeleteData, JWSchedulerDataObject.ProgramUI.AreYouAbsolutelySure)
+            {
+                Owner = Application.Current.MainWindow,
+                DataContext = this
+            };
+            if (warningMessage.ShowDialog().GetValueOrDefault())
+            {
+                foreach (Duty item in JWSchedulerDataObject.Duties.Where(x => x.Date.Date == SelectedDisplayGardenCareSchedule.Date.Date && HelperMethods.IsGardenCareDuty(x.Type)).ToList())
+                {
+                    JWSchedulerDataObject.RemoveDuty(item.ID, false);
+                }
+                SetGardenCareSchedule();
+            }
+        }
     }
 }
