@@ -114,9 +114,10 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
           JWSchedulerDataObject.CurrentProgress += progressIncrease;
 
           var specialEvent           = this.JWSchedulerDataObject.GetEventThisWeekend(date, this.LanguageGroup.ID);
-          // Only pending or approved requests for this language group count as the week's public
-          // talk. If several match, only the first is printed.
-          var publicTalkAssignment   = this.JWSchedulerDataObject.Assignments.FirstOrDefault(x => x.Type == AssignmentTypes.PublicTalk && x.Date.Date == date.Date && (x.Status == PublicSpeakerRequestStatus.Pending || x.Status == PublicSpeakerRequestStatus.Approved) && x.LanguageGroupID == this.LanguageGroup.ID);
+          // A talk scheduled without a request, or with a pending or approved one, for this
+          // language group counts as the week's public talk. If several match, only the first is
+          // printed.
+          var publicTalkAssignment   = this.JWSchedulerDataObject.Assignments.FirstOrDefault(x => x.Type == AssignmentTypes.PublicTalk && x.Date.Date == date.Date && (x.Status == PublicSpeakerRequestStatus.NotRequested || x.Status == PublicSpeakerRequestStatus.Pending || x.Status == PublicSpeakerRequestStatus.Approved) && x.LanguageGroupID == this.LanguageGroup.ID);
           var chairmanAssignment     = this.JWSchedulerDataObject.Assignments.FirstOrDefault(x => x.Type == AssignmentTypes.Chairman && x.Date.Date == date.Date && x.LanguageGroupID == this.LanguageGroup.ID);
           var readerAssignment       = this.JWSchedulerDataObject.Assignments.FirstOrDefault(x => x.Type == AssignmentTypes.WatchtowerReader && x.Date.Date == date.Date && x.LanguageGroupID == this.LanguageGroup.ID );
           var customAssignment1      = this.JWSchedulerDataObject.Assignments.FirstOrDefault(x => x.Type == AssignmentTypes.Custom1 && x.Date.Date == date.Date && x.LanguageGroupID == this.LanguageGroup.ID);
@@ -580,7 +581,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
           var awayPublicSpeakers = "";
 
           var theEvent                = this.JWSchedulerDataObject.GetEventThisWeekend(date, this.LanguageGroup.ID);
-          var publicTalkAssignment    = this.JWSchedulerDataObject.Assignments.FirstOrDefault(x => x.Type == AssignmentTypes.PublicTalk && x.Date.Date == date.Date && (x.Status == PublicSpeakerRequestStatus.Pending || x.Status == PublicSpeakerRequestStatus.Approved) && x.LanguageGroupID == this.LanguageGroup.ID);
+          var publicTalkAssignment    = this.JWSchedulerDataObject.Assignments.FirstOrDefault(x => x.Type == AssignmentTypes.PublicTalk && x.Date.Date == date.Date && (x.Status == PublicSpeakerRequestStatus.NotRequested || x.Status == PublicSpeakerRequestStatus.Pending || x.Status == PublicSpeakerRequestStatus.Approved) && x.LanguageGroupID == this.LanguageGroup.ID);
           var chairmanAssignment      = this.JWSchedulerDataObject.Assignments.FirstOrDefault(x => x.Type == AssignmentTypes.Chairman && x.Date.Date == date.Date && x.LanguageGroupID == this.LanguageGroup.ID);
           var watchtowerAssignment    = this.JWSchedulerDataObject.Assignments.FirstOrDefault(x => x.Type == AssignmentTypes.WatchtowerReader && x.Date.Date == date.Date && x.LanguageGroupID == this.LanguageGroup.ID);
           var custom1Assignment       = this.JWSchedulerDataObject.Assignments.FirstOrDefault(x => x.Type == AssignmentTypes.Custom1 && x.Date.Date == date.Date && x.LanguageGroupID == this.LanguageGroup.ID);

@@ -49,6 +49,22 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                 bool firstTime = true;
                 int sectionIndex = 0;
 
+                // Fills the heading and column labels of the template last loaded or appended.
+                void FillHeading(string groupName)
+                {
+                    doc.Replace("<CONGREGATION_NAME>", JWSchedulerDataObject.Congregation.Name, true, true);
+                    doc.Replace("<REPORT_NAME>", JWSchedulerDataObject.CongregationLanguageUI.MissingAndZeroHourReportsHistory, true, true);
+                    doc.Replace("<GROUP_NAME>", groupName, true, true);
+                    doc.Replace("<MONTH>", selectedMonth.Date.ToString("MMMM yyyy", JWSchedulerDataObject.CongregationLanguageCultureInfo), true, true);
+                    doc.Replace("<NAME>", JWSchedulerDataObject.CongregationLanguageUI.Name, true, true);
+                    // <MONTH1> is the oldest month of the history and <MONTH6> the selected one.
+                    for (int m = 0; m < months; m++)
+                    {
+                        doc.Replace("<MONTH" + (m + 1) + ">", selectedMonth.Date.AddMonths(m - months + 1).ToString("MMM yy", JWSchedulerDataObject.CongregationLanguageCultureInfo), true, true);
+                    }
+                    doc.Replace("<PRINTED_DATE>", JWSchedulerDataObject.CongregationLanguageUI.Printed + " " + DateTime.Now.ToString(JWSchedulerDataObject.Settings.DateFormat), true, true);
+                }
+
                 foreach (FieldServiceGroup group in JWSchedulerDataObject.FieldServiceGroupsListWithUnassigned)
                 {
                     JWSchedulerDataObject.CurrentProgress += progressStep;
@@ -84,17 +100,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                         sectionIndex++;
                     }
 
-                    doc.Replace("<CONGREGATION_NAME>", JWSchedulerDataObject.Congregation.Name, true, true);
-                    doc.Replace("<REPORT_NAME>", JWSchedulerDataObject.CongregationLanguageUI.MissingAndZeroHourReportsHistory, true, true);
-                    doc.Replace("<GROUP_NAME>", group.Name, true, true);
-                    doc.Replace("<MONTH>", selectedMonth.Date.ToString("MMMM yyyy", JWSchedulerDataObject.CongregationLanguageCultureInfo), true, true);
-                    doc.Replace("<NAME>", JWSchedulerDataObject.CongregationLanguageUI.Name, true, true);
-                    // <MONTH1> is the oldest month of the history and <MONTH6> the selected one.
-                    for (int m = 0; m < months; m++)
-                    {
-                        doc.Replace("<MONTH" + (m + 1) + ">", selectedMonth.Date.AddMonths(m - months + 1).ToString("MMM yy", JWSchedulerDataObject.CongregationLanguageCultureInfo), true, true);
-                    }
-                    doc.Replace("<PRINTED_DATE>", JWSchedulerDataObject.CongregationLanguageUI.Printed + " " + DateTime.Now.ToString(JWSchedulerDataObject.Settings.DateFormat), true, true);
+                    FillHeading(group.Name);
 
                     // Row 0 is the header and row 1 the template's first data row.
                     Table table = doc.Sections[sectionIndex].Tables[1] as Table;
@@ -127,6 +133,13 @@ namespace JW_Scheduler.ReportPrinters.Secretary
 
                 if (!sendIndividually)
                 {
+                    // With no group listed, nothing loaded the template: the file is its heading
+                    // over an empty list, not a blank document.
+                    if (firstTime)
+                    {
+                        doc.LoadFromFile(templateFilePath);
+                        FillHeading("");
+                    }
                     SaveDocument(doc, outputFile, fileFormat);
                     doc.Close();
                 }
