@@ -7,6 +7,7 @@ using MicroMvvm;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -199,11 +200,12 @@ namespace JW_Scheduler.ViewModels
 
         /// <summary>
         /// Gathers the persons the special filter names, within the selected field service group
-        /// (ID -1 for every group) and, for assignments and duties, the selected period, and adds
-        /// each of them as a To recipient.
+        /// (ID -1 for every group) and, for assignments and duties, the selected period, and makes
+        /// them the To recipients in place of those of the last email.
         /// </summary>
         public void AddQuickStepEmails()
         {
+            ClearExistingEmails();
             Week period = EmailFilterPeriods.ElementAtOrDefault(SelectedEmailFilterPeriod);
             DateTime startDate = period?.Date.Date ?? DateTime.Now.Date;
             DateTime endDate = period?.Date.Date.AddDays(6) ?? DateTime.MaxValue.Date;
@@ -218,9 +220,30 @@ namespace JW_Scheduler.ViewModels
             List<int> fieldServicePersonIDs = JWSchedulerDataObject.Assignments.Where(x => x.PersonID != 0 && (x.Type == AssignmentTypes.FieldServiceConductor || x.Type == AssignmentTypes.CustomFieldService) && inPeriod(x.Date)).Select(x => x.PersonID).ToList();
             List<int> dutyPersonIDs = JWSchedulerDataObject.Duties.Where(x => x.UserID != 0 && x.AssignTo == DutyAssignedToTypes.Person && inPeriod(x.Date)).Select(x => x.UserID).ToList();
 
+            // Each printer keeps a "congregationID-personID" key for every person its report names.
+            List<Person> personsInReport = JWSchedulerDataObject.Persons.Concat(JWSchedulerDataObject.PublicSpeakers).Where(x => JWSchedulerDataObject.PersonsWithPart.Contains(x.ID)).GroupBy(x => x.ID).Select(x => x.First()).ToList();
+
             List<Person> personsToEmail;
             switch ((EmailSpecialFilterTypes)SelectedSpecialEmailFilter)
             {
+                case EmailSpecialFilterTypes.Everyone:
+                    // The persons the persons view's filters choose (elders, group overseers, ...).
+                    personsToEmail = JWSchedulerDataObject.PersonsAssignFilter;
+                    break;
+                case EmailSpecialFilterTypes.EveryoneInReport:
+                    personsToEmail = personsInReport;
+                    break;
+                case EmailSpecialFilterTypes.AllPersonsWithChairmanOrAuxiliaryCounselorAssignments:
+                    personsToEmail = persons.Where(x => JWSchedulerDataObject.CLMAssignments.Any(y => y.PersonID == x.PersonID && (y.PartType == PartTypes.Chairman || y.PartType == PartTypes.AuxiliaryCounselor) && inPeriod(y.Date))).ToList();
+                    break;
+                case EmailSpecialFilterTypes.AllPersonsWithCBSConductors:
+                    personsToEmail = persons.Where(x => JWSchedulerDataObject.CLMAssignments.Any(y => y.PersonID == x.PersonID && y.PartType == PartTypes.CBS && inPeriod(y.Date))).ToList();
+                    break;
+                case EmailSpecialFilterTypes.AllPersonsWithWatchtowerStudyConductors:
+                    // The conductor and the assistants the congregation's responsibilities name.
+                    Congregation congregation = JWSchedulerDataObject.Congregation;
+                    personsToEmail = persons.Where(x => new[] { congregation.WatchtowerStudyConductorPersonID, congregation.WatchtowerStudyConductorAssistant1PersonID, congregation.WatchtowerStudyConductorAssistant2PersonID }.Contains(x.PersonID)).ToList();
+                    break;
                 case EmailSpecialFilterTypes.EveryoneWithCLMAssignmentsAll:
                     personsToEmail = persons.Where(x => clmPersonIDs.Contains(x.PersonID)).ToList();
                     break;
@@ -249,10 +272,16 @@ namespace JW_Scheduler.ViewModels
                     personsToEmail = JWSchedulerDataObject.Persons.Concat(JWSchedulerDataObject.PublicSpeakers).Where(x => speakerIDs.Contains(x.ID)).GroupBy(x => x.ID).Select(x => x.First()).ToList();
                     break;
                 case EmailSpecialFilterTypes.PublicTalkCoordinators:
-                case EmailSpecialFilterTypes.PublicTalkCoordinatorsInReport:
                     // A coordinator is no person of this congregation, so each is carried in a
                     // Person that exists only for the address.
                     personsToEmail = JWSchedulerDataObject.PublicSpeakerCongregations.Where(x => !string.IsNullOrWhiteSpace(x.PTCEmail)).Select(x => new Person { CongregationID = x.ID, FirstName = x.PTCName, Email = x.PTCEmail }).ToList();
+                    break;
+                case EmailSpecialFilterTypes.PublicTalkCoordinatorsInReport:
+                    // The coordinator of each speaker in the report, carried under the speaker's
+                    // key so that the speaker's own file reaches the coordinator.
+                    personsToEmail = personsInReport.Select(x => new { Speaker = x, Congregation = JWSchedulerDataObject.PublicSpeakerCongregations.FirstOrDefault(y => y.ID == x.CongregationID) })
+                        .Where(x => x.Congregation != null && !string.IsNullOrWhiteSpace(x.Congregation.PTCEmail))
+                        .Select(x => new Person { CongregationID = x.Speaker.CongregationID, PersonID = x.Speaker.PersonID, FirstName = x.Congregation.PTCName, Email = x.Congregation.PTCEmail }).ToList();
                     break;
                 case EmailSpecialFilterTypes.FieldServiceReportNotReceived:
                     // Last month's report counts as not received while its hours are empty.
@@ -266,7 +295,6 @@ namespace JW_Scheduler.ViewModels
                     personsToEmail = persons.Where(x => x.IsAppPerson && !x.IsAppConnected && !x.DisableAppAccess).ToList();
                     break;
                 default:
-                    // Everyone, and everyone in a report: the persons of the selected group.
                     personsToEmail = persons;
                     break;
             }
@@ -276,6 +304,19 @@ namespace JW_Scheduler.ViewModels
             {
                 AddEmail(person, EmailSendTypes.To);
             }
+        }
+
+        /// <summary>
+        /// The attachments one recipient gets. A report made one file per person leaves its files
+        /// in the attachment's folder, each named "&lt;person ID&gt;_&lt;name&gt;": the recipient
+        /// gets those of the persons gathered under the recipient's address.
+        /// </summary>
+        public List<EmailAttachment> AttachmentsFor(Email email)
+        {
+            List<string> personIDs = PersonsToEmail.Where(x => x.Email == email.EmailAddress).Select(x => x.ID).Concat(new[] { email.PersonID }).ToList();
+            return EmailAttachments.SelectMany(x => !x.MultiplePersons ? new[] { x } : Directory.GetFiles(x.FilePath)
+                .Where(y => personIDs.Contains(Path.GetFileName(y).Split('_')[0]))
+                .Select(y => new EmailAttachment { Name = Path.GetFileName(y).Substring(Path.GetFileName(y).IndexOf('_') + 1), FilePath = y }).ToArray()).ToList();
         }
 
         /// <summary>
@@ -305,15 +346,14 @@ namespace JW_Scheduler.ViewModels
             List<Email> copies = Emails.Where(x => x.SendCc || x.SendBcc).ToList();
             List<string> ccEmails = copies.Where(x => x.SendCc).Select(x => x.EmailAddress).ToList();
             List<string> bccEmails = copies.Where(x => x.SendBcc).Select(x => x.EmailAddress).ToList();
-            List<EmailAttachment> attachments = EmailAttachments.ToList();
             UserCredential userCredential = settings.SendFromGmail ? await GoogleAccessConnector.AuthenticateGoogle(settings.SenderEmail) : null;
 
             foreach (Email email in Emails.Except(copies).ToList())
             {
                 email.Result = EmailResultTypes.Sending;
                 SMTPEmailResult result = await Task.Run(() => settings.SendFromGmail
-                    ? GoogleEmailer.SendEmail(userCredential, settings.SenderEmail, settings.SenderName, email.EmailAddress, ccEmails, bccEmails, EmailSubject, EmailMessage, attachments)
-                    : SMTPEmailer.SendEmail(settings.SenderName, settings.SenderEmail, settings.SMTPServer, settings.SMTPPort, settings.SMTPUsername, settings.SMTPPassword, email.EmailAddress, ccEmails, bccEmails, EmailSubject, EmailMessage, attachments));
+                    ? GoogleEmailer.SendEmail(userCredential, settings.SenderEmail, settings.SenderName, email.EmailAddress, ccEmails, bccEmails, EmailSubject, EmailMessage, AttachmentsFor(email))
+                    : SMTPEmailer.SendEmail(settings.SenderName, settings.SenderEmail, settings.SMTPServer, settings.SMTPPort, settings.SMTPUsername, settings.SMTPPassword, email.EmailAddress, ccEmails, bccEmails, EmailSubject, EmailMessage, AttachmentsFor(email)));
                 email.Result = result.ResultType;
                 // The copied recipients share the outcome of the message that carried them.
                 copies.ForEach(x => x.Result = result.ResultType);
