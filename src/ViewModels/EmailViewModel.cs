@@ -205,7 +205,7 @@ namespace JW_Scheduler.ViewModels
         /// </summary>
         public void AddQuickStepEmails()
         {
-            ClearExistingEmails();
+            Emails.Clear();
             Week period = EmailFilterPeriods.ElementAtOrDefault(SelectedEmailFilterPeriod);
             DateTime startDate = period?.Date.Date ?? DateTime.Now.Date;
             DateTime endDate = period?.Date.Date.AddDays(6) ?? DateTime.MaxValue.Date;
@@ -319,6 +319,10 @@ namespace JW_Scheduler.ViewModels
                 .Select(y => new EmailAttachment { Name = Path.GetFileName(y).Substring(Path.GetFileName(y).IndexOf('_') + 1), FilePath = y }).ToArray()).ToList();
         }
 
+        public ICommand AddEmails { get { return new RelayCommand(AddQuickStepEmails); } }
+
+        public ICommand LoadEmailTemplate { get { return new RelayCommand(LoadEmailTemplateExecute); } }
+
         /// <summary>
         /// Copies the subject and message of the selected template, custom or default as
         /// EmailTemplatesCustomSelected says. No template leaves them as they are.
@@ -337,7 +341,8 @@ namespace JW_Scheduler.ViewModels
         /// Sends the subject, message and attachments to each To recipient, with the Cc and Bcc
         /// recipients copied in: through Gmail when the settings say SendFromGmail, otherwise
         /// through the SMTP server of the settings. Each Email's Result shows the outcome, and
-        /// each send is added to the email log.
+        /// each send is added to the email log. The attachments, once sent, are cleared, so that
+        /// the next email starts without them.
         /// </summary>
         public ICommand SendEmails { get { return new RelayCommand(SendEmailsExecuteAsync); } }
         private async void SendEmailsExecuteAsync()
@@ -360,6 +365,7 @@ namespace JW_Scheduler.ViewModels
                 JWSchedulerDataObject.EmailLog += "[" + DateTime.Now.ToString(settings.ShortDateFormat) + " " + DateTime.Now.ToString(settings.TimeFormat) + "]" + " " + result.ResultType + " => " + email.EmailAddress + " " + result.ErrorMessage + Environment.NewLine;
             }
             JWSchedulerDataObject.EmailLogChanged();
+            EmailAttachments.Clear();
         }
         #endregion
     }

@@ -75,6 +75,8 @@ namespace JW_Scheduler.ViewModels
 
         private void QuickStepLoadEmailTemplate(int templateID)
         {
+            // Each quick step starts a new email, without the recipients and attachments of the last.
+            EmailViewModel.ClearExistingEmails();
             JWSchedulerDataObject.SelectedGroupIndex = 0;
 
             EmailViewModel.EmailTemplatesCustomSelected = true;
