@@ -149,11 +149,15 @@ namespace JW_Scheduler.DataConnection
                         personObject.ter = null;
                     }
 
-                    // mYCI is written only when CheckCIWaiting is false. Otherwise the property is
-                    // not set at all.
+                    // While a contact details check is waiting, mYCI carries the person's own
+                    // details for the app to show; otherwise it is cleared.
                     if (person.CheckCIWaiting == false)
                     {
                         personObject.mYCI = null;
+                    }
+                    else
+                    {
+                        personObject.mYCI = CreateContactInformationObject(person, true);
                     }
                 }
                 return personObject;

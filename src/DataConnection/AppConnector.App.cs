@@ -153,6 +153,107 @@ namespace JW_Scheduler.DataConnection
         }
 
         /// <summary>
+        /// Sends the queued app data: the congregation object for the congregation-wide kinds, the
+        /// public witnessing schedule, each queued person and assignment once (removed ones are
+        /// deleted), then a notification to the devices of each person whose assignment was written.
+        /// What was sent leaves the queue and is returned for the app log; group and duty changes
+        /// have no object to be sent with here and stay queued.
+        /// </summary>
+        public async Task<(AppStatus status, string error, List<AppData> sent)> SendAppData()
+        {
+            var sent = new List<AppData>();
+            if (db == null)
+            {
+                (AppStatus status, string error) = await Connect(JWSchedulerDataObject.Congregation.ID, JWSchedulerDataObject.Congregation.CongregationPIN);
+                if (db == null) return (status == AppStatus.Connected ? AppStatus.Error : status, "AppConnector - SendAppData(): not connected. " + error, sent);
+            }
+
+            List<AppData> queue = JWSchedulerDataObject.AppDataList.ToList();
+            string errors = "";
+            try
+            {
+                var congregationTypes = new[] { AppDataTypes.Congregation, AppDataTypes.AppFeatures, AppDataTypes.CongregationAnnouncement, AppDataTypes.CongregationDocument, AppDataTypes.CongregationEvent, AppDataTypes.CLMMeetingSchedule, AppDataTypes.WeekendMeetingSchedule, AppDataTypes.FieldServiceSchedule, AppDataTypes.LiteratureItems };
+                List<AppData> congregationItems = queue.Where(x => congregationTypes.Contains(x.Type)).ToList();
+                if (congregationItems.Count > 0)
+                {
+                    (AppStatus status, string error) = await UpdateCongregationObject(congregationItems.Any(x => x.Type == AppDataTypes.AppFeatures || x.Type == AppDataTypes.Congregation),
+                        congregationItems.Where(x => x.Type == AppDataTypes.CongregationAnnouncement).Select(x => x.DataID).ToList(),
+                        congregationItems.Where(x => x.Type == AppDataTypes.CongregationDocument).Select(x => x.DataID).ToList(),
+                        congregationItems.Where(x => x.Type == AppDataTypes.CongregationEvent).Select(x => x.DataID).ToList(),
+                        congregationItems.Where(x => x.Type == AppDataTypes.CLMMeetingSchedule).Select(x => x.ScheduleID).ToList(),
+                        congregationItems.Where(x => x.Type == AppDataTypes.WeekendMeetingSchedule).Select(x => x.ScheduleID).ToList(),
+                        congregationItems.Where(x => x.Type == AppDataTypes.FieldServiceSchedule).Select(x => x.DataID).ToList(),
+                        congregationItems.Any(x => x.Type == AppDataTypes.LiteratureItems));
+                    if (status == AppStatus.Connected) sent.AddRange(congregationItems);
+                    else errors += error + Environment.NewLine;
+                }
+
+                List<AppData> publicWitnessingItems = queue.Where(x => x.Type == AppDataTypes.PublicWitnessingSchedule || x.Type == AppDataTypes.PublicWitnessingReservation).ToList();
+                if (publicWitnessingItems.Count > 0)
+                {
+                    (AppStatus status, string error) = await SyncPublicWitnessingReservations();
+                    if (status == AppStatus.Connected) sent.AddRange(publicWitnessingItems);
+                    else errors += error + Environment.NewLine;
+                }
+
+                // Persons and assignments are written in one batch; the last queued action of each
+                // decides whether its document is written or deleted.
+                WriteBatch batch = db.StartBatch();
+                var batchItems = new List<AppData>();
+                var written = new List<AppData>();
+                bool Write(IGrouping<int, AppData> items, string collection, bool remove, Func<ExpandoObject> create)
+                {
+                    DocumentReference reference = CongregationReference.Collection(collection).Document(items.Key.ToString());
+                    ExpandoObject data = remove ? null : create();
+                    if (remove) batch.Delete(reference);
+                    else if (data == null) { errors += "AppConnector - SendAppData(): " + collection + " " + items.Key + " could not be made." + Environment.NewLine; return false; }
+                    else batch.Set(reference, data, SetOptions.MergeAll);
+                    batchItems.AddRange(items);
+                    return !remove;
+                }
+
+                foreach (var items in queue.Where(x => x.Type == AppDataTypes.Person).GroupBy(x => x.PersonID))
+                {
+                    Write(items, "personObjects", items.Last().Action == AppDataActions.Remove || !JWSchedulerDataObject.PersonsListApp.Any(x => x.PersonID == items.Key), () => CreatePersonObject(items.Key));
+                }
+                foreach (var items in queue.Where(x => x.Type == AppDataTypes.CLMAssignment).GroupBy(x => x.DataID))
+                {
+                    CLMAssignment cLMAssignment = JWSchedulerDataObject.CLMAssignments.FirstOrDefault(x => x.ID == items.Key);
+                    if (Write(items, "clmAssignments", cLMAssignment == null || items.Last().Action == AppDataActions.Remove, () => CreateCLMAssignmentObject(cLMAssignment))) written.Add(items.Last());
+                }
+                foreach (var items in queue.Where(x => x.Type == AppDataTypes.Assignment).GroupBy(x => x.DataID))
+                {
+                    // Field service assignments are taken off the app when the congregation stops sending them.
+                    Assignment assignment = JWSchedulerDataObject.Assignments.FirstOrDefault(x => x.ID == items.Key);
+                    if (Write(items, "assignments", assignment == null || items.Last().Action == AppDataActions.Remove || (!JWSchedulerDataObject.Congregation.SendFieldServiceAssignments && assignment.Type.IsFieldServiceAssignment()), () => CreateAssignmentObject(assignment))) written.Add(items.Last());
+                }
+                if (batchItems.Count > 0)
+                {
+                    await batch.CommitAsync();
+                    sent.AddRange(batchItems);
+                }
+
+                foreach (var items in written.GroupBy(x => x.PersonID))
+                {
+                    string[] tokens = JWSchedulerDataObject.Devices.Where(x => x.PersonID == items.Key).Select(x => x.Token).ToArray();
+                    if (tokens.Length == 0) continue;
+                    var result = await SendNotifications(tokens, new Notification { Title = string.Join(Environment.NewLine, items.Select(x => x.Description).Distinct()) });
+                    if (result.AppStatus != AppStatus.Success) errors += result.Message + Environment.NewLine;
+                }
+            }
+            catch (Exception ex)
+            {
+                errors += "AppConnector - SendAppData(): " + ex + Environment.NewLine;
+            }
+
+            foreach (AppData item in sent)
+            {
+                JWSchedulerDataObject.RemoveAppData(item);
+            }
+            return (errors == "" ? AppStatus.Connected : AppStatus.Error, errors.Trim(), sent);
+        }
+
+        /// <summary>
         /// Takes in the reservations made in the app (the pWR list of the schedule document) and
         /// then sends the schedule back with all reservations.
         /// </summary>

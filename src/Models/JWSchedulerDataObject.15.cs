@@ -101,9 +101,14 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void LoadDiagnosticsConnection()
+        /// <summary>
+        /// Makes the diagnostics sender and starts its connection, which the congregation ID check
+        /// and the diagnostics sent at closing need.
+        /// </summary>
+        public Task LoadDiagnosticsConnection()
         {
             _diagnosticsReportSender = new DiagnosticsSender(this);
+            return _diagnosticsReportSender.CreateDiagnosticsConnectionAsync();
         }
 
         public async Task<bool> SendDiagnostics()

@@ -150,11 +150,12 @@ namespace JW_Scheduler.ViewModels
                 {
                     AppDataPendingView appDataPendingView = new AppDataPendingView() { Owner = Application.Current.MainWindow, DataContext = this };
                     bool? result = appDataPendingView.ShowDialog();
-                    // Confirming this dialog cancels the exit. e must not be null on this path, or
-                    // the assignment throws.
+                    // Confirming this dialog cancels the exit and opens the send app data screen.
+                    // e must not be null on this path, or the assignment throws.
                     if (result == true)
                     {
                         e.Cancel = true;
+                        SelectSendAppDataViewExecute();
                         return;
                     }
                 }
