@@ -1148,9 +1148,8 @@ namespace JW_Scheduler.ViewModels
                 foreach (var assignment in JWSchedulerDataObject.Assignments.Where(x => x.Type.IsFieldServiceAssignment()).ToList())
                 {
                     // One entry is queued for each field service assignment, and the text records
-                    // the inverted flag. Unlike the other toggles, the entry does not carry the
-                    // assignment's own ID.
-                    JWSchedulerDataObject.AddAppData(new AppData() { Type = AppDataTypes.Assignment, Action = AppDataActions.Change, Description = JWSchedulerDataObject.CongregationLanguageUI!.ShowFieldServiceAssignments + " " + (!JWSchedulerDataObject.Congregation.SendFieldServiceAssignments).ToString() });
+                    // the inverted flag.
+                    JWSchedulerDataObject.AddAppData(new AppData() { Type = AppDataTypes.Assignment, Action = AppDataActions.Change, DataID = assignment.ID, PersonID = assignment.PersonID, Description = JWSchedulerDataObject.CongregationLanguageUI!.ShowFieldServiceAssignments + " " + (!JWSchedulerDataObject.Congregation.SendFieldServiceAssignments).ToString() });
                 }
 
                 Application.Current.Dispatcher.Invoke(new Action(() =>
