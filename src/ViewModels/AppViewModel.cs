@@ -1188,9 +1188,7 @@ namespace JW_Scheduler.ViewModels
 
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    // This dialog gets no DataContext, unlike the send dialogs in the other
-                    // toggles.
-                    var view = new AppSendAppDataMessageView() { Owner = Application.Current.MainWindow };
+                    var view = new AppSendAppDataMessageView() { Owner = Application.Current.MainWindow, DataContext = this };
                     view.ShowDialog();
                 }));
             }
