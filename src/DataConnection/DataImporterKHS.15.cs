@@ -49,11 +49,13 @@ namespace JW_Scheduler.DataConnection
 
                     Person person = new Person
                     {
+                        CongregationID = jWSchedulerDataObject.Congregation.ID,
                         PersonID = personID + HelperMethods.PersonIDOffset_300000_Persons,
                         FirstName = firstName,
                         LastName = lastName,
                         Active = true,
                     };
+                    person.PIN = jWSchedulerDataObject.PersonsGeneratePIN();
 
                     if (HelperMethods.HasProperty(record, "address")) { person.Address = ((string)record.address).Trim(); }
                     if (HelperMethods.HasProperty(record, "ephone")) { person.PhoneHome = ((string)record.ephone).Trim(); }
