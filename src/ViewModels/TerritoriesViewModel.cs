@@ -126,7 +126,16 @@ namespace JW_Scheduler.ViewModels
                    JWSchedulerDataObject.UserAccess.TerritoryAssignmentsAccess == ViewAccessTypes.Edit;
         }
 
-        public ICommand CheckOutTerritory => new RelayCommand(CheckOutTerritoryExecute, CanEditTerritoryAssignmentsExecute);
+        /// <summary>
+        /// True while the selected territory has an open assignment to its publisher, the one
+        /// that checking in closes.
+        /// </summary>
+        bool IsSelectedTerritoryCheckedOut()
+        {
+            return JWSchedulerDataObject.TerritoryAssignments.Any(x => x.TerritoryID == SelectedTerritory.ID && x.PublisherID == SelectedTerritory.PublisherID && x.DateCompleted == null);
+        }
+
+        public ICommand CheckOutTerritory => new RelayCommand(CheckOutTerritoryExecute, () => CanEditTerritoryAssignmentsExecute() && !IsSelectedTerritoryCheckedOut());
         /// <summary>
         /// Assigns the selected territory to the person picked, from today: a new assignment
         /// record, and the territory's publisher and date assigned, as the territory assignments
@@ -151,7 +160,7 @@ namespace JW_Scheduler.ViewModels
             }
         }
 
-        public ICommand CheckInTerritory => new RelayCommand(CheckInTerritoryExecute, CanEditTerritoryAssignmentsExecute);
+        public ICommand CheckInTerritory => new RelayCommand(CheckInTerritoryExecute, () => CanEditTerritoryAssignmentsExecute() && IsSelectedTerritoryCheckedOut());
         /// <summary>
         /// Closes the selected territory's open assignment today.
         /// </summary>
