@@ -11,13 +11,6 @@ namespace JW_Scheduler.Views.ScheduleViews
             InitializeComponent();
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
-        {
-            // Accepts the chosen outline, speaker and congregation. The window closes and
-            // ShowDialog returns true, which works only in a modal window.
-            DialogResult = true;
-        }
-
         private void SelectPublicTalkOutlineDataGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // Outline, speaker and congregation grids each scroll their selection into view and
