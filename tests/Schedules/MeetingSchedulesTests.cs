@@ -1,0 +1,44 @@
+using JW_Scheduler.Models;
+using JW_Scheduler.ViewModels;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Runtime.Serialization;
+using Xunit;
+using static JW_Scheduler.UI_Objects.Enums;
+
+namespace JW_Scheduler.Tests.Schedules
+{
+    public class MeetingSchedulesTests
+    {
+        /// <summary>
+        /// Choosing a meeting offers each of its parts once to assign: the stored assignment where
+        /// there is one, the apply parts the workbook gives a type (an assistant only where the
+        /// type has one), and the Bible reading, apply parts and a counselor again for the second
+        /// school.
+        /// </summary>
+        [Fact]
+        public void CLMMeeting_OffersEachPartToAssign()
+        {
+            var monday = new DateTime(2026, 12, 14);
+            var chairman = new CLMAssignment { ID = 500001, Date = monday, PartType = PartTypes.Chairman, PersonID = 7 };
+            var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            data.Congregation = new Congregation();
+            data.OtherGroups = new ObservableCollection<OtherGroup>();
+            data.CLMAssignments = new ObservableCollection<CLMAssignment> { chairman };
+            data.MeetingsCongregationLanguage = new List<Meeting> { new Meeting { Date = monday, Apply1Type = SchoolPartTypes.IC, Apply2Type = SchoolPartTypes.StudentTalk, Apply3Type = SchoolPartTypes.None, Apply4Type = SchoolPartTypes.None } };
+            var clmViewModel = new CLMViewModel(data);
+
+            clmViewModel.SelectedMeeting = new CLMSchedule { Date = monday, SchoolsThisWeek = 2 };
+
+            Assert.Same(chairman, clmViewModel.Parts.Single(x => x.PartType == PartTypes.Chairman));
+            Assert.All(clmViewModel.Parts.Where(x => x != chairman), x => Assert.Equal(0, x.ID));
+            Assert.Equal(new[] { 1, 2 }, clmViewModel.Parts.Where(x => x.PartType == PartTypes.Apply1Assistant).Select(x => x.School));
+            Assert.Equal(SchoolPartTypes.StudentTalk, clmViewModel.Parts.First(x => x.PartType == PartTypes.Apply2).SchoolPartType);
+            Assert.DoesNotContain(clmViewModel.Parts, x => x.PartType == PartTypes.Apply2Assistant || x.PartType == PartTypes.Apply3);
+            Assert.Equal(new[] { 2 }, clmViewModel.Parts.Where(x => x.PartType == PartTypes.AuxiliaryCounselor).Select(x => x.School));
+            Assert.Equal(18, clmViewModel.Parts.Count);
+        }
+    }
+}
