@@ -168,6 +168,10 @@ namespace JW_Scheduler.ViewModels
             {
                 SelectedMeeting = Meetings.FirstOrDefault(x => x.Date.Date >= monday.Date);
             }
+
+            // The same meeting may be selected again, so its parts are rebuilt from the stored
+            // assignments here too.
+            SetParts();
         }
 
         /// <summary>
