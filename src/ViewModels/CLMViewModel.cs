@@ -290,7 +290,7 @@ namespace JW_Scheduler.ViewModels
                     Gender = p.Gender,
                     Privilege = p.Privilege,
                     RecentThisPart = personParts.Where(x => x.PartType == part.PartType && x.SchoolPartType == part.SchoolPartType).OrderByDescending(x => x.Date).FirstOrDefault()?.Date,
-                    RecentAnySchoolPart = personParts.Where(x => x.IsSchoolPart && x.SchoolPartType != SchoolPartTypes.Assistant).OrderByDescending(x => x.Date).FirstOrDefault()?.Date,
+                    RecentAnySchoolPart = personParts.Where(x => x.IsSchoolPart && x.SchoolPartType != SchoolPartTypes.Assistant && x.SchoolPartType != SchoolPartTypes.AuxiliaryCounselor).OrderByDescending(x => x.Date).FirstOrDefault()?.Date,
                     RecentAssistantPart = personParts.Where(x => x.SchoolPartType == SchoolPartTypes.Assistant).OrderByDescending(x => x.Date).FirstOrDefault()?.Date,
                     Group = JWSchedulerDataObject.GetFieldServiceGroupName(p.FieldServiceGroupID)
                 });
