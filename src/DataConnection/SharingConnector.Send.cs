@@ -167,6 +167,14 @@ namespace JW_Scheduler.DataConnection
                     {
                         batch.Set(GetCongregationDocument(congregationID), new Dictionary<string, object> { { "data", Encrypt(JsonConvert.SerializeObject(payload)) } }, SetOptions.MergeAll);
                     }
+                    else if (sharedData.Type == SharedDataTypes.SharedPerson)
+                    {
+                        // Shared persons are kept beside the congregation document, as SendSharedPerson writes them.
+                        DocumentReference sharedPersonDoc = GetCongregationDocument(congregationID).Collection(collection).Document(sharedData.DataID);
+                        if (payload != null) { batch.Set(sharedPersonDoc, new Dictionary<string, object> { { "data", Encrypt(JsonConvert.SerializeObject(payload)) }, { "timestamp", long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss")) } }, SetOptions.MergeAll); }
+                        else { batch.Delete(sharedPersonDoc); }
+                        continue;
+                    }
                     else if (payload != null)
                     {
                         batch.Set(dataTimestamps.Collection(collection).Document(sharedData.DataID), new Dictionary<string, object>
@@ -224,7 +232,8 @@ namespace JW_Scheduler.DataConnection
         /// method reads back. A null payload means the record is gone: kinds kept one record per
         /// document are then marked in their "Deleted" collection, and kinds kept as lists send
         /// the list that is left, so an emptied week or person clears on the other side too.
-        /// The congregation itself goes into the congregation document (see SendData).
+        /// The congregation itself goes into the congregation document, and shared persons into its
+        /// "sharedMembers" collection (see SendData).
         /// </summary>
         private (string collection, string timestampField, long timestamp, object payload, bool deletedCollection) GetSharedDataDocument(SharedData sharedData)
         {
@@ -272,6 +281,7 @@ namespace JW_Scheduler.DataConnection
                 case SharedDataTypes.PublicWitnessingLocation: return ("publicWitnessingLocations", "publicWitnessingLocationsTimestamp", stamp.PublicWitnessingLocationsTimestamp, deleted ? null : data.PublicWitnessingLocations.FirstOrDefault(x => x.ID.ToString() == id), true);
                 case SharedDataTypes.PublicWitnessingReservation: return ("publicWitnessingReservations", "publicWitnessingReservationsTimestamp", stamp.PublicWitnessingReservationsTimestamp, data.PublicWitnessingReservations.Where(x => x.Date.Date.ToString("yyyyMMdd") == id).ToList(), false);
                 case SharedDataTypes.MaintenanceTask: return ("maintenanceTasks", "maintenanceTasksTimestamp", stamp.MaintenanceTasksTimestamp, deleted ? null : data.MaintenanceTasks.FirstOrDefault(x => x.ID.ToString() == id), true);
+                case SharedDataTypes.SharedPerson: return ("sharedMembers", null, 0, sharedData.Action == SharedDataActions.RemotelyDeleteData ? new SharedPerson { ID = int.Parse(id), Email = sharedData.DeletedName, RemotelyDeleteData = true } : deleted ? null : data.SharedPersons.FirstOrDefault(x => x.ID.ToString() == id), true);
                 case SharedDataTypes.MaintenanceTaskCategory: return ("maintenanceTaskCategories", "maintenanceTaskCategoriesTimestamp", stamp.MaintenanceTaskCategoriesTimestamp, deleted ? null : data.MaintenanceTaskCategories.FirstOrDefault(x => x.ID.ToString() == id), true);
                 default: return (null, null, 0, null, false);
             }

@@ -225,10 +225,14 @@ namespace JW_Scheduler.DataConnection
 
 						SharingStatus = tempSharingStatus;
 					}
-					else if (string.IsNullOrWhiteSpace(ErrorMessage))
+					else
 					{
+						// GetAuthenticationToken leaves its own error text; the status is set either way.
 						SharingStatus = SharingStatusTypes.InternetError;
-						ErrorMessage = "No response from server. Please check your internet connection and try again later.";
+						if (string.IsNullOrWhiteSpace(ErrorMessage))
+						{
+							ErrorMessage = "No response from server. Please check your internet connection and try again later.";
+						}
 					}
 				}
 				else

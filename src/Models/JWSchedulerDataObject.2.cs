@@ -331,6 +331,10 @@ namespace JW_Scheduler.Models
             if (Config == null) { return (false, "LoadConfig failed!"); }
             else
             {
+                // The data center regions the congregation's SharingServerRegion numbers (1 to 7), each on the
+                // desktop sharing project of the config, its functions served from the region's location.
+                string[,] regions = { { "Australia", "australia-southeast1" }, { "Brazil", "southamerica-east1" }, { "Europe", "europe-west1" }, { "India", "asia-south1" }, { "Japan", "asia-northeast1" }, { "South Africa", "africa-south1" }, { "USA", "us-central1" } };
+                SharingRegions = Enumerable.Range(0, regions.GetLength(0)).Select(i => new SharingRegion { ID = i + 1, DisplayName = regions[i, 0], ServerName = Config.FIREBASE_JW_SCHEDULER_DESKTOP_NAME, API = Config.FIREBASE_JW_SCHEDULER_DESKTOP_WEB_API, Storage = Config.FIREBASE_JW_SCHEDULER_DESKTOP_STORAGE, CloudFunction = "https://" + regions[i, 1] + "-" + Config.FIREBASE_JW_SCHEDULER_DESKTOP_NAME }).ToList();
                 return (true, "");
             }
         }

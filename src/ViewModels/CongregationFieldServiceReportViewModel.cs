@@ -1,7 +1,10 @@
 using JW_Scheduler.Models;
+using JW_Scheduler.UI_Objects;
 using MicroMvvm;
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using static JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.ViewModels
 {
@@ -16,8 +19,50 @@ namespace JW_Scheduler.ViewModels
         public CongregationFieldServiceReportViewModel(JWSchedulerDataObject jwSchedulerDataObject)
         {
             JWSchedulerDataObject = jwSchedulerDataObject;
+
+            // Every month from the start of the kept publisher records to last month has its report, made here as
+            // the meeting attendance records are made ahead; they come in as from sharing, so they are not sent.
+            for (DateTime date = ProgramConstants.PUBLISHER_RECORD_KEEP_START_DATE; date < new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1); date = date.AddMonths(1))
+            {
+                if (!JWSchedulerDataObject.CongregationFieldServiceReports.Any(x => x.Date.Date == date.Date))
+                {
+                    JWSchedulerDataObject.AddUpdateCongregationFieldServiceReport(new CongregationFieldServiceReport { Date = date }, true);
+                }
+            }
+            foreach (CongregationFieldServiceReport report in JWSchedulerDataObject.CongregationFieldServiceReports.ToList())
+            {
+                TotalMonth(report);
+            }
+
             // Opens on the latest month.
             _selectedCongregationFieldServiceReport = CongregationFieldServiceReports.FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Totals the month's publisher reports that have their hours entered, by the person's pioneer status
+        /// (a report marked AP counts with the auxiliary pioneers), into the fields the panes and printers read.
+        /// Only values that differ are set, so a month whose reports did not change raises no change.
+        /// </summary>
+        public void TotalMonth(CongregationFieldServiceReport report)
+        {
+            var reports = (from publisherReport in JWSchedulerDataObject.PublisherReports.Where(x => x.Date.Date == report.Date.Date && x.Hours != null)
+                           join person in JWSchedulerDataObject.PersonsListReportHere on publisherReport.PersonID equals person.PersonID
+                           select new { publisherReport, person.PioneerStatus }).ToList();
+
+            (int, int, int, float, int, int) Sum(Func<PioneerStatusTypes, bool, bool> isInGroup)
+            {
+                var group = reports.Where(x => isInGroup(x.PioneerStatus, x.publisherReport.AP)).Select(x => x.publisherReport).ToList();
+                return (group.Count, group.Sum(x => x.Placements ?? 0), group.Sum(x => x.VideoShowings ?? 0), group.Sum(x => x.Hours ?? 0), group.Sum(x => x.ReturnVisits ?? 0), group.Sum(x => x.BibleStudies ?? 0));
+            }
+
+            (report.PublishersCount, report.PublishersPlacements, report.PublishersVideoShowings, report.PublishersHours, report.PublishersReturnVisits, report.PublishersBibleStudies) =
+                Sum((status, ap) => status == PioneerStatusTypes.No && !ap);
+            (report.AuxiliaryPioneersCount, report.AuxiliaryPioneersPlacements, report.AuxiliaryPioneersVideoShowings, report.AuxiliaryPioneersHours, report.AuxiliaryPioneersReturnVisits, report.AuxiliaryPioneersBibleStudies) =
+                Sum((status, ap) => status == PioneerStatusTypes.AuxiliaryPioneer || (ap && status == PioneerStatusTypes.No));
+            (report.RegularPioneersCount, report.RegularPioneersPlacements, report.RegularPioneersVideoShowings, report.RegularPioneersHours, report.RegularPioneersReturnVisits, report.RegularPioneersBibleStudies) =
+                Sum((status, ap) => status == PioneerStatusTypes.RegularPioneer);
+            (report.SpecialPioneersCount, report.SpecialPioneersPlacements, report.SpecialPioneersVideoShowings, report.SpecialPioneersHours, report.SpecialPioneersReturnVisits, report.SpecialPioneersBibleStudies) =
+                Sum((status, ap) => status == PioneerStatusTypes.SpecialPioneer);
         }
 
         public JWSchedulerDataObject JWSchedulerDataObject { get; }
@@ -38,6 +83,7 @@ namespace JW_Scheduler.ViewModels
                 if (_selectedCongregationFieldServiceReport != value)
                 {
                     _selectedCongregationFieldServiceReport = value;
+                    if (value != null) { TotalMonth(value); }
                     RaisePropertyChanged("SelectedCongregationFieldServiceReport");
                 }
             }

@@ -1,0 +1,110 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using JW_Scheduler.DataConnection;
+using JW_Scheduler.Helpers;
+using JW_Scheduler.Models;
+using JW_Scheduler.UI_Objects;
+using JW_Scheduler.ViewModels;
+using Newtonsoft.Json;
+using Xunit;
+using static JW_Scheduler.UI_Objects.Enums;
+
+namespace JW_Scheduler.Tests.CongregationScreens
+{
+    public class CongregationScreensTests
+    {
+        /// <summary>
+        /// The field service reports screen totals each month's entered publisher reports by pioneer
+        /// status (a report marked AP with the auxiliary pioneers); a report still missing its hours
+        /// counts nowhere. The months are there already: making a missing one goes through
+        /// AddUpdateCongregationFieldServiceReport, which reads Settings and so cannot run under Mono.
+        /// </summary>
+        [Fact]
+        public void FieldServiceReports_TotalsEachMonthFromItsPublisherReports()
+        {
+            var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            DateTime month = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-1);
+            data.CongregationFieldServiceReports = new ObservableCollection<CongregationFieldServiceReport>();
+            for (DateTime date = ProgramConstants.PUBLISHER_RECORD_KEEP_START_DATE; date <= month; date = date.AddMonths(1))
+            {
+                data.CongregationFieldServiceReports.Add(new CongregationFieldServiceReport { Date = date });
+            }
+            data.Persons = new ObservableCollection<Person>
+            {
+                new Person { PersonID = 1, Privilege = Privilege.PUB },
+                new Person { PersonID = 2, Privilege = Privilege.PUB },
+                new Person { PersonID = 3, Privilege = Privilege.PUB, PioneerStatus = PioneerStatusTypes.RegularPioneer },
+                new Person { PersonID = 4, Privilege = Privilege.PUB }
+            };
+            data.PublisherReports = new ObservableCollection<PublisherReport>
+            {
+                new PublisherReport { PersonID = 1, Date = month, Hours = 0, BibleStudies = 1 },
+                new PublisherReport { PersonID = 2, Date = month, Hours = 20, AP = true },
+                new PublisherReport { PersonID = 3, Date = month, Hours = 50, BibleStudies = 2 },
+                new PublisherReport { PersonID = 4, Date = month }
+            };
+
+            var viewModel = new CongregationFieldServiceReportViewModel(data);
+
+            CongregationFieldServiceReport report = viewModel.SelectedCongregationFieldServiceReport;
+            Assert.Equal(month, report.Date);
+            Assert.Equal((1, 1), (report.PublishersCount, report.PublishersBibleStudies));
+            Assert.Equal((1, 20f), (report.AuxiliaryPioneersCount, report.AuxiliaryPioneersHours));
+            Assert.Equal((1, 50f, 2), (report.RegularPioneersCount, report.RegularPioneersHours, report.RegularPioneersBibleStudies));
+            Assert.Equal(3, report.TotalCount);
+        }
+
+        /// <summary>
+        /// Loading the config fills the sharing regions (1 to 7) that the region choice, the
+        /// connection and its test read, on the config's sharing project.
+        /// </summary>
+        [Fact]
+        public void LoadConfig_FillsTheSharingRegions()
+        {
+            var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            typeof(JWSchedulerDataObject).GetField("FileReader", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(data, new FileReader(data));
+            string configKey = ProgramConstants.CONFIG + Environment.GetEnvironmentVariable("JWS", EnvironmentVariableTarget.Machine);
+            File.WriteAllText(ProgramConstants.CONFIG_FILE, StringCipher.Encrypt(JsonConvert.SerializeObject(new Config { FIREBASE_JW_SCHEDULER_DESKTOP_NAME = "project" }), configKey));
+            try
+            {
+                Assert.True(data.LoadConfig().Item1);
+            }
+            finally
+            {
+                File.Delete(ProgramConstants.CONFIG_FILE);
+            }
+
+            Assert.Equal(Enumerable.Range(1, 7), data.SharingRegions.Select(x => x.ID));
+            Assert.All(data.SharingRegions, x => Assert.Equal("project", x.ServerName));
+            Assert.Equal("USA", data.SharingRegions.Last().DisplayName);
+        }
+
+        /// <summary>
+        /// A queued shared-person change is sent as that person, and a removal that deletes the
+        /// person's data remotely is sent as the person marked for it.
+        /// </summary>
+        [Fact]
+        public void SendData_FindsTheSharedPersonDocument()
+        {
+            var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            data.LastUpdatedRecord = new LastUpdatedRecord();
+            var sharedPerson = new SharedPerson { ID = 7, Email = "a@example.org" };
+            data.SharedPersons = new ObservableCollection<SharedPerson> { sharedPerson };
+            var connector = new SharingConnector(data);
+            MethodInfo getDocument = typeof(SharingConnector).GetMethod("GetSharedDataDocument", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            var changed = ((string, string, long, object, bool))getDocument.Invoke(connector, new object[] { new SharedData { DataID = "7", Type = SharedDataTypes.SharedPerson, Action = SharedDataActions.Changed } });
+            Assert.Equal("sharedMembers", changed.Item1);
+            Assert.Same(sharedPerson, changed.Item4);
+
+            var removed = ((string, string, long, object, bool))getDocument.Invoke(connector, new object[] { new SharedData { DataID = "8", Type = SharedDataTypes.SharedPerson, Action = SharedDataActions.RemotelyDeleteData, DeletedName = "b@example.org" } });
+            var marked = Assert.IsType<SharedPerson>(removed.Item4);
+            Assert.True(marked.RemotelyDeleteData);
+            Assert.Equal(8, marked.ID);
+        }
+    }
+}
