@@ -19,21 +19,6 @@ namespace JW_Scheduler.ViewModels
         public CongregationFieldServiceReportViewModel(JWSchedulerDataObject jwSchedulerDataObject)
         {
             JWSchedulerDataObject = jwSchedulerDataObject;
-
-            // Every month from the start of the kept publisher records to last month has its report, made here as
-            // the meeting attendance records are made ahead; they come in as from sharing, so they are not sent.
-            for (DateTime date = ProgramConstants.PUBLISHER_RECORD_KEEP_START_DATE; date < new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1); date = date.AddMonths(1))
-            {
-                if (!JWSchedulerDataObject.CongregationFieldServiceReports.Any(x => x.Date.Date == date.Date))
-                {
-                    JWSchedulerDataObject.AddUpdateCongregationFieldServiceReport(new CongregationFieldServiceReport { Date = date }, true);
-                }
-            }
-            foreach (CongregationFieldServiceReport report in JWSchedulerDataObject.CongregationFieldServiceReports.ToList())
-            {
-                TotalMonth(report);
-            }
-
             // Opens on the latest month.
             _selectedCongregationFieldServiceReport = CongregationFieldServiceReports.FirstOrDefault();
         }
@@ -43,7 +28,7 @@ namespace JW_Scheduler.ViewModels
         /// (a report marked AP counts with the auxiliary pioneers), into the fields the panes and printers read.
         /// Only values that differ are set, so a month whose reports did not change raises no change.
         /// </summary>
-        public void TotalMonth(CongregationFieldServiceReport report)
+        private void TotalMonth(CongregationFieldServiceReport report)
         {
             var reports = (from publisherReport in JWSchedulerDataObject.PublisherReports.Where(x => x.Date.Date == report.Date.Date && x.Hours != null)
                            join person in JWSchedulerDataObject.PersonsListReportHere on publisherReport.PersonID equals person.PersonID
@@ -68,9 +53,29 @@ namespace JW_Scheduler.ViewModels
         public JWSchedulerDataObject JWSchedulerDataObject { get; }
 
         /// <summary>
-        /// The congregation's reports, the latest month first.
+        /// The congregation's reports, the latest month first. Each read (the screen reads it whenever it is
+        /// shown) first makes the report of every month from the start of the kept publisher records to last
+        /// month, as the meeting attendance records are made ahead (they come in as from sharing, so they are
+        /// not sent), and totals each month, so a congregation opened or started later has its months too.
         /// </summary>
-        public List<CongregationFieldServiceReport> CongregationFieldServiceReports => JWSchedulerDataObject.CongregationFieldServiceReports.OrderByDescending(x => x.Date).ToList();
+        public List<CongregationFieldServiceReport> CongregationFieldServiceReports
+        {
+            get
+            {
+                for (DateTime date = ProgramConstants.PUBLISHER_RECORD_KEEP_START_DATE; date < new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1); date = date.AddMonths(1))
+                {
+                    if (!JWSchedulerDataObject.CongregationFieldServiceReports.Any(x => x.Date.Date == date.Date))
+                    {
+                        JWSchedulerDataObject.AddUpdateCongregationFieldServiceReport(new CongregationFieldServiceReport { Date = date }, true);
+                    }
+                }
+                foreach (CongregationFieldServiceReport report in JWSchedulerDataObject.CongregationFieldServiceReports.ToList())
+                {
+                    TotalMonth(report);
+                }
+                return JWSchedulerDataObject.CongregationFieldServiceReports.OrderByDescending(x => x.Date).ToList();
+            }
+        }
 
         /// <summary>
         /// The publishers pane listens for this property's change to show the same month.
