@@ -26,10 +26,13 @@ namespace JW_Scheduler.ViewModels
         /// <summary>
         /// Totals the month's publisher reports that have their hours entered, by the person's pioneer status
         /// (a report marked AP counts with the auxiliary pioneers), into the fields the panes and printers read.
-        /// Only values that differ are set, so a month whose reports did not change raises no change.
+        /// Only values that differ are set, so a month whose reports did not change raises no change. A month
+        /// before the kept publisher records keeps the figures it has.
         /// </summary>
         private void TotalMonth(CongregationFieldServiceReport report)
         {
+            if (report.Date < ProgramConstants.PUBLISHER_RECORD_KEEP_START_DATE) { return; }
+
             var reports = (from publisherReport in JWSchedulerDataObject.PublisherReports.Where(x => x.Date.Date == report.Date.Date && x.Hours != null)
                            join person in JWSchedulerDataObject.PersonsListReportHere on publisherReport.PersonID equals person.PersonID
                            select new { publisherReport, person.PioneerStatus }).ToList();
@@ -56,7 +59,8 @@ namespace JW_Scheduler.ViewModels
         /// The congregation's reports, the latest month first. Each read (the screen reads it whenever it is
         /// shown) first makes the report of every month from the start of the kept publisher records to last
         /// month, as the meeting attendance records are made ahead (they come in as from sharing, so they are
-        /// not sent), and totals each month, so a congregation opened or started later has its months too.
+        /// not sent), and totals those months from their publisher reports, so a congregation opened or started
+        /// later has its months too.
         /// </summary>
         public List<CongregationFieldServiceReport> CongregationFieldServiceReports
         {
@@ -64,13 +68,12 @@ namespace JW_Scheduler.ViewModels
             {
                 for (DateTime date = ProgramConstants.PUBLISHER_RECORD_KEEP_START_DATE; date < new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1); date = date.AddMonths(1))
                 {
-                    if (!JWSchedulerDataObject.CongregationFieldServiceReports.Any(x => x.Date.Date == date.Date))
+                    CongregationFieldServiceReport report = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == date.Date);
+                    if (report == null)
                     {
-                        JWSchedulerDataObject.AddUpdateCongregationFieldServiceReport(new CongregationFieldServiceReport { Date = date }, true);
+                        report = new CongregationFieldServiceReport { Date = date };
+                        JWSchedulerDataObject.AddUpdateCongregationFieldServiceReport(report, true);
                     }
-                }
-                foreach (CongregationFieldServiceReport report in JWSchedulerDataObject.CongregationFieldServiceReports.ToList())
-                {
                     TotalMonth(report);
                 }
                 return JWSchedulerDataObject.CongregationFieldServiceReports.OrderByDescending(x => x.Date).ToList();
