@@ -788,9 +788,9 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public List<CongregationAnnouncement> CongregationAnnouncementsOrdered => CongregationAnnouncements.OrderBy(x => x.ID).ToList();
-        public List<CongregationDocument> CongregationDocumentsOrdered => CongregationDocuments.Where(x => x.Type != InformationBoardTypes.Letter).OrderBy(x => x.ID).ToList();
-        public List<CongregationDocument> CongregationLettersOrdered => CongregationDocuments.Where(x => x.Type == InformationBoardTypes.Letter).OrderBy(x => x.ID).ToList();
+        public List<CongregationAnnouncement> CongregationAnnouncementsOrdered => CongregationAnnouncements.OrderByDescending(x => x.Order).ToList();
+        public List<CongregationDocument> CongregationDocumentsOrdered => CongregationDocuments.Where(x => x.Type != InformationBoardTypes.Letter).OrderByDescending(x => x.Order).ToList();
+        public List<CongregationDocument> CongregationLettersOrdered => CongregationDocuments.Where(x => x.Type == InformationBoardTypes.Letter).OrderByDescending(x => x.Order).ToList();
 
         /// <summary>
         /// This congregation, as a public speaker congregation, with the others.

@@ -81,17 +81,22 @@ namespace JW_Scheduler.ViewModels
         }
 
         /// <summary>
-        /// The publishers pane listens for this property's change to show the same month.
+        /// The publishers pane listens for this property's change to show the same month. Each read
+        /// totals the month first, so the congregation and jw.org panes, which read it when they are
+        /// shown, show the reports entered on the publishers pane meanwhile.
         /// </summary>
         public CongregationFieldServiceReport SelectedCongregationFieldServiceReport
         {
-            get { return _selectedCongregationFieldServiceReport; }
+            get
+            {
+                if (_selectedCongregationFieldServiceReport != null) { TotalMonth(_selectedCongregationFieldServiceReport); }
+                return _selectedCongregationFieldServiceReport;
+            }
             set
             {
                 if (_selectedCongregationFieldServiceReport != value)
                 {
                     _selectedCongregationFieldServiceReport = value;
-                    if (value != null) { TotalMonth(value); }
                     RaisePropertyChanged("SelectedCongregationFieldServiceReport");
                 }
             }

@@ -9,6 +9,7 @@ using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.ViewModels;
+using JW_Scheduler.ViewModels.CongregationViewModels;
 using Newtonsoft.Json;
 using Xunit;
 using static JW_Scheduler.UI_Objects.Enums;
@@ -56,6 +57,50 @@ namespace JW_Scheduler.Tests.CongregationScreens
             Assert.Equal((1, 20f), (report.AuxiliaryPioneersCount, report.AuxiliaryPioneersHours));
             Assert.Equal((1, 50f, 2), (report.RegularPioneersCount, report.RegularPioneersHours, report.RegularPioneersBibleStudies));
             Assert.Equal(3, report.TotalCount);
+        }
+
+        /// <summary>
+        /// A report entered on the publishers pane after the month was selected is in the totals
+        /// the congregation pane reads when it is shown.
+        /// </summary>
+        [Fact]
+        public void FieldServiceReports_SelectedMonthTotalsReportsEnteredSinceItWasSelected()
+        {
+            var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            DateTime month = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-1);
+            data.CongregationFieldServiceReports = new ObservableCollection<CongregationFieldServiceReport>();
+            for (DateTime date = ProgramConstants.PUBLISHER_RECORD_KEEP_START_DATE; date <= month; date = date.AddMonths(1))
+            {
+                data.CongregationFieldServiceReports.Add(new CongregationFieldServiceReport { Date = date });
+            }
+            data.Persons = new ObservableCollection<Person> { new Person { PersonID = 1, Privilege = Privilege.PUB } };
+            var publisherReport = new PublisherReport { PersonID = 1, Date = month };
+            data.PublisherReports = new ObservableCollection<PublisherReport> { publisherReport };
+            var viewModel = new CongregationFieldServiceReportViewModel(data);
+            Assert.Equal(0, viewModel.SelectedCongregationFieldServiceReport.PublishersCount);
+
+            publisherReport.Hours = 0;
+            publisherReport.BibleStudies = 2;
+
+            Assert.Equal((1, 2), (viewModel.SelectedCongregationFieldServiceReport.PublishersCount, viewModel.SelectedCongregationFieldServiceReport.PublishersBibleStudies));
+        }
+
+        /// <summary>
+        /// The information board lists the highest order first, so moving the bottom item up swaps
+        /// its order with the item above it.
+        /// </summary>
+        [Fact]
+        public void InformationBoard_OrderUpSwapsWithTheItemAbove()
+        {
+            var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            var bottom = new CongregationAnnouncement { ID = 1, Order = 1 };
+            var middle = new CongregationAnnouncement { ID = 2, Order = 2 };
+            data.CongregationAnnouncements = new ObservableCollection<CongregationAnnouncement> { bottom, middle, new CongregationAnnouncement { ID = 3, Order = 3 } };
+            var viewModel = new InformationBoardViewModel(data) { SelectedCongregationAnnouncement = bottom };
+
+            viewModel.OrderUp.Execute(null);
+
+            Assert.Equal((2, 1), (bottom.Order, middle.Order));
         }
 
         /// <summary>
