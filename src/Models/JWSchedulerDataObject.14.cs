@@ -81,6 +81,7 @@ namespace JW_Scheduler.Models
             _savingCongregationAnnouncements = true;
             StartResetSaveTimer();
             RaisePropertyChanged(nameof(CongregationAnnouncements));
+            RaisePropertyChanged(nameof(CongregationAnnouncementsOrdered));
         }
 
         private void CongregationAnnouncementChanged(object sender, PropertyChangedEventArgs e)
@@ -133,6 +134,7 @@ namespace JW_Scheduler.Models
                 _savingCongregationAnnouncements = true;
                 StartResetSaveTimer();
                 RaisePropertyChanged(nameof(CongregationAnnouncements));
+                RaisePropertyChanged(nameof(CongregationAnnouncementsOrdered));
             }
         }
 
@@ -242,6 +244,8 @@ namespace JW_Scheduler.Models
             _savingCongregationDocuments = true;
             StartResetSaveTimer();
             RaisePropertyChanged(nameof(CongregationDocuments));
+            RaisePropertyChanged(nameof(CongregationDocumentsOrdered));
+            RaisePropertyChanged(nameof(CongregationLettersOrdered));
         }
 
         private void CongregationDocumentChanged(object sender, PropertyChangedEventArgs e)
@@ -294,6 +298,8 @@ namespace JW_Scheduler.Models
                 _savingCongregationDocuments = true;
                 StartResetSaveTimer();
                 RaisePropertyChanged(nameof(CongregationDocuments));
+                RaisePropertyChanged(nameof(CongregationDocumentsOrdered));
+                RaisePropertyChanged(nameof(CongregationLettersOrdered));
             }
         }
 
