@@ -138,8 +138,9 @@ namespace JW_Scheduler.ViewModels
         public ICommand CheckOutTerritory => new RelayCommand(CheckOutTerritoryExecute, () => CanEditTerritoryAssignmentsExecute() && !IsSelectedTerritoryCheckedOut());
         /// <summary>
         /// Assigns the selected territory to the person picked, from today: a new assignment
-        /// record, and the territory's publisher and date assigned, as the territory assignments
-        /// import sets them for its newest assignment.
+        /// record, and the territory's publisher and date assigned with no date completed, as the
+        /// KHS territory import sets a checked out territory (the reports count a territory as
+        /// checked out only while its date completed is empty).
         /// </summary>
         void CheckOutTerritoryExecute()
         {
@@ -154,6 +155,7 @@ namespace JW_Scheduler.ViewModels
                     DateAssigned = DateTime.Today,
                     Campaign = SelectedTerritory.Campaign
                 }, false);
+                SelectedTerritory.DateCompleted = null;
                 SelectedTerritory.DateAssigned = DateTime.Today;
                 SelectedTerritory.PublisherID = SelectedFilterPerson.PersonID;
                 RaisePropertyChanged("SelectedTerritoryAssignments");
