@@ -271,7 +271,16 @@ namespace JW_Scheduler.ViewModels
 
         public ICommand ClearUser => new RelayCommand(() => SelectedUser = null, () => SelectedUser != null);
 
-        public ICommand ClearAll => new RelayCommand(ClearAllExecute, CanSelectGardenCareUser);
+        public ICommand ClearAll => new RelayCommand(ClearAllExecute, CanClearAllExecute);
+
+        /// <summary>
+        /// As the cleaning screen's Clear all: a selected row, a program that is not offline, and
+        /// edit access to the cleaning schedule, which the garden care schedule is printed under.
+        /// </summary>
+        private bool CanClearAllExecute()
+        {
+            return SelectedDisplayGardenCareSchedule != null && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Offline && JWSchedulerDataObject.UserAccess.ScheduleCleaningAccess == ViewAccessTypes.Edit;
+        }
 
         /// <summary>
         /// After the warning, removes every garden care duty of the selected row's date.

@@ -41,5 +41,21 @@ namespace JW_Scheduler.Tests.Schedules
             Assert.Equal(new[] { 2, 1 }, viewModel.SelectDutyUserList.Select(x => x.GroupID));
 
         }
+
+        /// <summary>
+        /// Garden care's Clear all deletes a row's duties for good, so, as the cleaning screen's,
+        /// it needs edit access to the cleaning schedule (which the garden care print is under).
+        /// </summary>
+        [Fact]
+        public void GardenCare_ClearAllNeedsCleaningEditAccess()
+        {
+            var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            data.UserAccess = new UserAccess { ScheduleCleaningAccess = ViewAccessTypes.View };
+            var viewModel = new GardenCareViewModel(data) { SelectedDisplayGardenCareSchedule = new DisplayGardenCareSchedule { Date = new DateTime(2024, 3, 4) } };
+
+            Assert.False(viewModel.ClearAll.CanExecute(null));
+            data.UserAccess.ScheduleCleaningAccess = ViewAccessTypes.Edit;
+            Assert.True(viewModel.ClearAll.CanExecute(null));
+        }
     }
 }
