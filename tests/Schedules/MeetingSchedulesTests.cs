@@ -1,3 +1,4 @@
+using JW_Scheduler.DataConnection;
 using JW_Scheduler.Models;
 using JW_Scheduler.ViewModels;
 using System;
@@ -39,6 +40,18 @@ namespace JW_Scheduler.Tests.Schedules
             Assert.DoesNotContain(clmViewModel.Parts, x => x.PartType == PartTypes.Apply2Assistant || x.PartType == PartTypes.Apply3);
             Assert.Equal(new[] { 2 }, clmViewModel.Parts.Where(x => x.PartType == PartTypes.AuxiliaryCounselor).Select(x => x.School));
             Assert.Equal(18, clmViewModel.Parts.Count);
+        }
+
+        /// <summary>
+        /// The talk outlines the public talk pickers list and the study numbers the school
+        /// worksheets use are read from the shipped files as numbered entries with titles
+        /// (the reader answers an empty list for a file it cannot parse).
+        /// </summary>
+        [Fact]
+        public void ShippedOutlinesAndStudyNumbers_ReadAsNumberedEntries()
+        {
+            Assert.Contains(FileReader.LoadOutlines("E"), x => x.Number == 1 && x.DisplayName == "1 - Public talk 1");
+            Assert.Contains(new FileReader(null).LoadStudyNumbers("E"), x => x.Number == 1 && x.Title == "Study 1");
         }
     }
 }
