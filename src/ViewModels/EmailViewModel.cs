@@ -227,8 +227,9 @@ namespace JW_Scheduler.ViewModels
             switch ((EmailSpecialFilterTypes)SelectedSpecialEmailFilter)
             {
                 case EmailSpecialFilterTypes.Everyone:
-                    // The persons the persons view's filters choose (elders, group overseers, ...).
-                    personsToEmail = JWSchedulerDataObject.PersonsAssignFilter;
+                    // The persons the persons view's filter chooses (elders, group overseers, ...),
+                    // whatever assignment filter was left set.
+                    personsToEmail = JWSchedulerDataObject.PersonsFilter;
                     break;
                 case EmailSpecialFilterTypes.EveryoneInReport:
                     personsToEmail = personsInReport;

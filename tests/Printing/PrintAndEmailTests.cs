@@ -94,6 +94,38 @@ namespace JW_Scheduler.Tests.Printing
         }
 
         /// <summary>
+        /// A quick step "to all elders" sets the persons filter to elders and sends to everyone
+        /// it chooses: every elder, whatever assignment filter an earlier step left set.
+        /// </summary>
+        [Fact]
+        public void AddQuickStepEmails_Everyone_ReachesThePersonsFilterWhateverAssignmentFilterWasLeft()
+        {
+            var data = Uninitialized<JWSchedulerDataObject>();
+            data.ProgramUI = new ProgramUI();
+            data.FieldServiceGroups = new ObservableCollection<FieldServiceGroup>();
+            data.Persons = new ObservableCollection<Person>
+            {
+                new Person { CongregationID = "C", PersonID = 1, FirstName = "Ann", Email = "ann@example.org" },
+                new Person { CongregationID = "C", PersonID = 2, FirstName = "Ben", Email = "ben@example.org", Privilege = Privilege.Elder },
+                new Person { CongregationID = "C", PersonID = 3, FirstName = "Carl", Email = "carl@example.org", Privilege = Privilege.Elder, UseForApplyAssistant = true },
+            };
+            data.PublicSpeakers = new ObservableCollection<Person>();
+            data.CLMAssignments = new ObservableCollection<CLMAssignment>();
+            data.Assignments = new ObservableCollection<Assignment>();
+            data.Duties = new ObservableCollection<Duty>();
+            data.PersonsWithPart = new List<string>();
+            data.PersonSearchText = "";
+            data.SelectedAssignFilter = (int)PersonsAssignFilterTypes.Assistant;
+            data.SelectedFilter = (int)PersonsViewFilterTypes.Elders;
+            var emailViewModel = NewEmailViewModel(data);
+
+            emailViewModel.SelectedSpecialEmailFilter = (int)EmailSpecialFilterTypes.Everyone;
+            emailViewModel.AddQuickStepEmails();
+
+            Assert.Equal(new[] { "ben@example.org", "carl@example.org" }, emailViewModel.Emails.Select(x => x.EmailAddress).OrderBy(x => x));
+        }
+
+        /// <summary>
         /// A report sent one per person leaves a file per person in the attachments folder; each
         /// recipient gets the file made for them, under the name after the person's key.
         /// </summary>
