@@ -115,7 +115,7 @@ namespace JW_Scheduler.Models
         {
             if (_diagnosticsReportSender == null)
             {
-                LoadDiagnosticsConnection();
+                await LoadDiagnosticsConnection();
             }
             return await _diagnosticsReportSender.SendDiagnostics();
         }

@@ -66,7 +66,7 @@ namespace JW_Scheduler.ViewModels
         public ICommand SendAppData => new RelayCommand(SendAppDataExecuteAsync, CanSendAppDataExecute);
         private bool CanSendAppDataExecute()
         {
-            return !_sending && JWSchedulerDataObject.HasAppData && JWSchedulerDataObject.Congregation.AppEnabled && JWSchedulerDataObject.UserAccess.NWPublisherAppAccess == ViewAccessTypes.Edit;
+            return !_sending && JWSchedulerDataObject.HasAppData && JWSchedulerDataObject.Congregation.AppEnabled && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ProgramNotActivated && JWSchedulerDataObject.UserAccess.NWPublisherAppAccess == ViewAccessTypes.Edit;
         }
 
         /// <summary>
