@@ -1,6 +1,7 @@
 using Google.Cloud.Firestore;
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Models;
+using JW_Scheduler.ViewModels;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Reflection;
@@ -54,6 +55,21 @@ namespace JW_Scheduler.Tests.App
             Assert.True((await congregation.Collection("congregationObjects").Document("1").GetSnapshotAsync()).ContainsField("f"));
             Assert.Equal("ANNA", (await congregation.Collection("personObjects").Document("7").GetSnapshotAsync()).GetValue<string>("fN"));
             Assert.False((await congregation.Collection("clmAssignments").Document("5").GetSnapshotAsync()).Exists);
+        }
+
+        /// <summary>
+        /// The app queue is sent only under the licence check the other app commands keep: with
+        /// the app on, data queued and edit access, an expired or missing licence still refuses.
+        /// </summary>
+        [Fact]
+        public void SendAppData_IsRefusedWithoutALicence()
+        {
+            var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            data.Congregation = new Congregation { ID = "119-482-107", AppEnabled = true };
+            data.AppDataList = new List<AppData> { new AppData { Type = AppDataTypes.AppFeatures, Action = AppDataActions.Change } };
+            data.UserAccess = new UserAccess { NWPublisherAppAccess = ViewAccessTypes.Edit };
+
+            Assert.False(new AppSendDataViewModel(data).SendAppData.CanExecute(null));
         }
     }
 }
