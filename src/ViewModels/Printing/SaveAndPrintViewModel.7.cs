@@ -93,9 +93,11 @@ namespace JW_Scheduler.ViewModels.Printing
                 // The nullable filter is cast straight to its value. Both the default parameter
                 // and the line above give it a value when no filter is passed.
                 EmailSpecialFilter = (EmailSpecialFilterTypes)emailPersonFilter;
+                // A single file goes under the report name with its extension, which the
+                // recipient's mail program needs to open it.
                 Attachment = new EmailAttachment
                 {
-                    Name = GetReportName(),
+                    Name = GetReportName() + (SendIndividually ? "" : HelperMethods.GetAttachmentExtension(SelectedFileFormat)),
                     FilePath = outputFile,
                     MultiplePersons = SendIndividually,
                     ShowGroupName = SeparateByGroup
