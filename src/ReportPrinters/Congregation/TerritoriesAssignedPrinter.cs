@@ -166,7 +166,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                             {
                                 // The overseer's ID leads the file name, so files for different
                                 // groups do not overwrite each other.
-                                outputFile = ProgramConstants.ATTACHMENTS_FOLDER + overseerOrServant.ID + "_" + fieldServiceGroup.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.AppPersons + HelperMethods.GetAttachmentExtension(fileFormat);
+                                outputFile = ProgramConstants.ATTACHMENTS_FOLDER + overseerOrServant.ID + "_" + fieldServiceGroup.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.TerritoriesAssigned + HelperMethods.GetAttachmentExtension(fileFormat);
 
                                 if (fileFormat == ReportFileFormats.Word)
                                 {

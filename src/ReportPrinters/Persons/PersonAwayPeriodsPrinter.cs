@@ -233,7 +233,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                             {
                                 // Prefixing the overseer's ID keeps each overseer's attachment
                                 // name distinct, even when group names repeat.
-                                var fileName = HelperMethods.CleanFileName(overseer.ID + "_" + group.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.EmergencyContactList +
+                                var fileName = HelperMethods.CleanFileName(overseer.ID + "_" + group.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.PersonAwayPeriods +
                                                                            HelperMethods.GetAttachmentExtension(fileFormat));
                                 // The outputFile parameter is overwritten here. After the loop it
                                 // is used only when sendIndividually is false, so it is not read

@@ -244,7 +244,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                             if (groupOverseerOrServant is not null)
                             {
                                 // Set the File Name and Path for WhatsApp
-                                string fileName = HelperMethods.CleanFileName(groupOverseerOrServant.ID + "_" + group.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.EmergencyContactList + HelperMethods.GetAttachmentExtension(fileFormat));
+                                string fileName = HelperMethods.CleanFileName(groupOverseerOrServant.ID + "_" + group.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.PersonContactInformation + HelperMethods.GetAttachmentExtension(fileFormat));
                                 // Each group's file goes to the attachments folder and replaces
                                 // the caller's output path. The overseer's ID prefix keeps file
                                 // names distinct between groups with the same name.
