@@ -27,11 +27,11 @@ namespace JW_Scheduler.ViewModels
         /// Totals the month's publisher reports that have their hours entered, by the person's pioneer status
         /// (a report marked AP counts with the auxiliary pioneers), into the fields the panes and printers read.
         /// Only values that differ are set, so a month whose reports did not change raises no change. A month
-        /// before the kept publisher records keeps the figures it has.
+        /// before the kept publisher records, or one already submitted, keeps the figures it has.
         /// </summary>
         private void TotalMonth(CongregationFieldServiceReport report)
         {
-            if (report.Date < ProgramConstants.PUBLISHER_RECORD_KEEP_START_DATE) { return; }
+            if (report.Date < ProgramConstants.PUBLISHER_RECORD_KEEP_START_DATE || report.Submitted) { return; }
 
             var reports = (from publisherReport in JWSchedulerDataObject.PublisherReports.Where(x => x.Date.Date == report.Date.Date && x.Hours != null)
                            join person in JWSchedulerDataObject.PersonsListReportHere on publisherReport.PersonID equals person.PersonID

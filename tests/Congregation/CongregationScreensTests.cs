@@ -83,6 +83,11 @@ namespace JW_Scheduler.Tests.CongregationScreens
             publisherReport.BibleStudies = 2;
 
             Assert.Equal((1, 2), (viewModel.SelectedCongregationFieldServiceReport.PublishersCount, viewModel.SelectedCongregationFieldServiceReport.PublishersBibleStudies));
+
+            // Once submitted, the month keeps the figures it was submitted with.
+            viewModel.SelectedCongregationFieldServiceReport.Submitted = true;
+            publisherReport.BibleStudies = 5;
+            Assert.Equal(2, viewModel.SelectedCongregationFieldServiceReport.PublishersBibleStudies);
         }
 
         /// <summary>
