@@ -215,7 +215,7 @@ namespace JW_Scheduler.DataConnection
                             if (docs.ContainsField("isDeleted") && docs.GetValue<bool>("isDeleted"))
                             {
                                 JWSchedulerDataObject.RemovePublicSpeakerCongregation(docs.Id, false);
-                                foreach (var speaker in JWSchedulerDataObject.PublicSpeakers.Where(x => x.CongregationID == docs.Id))
+                                foreach (var speaker in JWSchedulerDataObject.PublicSpeakers.Where(x => x.CongregationID == docs.Id).ToList())
                                 {
                                     JWSchedulerDataObject.RemovePublicSpeaker(speaker.ID, false);
                                 }

@@ -823,14 +823,23 @@ namespace JW_Scheduler.Models
         /// </summary>
         public void CreateMyPublicSpeakerCongregation()
         {
+            Person cobe = PersonsListHere.FirstOrDefault(x => x.PersonID == Congregation.COBEPersonID);
+            Person ptc = PersonsListHere.FirstOrDefault(x => x.PersonID == Congregation.PublicTalkCoordinatorPersonID);
             MyPublicSpeakerCongregation = new PublicSpeakerCongregation
             {
                 ID = Congregation.ID,
                 Name = Congregation.Name,
                 CircuitID = Congregation.CircuitID,
+                CircuitName = GetCircuitName(Congregation.CircuitID),
                 KingdomHallAddress = Congregation.KingdomHallAddress,
                 WeekendMeetingDay = Congregation.WeekendMeetingDay,
                 WeekendMeetingTime = Congregation.WeekendMeetingTime,
+                COBEName = cobe?.DisplayName ?? "",
+                COBEEmail = cobe?.Email ?? "",
+                COBEPhone = cobe?.PhoneCell ?? "",
+                PTCName = ptc?.DisplayName ?? "",
+                PTCEmail = ptc?.Email ?? "",
+                PTCPhone = ptc?.PhoneCell ?? "",
             };
         }
         #endregion
