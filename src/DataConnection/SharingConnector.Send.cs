@@ -9,6 +9,7 @@ using MicroMvvm;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
@@ -97,6 +98,7 @@ namespace JW_Scheduler.DataConnection
             await SyncTerritoryAssignments(snapshot);
             await SyncMaintenanceTaskCategories(snapshot);
             await SyncMaintenanceTasks(snapshot);
+            await SyncSharedPersons();
         }
 
         /// <summary>
@@ -139,6 +141,30 @@ namespace JW_Scheduler.DataConnection
             catch (Exception ex)
             {
                 JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.Congregation]} - {JWSchedulerDataObject.ProgramUI.Error} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
+            }
+        }
+
+        /// <summary>
+        /// Shared persons are read whole from the congregation's "sharedMembers" collection, where
+        /// SendSharedPerson and SendData write them; persons marked for remote deletion are gone, and
+        /// persons with a change still queued keep their local state until it is sent.
+        /// </summary>
+        private async Task SyncSharedPersons()
+        {
+            try
+            {
+                var sharedMembers = await GetCongregationDocument(_congregationID).Collection("sharedMembers").GetSnapshotAsync();
+                var queued = JWSchedulerDataObject.SharedDataToSend.Where(x => x.Type == SharedDataTypes.SharedPerson).Select(x => x.DataID).ToList();
+                JWSchedulerDataObject.SharedPersons = new ObservableCollection<SharedPerson>(sharedMembers.Documents.Where(x => x.ContainsField("data")).Select(x => JsonConvert.DeserializeObject<SharedPerson>(Decrypt(x.GetValue<string>("data"))))
+                    .Where(x => !x.RemotelyDeleteData && !queued.Contains(x.ID.ToString())).Concat(JWSchedulerDataObject.SharedPersons.Where(x => queued.Contains(x.ID.ToString()))));
+            }
+            catch (CryptographicException ex)
+            {
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.SharedPerson]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
+            }
+            catch (Exception ex)
+            {
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.SharedPerson]} - {JWSchedulerDataObject.ProgramUI.Error} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
             }
         }
         #endregion
