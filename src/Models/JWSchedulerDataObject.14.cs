@@ -104,6 +104,10 @@ namespace JW_Scheduler.Models
             }
             _savingCongregationAnnouncements = true;
             StartResetSaveTimer();
+            if (e.PropertyName == nameof(CongregationAnnouncement.Order))
+            {
+                RaisePropertyChanged(nameof(CongregationAnnouncementsOrdered));
+            }
         }
 
         /// <summary>
@@ -268,6 +272,11 @@ namespace JW_Scheduler.Models
             }
             _savingCongregationDocuments = true;
             StartResetSaveTimer();
+            if (e.PropertyName == nameof(CongregationDocument.Order))
+            {
+                RaisePropertyChanged(nameof(CongregationDocumentsOrdered));
+                RaisePropertyChanged(nameof(CongregationLettersOrdered));
+            }
         }
 
         /// <summary>

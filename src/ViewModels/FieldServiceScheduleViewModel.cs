@@ -265,15 +265,14 @@ namespace JW_Scheduler.ViewModels
         }
 
         /// <summary>
-        /// Whenever the group selection changes, the selected meeting's group list is set to this
-        /// same collection instance. After that, edits to the selection are edits to the meeting's
-        /// groups.
+        /// Whenever the group selection changes, the selected meeting gets a new copy of it, so
+        /// each change is raised by the meeting and saved.
         /// </summary>
         private void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             if(SelectedFieldServiceMeeting != null)
             {
-                SelectedFieldServiceMeeting.FieldServiceGroups = SelectedFieldServiceGroups;
+                SelectedFieldServiceMeeting.FieldServiceGroups = new ObservableCollection<FieldServiceGroup>(SelectedFieldServiceGroups);
             }
 
             UpdateWeekDisplay();
