@@ -67,9 +67,10 @@ namespace JW_Scheduler.ViewModels
 
         /// <summary>
         /// Replaces the whole data folder with the contents of a backup archive. Returns false when
-        /// the archive is rejected or anything throws, after showing an error dialog.
+        /// the archive is rejected or anything throws, after showing an error dialog. With
+        /// checkOnly the archive is only checked, and nothing is deleted or extracted.
         /// </summary>
-        public bool OpenCongregationFromFile(string fileName)
+        public bool OpenCongregationFromFile(string fileName, bool checkOnly = false)
         {
             try
             {
@@ -81,6 +82,10 @@ namespace JW_Scheduler.ViewModels
                     if (zip1.Any(x => x.FileName.Equals(ProgramConstants.CONGREGATION_FILENAME) || x.FileName.Equals(ProgramConstants.CONGREGATION_NEW_FILENAME))
                         && EntriesStayInFolder(zip1, ProgramConstants.MY_DATA_FOLDER))
                     {
+                        if (checkOnly)
+                        {
+                            return true;
+                        }
                         // Delete my folder
                         System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(ProgramConstants.MY_DATA_FOLDER);
 

@@ -239,6 +239,13 @@ namespace JW_Scheduler.ViewModels
 	    /// </summary>
 	    private async Task OpenCongregation(string filePath)
 		{
+			// The file is checked before anything is stopped or cleared, so a file that holds no
+			// congregation leaves the open data as it was.
+			if (!new GettingStartedViewModel(JWSchedulerDataObject).OpenCongregationFromFile(filePath, true))
+			{
+				return;
+			}
+
 			IsProcessingOpenCongregation = true;
 
             // Sharing for the current congregation is stopped before its data is cleared, so
@@ -249,8 +256,8 @@ namespace JW_Scheduler.ViewModels
 				JWSchedulerDataObject.SharingConnector.SharingStatus = SharingStatusTypes.NotConnected;
 			}                
 
-			// Old data is cleared before opening the file. If opening then fails, the previous
-			// data stays cleared.
+			// Old data is cleared before opening the file. If opening then fails after the check
+			// above, the previous data stays cleared.
 			await JWSchedulerDataObject.ClearCurrentDataAsync(false);
 
 			bool openSuccess = false;

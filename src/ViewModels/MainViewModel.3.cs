@@ -443,13 +443,13 @@ namespace JW_Scheduler.ViewModels
         public ICommand NavigatePreviousTip => new RelayCommand(NavigatePreviousTipExecute);
         void NavigatePreviousTipExecute()
         {
-            // Assumes Tips is not empty and SelectedTip is one of its items, so that IndexOf gives
-            // a valid position.
+            // Assumes Tips is not empty. With no tip selected IndexOf gives -1, and the last tip
+            // is shown, as Next shows the first.
             int index = JWSchedulerDataObject.Tips.IndexOf(JWSchedulerDataObject.SelectedTip);
 
             // Wraps from the first tip to the last, so the previous command cycles instead of
             // stopping. With 5 tips, index 0 becomes 4.
-            if (index == 0)
+            if (index <= 0)
             {
                 index = JWSchedulerDataObject.Tips.Count - 1;
             }

@@ -1,4 +1,6 @@
+using JW_Scheduler.Models;
 using JW_Scheduler.ViewModels;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
@@ -44,6 +46,23 @@ namespace JW_Scheduler.Tests.ViewModels
 
             mainViewModel.RestorePersons = true;
             Assert.True(mainViewModel.RestoreData.CanExecute(null));
+        }
+
+        /// <summary>
+        /// With no tip selected (the start-up tips were not shown), "Previous tip" shows the last
+        /// tip, as "Next tip" shows the first.
+        /// </summary>
+        [Fact]
+        public void NavigatePreviousTip_WithNoTipSelected_ShowsTheLastTip()
+        {
+            var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            data.Tips = new List<Tip> { new Tip { Heading = "First" }, new Tip { Heading = "Last" } };
+            var mainViewModel = (MainViewModel)FormatterServices.GetUninitializedObject(typeof(MainViewModel));
+            typeof(MainViewModel).GetField("<JWSchedulerDataObject>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(mainViewModel, data);
+
+            mainViewModel.NavigatePreviousTip.Execute(null);
+
+            Assert.Equal("Last", data.SelectedTip.Heading);
         }
     }
 }

@@ -123,30 +123,30 @@ namespace JW_Scheduler.ViewModels.Printing
             else if (SelectedReportType == ReportTypes.CongregationFieldServiceTotals)
             {
                 SelectedStartMonth = StartMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, 9, 1));
-                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == DateTime.Now.Date);
+                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1));
             }
             else if (SelectedReportType == ReportTypes.SchoolUsageHistory || SelectedReportType == ReportTypes.NonSchoolUsageHistory)
             {
-                SelectedStartMonth = StartMonthsList.FirstOrDefault(x => x.Date.Date == DateTime.Now.AddMonths(-4).Date);
-                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == DateTime.Now.Date);
+                SelectedStartMonth = StartMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-4));
+                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1));
             }
             else if (SelectedReportType == ReportTypes.PublicTalkSchedule)
             {
-                SelectedStartMonth = StartMonthsList.FirstOrDefault(x => x.Date.Date == DateTime.Now.Date);
-                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == DateTime.Now.AddMonths(6).Date);
+                SelectedStartMonth = StartMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1));
+                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(6));
             }
             else if (SelectedReportType == ReportTypes.DutiesSchedule ||
                      SelectedReportType == ReportTypes.CleaningSchedule ||
                      SelectedReportType == ReportTypes.GardenCareSchedule ||
                      SelectedReportType == ReportTypes.MaintenanceDutiesByPerson)
             {
-                SelectedStartMonth = StartMonthsList.FirstOrDefault(x => x.Date.Date == DateTime.Now.Date);
-                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == DateTime.Now.AddMonths(3).Date);
+                SelectedStartMonth = StartMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1));
+                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(3));
             }
             else
             {
-                SelectedStartMonth = StartMonthsList.FirstOrDefault(x => x.Date.Date == DateTime.Now.Date);
-                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == DateTime.Now.AddMonths(1).Date);
+                SelectedStartMonth = StartMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1));
+                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(1));
             }
         }
 
