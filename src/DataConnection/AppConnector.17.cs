@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Security;
@@ -39,16 +40,16 @@ namespace JW_Scheduler.DataConnection
                 //Field service groups
                 foreach (var groupID in fieldServiceGroupsToUpdate.Where(groupID => groupID != 0))
                 {
-                    var groupObject = CreateFieldServiceGroupObject(groupID);
+                    dynamic groupObject = CreateFieldServiceGroupObject(groupID);
 
                     // Unix milliseconds in UTC, e.g. 1,700,000,000,000 for a moment in November
                     // 2023, so readers can compare timestamps across time zones.
                     groupObject.timestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 
                     var congregationEvents = new List<ExpandoObject>();
-                    // Only events whose Groups list contains this ID are sent; an empty result
+                    // Only events of this group are sent; an empty result
                     // still writes an empty cE list.
-                    foreach (var cE in JWSchedulerDataObject.CongregationEvents.Where(e => e.Groups.Contains(groupID)).ToList())
+                    foreach (var cE in JWSchedulerDataObject.CongregationEvents.Where(e => e.FieldServiceGroupID == groupID).ToList())
                     {
                         // Every event is serialized with the first language group, or null when
                         // there are none.
@@ -57,9 +58,9 @@ namespace JW_Scheduler.DataConnection
                     groupObject.cE = congregationEvents;
 
                     var duties = new List<ExpandoObject>();
-                    foreach (var duty in JWSchedulerDataObject.Duties.Where(e => e.Group == groupID).ToList())
+                    foreach (var duty in JWSchedulerDataObject.Duties.Where(e => e.AssignTo == DutyAssignedToTypes.FieldServiceGroup && e.UserID == groupID).ToList())
                     {
-                        duties.Add(CreateDutyObject(duty, false));
+                        duties.Add(CreateDutyObject(duty));
                     }
                     groupObject.dut = duties;
 
@@ -71,21 +72,21 @@ namespace JW_Scheduler.DataConnection
                 //Other groups
                 foreach (var groupID in otherGroupsToUpdate.Where(groupID => groupID != 0))
                 {
-                    var groupObject = CreateOtherGroupObject(groupID);
+                    dynamic groupObject = CreateOtherGroupObject(groupID);
 
                     groupObject.timestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 
                     var congregationEvents = new List<ExpandoObject>();
-                    foreach (var cE in JWSchedulerDataObject.CongregationEvents.Where(e => e.Groups.Contains(groupID)).ToList())
+                    foreach (var cE in JWSchedulerDataObject.CongregationEvents.Where(e => e.OtherGroupID == groupID).ToList())
                     {
                         congregationEvents.Add(CreateCongregationEventObject(cE, JWSchedulerDataObject.LanguageGroupsAll.FirstOrDefault()));
                     }
                     groupObject.cE = congregationEvents;
 
                     var duties = new List<ExpandoObject>();
-                    foreach (var duty in JWSchedulerDataObject.Duties.Where(e => e.Group == groupID).ToList())
+                    foreach (var duty in JWSchedulerDataObject.Duties.Where(e => e.AssignTo == DutyAssignedToTypes.OtherGroup && e.UserID == groupID).ToList())
                     {
-                        duties.Add(CreateDutyObject(duty, false));
+                        duties.Add(CreateDutyObject(duty));
                     }
                     groupObject.dut = duties;
 
@@ -122,6 +123,67 @@ namespace JW_Scheduler.DataConnection
                 // text for the caller.
                 return new(AppStatus.Error, "AppConnector - UpdateGroupObjects()" + Environment.NewLine + ex);
             }
+        }
+
+        /// <summary>
+        /// A group's name and its members' contact information, whose details are added only when
+        /// the congregation shows them in the app. Returns null when any step throws, after logging.
+        /// </summary>
+        private ExpandoObject CreateFieldServiceGroupObject(int groupID)
+        {
+            try
+            {
+                dynamic groupObject = new ExpandoObject();
+                groupObject.ID = groupID.ToString();
+                groupObject.n = JWSchedulerDataObject.GetFieldServiceGroupName(groupID);
+                groupObject.cI = JWSchedulerDataObject.PersonsListHere.Where(p => p.FieldServiceGroupID == groupID).Select(p => CreateContactInformationObject(p, JWSchedulerDataObject.Congregation.AppShowPublishersContactInformation)).ToList();
+                return groupObject;
+            }
+            catch (Exception ex)
+            {
+                LogWriter.WriteLog("Error AppConnector() - CreateFieldServiceGroupObject: " + ex.ToString());
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// As CreateFieldServiceGroupObject, for the persons listed in the other group.
+        /// </summary>
+        private ExpandoObject CreateOtherGroupObject(int groupID)
+        {
+            try
+            {
+                dynamic groupObject = new ExpandoObject();
+                OtherGroup otherGroup = JWSchedulerDataObject.OtherGroups.First(x => x.ID == groupID);
+                groupObject.ID = groupID.ToString();
+                groupObject.n = otherGroup.Name;
+                groupObject.cI = JWSchedulerDataObject.PersonsListHere.Where(p => otherGroup.PersonsInGroup.Contains(p.ID)).Select(p => CreateContactInformationObject(p, JWSchedulerDataObject.Congregation.AppShowPublishersContactInformation)).ToList();
+                return groupObject;
+            }
+            catch (Exception ex)
+            {
+                LogWriter.WriteLog("Error AppConnector() - CreateOtherGroupObject: " + ex.ToString());
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// One duty, for the dut list of a group or person object. The date is midnight UTC of the
+        /// duty's day, so the day does not shift with the time zone.
+        /// </summary>
+        private ExpandoObject CreateDutyObject(Duty duty)
+        {
+            dynamic dutyObject = new ExpandoObject();
+            dutyObject.ID = duty.ID.ToString();
+            dutyObject.t = duty.Type;
+            dutyObject.des = JWSchedulerDataObject.GetDutyNameCongregationLanguage(duty.Type);
+            MaintenanceTask task = JWSchedulerDataObject.MaintenanceTasks.FirstOrDefault(x => x.ID == duty.MaintenanceTaskID);
+            if (task != null)
+                dutyObject.des += ": " + task.Name + (string.IsNullOrWhiteSpace(task.Description) ? "" : Environment.NewLine + task.Description);
+            DateTime.TryParseExact(duty.Timestamp.ToString(), "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime t);
+            dutyObject.timestamp = t.ToUniversalTime();
+            dutyObject.dUTC = new DateTime(duty.Date.Year, duty.Date.Month, duty.Date.Day, 0, 0, 0, DateTimeKind.Utc);
+            return dutyObject;
         }
     }
 }

@@ -78,6 +78,8 @@ namespace JW_Scheduler.DataConnection
                         }
                     }
                     personObject.gIDs = groupIDs;
+                    // Duties assigned to the person himself; group duties go with the group object.
+                    personObject.dut = JWSchedulerDataObject.Duties.Where(d => d.AssignTo == DutyAssignedToTypes.Person && d.UserID == person.PersonID).Select(CreateDutyObject).ToList();
 
                     if (JWSchedulerDataObject.Congregation.AllowAppSubmitReport)
                     {

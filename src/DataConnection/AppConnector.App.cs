@@ -155,9 +155,10 @@ namespace JW_Scheduler.DataConnection
         /// <summary>
         /// Sends the queued app data: the congregation object for the congregation-wide kinds, the
         /// public witnessing schedule, each queued person and assignment once (removed ones are
-        /// deleted), then a notification to the devices of each person whose assignment was written.
-        /// What was sent leaves the queue and is returned for the app log; group and duty changes
-        /// have no object to be sent with here and stay queued.
+        /// deleted; a duty of one person rewrites his person object), the queued field service and
+        /// other groups (deleted when removed or gone), then a notification to the devices of each
+        /// person whose assignment was written. What was sent leaves the queue and is returned for
+        /// the app log.
         /// </summary>
         public async Task<(AppStatus status, string error, List<AppData> sent)> SendAppData()
         {
@@ -196,6 +197,16 @@ namespace JW_Scheduler.DataConnection
                     else errors += error + Environment.NewLine;
                 }
 
+                List<AppData> groupItems = queue.Where(x => x.Type == AppDataTypes.FieldServiceGroup || x.Type == AppDataTypes.OtherGroup).ToList();
+                List<int> GroupIDs(AppDataTypes type, bool delete) => groupItems.Where(x => x.Type == type && x.GroupID > 0).GroupBy(x => x.GroupID)
+                    .Where(items => delete == (items.Last().Action == AppDataActions.Remove || !(type == AppDataTypes.FieldServiceGroup ? JWSchedulerDataObject.FieldServiceGroups.Any(x => x.ID == items.Key) : JWSchedulerDataObject.OtherGroups.Any(x => x.ID == items.Key)))).Select(items => items.Key).ToList();
+                if (groupItems.Count > 0)
+                {
+                    (AppStatus status, string error) = await UpdateGroupObjects(GroupIDs(AppDataTypes.OtherGroup, false), GroupIDs(AppDataTypes.FieldServiceGroup, false), GroupIDs(AppDataTypes.OtherGroup, true), GroupIDs(AppDataTypes.FieldServiceGroup, true));
+                    if (status == AppStatus.Connected) sent.AddRange(groupItems);
+                    else errors += error + Environment.NewLine;
+                }
+
                 // Persons and assignments are written in one batch; the last queued action of each
                 // decides whether its document is written or deleted.
                 WriteBatch batch = db.StartBatch();
@@ -212,9 +223,10 @@ namespace JW_Scheduler.DataConnection
                     return !remove;
                 }
 
-                foreach (var items in queue.Where(x => x.Type == AppDataTypes.Person).GroupBy(x => x.PersonID))
+                foreach (var items in queue.Where(x => x.Type == AppDataTypes.Person || x.Type == AppDataTypes.Duty).GroupBy(x => x.PersonID))
                 {
-                    Write(items, "personObjects", items.Last().Action == AppDataActions.Remove || !JWSchedulerDataObject.PersonsListApp.Any(x => x.PersonID == items.Key), () => CreatePersonObject(items.Key));
+                    // A removed duty rewrites the person object; only a removed person deletes it.
+                    Write(items, "personObjects", items.LastOrDefault(x => x.Type == AppDataTypes.Person)?.Action == AppDataActions.Remove || !JWSchedulerDataObject.PersonsListApp.Any(x => x.PersonID == items.Key), () => CreatePersonObject(items.Key));
                 }
                 foreach (var items in queue.Where(x => x.Type == AppDataTypes.CLMAssignment).GroupBy(x => x.DataID))
                 {

@@ -15,9 +15,8 @@ namespace JW_Scheduler.Tests.App
     public class AppAndDiagnosticsTests
     {
         /// <summary>
-        /// The send-data screen's send: the queued congregation change, person and removed
-        /// assignment reach the app's store and leave the queue; a group change, which has no
-        /// object to be sent with, stays queued.
+        /// The send-data screen's send: the queued congregation change, person, removed
+        /// assignment and field service group reach the app's store and leave the queue.
         /// </summary>
         [Fact]
         public async Task SendAppData_WritesTheQueueToTheStoreAndClearsWhatWasSent()
@@ -27,16 +26,18 @@ namespace JW_Scheduler.Tests.App
             data.Congregation = new Congregation { ID = "119-482-107", AppEnabled = true, CongregationPIN = "234567" };
             data.Persons = new ObservableCollection<Person> { new Person { PersonID = 7, FirstName = "Anna", LastName = "Berg", Privilege = Privilege.PUB } };
             data.OtherGroups = new ObservableCollection<OtherGroup>();
+            data.FieldServiceGroups = new ObservableCollection<FieldServiceGroup> { new FieldServiceGroup { ID = 1, Name = "North" } };
+            data.CongregationEvents = new ObservableCollection<CongregationEvent>();
+            data.Duties = new ObservableCollection<Duty>();
             data.CLMAssignments = new ObservableCollection<CLMAssignment>();
             data.Assignments = new ObservableCollection<Assignment>();
             data.Devices = new ObservableCollection<Device>();
-            var groupChange = new AppData { Type = AppDataTypes.FieldServiceGroup, Action = AppDataActions.New, GroupID = 1 };
             data.AppDataList = new List<AppData>
             {
                 new AppData { Type = AppDataTypes.AppFeatures, Action = AppDataActions.Change },
                 new AppData { Type = AppDataTypes.Person, Action = AppDataActions.PersonRefresh, PersonID = 7 },
                 new AppData { Type = AppDataTypes.CLMAssignment, Action = AppDataActions.Remove, DataID = 5, PersonID = 7 },
-                groupChange
+                new AppData { Type = AppDataTypes.FieldServiceGroup, Action = AppDataActions.New, GroupID = 1 }
             };
 
             // The connection is the local store that stands in for the app's database.
@@ -50,11 +51,38 @@ namespace JW_Scheduler.Tests.App
 
             Assert.Equal("", error);
             Assert.Equal(AppStatus.Connected, status);
-            Assert.Equal(3, sent.Count);
-            Assert.Same(groupChange, Assert.Single(data.AppDataList));
+            Assert.Equal(4, sent.Count);
+            Assert.Empty(data.AppDataList);
+            Assert.Equal("North", (await congregation.Collection("groupObjects").Document("1").GetSnapshotAsync()).GetValue<string>("n"));
             Assert.True((await congregation.Collection("congregationObjects").Document("1").GetSnapshotAsync()).ContainsField("f"));
             Assert.Equal("ANNA", (await congregation.Collection("personObjects").Document("7").GetSnapshotAsync()).GetValue<string>("fN"));
             Assert.False((await congregation.Collection("clmAssignments").Document("5").GetSnapshotAsync()).Exists);
+        }
+
+        /// <summary>
+        /// A removed duty of one person rewrites his person object with the duties he still has,
+        /// in the dut list, and leaves the queue; the person object is not deleted.
+        /// </summary>
+        [Fact]
+        public async Task SendAppData_SendsAPersonsDutiesWithHisPersonObject()
+        {
+            var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            data.Congregation = new Congregation { ID = "119-482-107", AppEnabled = true, Duty1Name = "Attendant" };
+            data.Persons = new ObservableCollection<Person> { new Person { PersonID = 7, FirstName = "Anna", LastName = "Berg", Privilege = Privilege.PUB } };
+            data.OtherGroups = new ObservableCollection<OtherGroup>();
+            data.MaintenanceTasks = new ObservableCollection<MaintenanceTask>();
+            data.Duties = new ObservableCollection<Duty> { new Duty { ID = 3, Type = DutyTypes.Duty1P1, AssignTo = DutyAssignedToTypes.Person, UserID = 7 } };
+            data.AppDataList = new List<AppData> { new AppData { Type = AppDataTypes.Duty, Action = AppDataActions.Remove, DataID = 2, PersonID = 7 } };
+            FirestoreDb db = FirestoreDb.Create("app-duty-test");
+            var appConnector = new AppConnector(data);
+            typeof(AppConnector).GetField("db", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(appConnector, db);
+
+            (_, string error, _) = await appConnector.SendAppData();
+
+            Assert.Equal("", error);
+            Assert.Empty(data.AppDataList);
+            DocumentSnapshot person = await db.Collection("congs").Document("119-482-107").Collection("personObjects").Document("7").GetSnapshotAsync();
+            Assert.Equal("Attendant", Assert.Single(person.GetValue<List<Dictionary<string, object>>>("dut"))["des"]);
         }
 
         /// <summary>
