@@ -956,7 +956,7 @@ namespace JW_Scheduler.ViewModels
 
                 foreach (var group in JWSchedulerDataObject.FieldServiceGroups)
                 {
-                    JWSchedulerDataObject.AddAppData(new AppData() { Type = AppDataTypes.FieldServiceGroup, Action = AppDataActions.Change, DataID = group.ID, Description = JWSchedulerDataObject.ProgramUI.ShowFieldServiceGroupContactInformation });
+                    JWSchedulerDataObject.AddAppData(new AppData() { Type = AppDataTypes.FieldServiceGroup, Action = AppDataActions.Change, GroupID = group.ID, Description = JWSchedulerDataObject.ProgramUI.ShowFieldServiceGroupContactInformation });
                 }
 
                 Application.Current.Dispatcher.Invoke(new Action(() =>

@@ -122,8 +122,9 @@ namespace JW_Scheduler.ViewModels.Printing
             }
             else if (SelectedReportType == ReportTypes.CongregationFieldServiceTotals)
             {
+                // The list offers past months only, so the range ends at the previous month.
                 SelectedStartMonth = StartMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, 9, 1));
-                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1));
+                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-1));
             }
             else if (SelectedReportType == ReportTypes.SchoolUsageHistory || SelectedReportType == ReportTypes.NonSchoolUsageHistory)
             {
