@@ -107,6 +107,9 @@ namespace JW_Scheduler.ViewModels.Printing
             RaisePropertyChanged("StartMonthsList");
 
 
+            // Every month in the lists is the first of its month, so the presets look up by that date.
+            DateTime thisMonth = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
+
             if (SelectedReportType == ReportTypes.CircuitOverseerReport || SelectedReportType == ReportTypes.PublishersFieldServiceSummary)
             {
                 // Takes the latest submitted report dated no later than now. Without one, both
@@ -124,30 +127,30 @@ namespace JW_Scheduler.ViewModels.Printing
             {
                 // The list offers past months only, so the range ends at the previous month.
                 SelectedStartMonth = StartMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, 9, 1));
-                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-1));
+                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == thisMonth.AddMonths(-1));
             }
             else if (SelectedReportType == ReportTypes.SchoolUsageHistory || SelectedReportType == ReportTypes.NonSchoolUsageHistory)
             {
-                SelectedStartMonth = StartMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-4));
-                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1));
+                SelectedStartMonth = StartMonthsList.FirstOrDefault(x => x.Date.Date == thisMonth.AddMonths(-4));
+                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == thisMonth);
             }
             else if (SelectedReportType == ReportTypes.PublicTalkSchedule)
             {
-                SelectedStartMonth = StartMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1));
-                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(6));
+                SelectedStartMonth = StartMonthsList.FirstOrDefault(x => x.Date.Date == thisMonth);
+                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == thisMonth.AddMonths(6));
             }
             else if (SelectedReportType == ReportTypes.DutiesSchedule ||
                      SelectedReportType == ReportTypes.CleaningSchedule ||
                      SelectedReportType == ReportTypes.GardenCareSchedule ||
                      SelectedReportType == ReportTypes.MaintenanceDutiesByPerson)
             {
-                SelectedStartMonth = StartMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1));
-                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(3));
+                SelectedStartMonth = StartMonthsList.FirstOrDefault(x => x.Date.Date == thisMonth);
+                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == thisMonth.AddMonths(3));
             }
             else
             {
-                SelectedStartMonth = StartMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1));
-                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(1));
+                SelectedStartMonth = StartMonthsList.FirstOrDefault(x => x.Date.Date == thisMonth);
+                SelectedEndMonth = EndMonthsList.FirstOrDefault(x => x.Date.Date == thisMonth.AddMonths(1));
             }
         }
 
