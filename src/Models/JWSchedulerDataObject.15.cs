@@ -1082,6 +1082,20 @@ namespace JW_Scheduler.Models
                         ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION
                     });
                 }
+                // The app hears of a removal under the same rules as of an add, and the weekend
+                // schedule of the date is refreshed.
+                if (!fromSharing && Congregation.AppEnabled && assignment.Date >= DateTime.Now.AddDays(-6) && assignment.Status != PublicSpeakerRequestStatus.Requested && assignment.Status != PublicSpeakerRequestStatus.Denied)
+                {
+                    if (assignment.PersonID != 0 && (assignment.Type != AssignmentTypes.PublicTalk || assignment.PublicSpeakerCongregationID == Congregation.ID)
+                        && (Congregation.SendFieldServiceAssignments || (assignment.Type != AssignmentTypes.FieldServiceConductor && assignment.Type != AssignmentTypes.CustomFieldService)))
+                    {
+                        AddAppData(new AppData { Type = AppDataTypes.Assignment, Action = AppDataActions.Remove, DataID = assignment.ID, PersonID = assignment.PersonID, Description = GetAssignmentName(assignment.Type) + " - " + assignment.Date.ToString(Settings.ShortDateFormat) });
+                    }
+                    if (assignment.Type != AssignmentTypes.FieldServiceConductor && assignment.Type != AssignmentTypes.CustomFieldService && assignment.Date <= DateTime.Now.AddMonths(4))
+                    {
+                        AddAppData(new AppData { Type = AppDataTypes.WeekendMeetingSchedule, Action = AppDataActions.Change, ScheduleID = assignment.Date.ToString("yyyyMMdd") + "-" + assignment.LanguageGroupID.ToString(), Description = ProgramUI.WeekendMeeting });
+                    }
+                }
                 _savingAssignments = true;
                 StartResetSaveTimer();
                 RaisePropertyChanged(nameof(Assignments));
