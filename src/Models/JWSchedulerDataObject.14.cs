@@ -2306,6 +2306,31 @@ namespace JW_Scheduler.Models
                         ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION
                     });
                 }
+                if (Congregation.AppEnabled)
+                {
+                    if (item.AssignTo == DutyAssignedToTypes.Person)
+                    {
+                        AddAppData(new AppData()
+                        {
+                            Type = AppDataTypes.Duty,
+                            Action = AppDataActions.Change,
+                            DataID = item.ID,
+                            PersonID = item.UserID,
+                            Description = GetDutyNameCongregationLanguage(item.Type) + " - " + item.Date.ToString(Settings.ShortDateFormat)
+                        });
+                    }
+                    else if (item.AssignTo == DutyAssignedToTypes.FieldServiceGroup || item.AssignTo == DutyAssignedToTypes.OtherGroup)
+                    {
+                        AddAppData(new AppData()
+                        {
+                            Type = item.AssignTo == DutyAssignedToTypes.FieldServiceGroup ? AppDataTypes.FieldServiceGroup : AppDataTypes.OtherGroup,
+                            Action = AppDataActions.GroupDuty,
+                            DataID = item.ID,
+                            GroupID = item.UserID,
+                            Description = GetDutyNameCongregationLanguage(item.Type) + " - " + item.Date.ToString(Settings.ShortDateFormat)
+                        });
+                    }
+                }
             }
             _savingDuties = true;
             StartResetSaveTimer();
@@ -2358,6 +2383,31 @@ namespace JW_Scheduler.Models
                             LogTimestamp = DateTime.Now,
                             ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION
                         });
+                }
+                if (!fromSharing && Congregation.AppEnabled)
+                {
+                    if (item.AssignTo == DutyAssignedToTypes.Person)
+                    {
+                        AddAppData(new AppData()
+                        {
+                            Type = AppDataTypes.Duty,
+                            Action = AppDataActions.Remove,
+                            DataID = item.ID,
+                            PersonID = item.UserID,
+                            Description = GetDutyNameCongregationLanguage(item.Type) + " - " + item.Date.ToString(Settings.ShortDateFormat)
+                        });
+                    }
+                    else if (item.AssignTo == DutyAssignedToTypes.FieldServiceGroup || item.AssignTo == DutyAssignedToTypes.OtherGroup)
+                    {
+                        AddAppData(new AppData()
+                        {
+                            Type = item.AssignTo == DutyAssignedToTypes.FieldServiceGroup ? AppDataTypes.FieldServiceGroup : AppDataTypes.OtherGroup,
+                            Action = AppDataActions.GroupDuty,
+                            DataID = item.ID,
+                            GroupID = item.UserID,
+                            Description = CongregationLanguageUI.Removed + ": " + GetDutyNameCongregationLanguage(item.Type) + " - " + item.Date.ToString(Settings.ShortDateFormat)
+                        });
+                    }
                 }
                 _savingDuties = true;
                 StartResetSaveTimer();
