@@ -2306,31 +2306,7 @@ namespace JW_Scheduler.Models
                         ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION
                     });
                 }
-                if (Congregation.AppEnabled)
-                {
-                    if (item.AssignTo == DutyAssignedToTypes.Person)
-                    {
-                        AddAppData(new AppData()
-                        {
-                            Type = AppDataTypes.Duty,
-                            Action = AppDataActions.Change,
-                            DataID = item.ID,
-                            PersonID = item.UserID,
-                            Description = GetDutyNameCongregationLanguage(item.Type) + " - " + item.Date.ToString(Settings.ShortDateFormat)
-                        });
-                    }
-                    else if (item.AssignTo == DutyAssignedToTypes.FieldServiceGroup || item.AssignTo == DutyAssignedToTypes.OtherGroup)
-                    {
-                        AddAppData(new AppData()
-                        {
-                            Type = item.AssignTo == DutyAssignedToTypes.FieldServiceGroup ? AppDataTypes.FieldServiceGroup : AppDataTypes.OtherGroup,
-                            Action = AppDataActions.GroupDuty,
-                            DataID = item.ID,
-                            GroupID = item.UserID,
-                            Description = GetDutyNameCongregationLanguage(item.Type) + " - " + item.Date.ToString(Settings.ShortDateFormat)
-                        });
-                    }
-                }
+                AddDutyAppData(item, false);
             }
             _savingDuties = true;
             StartResetSaveTimer();
@@ -2384,34 +2360,47 @@ namespace JW_Scheduler.Models
                             ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION
                         });
                 }
-                if (!fromSharing && Congregation.AppEnabled)
+                if (!fromSharing)
                 {
-                    if (item.AssignTo == DutyAssignedToTypes.Person)
-                    {
-                        AddAppData(new AppData()
-                        {
-                            Type = AppDataTypes.Duty,
-                            Action = AppDataActions.Remove,
-                            DataID = item.ID,
-                            PersonID = item.UserID,
-                            Description = GetDutyNameCongregationLanguage(item.Type) + " - " + item.Date.ToString(Settings.ShortDateFormat)
-                        });
-                    }
-                    else if (item.AssignTo == DutyAssignedToTypes.FieldServiceGroup || item.AssignTo == DutyAssignedToTypes.OtherGroup)
-                    {
-                        AddAppData(new AppData()
-                        {
-                            Type = item.AssignTo == DutyAssignedToTypes.FieldServiceGroup ? AppDataTypes.FieldServiceGroup : AppDataTypes.OtherGroup,
-                            Action = AppDataActions.GroupDuty,
-                            DataID = item.ID,
-                            GroupID = item.UserID,
-                            Description = CongregationLanguageUI.Removed + ": " + GetDutyNameCongregationLanguage(item.Type) + " - " + item.Date.ToString(Settings.ShortDateFormat)
-                        });
-                    }
+                    AddDutyAppData(item, true);
                 }
                 _savingDuties = true;
                 StartResetSaveTimer();
                 RaisePropertyChanged(nameof(Duties));
+            }
+        }
+
+        /// <summary>
+        /// Queues a duty for the app: a person's under PersonID, a field service or other group's
+        /// under GroupID. Duties of any other kind are not sent.
+        /// </summary>
+        private void AddDutyAppData(Duty item, bool removed)
+        {
+            if (Congregation.AppEnabled)
+            {
+                string description = GetDutyNameCongregationLanguage(item.Type) + " - " + item.Date.ToString(Settings.ShortDateFormat);
+                if (item.AssignTo == DutyAssignedToTypes.Person)
+                {
+                    AddAppData(new AppData()
+                    {
+                        Type = AppDataTypes.Duty,
+                        Action = removed ? AppDataActions.Remove : AppDataActions.Change,
+                        DataID = item.ID,
+                        PersonID = item.UserID,
+                        Description = description
+                    });
+                }
+                else if (item.AssignTo == DutyAssignedToTypes.FieldServiceGroup || item.AssignTo == DutyAssignedToTypes.OtherGroup)
+                {
+                    AddAppData(new AppData()
+                    {
+                        Type = item.AssignTo == DutyAssignedToTypes.FieldServiceGroup ? AppDataTypes.FieldServiceGroup : AppDataTypes.OtherGroup,
+                        Action = AppDataActions.GroupDuty,
+                        DataID = item.ID,
+                        GroupID = item.UserID,
+                        Description = (removed ? CongregationLanguageUI.Removed + ": " : "") + description
+                    });
+                }
             }
         }
 
