@@ -156,5 +156,25 @@ namespace JW_Scheduler.Tests.CongregationScreens
             Assert.True(marked.RemotelyDeleteData);
             Assert.Equal(8, marked.ID);
         }
+
+        /// <summary>
+        /// A midweek schedule change is queued under the schedule's ID (date and language group),
+        /// and the send finds the schedule by it; the resync's date-only key still finds it too.
+        /// </summary>
+        [Fact]
+        public void SendData_FindsTheMidweekScheduleByItsQueuedID()
+        {
+            var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            data.LastUpdatedRecord = new LastUpdatedRecord();
+            var schedule = new CLMSchedule { Date = new DateTime(2024, 3, 4), LanguageGroupID = -2 };
+            data.CLMSchedules = new ObservableCollection<CLMSchedule> { schedule };
+            MethodInfo getDocument = typeof(SharingConnector).GetMethod("GetSharedDataDocument", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            foreach (string id in new[] { schedule.ID, "20240304" })
+            {
+                var document = ((string, string, long, object, bool))getDocument.Invoke(new SharingConnector(data), new object[] { new SharedData { DataID = id, Type = SharedDataTypes.CLMSchedule, Action = SharedDataActions.Changed } });
+                Assert.Same(schedule, document.Item4);
+            }
+        }
     }
 }
