@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using JW_Scheduler.DataConnection;
+using JW_Scheduler.Helpers;
 using JW_Scheduler.UI_Objects;
 using static JW_Scheduler.UI_Objects.Enums;
 
@@ -2297,7 +2298,7 @@ namespace JW_Scheduler.Models
                 {
                     AddSharedDataToSend(new SharedData
                     {
-                        DataID = GetMondayOfWeek(item.Date).ToString("yyyyMMdd"),
+                        DataID = HelperMethods.GetNextWeekday(item.Date, DayOfWeek.Monday).ToString("yyyyMMdd"),
                         Type = SharedDataTypes.Duty,
                         Action = SharedDataActions.Changed,
                         FieldsChanged = ProgramUI.Created.ToUpper(),
@@ -2322,7 +2323,7 @@ namespace JW_Scheduler.Models
             {
                     AddSharedDataToSend(new SharedData
                     {
-                        DataID = GetMondayOfWeek(item.Date).ToString("yyyyMMdd"),
+                        DataID = HelperMethods.GetNextWeekday(item.Date, DayOfWeek.Monday).ToString("yyyyMMdd"),
                         Type = SharedDataTypes.Duty,
                         Action = SharedDataActions.Changed,
                         FieldsChanged = e.PropertyName,
@@ -2350,7 +2351,7 @@ namespace JW_Scheduler.Models
                 LastUpdatedRecord.DutiesTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                         AddSharedDataToSend(new SharedData
                         {
-                            DataID = GetMondayOfWeek(item.Date).ToString("yyyyMMdd"),
+                            DataID = HelperMethods.GetNextWeekday(item.Date, DayOfWeek.Monday).ToString("yyyyMMdd"),
                             Type = SharedDataTypes.Duty,
                             Action = SharedDataActions.Deleted,
                             FieldsChanged = ProgramUI.Deleted.ToUpper() + " " + GetDutyName(item.Type) + " " + item.Date.ToString("yyyy-MM-dd"),
