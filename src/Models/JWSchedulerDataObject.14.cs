@@ -1016,6 +1016,7 @@ namespace JW_Scheduler.Models
             _savingCircuits = true;
             StartResetSaveTimer();
             RaisePropertyChanged(nameof(Circuits));
+            RaisePropertyChanged(nameof(CircuitsList));
         }
 
         private void CircuitChanged(object sender, PropertyChangedEventArgs e)
@@ -1068,6 +1069,7 @@ namespace JW_Scheduler.Models
                 _savingCircuits = true;
                 StartResetSaveTimer();
                 RaisePropertyChanged(nameof(Circuits));
+                RaisePropertyChanged(nameof(CircuitsList));
             }
         }
 
@@ -2511,6 +2513,7 @@ namespace JW_Scheduler.Models
             _savingFieldServiceLocations = true;
             StartResetSaveTimer();
             RaisePropertyChanged(nameof(FieldServiceLocations));
+            RaisePropertyChanged(nameof(FieldServiceLocationsList));
         }
 
         #endregion
