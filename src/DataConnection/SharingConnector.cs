@@ -336,11 +336,7 @@ namespace JW_Scheduler.DataConnection
 		{
 			try
 			{
-				DocumentReference congregationDoc = JWSchedulerDataObject.Settings.SharingServerRegion >= 7 ?
-					db.Collection("c").Document(HelperMethods.GetCongregationIDHash(congregationID)) :
-					db.Collection("congs").Document(congregationID);
-
-				await congregationDoc.SetAsync(new Dictionary<string, object> { { "lastAccessed", DateTime.UtcNow } }, SetOptions.MergeAll);
+				await GetCongregationDocument(congregationID).SetAsync(new Dictionary<string, object> { { "lastAccessed", DateTime.UtcNow } }, SetOptions.MergeAll);
 			}
 			catch (Exception ex)
 			{
