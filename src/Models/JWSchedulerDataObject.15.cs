@@ -1027,7 +1027,7 @@ namespace JW_Scheduler.Models
 
         public EventTypes IndexToEventType(int index) => (EventTypes)index;
 
-        public DateTime GetMondayOfWeek(DateTime date) => date.Date.AddDays(-(((int)date.DayOfWeek + 6) % 7));
+        public DateTime GetMondayOfWeek(DateTime date) => HelperMethods.GetPreviousWeekday(date.Date, DayOfWeek.Monday);
 
         /// <summary>
         /// The events of the language group (-2: the congregation) that touch the week of the date.
