@@ -123,7 +123,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 congregationTable.Rows[2].Cells[5].Paragraphs[0].Text = srCount.ToString();
 
                 // This draws on Persons rather than PersonsListHere. Anyone with no baptism date
-                // and at least one assignment is listed.
+                // who is an unbaptised publisher is listed.
                 List<Person> unbaptisedPublishers = JWSchedulerDataObject.Persons
                                                         .Where(x => x.DateOfBaptism == null && x.Privilege == Privilege.UBP)
                                                         .OrderBy(x => x.DisplayName)
@@ -323,11 +323,11 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
 
                 //Meeting Attendance - Midweek
                 var midweekAttendance3Months = JWSchedulerDataObject.MeetingAttendanceRecords
-                                                   .Where(x => x.AverageMidweek != null && x.Date.Date >= threeMonthsAgo);
+                                                   .Where(x => x.NumberMidweek > 0 && x.Date.Date >= threeMonthsAgo);
                 var midweekAttendance6Months = JWSchedulerDataObject.MeetingAttendanceRecords
-                                                   .Where(x => x.AverageMidweek != null && x.Date.Date >= sixMonthsAgo);
+                                                   .Where(x => x.NumberMidweek > 0 && x.Date.Date >= sixMonthsAgo);
                 var midweekAttendance12Months = JWSchedulerDataObject.MeetingAttendanceRecords
-                                                   .Where(x => x.AverageMidweek != null && x.Date.Date >= twelveMonthsAgo);
+                                                   .Where(x => x.NumberMidweek > 0 && x.Date.Date >= twelveMonthsAgo);
                 // Any() guards the 3-month Average. The 6-month set always contains the 3-month
                 // set, so it is non-empty too.
                 if (midweekAttendance3Months.Any())
@@ -370,11 +370,11 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
 
                 //Meeting Attendance - Weekend
                 var weekendAttendance3Months = JWSchedulerDataObject.MeetingAttendanceRecords
-                                                   .Where(x => x.AverageWeekend != null && x.Date.Date >= threeMonthsAgo);
+                                                   .Where(x => x.NumberWeekend > 0 && x.Date.Date >= threeMonthsAgo);
                 var weekendAttendance6Months = JWSchedulerDataObject.MeetingAttendanceRecords
-                                                   .Where(x => x.AverageWeekend != null && x.Date.Date >= sixMonthsAgo);
+                                                   .Where(x => x.NumberWeekend > 0 && x.Date.Date >= sixMonthsAgo);
                 var weekendAttendance12Months = JWSchedulerDataObject.MeetingAttendanceRecords
-                                                   .Where(x => x.AverageWeekend != null && x.Date.Date >= twelveMonthsAgo);
+                                                   .Where(x => x.NumberWeekend > 0 && x.Date.Date >= twelveMonthsAgo);
                 // Weekend figures follow the same layout as midweek in column 2, with rows 1 to 3
                 // for 3, 6 and 12 months.
                 if (weekendAttendance3Months.Any())
