@@ -311,15 +311,9 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 DateTime threeMonthsAgo = endDate.AddMonths(-3), sixMonthsAgo = endDate.AddMonths(-6), twelveMonthsAgo = endDate.AddMonths(-12);
                 // Enumerable.Average throws InvalidOperationException when no report starts on or
                 // after the cut-off. That exception is then caught as a general error below.
-                var threeMonthsAgoPublishers = JWSchedulerDataObject.CongregationFieldServiceReports
-                                                   .Where(x => x.Date >= threeMonthsAgo)
-                                                   .Average(x => x.PublishersCount);
-                var sixMonthsAgoPublishers = JWSchedulerDataObject.CongregationFieldServiceReports
-                                                   .Where(x => x.Date >= sixMonthsAgo)
-                                                   .Average(x => x.PublishersCount);
-                var twelveMonthsAgoPublishers = JWSchedulerDataObject.CongregationFieldServiceReports
-                                                   .Where(x => x.Date >= twelveMonthsAgo)
-                                                   .Average(x => x.PublishersCount);
+                var threeMonthsAgoPublishers = AverageSince(threeMonthsAgo, x => x.PublishersCount);
+                var sixMonthsAgoPublishers = AverageSince(sixMonthsAgo, x => x.PublishersCount);
+                var twelveMonthsAgoPublishers = AverageSince(twelveMonthsAgo, x => x.PublishersCount);
 
                 //Meeting Attendance - Midweek
                 var midweekAttendance3Months = JWSchedulerDataObject.MeetingAttendanceRecords
@@ -428,8 +422,8 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                     x => x.RegularPioneersCount, x => x.RegularPioneersPlacements, x => x.RegularPioneersVideoShowings,
                     x => x.RegularPioneersHours, x => x.RegularPioneersReturnVisits, x => x.RegularPioneersBibleStudies);
                 FillFieldServiceRows(hoursSummaryDataWhole, 10, threeMonthsAgo, sixMonthsAgo, twelveMonthsAgo,
-                    x => x.PublishersCount + x.AuxiliaryPioneersCount + x.RegularPioneersCount, x => x.PublishersPlacements + x.AuxiliaryPioneersPlacements + x.RegularPioneersPlacements, x => x.PublishersVideoShowings + x.AuxiliaryPioneersVideoShowings + x.RegularPioneersVideoShowings,
-                    x => x.PublishersHours + x.AuxiliaryPioneersHours + x.RegularPioneersHours, x => x.PublishersReturnVisits + x.AuxiliaryPioneersReturnVisits + x.RegularPioneersReturnVisits, x => x.PublishersBibleStudies + x.AuxiliaryPioneersBibleStudies + x.RegularPioneersBibleStudies);
+                    x => x.TotalCount, x => x.TotalPlacements, x => x.TotalVideoShowings,
+                    x => x.TotalHours, x => x.TotalReturnVisits, x => x.TotalBibleStudies);
 
                 //PartI-PublisherReports
                 Table fsSummaryReports1 = doc.Sections[0].Tables[9] as Table;
