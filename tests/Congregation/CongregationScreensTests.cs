@@ -118,6 +118,7 @@ namespace JW_Scheduler.Tests.CongregationScreens
             var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
             typeof(JWSchedulerDataObject).GetField("FileReader", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(data, new FileReader(data));
             string configKey = ProgramConstants.CONFIG + Environment.GetEnvironmentVariable("JWS", EnvironmentVariableTarget.Machine);
+            string shipped = File.ReadAllText(ProgramConstants.CONFIG_FILE);
             File.WriteAllText(ProgramConstants.CONFIG_FILE, StringCipher.Encrypt(JsonConvert.SerializeObject(new Config { FIREBASE_JW_SCHEDULER_DESKTOP_NAME = "project" }), configKey));
             try
             {
@@ -125,7 +126,7 @@ namespace JW_Scheduler.Tests.CongregationScreens
             }
             finally
             {
-                File.Delete(ProgramConstants.CONFIG_FILE);
+                File.WriteAllText(ProgramConstants.CONFIG_FILE, shipped);
             }
 
             Assert.Equal(Enumerable.Range(1, 7), data.SharingRegions.Select(x => x.ID));
