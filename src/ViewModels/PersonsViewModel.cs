@@ -1,3 +1,4 @@
+using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.Views.OtherViews;
 using JW_Scheduler.Views.PersonsViews;
@@ -27,7 +28,7 @@ namespace JW_Scheduler.ViewModels
         {
             JWSchedulerDataObject = jwSchedulerDataObject;
             // The publisher record pane opens on the current service year.
-            _selectedServiceYear = DateTime.Now.Month >= 9 ? DateTime.Now.Year + 1 : DateTime.Now.Year;
+            _selectedServiceYear = DateTime.Now.DateToServiceYear();
         }
 
         public JWSchedulerDataObject JWSchedulerDataObject { get; }
