@@ -53,7 +53,8 @@ namespace JW_Scheduler.ViewModels
                     // The archive password is the SHA-256 hash of the configured key, not the key
                     // itself. A backup writer must hash the key the same way, or reading the
                     // archive will fail.
-                    zip1.Password = HelperMethods.GetStringSha256Hash(JWSchedulerDataObject.Config.ZIP_KEY);
+                    string password = HelperMethods.GetStringSha256Hash(JWSchedulerDataObject.Config.ZIP_KEY);
+                    zip1.Password = password;
 
                     string baseFolder = Path.GetFullPath(ProgramConstants.UPDATES_FOLDER);
 
@@ -84,7 +85,7 @@ namespace JW_Scheduler.ViewModels
                     // This second pass only runs once every entry has passed the check above.
                     foreach (ZipEntry entry in zip1)
                     {
-                        entry.ExtractWithPassword(ProgramConstants.UPDATES_FOLDER, HelperMethods.GetStringSha256Hash(JWSchedulerDataObject.Config.ZIP_KEY));
+                        entry.ExtractWithPassword(ProgramConstants.UPDATES_FOLDER, password);
                     }
                 }
             }
