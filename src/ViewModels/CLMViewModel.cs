@@ -155,6 +155,7 @@ namespace JW_Scheduler.ViewModels
         public void SetMeetings(DateTime? date = null)
         {
             int languageGroupID = SelectedLanguageGroup?.ID ?? -2;
+            CLMSchedule previous = SelectedMeeting;
 
             Meetings = new ObservableCollection<CLMSchedule>(JWSchedulerDataObject.CLMSchedules.Where(x => x.LanguageGroupID == languageGroupID).OrderBy(x => x.Date));
 
@@ -169,9 +170,12 @@ namespace JW_Scheduler.ViewModels
                 SelectedMeeting = Meetings.FirstOrDefault(x => x.Date.Date >= monday.Date);
             }
 
-            // The same meeting may be selected again, so its parts are rebuilt from the stored
-            // assignments here too.
-            SetParts();
+            // When the same meeting is selected again its setter does nothing, so its parts are
+            // rebuilt from the stored assignments here.
+            if (SelectedMeeting == previous)
+            {
+                SetParts();
+            }
         }
 
         /// <summary>
@@ -277,10 +281,11 @@ namespace JW_Scheduler.ViewModels
             }
 
             List<SelectCLMPersonItem> selectCLMPersonItemList = new List<SelectCLMPersonItem>();
-            foreach (Person p in JWSchedulerDataObject.PersonsListActive.Where(x => usedForPart(x) && (SelectedLanguageGroup == null || SelectedLanguageGroup.ID == -2 || SelectedLanguageGroup.PersonsInGroup.Contains(x.ID))))
+            OtherGroup languageGroup = SelectedLanguageGroup;
+            foreach (Person p in JWSchedulerDataObject.PersonsListActive.Where(x => usedForPart(x) && (languageGroup == null || languageGroup.ID == -2 || languageGroup.PersonsInGroup.Contains(x.ID))))
             {
                 (bool away, string warningText) = HelperMethods.GetWarningText(JWSchedulerDataObject, part.Date, p);
-                IEnumerable<CLMAssignment> personParts = JWSchedulerDataObject.CLMAssignments.Where(x => x.PersonID == p.PersonID);
+                List<CLMAssignment> personParts = JWSchedulerDataObject.CLMAssignments.Where(x => x.PersonID == p.PersonID).ToList();
                 selectCLMPersonItemList.Add(new SelectCLMPersonItem
                 {
                     PersonID = p.PersonID,
