@@ -115,8 +115,9 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 // endDate.AddDays(1 - Day) is the first day of the end date's month, so only
                 // reports inside that one month are counted. For example, an end date on the 20th
                 // steps back 19 days.
+                List<int> regularPioneerIDs = JWSchedulerDataObject.PersonsListHere.Where(y => y.PioneerStatus == PioneerStatusTypes.RegularPioneer).Select(y => y.PersonID).ToList();
                 int srCount = JWSchedulerDataObject.PublisherReports
-                                               .Where(x => x.Date.Date >= endDate.Date.AddDays(1 - endDate.Date.Day) && x.Date.Date <= endDate.Date && x.Hours != null && JWSchedulerDataObject.PersonsListHere.Any(y => y.PersonID == x.PersonID && y.PioneerStatus == PioneerStatusTypes.RegularPioneer))
+                                               .Where(x => x.Date.Date >= endDate.Date.AddDays(1 - endDate.Date.Day) && x.Date.Date <= endDate.Date && x.Hours != null && regularPioneerIDs.Contains(x.PersonID))
                                                 .GroupBy(x => x.PersonID)
                                                 .Select(x => x.First())
                                                 .Count();
