@@ -107,7 +107,8 @@ namespace JW_Scheduler.ViewModels.Printing
             RaisePropertyChanged("StartMonthsList");
 
 
-            // Every month in the lists is the first of its month, so the presets look up by that date.
+            // The range presets look up the first of the month, the date the month lists hold (the
+            // midweek meeting list holds meeting dates, and only its single month is preset above).
             DateTime thisMonth = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
 
             if (SelectedReportType == ReportTypes.CircuitOverseerReport || SelectedReportType == ReportTypes.PublishersFieldServiceSummary)
