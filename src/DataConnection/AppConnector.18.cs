@@ -34,14 +34,12 @@ namespace JW_Scheduler.DataConnection
         #endregion Fields
 
         /// <summary>
-        /// Runs the settings migration first, then creates the database handle and the two outgoing
-        /// timers only once, while the handle is still null. It is async void, so callers cannot
+        /// Creates the database handle and the two outgoing timers only once, while the handle is
+        /// still null, then runs the settings migration. It is async void, so callers cannot
         /// await it and any exception goes to the synchronisation context instead of the caller.
         /// </summary>
         public async void InitializeFirestore()
         {
-            await MigrateSettingsToArray();
-
             if (firestore == null)
             {
                 var config = new Config();
@@ -66,6 +64,8 @@ namespace JW_Scheduler.DataConnection
 
                 OutgoingAssignmentsTimer.Elapsed +=
                     async (sender, e) => await SyncAssignmentsAsync();
+
+                await MigrateSettingsToArray();
             }
         }
 
@@ -165,9 +165,8 @@ namespace JW_Scheduler.DataConnection
         /// </summary>
         public async Task<Dictionary<string, Dictionary<string, object>>> GetScheduleFromFirestoreAsync(int weekCount, string sMonth, string sDay, string sMonthEnd, string sDayEnd, string sYear, string sYearEnd)
         {
-            // InitializeFirestore is not awaited. It sets the handle synchronously only when the
-            // migration inside it returns without yielding, which is the case while the handle is
-            // null.
+            // InitializeFirestore is not awaited. It sets the handle synchronously, before the
+            // migration inside it yields.
             if (firestore == null)
                 InitializeFirestore(); // initialize if not done already
 
