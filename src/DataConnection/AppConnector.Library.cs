@@ -113,9 +113,10 @@ namespace JW_Scheduler.DataConnection
                 var meetingDate = new DateTime();
                 if (change is object) // new meeting day + original meeting time
                 {
-                    // The moved day takes the congregation's midweek time rather than a weekend
-                    // time, even for a language group.
-                    meetingDate = new DateTime(change.StartDate.Value.Year, change.StartDate.Value.Month, change.StartDate.Value.Day, this.JWSchedulerDataObject.Congregation.MidweekMeetingTime.Hour, this.JWSchedulerDataObject.Congregation.MidweekMeetingTime.Minute, this.JWSchedulerDataObject.Congregation.MidweekMeetingTime.Second);
+                    // The moved day keeps the original weekend time of the congregation or the
+                    // language group.
+                    var originalDate = languageGroup.ID == -2 ? HelperMethods.SaturdayDateToCongregationWeekendMeetingDateTime(weSchedule.Date, this.JWSchedulerDataObject.Congregation, null) : HelperMethods.SaturdayDateToGroupWeekendMeetingDateTime(weSchedule.Date, languageGroup);
+                    meetingDate = new DateTime(change.StartDate.Value.Year, change.StartDate.Value.Month, change.StartDate.Value.Day, originalDate.Hour, originalDate.Minute, originalDate.Second);
                 }
                 else if (languageGroup.ID == -2)
                 {
