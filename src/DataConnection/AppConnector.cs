@@ -41,7 +41,7 @@ namespace JW_Scheduler.DataConnection
                 var authProvider = new Firebase.Auth.FirebaseAuthProvider(firebaseConfig);
 
                // Blocks on the sign-in task; a failed sign-in surfaces here and is caught below,
-               // leaving the method to return null.
+               // which passes it on to the caller.
                firebaseAuthLink = authProvider.SignInWithCustomTokenAsync(token).Result;
 
                 // Create a custom call credentials to refresh the token as needed
@@ -83,9 +83,8 @@ namespace JW_Scheduler.DataConnection
             }
             catch (Exception ex)
             {
-                // A null return is not checked by Connect, which still reports Connected; the
-                // first later call on db then throws.
-                return null;
+                // Passed on so that Connect reports the error instead of Connected.
+                throw;
             }
         }
 
