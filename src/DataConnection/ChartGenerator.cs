@@ -909,11 +909,11 @@ namespace JW_Scheduler.DataConnection {
             var bibleStudies = new LiveCharts.ChartValues<double>();
             var labels = new List<string>();
 
-            // Reports are sorted newest first, so the X axis runs backwards in time from left to
+            // Reports are sorted oldest first, so the X axis runs forward in time from left to
             // right.
             var publisherReports = JWSchedulerDataObject.PublisherReports
                 .Where(x => x.PersonID == personID && x.Date.Date >= new DateTime(serviceYear - 1, 9, 1) && x.Date.Date < new DateTime(serviceYear, 9, 1))
-                .OrderByDescending(x => x.Date);
+                .OrderBy(x => x.Date);
             foreach (var publisherReport in publisherReports) {
                 // Missing report fields are plotted as 0, not as gaps.
                 placements.Add((double)publisherReport.Placements.GetValueOrDefault());
