@@ -205,13 +205,13 @@ namespace JW_Scheduler.DataConnection
 							if (record.usefor == "Demos" || record.usefor.Contains("Demos"))
 								newPerson.UseForApplyRV = newPerson.UseForApplyBS =  newPerson.UseForApplyIC = true;
 
-							if (record.usefor == "Talk" || record.usefor.Contains("Talk"))
+							if (record.usefor == "Talk" || record.usefor.Replace("Treas. Talk", "").Contains("Talk"))
 								newPerson.UseForApplyStudentTalk = true;
 
 							if (record.usefor == "Living" || record.usefor.Contains("Living"))
 								newPerson.UseForLivingParts = true;
 
-							if (record.usefor == "CBS" || record.usefor.Contains("CBS"))
+							if (record.usefor == "CBS" || record.usefor.Replace("CBS Reader", "").Contains("CBS"))
 								newPerson.UseForCBS = true;
 
 							if (record.usefor == "CBS Reader" || record.usefor.Contains("CBS Reader"))
@@ -448,7 +448,7 @@ namespace JW_Scheduler.DataConnection
 			if (schoolPartType.Contains("Return Visit"))
 				return SchoolPartTypes.RV1;
 
-			if (schoolPartType.Contains("Bible Study"))
+			if (schoolPartType.Contains("Bible Study") && !schoolPartType.Contains("Congregation Bible Study"))
 				return SchoolPartTypes.BS;
 
 			if (schoolPartType.Contains("Assistant"))
