@@ -89,10 +89,10 @@ namespace JW_Scheduler.DataConnection
 
 
                     Territory territory = jWSchedulerDataObject.Territories.FirstOrDefault(x => x.Number == number);
-                    // The duplicate check compares dates only, not territory or publisher. A row
-                    // with the same dates as an assignment on a different territory is still
-                    // skipped as already existing.
-                    TerritoryAssignment territoryAssignment = jWSchedulerDataObject.TerritoryAssignments.FirstOrDefault(x => x.DateAssigned == dateAssigned && x.DateCompleted == dateCompleted);
+                    // The duplicate check compares territory and dates, not publisher. A row
+                    // with the same dates as an assignment on a different territory is
+                    // imported.
+                    TerritoryAssignment territoryAssignment = jWSchedulerDataObject.TerritoryAssignments.FirstOrDefault(x => territory != null && x.TerritoryID == territory.ID && x.DateAssigned == dateAssigned && x.DateCompleted == dateCompleted);
                     if (territory == null)
                     {
                         output += " Territory does not exist. Not importing. (Number: " + number + ")" + Environment.NewLine;
