@@ -203,12 +203,10 @@ namespace JW_Scheduler.DataConnection
                         addressID = (int)addresses[x]["id"];
                     }
 
-                    // Each address goes to the first collected person whose AddressID matches.
+                    // Each address goes to every collected person whose AddressID matches.
                     // That ID is then cleared to 0, so it serves only as a temporary link and is
                     // never stored.
-                    Person? person = persons.FirstOrDefault(x => x.AddressID == addressID);
-
-                    if (person != null)
+                    foreach (Person person in persons.Where(x => x.AddressID == addressID).ToList())
                     {
                         // Same layout as the emergency contact address: a comma before the city,
                         // spaces elsewhere.
@@ -394,6 +392,7 @@ namespace JW_Scheduler.DataConnection
                     existingPerson.Privilege = person.Privilege;
                     existingPerson.PioneerStatus = person.PioneerStatus;
                     existingPerson.Anointed = person.Anointed;
+                    existingPerson.FieldServiceGroupID = person.FieldServiceGroupID;
                 }
                 else
                 {
