@@ -1263,9 +1263,9 @@ namespace JW_Scheduler.DataConnection
                                 if (hoursIndex < lineArray.Length)
                                 {
                                     // A decimal comma is turned into a point first. Example: "7,5"
-                                    // becomes "7.5". The float parse then uses the current
+                                    // becomes "7.5". The float parse then uses the invariant
                                     // culture, and a failed parse stores 0 hours.
-                                    _ = float.TryParse(lineArray[hoursIndex].Replace(',', '.').Trim(), out float hoursInput);
+                                    _ = float.TryParse(lineArray[hoursIndex].Replace(',', '.').Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out float hoursInput);
                                     newReport.Hours = hoursInput;
                                 }
 
