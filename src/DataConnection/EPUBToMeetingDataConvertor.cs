@@ -27,10 +27,9 @@ namespace JW_Scheduler.DataConnection
             fileWriter.ClearUpdatesFolder();
 
             // 7-Zip extracts into the updates folder, and -aoa overwrites existing files without
-            // prompting. It runs as a separate process, and nothing here waits for it to exit.
-            System.Diagnostics.Process.Start(ProgramConstants.SEVEN_ZIP, " x \"" + filePath + "\" -o\"" + ProgramConstants.UPDATES_FOLDER + "\" -aoa");
-            // This fixed three-second pause is the only thing giving extraction time to finish
-            // before the folder is read.
+            // prompting. It runs as a separate process, and this waits for it to exit.
+            System.Diagnostics.Process.Start(ProgramConstants.SEVEN_ZIP, " x \"" + filePath + "\" -o\"" + ProgramConstants.UPDATES_FOLDER + "\" -aoa").WaitForExit();
+            // A fixed three-second pause follows before the folder is read.
             System.Threading.Thread.Sleep(3000);
 
             // Weeks are numbered from the first Monday given by this helper, and each parsed file
@@ -44,9 +43,8 @@ namespace JW_Scheduler.DataConnection
             {
                 List<MidweekMeetingDataStructure> meetingDataForSave = CreateMidweekMeetingDataStructures(prevMonday);
                 // New layouts are appended to the caller's list, which is then saved in full.
-                // Importing the same month twice therefore adds a second set of entries for those
-                // dates.
-                midweekMeetingDataStructures.AddRange(meetingDataForSave);
+                // Dates already in the list are kept as they are and not added a second time.
+                midweekMeetingDataStructures.AddRange(meetingDataForSave.Where(m => !midweekMeetingDataStructures.Any(x => x.Date.Date == m.Date.Date)).ToList());
                 fileWriter.WriteImportedMidweekMeetingDataStructures(midweekMeetingDataStructures);
             }
 
@@ -85,7 +83,7 @@ namespace JW_Scheduler.DataConnection
             // extracted folder. This includes layouts from earlier imports, if their file names
             // happen to match.
             List<Meeting> meetingData = CreateMeetings(midweekMeetingDataStructures, languageCode);
-            meetings.AddRange(meetingData);
+            meetings.AddRange(meetingData.Where(m => !meetings.Any(x => x.Date.Date == m.Date.Date)).ToList());
             fileWriter.WriteImportedMeetings(meetings, languageCode);
             // Cleared again only after the meetings have been read, since CreateMeetings reads the
             // extracted files by name.
