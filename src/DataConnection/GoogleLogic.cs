@@ -75,6 +75,7 @@ namespace JW_Scheduler.DataConnection
         public static SMTPEmailResult SendEmail(UserCredential userCredential, string fromEmail, string fromName, string toEmail, List<string> ccEmails, List<string> bccEmails, 
             string subjectText, string messageText, List<EmailAttachment> attachments)
         {
+            System.Net.Mail.MailMessage mailMessage = null;
             try
             {
                 var gmailService = new GmailService(new BaseClientService.Initializer
@@ -83,7 +84,7 @@ namespace JW_Scheduler.DataConnection
                     ApplicationName = "PRILARIX Scheduler"
                 });
 
-                System.Net.Mail.MailMessage mailMessage = new System.Net.Mail.MailMessage();
+                mailMessage = new System.Net.Mail.MailMessage();
                 mailMessage.From = new System.Net.Mail.MailAddress(fromEmail, fromName);
                 mailMessage.To.Add(toEmail);
                 // Replies go to the sender's address as well.
@@ -137,6 +138,13 @@ namespace JW_Scheduler.DataConnection
                     ResultType = Enums.EmailResultTypes.Error,
                     ErrorMessage = ex.Message
                 };
+            }
+            finally
+            {
+                if (mailMessage != null)
+                {
+                    mailMessage.Dispose();
+                }
             }
         }
 
