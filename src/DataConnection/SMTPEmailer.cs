@@ -18,9 +18,10 @@ namespace JW_Scheduler.DataConnection
             string toEmail, List<string> ccEmails, List<string> bccEmails, string subjectText, 
             string messageText, List<EmailAttachment> attachments)
         {
+            MailMessage mm = null;
             try
             {
-                var mm = new MailMessage
+                mm = new MailMessage
                 {
                     IsBodyHtml = true,
                     From = new MailAddress(fromEmail.Trim(), fromName)
@@ -106,6 +107,10 @@ namespace JW_Scheduler.DataConnection
                     ResultType = EmailResultTypes.Error,
                     ErrorMessage = ex.Message,
                 };
+            }
+            finally
+            {
+                mm?.Dispose();
             }
         }
 
