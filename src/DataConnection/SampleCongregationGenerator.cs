@@ -829,12 +829,12 @@ namespace JW_Scheduler.DataConnection
                 Name = "City University - South Gate"
             }, false);
 
-            // Public witnessing IDs come from one counter. The first value goes to loc1id, the
-            // next two advance the counter, and the following six go to shifts. The three
-            // locations added below take the values after those.
+            // Public witnessing IDs come from one counter. The first three values go to loc1id,
+            // loc2id and loc3id, and the following six go to shifts. The three locations added
+            // below use loc1id, loc2id and loc3id.
             var loc1id = JWSchedulerDataObject.PublicWitnessingLocationsNextID();
-            JWSchedulerDataObject.PublicWitnessingLocationsNextID();
-            JWSchedulerDataObject.PublicWitnessingLocationsNextID();
+            var loc2id = JWSchedulerDataObject.PublicWitnessingLocationsNextID();
+            var loc3id = JWSchedulerDataObject.PublicWitnessingLocationsNextID();
             var loc1shift1id = JWSchedulerDataObject.PublicWitnessingLocationsNextID();
             var loc1shift2id = JWSchedulerDataObject.PublicWitnessingLocationsNextID();
             var loc1shift3id = JWSchedulerDataObject.PublicWitnessingLocationsNextID();
@@ -872,7 +872,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     ID = loc1shift3id,
                     DayOfWeek = (int)DayOfWeek.Tuesday,
-                    PublicWitnessingLocationID = loc1id,
+                    PublicWitnessingLocationID = loc2id,
                     StartTime = new DateTime(2000, 1, 1, 7, 0, 0),
                     EndTime = new DateTime(2000, 1, 1, 9, 0, 0),
                     MaxPersons = 3,
@@ -881,7 +881,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     ID = loc1shift4id,
                     DayOfWeek = (int)DayOfWeek.Wednesday,
-                    PublicWitnessingLocationID = loc1id,
+                    PublicWitnessingLocationID = loc2id,
                     StartTime = new DateTime(2000, 1, 1, 6, 30, 0),
                     EndTime = new DateTime(2000, 1, 1, 7, 30, 0),
                     MaxPersons = 3,
@@ -894,7 +894,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     ID = loc1shift5id,
                     DayOfWeek = (int)DayOfWeek.Friday,
-                    PublicWitnessingLocationID = loc1id,
+                    PublicWitnessingLocationID = loc3id,
                     StartTime = new DateTime(2000, 1, 1, 10, 00, 0),
                     EndTime = new DateTime(2000, 1, 1, 11, 00, 0),
                     MaxPersons = 2,
@@ -903,7 +903,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     ID = loc1shift6id,
                     DayOfWeek = (int)DayOfWeek.Saturday,
-                    PublicWitnessingLocationID = loc1id,
+                    PublicWitnessingLocationID = loc3id,
                     StartTime = new DateTime(2000, 1, 1, 14, 30, 0),
                     EndTime = new DateTime(2000, 1, 1, 15, 30, 0),
                     MaxPersons = 2,
@@ -913,21 +913,21 @@ namespace JW_Scheduler.DataConnection
             // Add Locations 
             JWSchedulerDataObject.AddUpdatePublicWitnessingLocation(new PublicWitnessingLocation
             {
-                ID = JWSchedulerDataObject.PublicWitnessingLocationsNextID(),
+                ID = loc1id,
                 CartNumber = "1",
                 LocationID = location1,
                 PublicWitnessingShifts = loc1shifts
             }, false);
             JWSchedulerDataObject.AddUpdatePublicWitnessingLocation(new PublicWitnessingLocation
             {
-                ID = JWSchedulerDataObject.PublicWitnessingLocationsNextID(),
+                ID = loc2id,
                 CartNumber = "2 and 3",
                 LocationID = location2,
                 PublicWitnessingShifts = loc2shifts
             }, false);
             JWSchedulerDataObject.AddUpdatePublicWitnessingLocation(new PublicWitnessingLocation
             {
-                ID = JWSchedulerDataObject.PublicWitnessingLocationsNextID(),
+                ID = loc3id,
                 CartNumber = "4",
                 LocationID = location3,
                 PublicWitnessingShifts = loc3shifts
