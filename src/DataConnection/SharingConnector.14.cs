@@ -137,7 +137,7 @@ namespace JW_Scheduler.DataConnection
             }
         }
 
-        public void ResendVerificationCode(string congregationID)
+        public async Task ResendVerificationCode(string congregationID)
         {
             // The email is lower-cased and trimmed so the token matches however the address was
             // typed.
@@ -145,7 +145,7 @@ namespace JW_Scheduler.DataConnection
 
             try
             {
-                (JWSchedulerDataObject.SharingRegions.FirstOrDefault(x => x.ID == JWSchedulerDataObject.Settings.SharingServerRegion)?.CloudFunction + ".cloudfunctions.net/resendVerificationCode")
+                await (JWSchedulerDataObject.SharingRegions.FirstOrDefault(x => x.ID == JWSchedulerDataObject.Settings.SharingServerRegion)?.CloudFunction + ".cloudfunctions.net/resendVerificationCode")
                     .WithHeader("Content-Type", "application/json; charset=utf-8").PostJsonAsync(new { data = cleanedString }).ReceiveJson();
             }
             catch (RpcException rpcEx)
@@ -168,14 +168,14 @@ namespace JW_Scheduler.DataConnection
             }
         }
 
-        public void EmailAllElders(string message, string user, string region)
+        public async Task EmailAllElders(string message, string user, string region)
         {
             try
             {
                 SharingStatus = SharingStatusTypes.Connecting;
                 CurrentProgressText = JWSchedulerDataObject.ProgramUI.Connecting;
 
-                (JWSchedulerDataObject.SharingRegions.FirstOrDefault(x => x.ID == JWSchedulerDataObject.Settings.SharingServerRegion)?.CloudFunction + ".cloudfunctions.net/emailAllElders2")
+                await (JWSchedulerDataObject.SharingRegions.FirstOrDefault(x => x.ID == JWSchedulerDataObject.Settings.SharingServerRegion)?.CloudFunction + ".cloudfunctions.net/emailAllElders2")
                     .WithHeader("Content-Type", "application/json; charset=utf-8")
                     .WithOAuthBearerToken(firebaseAuth.FirebaseToken).PostJsonAsync(new {
                         congregationID = JWSchedulerDataObject.Congregation.ID, message = message, user = user, region = region
