@@ -211,7 +211,7 @@ namespace JW_Scheduler.DataConnection
                     {
                         months = new List<int>() { 1, 4, 7, 10 };
                     }
-                    else
+                    else if (JWSchedulerDataObject.FieldServiceGroups.Count < 2)
                     {
                         months = new List<int>() { 1, 7 };
                     }
