@@ -522,6 +522,7 @@ namespace JW_Scheduler.DataConnection
             catch (Exception e)
             {
                 LogWriter.WriteLog(e.ToString());
+                throw;
             }
         }
     }
