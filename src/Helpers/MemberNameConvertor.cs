@@ -14,10 +14,10 @@ namespace JW_Scheduler.Helpers
     {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            // The unboxing cast throws if the first binding value is not a boxed int, including
-            // when it is UnsetValue during binding setup.
-            int MemberID = (int)values[0];
-            JWSchedulerDataObject JWSchedulerDataObject = (JWSchedulerDataObject)values[1];
+            // A first binding value that is not a boxed int, including UnsetValue during binding
+            // setup, is treated as ID 0.
+            int MemberID = values[0] is int ? (int)values[0] : 0;
+            JWSchedulerDataObject JWSchedulerDataObject = values[1] as JWSchedulerDataObject;
 
             // An ID of 0 is treated as "no member assigned" and skips the lookup.
             if (MemberID != 0 && JWSchedulerDataObject != null)
