@@ -934,8 +934,8 @@ namespace JW_Scheduler.Models
             ReactivatedPublishersCount = 0;
             // this.MS means the same as MS here; it takes part in the same chained zeroing.
             UnbaptisedPublishers = Elders = this.MS = 0;
-            // Baptised is not reset here and keeps its previous value.
-            FSGroups = Disfellowshipped = AverageWeekendMeetingAttendance = 0;
+            // Baptised is reset along with the remaining congregation figures.
+            FSGroups = Baptised = Disfellowshipped = AverageWeekendMeetingAttendance = 0;
         }
     }
 }
