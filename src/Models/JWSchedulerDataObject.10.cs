@@ -453,8 +453,7 @@ namespace JW_Scheduler.Models
 
                 // remove existing assignment
                 foreach (var localAssignment in Assignments
-                    .Where(x => x.Date.Date == fieldServiceMeeting.Date.Date
-                    && x.FieldServiceMeetingID == fieldServiceMeeting.ID
+                    .Where(x => x.FieldServiceMeetingID == fieldServiceMeeting.ID
                     && (x.Type == AssignmentTypes.FieldServiceConductor || x.Type == AssignmentTypes.CustomFieldService)).ToList())
                 {
                     RemoveAssignment(localAssignment.ID, false);
