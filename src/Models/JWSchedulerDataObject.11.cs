@@ -442,7 +442,7 @@ namespace JW_Scheduler.Models
                     { 
                         Type = Enums.AppDataTypes.PublicWitnessingReservation, 
                         Action = Enums.AppDataActions.Change, 
-                        Description = e.PropertyName 
+                        Description = changed.ID 
                     });
                 }
             }
