@@ -153,12 +153,10 @@ namespace JW_Scheduler.Models
 
             if (Congregation.AppEnabled)
             {
-                // This branch also lists the next-year names, so changes to them are handled here
-                // and the next-year branch below does not run for them.
+                // This branch handles this year's names; changes to the next-year names are
+                // handled by the next-year branch below.
                 if (e.PropertyName == nameof(Congregation.MidweekMeetingDay) ||
-                    e.PropertyName == nameof(Congregation.MidweekMeetingTime) ||
-                    e.PropertyName == nameof(Congregation.MidweekMeetingDayNextYear) ||
-                    e.PropertyName == nameof(Congregation.MidweekMeetingTimeNextYear))
+                    e.PropertyName == nameof(Congregation.MidweekMeetingTime))
                 {
                     // The window ends at the earlier of three months from now and 31 December of
                     // this year, so in October or later it stops at year end rather than running
