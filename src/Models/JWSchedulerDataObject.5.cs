@@ -408,7 +408,7 @@ namespace JW_Scheduler.Models
                 }
             }
 
-            if (Congregation.PublicSpeakerSharingEnabled == true && person.UseForPublicTalksAway == true)
+            if (Congregation.PublicSpeakerSharingEnabled == true && (person.UseForPublicTalksAway == true || e.PropertyName == "UseForPublicTalksAway"))
             {
                 if (e.PropertyName == "FirstName" || e.PropertyName == "LastName" || e.PropertyName == "Email" || e.PropertyName == "PhoneHome" ||
                         e.PropertyName == "PhoneCell" || e.PropertyName == "Privilege" || e.PropertyName == "PublicNotes" ||
