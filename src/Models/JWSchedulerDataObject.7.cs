@@ -396,9 +396,9 @@ namespace JW_Scheduler.Models
             }
             if (Congregation.PublicSpeakerSharingEnabled)
             {
-                // The public speaker flag is only raised here when the changed period has already
-                // ended.
-                if (unavailablePeriod.ToDate < DateTime.Now)
+                // The public speaker flag is only raised here when the changed period is current
+                // or in the future.
+                if (unavailablePeriod.ToDate.Date >= DateTime.Now.Date)
                 {
                     Person person = PersonsListHere.FirstOrDefault(x => x.ID == unavailablePeriod.PersonID);
                     if (person != null)
