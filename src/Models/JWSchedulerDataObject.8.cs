@@ -399,7 +399,7 @@ namespace JW_Scheduler.Models
 
                     AddSharedDataToSend(new SharedData()
                     {
-                        DataID = publisherReport.PersonID + "-" + publisherReport.Date.Year,
+                        DataID = publisherReport.PersonID + "-" + HelperMethods.DateToServiceYear(publisherReport.Date),
                         Type = SharedDataTypes.PublisherReport,
                         Action = SharedDataActions.Deleted,
                         FieldsChanged = ProgramUI.Deleted.ToUpper(),
@@ -410,7 +410,7 @@ namespace JW_Scheduler.Models
                     });
                 }
 
-                _savingFieldServiceTemplates = true;
+                _savingPublisherReports = true;
                 StartResetSaveTimer();
                 RaisePropertyChanged("PublisherReports");
             }
