@@ -234,8 +234,8 @@ namespace JW_Scheduler.Models
             }
 
             Person person = null;
-            // This match uses date, type and language group only, without the school.
-            var cLMAssignmentAssistant = CLMAssignments.FirstOrDefault(x => x.Date.Date == cLMAssignment.Date.Date && x.PartType == assistantPartType && x.LanguageGroupID == cLMAssignment.LanguageGroupID);
+            // This match uses date, type, school and language group.
+            var cLMAssignmentAssistant = CLMAssignments.FirstOrDefault(x => x.Date.Date == cLMAssignment.Date.Date && x.PartType == assistantPartType && x.School == cLMAssignment.School && x.LanguageGroupID == cLMAssignment.LanguageGroupID);
             if (cLMAssignmentAssistant != null)
             {
                 person = PersonsListHere.FirstOrDefault(x => x.PersonID == cLMAssignmentAssistant.PersonID);
@@ -268,7 +268,7 @@ namespace JW_Scheduler.Models
             {
                 assistantPartType = PartTypes.Apply4Assistant;
             }
-            var cLMAssignmentAssistant = CLMAssignments.FirstOrDefault(x => x.Date.Date == cLMAssignment.Date.Date && x.PartType == assistantPartType && x.LanguageGroupID == cLMAssignment.LanguageGroupID);
+            var cLMAssignmentAssistant = CLMAssignments.FirstOrDefault(x => x.Date.Date == cLMAssignment.Date.Date && x.PartType == assistantPartType && x.School == cLMAssignment.School && x.LanguageGroupID == cLMAssignment.LanguageGroupID);
             if (cLMAssignmentAssistant != null)
             {
                 return cLMAssignmentAssistant.ID;
