@@ -1504,7 +1504,7 @@ namespace JW_Scheduler.Models
                 {
                     // No meeting on this date: clears the program names, labels and the service
                     // talk theme in one chained assignment.
-                    BibleReadingMainName = BibleReadingAuxName = BibleReadingAux2Name = AuxCounselorName = Aux2CounselorName = Living1Name = Living2Name = GemsName = TreasuresName = ClosingPrayerName = OpeningPrayerName = CLMChairmanName = CBSReaderName = CBSName = Apply1Label = Apply2Label = Apply3Label = Apply4Label = Apply4MainName = Apply3MainName = Apply2MainName = Apply1MainName = Apply4AuxName = Apply3AuxName = Apply2AuxName = Apply1AuxName = Apply4Aux2Name = Apply3Aux2Name = Apply2Aux2Name = Apply1Aux2Name = COServiceTalkTheme = "";
+                    BibleReadingMainName = BibleReadingAuxName = BibleReadingAux2Name = AuxCounselorName = Aux2CounselorName = Living1Name = Living2Name = GemsName = TreasuresName = ClosingPrayerName = OpeningPrayerName = CLMChairmanName = CBSReaderName = CBSName = Apply1Label = Apply2Label = Apply3Label = Apply4Label = Apply4MainName = Apply3MainName = Apply2MainName = Apply1MainName = Apply4AuxName = Apply3AuxName = Apply2AuxName = Apply1AuxName = Apply4Aux2Name = Apply3Aux2Name = Apply2Aux2Name = Apply1Aux2Name = Apply1MainAssistName = Apply2MainAssistName = Apply3MainAssistName = Apply4MainAssistName = Apply1AuxAssistName = Apply2AuxAssistName = Apply3AuxAssistName = Apply4AuxAssistName = Apply1Aux2AssistName = Apply2Aux2AssistName = Apply3Aux2AssistName = Apply4Aux2AssistName = COServiceTalkTheme = "";
 
                     // Clears the matching person IDs, so serialized output holds no assignments
                     // from an earlier week.
