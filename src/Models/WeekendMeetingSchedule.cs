@@ -1233,10 +1233,15 @@ namespace JW_Scheduler.Models
                         ZoomMeetingLink = "http://" + languageGroup.ZoomMeetingLink;
                     }
                 }
+                else
+                {
+                    ZoomMeetingLink = "";
+                }
                 DialInNumber = languageGroup.DialInNumber;
             }
             else
             {
+                LanguageGroupName = "";
                 ZoomMeetingID = JWSchedulerDataObject.Congregation.ZoomMeetingID;
                 ZoomMeetingPassword = JWSchedulerDataObject.Congregation.ZoomMeetingPassword;
                 // Same link rule as for a language group, applied to the congregation's own link.
@@ -1257,6 +1262,10 @@ namespace JW_Scheduler.Models
                     {
                         ZoomMeetingLink = "http://" + JWSchedulerDataObject.Congregation.ZoomMeetingLink;
                     }
+                }
+                else
+                {
+                    ZoomMeetingLink = "";
                 }
                 DialInNumber = JWSchedulerDataObject.Congregation.DialInNumber;
             }
@@ -1554,21 +1563,20 @@ namespace JW_Scheduler.Models
                 CleaningType1U1Name = "";
                 CleaningType1U1ID = 0;
             }
-            // The U2 branches prepend the current CleaningType1U2Name to the looked-up name,
-            // whereas the U1 branches replace the name outright.
+            // The U2 branches replace the name outright, as the U1 branches do.
             if (cleaningType1U2 != null)
             {
                 if (cleaningType1U2.AssignTo == DutyAssignedToTypes.FieldServiceGroup)
                 {
-                    CleaningType1U2Name = CleaningType1U2Name + JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType1U2.UserID);
+                    CleaningType1U2Name = JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType1U2.UserID);
                 }
                 else if (cleaningType1U2.AssignTo == DutyAssignedToTypes.OtherGroup)
                 {
-                    CleaningType1U2Name = CleaningType1U2Name + JWSchedulerDataObject.GetOtherGroupName(cleaningType1U2.UserID);
+                    CleaningType1U2Name = JWSchedulerDataObject.GetOtherGroupName(cleaningType1U2.UserID);
                 }
                 else
                 {
-                    CleaningType1U2Name = CleaningType1U2Name + JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningType1U2.NeighborCongregationID, null);
+                    CleaningType1U2Name = JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningType1U2.NeighborCongregationID, null);
                 }
                 CleaningType1U2ID = cleaningType1U2.UserID;
             }
@@ -1602,15 +1610,15 @@ namespace JW_Scheduler.Models
             {
                 if (cleaningType2U2.AssignTo == DutyAssignedToTypes.FieldServiceGroup)
                 {
-                    CleaningType2U2Name = CleaningType2U2Name + JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType2U2.UserID);
+                    CleaningType2U2Name = JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType2U2.UserID);
                 }
                 else if (cleaningType2U2.AssignTo == DutyAssignedToTypes.OtherGroup)
                 {
-                    CleaningType2U2Name = CleaningType2U2Name + JWSchedulerDataObject.GetOtherGroupName(cleaningType2U2.UserID);
+                    CleaningType2U2Name = JWSchedulerDataObject.GetOtherGroupName(cleaningType2U2.UserID);
                 }
                 else
                 {
-                    CleaningType2U2Name = CleaningType2U2Name + JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningType2U2.NeighborCongregationID, null);
+                    CleaningType2U2Name = JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningType2U2.NeighborCongregationID, null);
                 }
                 CleaningType2U2ID = cleaningType2U2.UserID;
             }
@@ -1644,15 +1652,15 @@ namespace JW_Scheduler.Models
             {
                 if (cleaningType3U2.AssignTo == DutyAssignedToTypes.FieldServiceGroup)
                 {
-                    CleaningType3U2Name = CleaningType3U2Name + JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType3U2.UserID);
+                    CleaningType3U2Name = JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType3U2.UserID);
                 }
                 else if (cleaningType3U2.AssignTo == DutyAssignedToTypes.OtherGroup)
                 {
-                    CleaningType3U2Name = CleaningType3U2Name + JWSchedulerDataObject.GetOtherGroupName(cleaningType3U2.UserID);
+                    CleaningType3U2Name = JWSchedulerDataObject.GetOtherGroupName(cleaningType3U2.UserID);
                 }
                 else
                 {
-                    CleaningType3U2Name = CleaningType3U2Name + JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningType3U2.NeighborCongregationID, null);
+                    CleaningType3U2Name = JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningType3U2.NeighborCongregationID, null);
                 }
                 CleaningType3U2ID = cleaningType3U2.UserID;
             }
@@ -1686,15 +1694,15 @@ namespace JW_Scheduler.Models
             {
                 if (cleaningType4U2.AssignTo == DutyAssignedToTypes.FieldServiceGroup)
                 {
-                    CleaningType4U2Name = CleaningType4U2Name + JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType4U2.UserID);
+                    CleaningType4U2Name = JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType4U2.UserID);
                 }
                 else if (cleaningType4U2.AssignTo == DutyAssignedToTypes.OtherGroup)
                 {
-                    CleaningType4U2Name = CleaningType4U2Name + JWSchedulerDataObject.GetOtherGroupName(cleaningType4U2.UserID);
+                    CleaningType4U2Name = JWSchedulerDataObject.GetOtherGroupName(cleaningType4U2.UserID);
                 }
                 else
                 {
-                    CleaningType4U2Name = CleaningType4U2Name + JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningType4U2.NeighborCongregationID, null);
+                    CleaningType4U2Name = JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningType4U2.NeighborCongregationID, null);
                 }
                 CleaningType4U2ID = cleaningType4U2.UserID;
             }
