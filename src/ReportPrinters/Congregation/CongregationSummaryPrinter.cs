@@ -325,46 +325,44 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                 // A missing midweek average counts as 0 here. Attendance is shown with one decimal
                 // place, for example 72.35 shows as 72.4.
-                tmpII.Rows[1].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.MeetingAttendanceRecords.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).AverageMidweek.GetValueOrDefault().ToString("0.0");
+                tmpII.Rows[1].Cells[1].Paragraphs[0].Text = (JWSchedulerDataObject.MeetingAttendanceRecords.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date)?.AverageMidweek).GetValueOrDefault().ToString("0.0");
 
-                // Months whose midweek average is zero are left out. A month with no recorded
-                // value compares as not equal to 0, so it passes this filter and then adds 0
-                // through GetValueOrDefault. When nothing is left, the cell keeps the template's
-                // text rather than showing 0.
-                IEnumerable<MeetingAttendanceRecord> section2Rows = JWSchedulerDataObject.MeetingAttendanceRecords.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date && x.Date.Date <= reportUntilMonth.Date && x.AverageMidweek != 0);
+                // Months whose midweek average is zero or not recorded are left out. When nothing
+                // is left, the cell keeps the template's text rather than showing 0.
+                IEnumerable<MeetingAttendanceRecord> section2Rows = JWSchedulerDataObject.MeetingAttendanceRecords.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date && x.Date.Date <= reportUntilMonth.Date && x.AverageMidweek.GetValueOrDefault() != 0);
                 if (section2Rows.Any())
                 {
                     tmpII.Rows[1].Cells[2].Paragraphs[0].Text = section2Rows.Average(x => x.AverageMidweek.GetValueOrDefault()).ToString("0.0");
                 }
 
-                IEnumerable<MeetingAttendanceRecord> section3Rows = JWSchedulerDataObject.MeetingAttendanceRecords.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date && x.Date.Date <= reportUntilMonth.Date && x.AverageMidweek != 0);
+                IEnumerable<MeetingAttendanceRecord> section3Rows = JWSchedulerDataObject.MeetingAttendanceRecords.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date && x.Date.Date <= reportUntilMonth.Date && x.AverageMidweek.GetValueOrDefault() != 0);
                 if (section3Rows.Any())
                 {
                     tmpII.Rows[1].Cells[3].Paragraphs[0].Text = section3Rows.Average(x => x.AverageMidweek.GetValueOrDefault()).ToString("0.0");
                 }
 
-                IEnumerable<MeetingAttendanceRecord> section4Rows = JWSchedulerDataObject.MeetingAttendanceRecords.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date && x.Date.Date <= reportUntilMonth.Date && x.AverageMidweek != 0);
+                IEnumerable<MeetingAttendanceRecord> section4Rows = JWSchedulerDataObject.MeetingAttendanceRecords.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date && x.Date.Date <= reportUntilMonth.Date && x.AverageMidweek.GetValueOrDefault() != 0);
                 if (section4Rows.Any())
                 {
                     tmpII.Rows[1].Cells[4].Paragraphs[0].Text = section4Rows.Average(x => x.AverageMidweek.GetValueOrDefault()).ToString("0.0");
                 }
 
                 // The weekend row repeats the midweek rules, but uses the weekend average.
-                tmpII.Rows[2].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.MeetingAttendanceRecords.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).AverageWeekend.GetValueOrDefault().ToString("0.0");
+                tmpII.Rows[2].Cells[1].Paragraphs[0].Text = (JWSchedulerDataObject.MeetingAttendanceRecords.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date)?.AverageWeekend).GetValueOrDefault().ToString("0.0");
 
-                IEnumerable<MeetingAttendanceRecord> section22Rows = JWSchedulerDataObject.MeetingAttendanceRecords.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date && x.Date.Date <= reportUntilMonth.Date && x.AverageWeekend != 0);
+                IEnumerable<MeetingAttendanceRecord> section22Rows = JWSchedulerDataObject.MeetingAttendanceRecords.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date && x.Date.Date <= reportUntilMonth.Date && x.AverageWeekend.GetValueOrDefault() != 0);
                 if (section22Rows.Any())
                 {
                     tmpII.Rows[2].Cells[2].Paragraphs[0].Text = section22Rows.Average(x => x.AverageWeekend.GetValueOrDefault()).ToString("0.0");
                 }
 
-                IEnumerable<MeetingAttendanceRecord> section23Rows = JWSchedulerDataObject.MeetingAttendanceRecords.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date && x.Date.Date <= reportUntilMonth.Date && x.AverageWeekend != 0);
+                IEnumerable<MeetingAttendanceRecord> section23Rows = JWSchedulerDataObject.MeetingAttendanceRecords.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date && x.Date.Date <= reportUntilMonth.Date && x.AverageWeekend.GetValueOrDefault() != 0);
                 if (section23Rows.Any())
                 {
                     tmpII.Rows[2].Cells[3].Paragraphs[0].Text = section23Rows.Average(x => x.AverageWeekend.GetValueOrDefault()).ToString("0.0");
                 }
 
-                IEnumerable<MeetingAttendanceRecord> section24Rows = JWSchedulerDataObject.MeetingAttendanceRecords.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date && x.Date.Date <= reportUntilMonth.Date && x.AverageWeekend != 0);
+                IEnumerable<MeetingAttendanceRecord> section24Rows = JWSchedulerDataObject.MeetingAttendanceRecords.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date && x.Date.Date <= reportUntilMonth.Date && x.AverageWeekend.GetValueOrDefault() != 0);
                 if (section24Rows.Any())
                 {
                     tmpII.Rows[2].Cells[4].Paragraphs[0].Text = section24Rows.Average(x => x.AverageWeekend.GetValueOrDefault()).ToString("0.0");
