@@ -192,6 +192,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 							}
 						}
 					}
+					PersonsAdded.RemoveAll(x => !x.Active && x.Privilege != Privilege.No);
 					foreach (Person person in PersonsAdded)
 					{
 						if (showFamilyHeadsOnly)
@@ -224,7 +225,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 						}
 						if (includeChildren)
 						{
-							cellText += JWSchedulerDataObject.CongregationLanguageUI.Child + ": " + PersonsForThisGroupInclusive.Count(x => x.Privilege == Privilege.No && x.Child && HasActiveParent(x) || (includeInactive && x.FieldServiceGroupID == group.ID)) + Environment.NewLine;
+							cellText += JWSchedulerDataObject.CongregationLanguageUI.Child + ": " + PersonsForThisGroupInclusive.Count(x => x.Privilege == Privilege.No && x.Child && (HasActiveParent(x) || (includeInactive && x.FieldServiceGroupID == group.ID))) + Environment.NewLine;
 						}
 						if (includeCLMStudents)
 						{
