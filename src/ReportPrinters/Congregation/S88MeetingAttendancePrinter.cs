@@ -76,12 +76,12 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                         // takes September to December from N-2. For year 2024 this reads September
                         // 2022 to August 2023. A group ID of -2 selects records stored for the
                         // whole congregation.
-                        record = JWSchedulerDataObject.MeetingAttendanceRecords.FirstOrDefault(x => x.Date == new DateTime(serviceYear - 2, i, 1) && x.LanguageGroupID == (selectedLanguageGroup?.ID ?? -2));
+                        record = JWSchedulerDataObject.MeetingAttendanceRecords.FirstOrDefault(x => x.Date == new DateTime(serviceYear - 2, i, 1) && x.LanguageGroupID == (selectedLanguageGroup?.ID > 0 ? selectedLanguageGroup.ID : -2));
                         document.Replace("<MONTH" + i + "Y1>", new DateTime(serviceYear - 2, i, 1).ToString("MMMM yy", JWSchedulerDataObject.CongregationLanguageCultureInfo), true, true);
                     }
                     else
                     {
-                        record = JWSchedulerDataObject.MeetingAttendanceRecords.FirstOrDefault(x => x.Date == new DateTime(serviceYear - 1, i, 1) && x.LanguageGroupID == (selectedLanguageGroup?.ID ?? -2));
+                        record = JWSchedulerDataObject.MeetingAttendanceRecords.FirstOrDefault(x => x.Date == new DateTime(serviceYear - 1, i, 1) && x.LanguageGroupID == (selectedLanguageGroup?.ID > 0 ? selectedLanguageGroup.ID : -2));
                         document.Replace("<MONTH" + i + "Y1>", new DateTime(serviceYear - 1, i, 1).ToString("MMMM yy", JWSchedulerDataObject.CongregationLanguageCultureInfo), true, true);
                     }
 
@@ -119,12 +119,12 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     {
                         // The second year (N) takes September to December from N-1 and January to
                         // August from N.
-                        record = JWSchedulerDataObject.MeetingAttendanceRecords.FirstOrDefault(x => x.Date == new DateTime(serviceYear - 1, i, 1) && x.LanguageGroupID == (selectedLanguageGroup?.ID ?? -2));
+                        record = JWSchedulerDataObject.MeetingAttendanceRecords.FirstOrDefault(x => x.Date == new DateTime(serviceYear - 1, i, 1) && x.LanguageGroupID == (selectedLanguageGroup?.ID > 0 ? selectedLanguageGroup.ID : -2));
                         document.Replace("<MONTH" + i + "Y2>", new DateTime(serviceYear - 1, i, 1).ToString("MMMM yy", JWSchedulerDataObject.CongregationLanguageCultureInfo), true, true);
                     }
                     else
                     {
-                        record = JWSchedulerDataObject.MeetingAttendanceRecords.FirstOrDefault(x => x.Date == new DateTime(serviceYear, i, 1) && x.LanguageGroupID == (selectedLanguageGroup?.ID ?? -2));
+                        record = JWSchedulerDataObject.MeetingAttendanceRecords.FirstOrDefault(x => x.Date == new DateTime(serviceYear, i, 1) && x.LanguageGroupID == (selectedLanguageGroup?.ID > 0 ? selectedLanguageGroup.ID : -2));
                         document.Replace("<MONTH" + i + "Y2>", new DateTime(serviceYear, i, 1).ToString("MMMM yy", JWSchedulerDataObject.CongregationLanguageCultureInfo), true, true);
                     }
 
