@@ -54,9 +54,9 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
             List<Meeting> languageMidweekMeetings = JWSchedulerDataObject.MeetingsCongregationLanguage;
             if (LanguageGroup.ID > 0)
             {
-                languageUI = selectedLanguageGroup.LanguageUI;
-                languageCultureInfo = selectedLanguageGroup.LanguageCultureInfo;
-                languageMidweekMeetings = selectedLanguageGroup.LanguageMidweekMeetings;
+                languageUI = LanguageGroup.LanguageUI;
+                languageCultureInfo = LanguageGroup.LanguageCultureInfo;
+                languageMidweekMeetings = LanguageGroup.LanguageMidweekMeetings;
             }
 
             // Returns early when no meeting matches any listed week, whether or not that week is
