@@ -317,14 +317,14 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                 templateDocument.Replace("<DISMISS_AUXILIARY_CLASSES>", reportUI.ReminderDismissAuxiliaryClasses, true, true);
                                 var textAux = $"{reportUI.Auxiliary1Short}: {GetPersonName(meeting.Date, PartTypes.AuxiliaryCounselor, 2)}";
 
-                                var attendanceGroup = JWSchedulerDataObject.FieldServiceGroups.FirstOrDefault(x => x.ID == CLMSchedule.School1AttendanceGroupID);
+                                var attendanceGroup = JWSchedulerDataObject.FieldServiceGroups.FirstOrDefault(x => x.ID == CLMSchedule?.School1AttendanceGroupID);
                                 if (attendanceGroup != null)
                                     textAux = $"{textAux}{Environment.NewLine}{reportUI.Attendance}: {attendanceGroup.Name}";
 
                                 if (GetNumberOfSchools(meeting.Date) > 2)
                                 {
                                     textAux = $"{textAux}{Environment.NewLine}{reportUI.Auxiliary2Short}: {GetPersonName(meeting.Date, PartTypes.AuxiliaryCounselor, 3)}";
-                                    attendanceGroup = JWSchedulerDataObject.FieldServiceGroups.FirstOrDefault(x => x.ID == CLMSchedule.School2AttendanceGroupID);
+                                    attendanceGroup = JWSchedulerDataObject.FieldServiceGroups.FirstOrDefault(x => x.ID == CLMSchedule?.School2AttendanceGroupID);
                                     if (attendanceGroup != null)
                                         textAux = $"{textAux}{Environment.NewLine}{reportUI.Attendance}: {attendanceGroup.Name}";
                                 }
