@@ -55,9 +55,9 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                 var midweekMeetings = JWSchedulerDataObject.MeetingsCongregationLanguage;
                 if (LanguageGroup.ID > 0)
                 {
-                    languageUI = selectedLanguageGroup.LanguageUI;
-                    culture = selectedLanguageGroup.LanguageCultureInfo;
-                    midweekMeetings = selectedLanguageGroup.LanguageMidweekMeetings;
+                    languageUI = LanguageGroup.LanguageUI;
+                    culture = LanguageGroup.LanguageCultureInfo;
+                    midweekMeetings = LanguageGroup.LanguageMidweekMeetings;
                 }
 
                 // Any, not All: the method stops here only when none of the requested weeks has a
@@ -105,14 +105,13 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
             
 
                     // Slot counters return to 1 once a page is full, based on how many weeks the
-                    // template file name says a page holds. Because && binds tighter than ||, any
-                    // path containing "S-140" resets on every week.
+                    // template file name says a page holds. S-140 pages hold two weeks.
                     if (table > 1 && templateFilePath.Contains("1 Week"))
                     {
                         table = 1;
                         regEx = 1;
                     }
-                    else if (table > 2 && templateFilePath.Contains("2 Weeks") || templateFilePath.Contains("S-140"))
+                    else if (table > 2 && (templateFilePath.Contains("2 Weeks") || templateFilePath.Contains("S-140")))
                     {
                         table = 1;
                         regEx = 1;
