@@ -54,14 +54,13 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
             var studyNumbers = JWSchedulerDataObject.CongregationLanguageStudyNumbers;
             // A group ID above 0 switches the texts, culture, meetings and study numbers to the
             // group's language. Otherwise the congregation language is used. These values are read
-            // from selectedLanguageGroup, not LanguageGroup, so a null selection only works when
-            // the fallback group's ID is not above 0.
+            // from LanguageGroup, so a null selection uses the fallback group's values.
             if (LanguageGroup.ID > 0)
             {
-                languageUI = selectedLanguageGroup.LanguageUI;
-                cultureInfo = selectedLanguageGroup.LanguageCultureInfo;
-                meetings = selectedLanguageGroup.LanguageMidweekMeetings;
-                studyNumbers = selectedLanguageGroup.LanguageStudyNumbers;
+                languageUI = LanguageGroup.LanguageUI;
+                cultureInfo = LanguageGroup.LanguageCultureInfo;
+                meetings = LanguageGroup.LanguageMidweekMeetings;
+                studyNumbers = LanguageGroup.LanguageStudyNumbers;
             }
 
             JWSchedulerDataObject.CurrentProgress = 0;
@@ -245,11 +244,10 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
                                     templateDocument.Replace("<COUNSELOR_MEM>", GetPersonName(meeting.Date, PartTypes.Chairman, school), true, true);
 
-                                    // The counselor lookup here matches on the date part only and
-                                    // ignores the language group. GetPersonName, by contrast,
-                                    // matches the exact DateTime and the group, so the two can
-                                    // pick different assignments.
-                                    var chairmanAssignment = JWSchedulerDataObject.CLMAssignments.FirstOrDefault(x => x.Date.Date == meeting.Date.Date && x.PartType == PartTypes.Chairman && x.School == 1);
+                                    // The counselor lookup here matches on the date part only.
+                                    // GetPersonName, by contrast, matches the exact DateTime, so
+                                    // the two can pick different assignments.
+                                    var chairmanAssignment = JWSchedulerDataObject.CLMAssignments.FirstOrDefault(x => x.Date.Date == meeting.Date.Date && x.PartType == PartTypes.Chairman && x.School == 1 && x.LanguageGroupID == LanguageGroup.ID);
                                     if (chairmanAssignment != null)
                                     {
                                         member = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == chairmanAssignment.PersonID);
