@@ -60,7 +60,7 @@ namespace JW_Scheduler.ReportPrinters.Members
                         // ID>-<MemberID>". If the group has neither, no ID is recorded, and in
                         // one-file-per-group mode no file is saved for that group.
                         groupOverseer = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.FieldServiceGroupID == group.ID && (x.GroupResponsibility == GroupResponsibilities.Overseer || x.GroupResponsibility == GroupResponsibilities.Servant));
-                        if (groupOverseer != null)
+                        if (groupOverseer != null && (!sendIndividually || members.Any(x => x.FieldServiceGroupID == group.ID)))
                             attachedFileIDs.Add(JWSchedulerDataObject.Congregation.ID + "-" + groupOverseer.MemberID);
 
                         memberList = members.Where(x => x.FieldServiceGroupID == group.ID).OrderBy(x => x.FullNameReverse).ToList();
