@@ -194,7 +194,7 @@ namespace JW_Scheduler.ReportPrinters.Members {
                             // saved for it.
                             if (overseer != null)
                             {
-                                string attachmentFileName = HelperMethods.CleanFileName($"{overseer.ID}_{group.Name} {JWSchedulerDataObject.CongregationLanguageUI.EmergencyContactList}{HelperMethods.GetAttachmentExtension(fileFormat)}");
+                                string attachmentFileName = HelperMethods.CleanFileName($"{overseer.ID}_{group.Name} {JWSchedulerDataObject.CongregationLanguageUI.MemberAwayPeriods}{HelperMethods.GetAttachmentExtension(fileFormat)}");
                                 // outputFile is overwritten for each group, so the path passed in
                                 // is used only for the combined report.
                                 outputFile = $@"{ProgramConstants.ATTACHMENTS_FOLDER}{attachmentFileName}";
@@ -261,7 +261,7 @@ namespace JW_Scheduler.ReportPrinters.Members {
                         DataContext = this
                     }.ShowDialog();
                 });
-                return (true, reportIDs);
+                return (false, reportIDs);
             }
             catch (Exception ex)
             {
@@ -277,7 +277,7 @@ namespace JW_Scheduler.ReportPrinters.Members {
                         DataContext = this
                     }.ShowDialog();
                 });
-                return (true, reportIDs);
+                return (false, reportIDs);
             }
         }
     }
