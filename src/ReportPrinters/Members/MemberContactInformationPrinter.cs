@@ -86,7 +86,7 @@ namespace JW_Scheduler.ReportPrinters.Members
                     {
                         TheOverseer = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.FieldServiceGroupID == group.ID && (x.GroupResponsibility == GroupResponsibilities.Overseer || x.GroupResponsibility == GroupResponsibilities.Servant));
 
-                        if (TheOverseer != null)
+                        if (TheOverseer != null && members.Any(x => x.FieldServiceGroupID == group.ID))
                         {
                             // The created identifiers are congregation ID and member ID, not file
                             // paths; callers use them to know which leaders get a file.
