@@ -316,7 +316,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         DataContext = this
                     }.ShowDialog();
                 });
-                return (true, sentAttachments);
+                return (false, sentAttachments);
             }
             catch (Exception ex)
             {
@@ -333,7 +333,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         DataContext = this
                     }.ShowDialog();
                 });
-                return (true, sentAttachments);
+                return (false, sentAttachments);
             }
         }
     }
