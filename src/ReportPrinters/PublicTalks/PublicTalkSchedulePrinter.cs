@@ -51,9 +51,9 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
 
         if (LanguageGroup.ID > 0)
         {
-          programUI = selectedLanguageGroup.LanguageUI;
-          cultureInfo = selectedLanguageGroup.LanguageCultureInfo;
-          outlines = selectedLanguageGroup.LanguageOutlines;
+          programUI = LanguageGroup.LanguageUI;
+          cultureInfo = LanguageGroup.LanguageCultureInfo;
+          outlines = LanguageGroup.LanguageOutlines;
         }
 
         var monthRangeString = HelperMethods.GetMonthRangeString(startMonth, endMonth, cultureInfo);
