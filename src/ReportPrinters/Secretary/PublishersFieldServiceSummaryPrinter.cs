@@ -380,7 +380,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                             AP_total_biblestudies += personBibleStudies;
                             AP_total_credit += personCredit;
                         }
-                        else if (person.PioneerStatus == PioneerStatusTypes.RegularPioneer && (reports.Count > 1 || person.DateOfRP == null || person.DateOfRP.Value.Date <= reports.First().Date.Date))
+                        else if (person.PioneerStatus == PioneerStatusTypes.RegularPioneer && (reports.Count > 1 || person.DateOfRP == null || (reports.Count > 0 && person.DateOfRP.Value.Date <= reports.First().Date.Date)))
                         {
                             RP_total_count += 1;
                             RP_total_placements += personPlacements;
@@ -698,7 +698,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
             {
                 return JWSchedulerDataObject.CongregationLanguageUI.RegularPioneerAbbreviation;
             }
-            else if (person.PioneerStatus == PioneerStatusTypes.RegularPioneer && (person.DateOfRP == null || person.DateOfRP.Value.Date <= (publisherReports.First().Date.Date)))
+            else if (person.PioneerStatus == PioneerStatusTypes.RegularPioneer && (person.DateOfRP == null || (publisherReports.Count > 0 && person.DateOfRP.Value.Date <= (publisherReports.First().Date.Date))))
             {
                 return JWSchedulerDataObject.CongregationLanguageUI.RegularPioneerAbbreviation;
             }
