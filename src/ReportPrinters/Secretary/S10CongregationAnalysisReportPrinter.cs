@@ -129,9 +129,9 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                 document.Replace("<DEAF_PUBLISHERS_TEXT>", JWSchedulerDataObject.PersonsListReportHere.Where(x => !x.Disfellowshipped && x.Privilege != Privilege.No && x.Deaf).Count().ToString(), true, true);
                 document.Replace("<BLIND_PUBLISHERS_TEXT>", JWSchedulerDataObject.PersonsListReportHere.Where(x => !x.Disfellowshipped && x.Privilege != Privilege.No && x.Blind).Count().ToString(), true, true);
                 document.Replace("<TOTAL_NUMBER_OF_TERRITORIES_TEXT>", JWSchedulerDataObject.Territories.Count().ToString(), true, true);
-                // This counts territories whose completion date falls on or after the start of the
-                // service year, with no upper bound, and ignores territories never completed.
-                int NotWorkedTerritories = JWSchedulerDataObject.Territories.Count(x => x.DateCompleted != null && x.DateCompleted.Value.Date >= new DateTime(year.Number - 1, 9, 1).Date);
+                // This counts territories never completed or whose completion date falls before the
+                // start of the service year.
+                int NotWorkedTerritories = JWSchedulerDataObject.Territories.Count(x => x.DateCompleted == null || x.DateCompleted.Value.Date < new DateTime(year.Number - 1, 9, 1).Date);
                 document.Replace("<TERRITORIES_NOT_WORKED_IN_LAST_SERVICE_YEAR_TEXT>", NotWorkedTerritories.ToString(), true, true);
 
                 // If no person matches the stored ID, the placeholder is blanked instead of
