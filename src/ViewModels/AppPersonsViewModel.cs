@@ -980,7 +980,7 @@ namespace JW_Scheduler.ViewModels
                             if (awayPeriodToImport.Deleted && existingAwayPeriodbyDates != null)
                                 JWSchedulerDataObject.RemoveUnavailablePeriod(existingAwayPeriodbyDates.ID);
 
-                            else
+                            else if (!awayPeriodToImport.Deleted)
                             {
                                 if (existingAwayPeriodbyDates != null)
                                 {
