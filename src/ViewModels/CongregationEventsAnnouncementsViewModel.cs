@@ -257,6 +257,7 @@ namespace JW_Scheduler.ViewModels
                         if (OneDayOnly == false)
                         {
                             SelectedCongregationEvent.EndDate = DateTime.SpecifyKind(value.Value, DateTimeKind.Unspecified);
+                            RaisePropertyChanged("CongregationEventEndDate");
                         }
 
                         // Each valid new start of a visit moves the week's activities, clears the
@@ -445,34 +446,33 @@ namespace JW_Scheduler.ViewModels
         /// </summary>
         private void UpdateCOVisitAcitivies(DateTime startDate)
         {
-            // Every activity on that weekday is matched, in any week, not just those of the
-            // current visit.
-            foreach (COVisitActivity assignment in JWSchedulerDataObject.COVisitActivities.Where(x => x.Date.DayOfWeek == DayOfWeek.Tuesday && x.Date.Date != startDate.Date))
+            // Only the activities of the current visit are matched.
+            foreach (COVisitActivity assignment in JWSchedulerDataObject.COVisitActivities.Where(x => x.EventID == SelectedCongregationEvent.ID && x.Date.DayOfWeek == DayOfWeek.Tuesday && x.Date.Date != startDate.Date))
             {
                 assignment.Date = startDate;
             }
 
-            foreach (COVisitActivity assignment in JWSchedulerDataObject.COVisitActivities.Where(x => x.Date.DayOfWeek == DayOfWeek.Wednesday && x.Date.Date != startDate.AddDays(1).Date))
+            foreach (COVisitActivity assignment in JWSchedulerDataObject.COVisitActivities.Where(x => x.EventID == SelectedCongregationEvent.ID && x.Date.DayOfWeek == DayOfWeek.Wednesday && x.Date.Date != startDate.AddDays(1).Date))
             {
                 assignment.Date = startDate.AddDays(1);
             }
 
-            foreach (COVisitActivity assignment in JWSchedulerDataObject.COVisitActivities.Where(x => x.Date.DayOfWeek == DayOfWeek.Thursday && x.Date.Date != startDate.AddDays(2).Date))
+            foreach (COVisitActivity assignment in JWSchedulerDataObject.COVisitActivities.Where(x => x.EventID == SelectedCongregationEvent.ID && x.Date.DayOfWeek == DayOfWeek.Thursday && x.Date.Date != startDate.AddDays(2).Date))
             {
                 assignment.Date = startDate.AddDays(2);
             }
 
-            foreach (COVisitActivity assignment in JWSchedulerDataObject.COVisitActivities.Where(x => x.Date.DayOfWeek == DayOfWeek.Friday && x.Date.Date != startDate.AddDays(3).Date))
+            foreach (COVisitActivity assignment in JWSchedulerDataObject.COVisitActivities.Where(x => x.EventID == SelectedCongregationEvent.ID && x.Date.DayOfWeek == DayOfWeek.Friday && x.Date.Date != startDate.AddDays(3).Date))
             {
                 assignment.Date = startDate.AddDays(3);
             }
 
-            foreach (COVisitActivity assignment in JWSchedulerDataObject.COVisitActivities.Where(x => x.Date.DayOfWeek == DayOfWeek.Saturday && x.Date.Date != startDate.AddDays(4).Date))
+            foreach (COVisitActivity assignment in JWSchedulerDataObject.COVisitActivities.Where(x => x.EventID == SelectedCongregationEvent.ID && x.Date.DayOfWeek == DayOfWeek.Saturday && x.Date.Date != startDate.AddDays(4).Date))
             {
                 assignment.Date = startDate.AddDays(4);
             }
 
-            foreach (COVisitActivity assignment in JWSchedulerDataObject.COVisitActivities.Where(x => x.Date.DayOfWeek == DayOfWeek.Sunday && x.Date.Date != startDate.AddDays(5).Date))
+            foreach (COVisitActivity assignment in JWSchedulerDataObject.COVisitActivities.Where(x => x.EventID == SelectedCongregationEvent.ID && x.Date.DayOfWeek == DayOfWeek.Sunday && x.Date.Date != startDate.AddDays(5).Date))
             {
                 assignment.Date = startDate.AddDays(5);
             }
