@@ -108,7 +108,7 @@ namespace JW_Scheduler.ViewModels
                             // month is skipped and nothing is written to the log.
                             var report = JWSchedulerDataObject.PublisherReports.FirstOrDefault(x => x.PersonID == person.PersonID && x.Date == SelectedCongregationFieldServiceReport.Date);
 
-                            if (report != null)
+                            if (report != null && (JWSchedulerDataObject.UserAccess.PublisherRecordsGroupID == -1 || person.FieldServiceGroupID == JWSchedulerDataObject.UserAccess.PublisherRecordsGroupID))
                             {
                                 // Every field is overwritten, including with null or empty CSV
                                 // values, which is the overwrite the confirmation dialog warns
