@@ -153,6 +153,7 @@ namespace JW_Scheduler.ViewModels
                     RaisePropertyChanged("SelectedName");
                     RaisePropertyChanged("SelectedGroupID");
                     RaisePropertyChanged("IsFieldServiceGroupSelected");
+                    RaisePropertyChanged("SelectedDayIndex");
                     RaisePropertyChanged("CanEditName");
 
                     // Refreshes the members lists.
