@@ -36,10 +36,11 @@ namespace JW_Scheduler.ViewModels
                     _selectedLanguageGroupIndex = value;
                     RaisePropertyChanged(nameof(SelectedLanguageGroupIndex));
                     // The record and its flag depend on the group, so bindings to them must
-                    // refresh too; the week dates are not re-raised here.
+                    // refresh too; the week dates follow the record notification.
                     RaisePropertyChanged(nameof(SelectedLanguageGroup));
                     RaisePropertyChanged(nameof(SelectedMeetingAttendanceRecord));
                     RaisePropertyChanged(nameof(IsMeetingAttendanceRecordSelected));
+                    RefreshDates();
                 }
             }
         }
