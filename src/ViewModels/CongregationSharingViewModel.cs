@@ -1399,7 +1399,7 @@ namespace JW_Scheduler.ViewModels
                     {
                         // When the emails do not match, me stays null, so after this warning
                         // nothing below runs.
-                        new CustomWarningInformationMediumView(JWSchedulerDataObject.ProgramUI.CongregationSharingPersonEmailNotMatch1 + System.Environment.NewLine + System.Environment.NewLine + SelectedFilterPerson.DisplayName + " " + JWSchedulerDataObject.ProgramUI.Email + " 1: " + SelectedFilterPerson.Email + System.Environment.NewLine + JWSchedulerDataObject.ProgramUI.YourEmail + ": " + JWSchedulerDataObject.Settings.Email + System.Environment.NewLine + System.Environment.NewLine + JWSchedulerDataObject.ProgramUI.CongregationSharingPersonEmailNotMatch2)
+                        new CustomWarningInformationMediumView(JWSchedulerDataObject.ProgramUI.CongregationSharingPersonEmailNotMatch1 + System.Environment.NewLine + System.Environment.NewLine + SelectedFilterPerson?.DisplayName + " " + JWSchedulerDataObject.ProgramUI.Email + " 1: " + SelectedFilterPerson?.Email + System.Environment.NewLine + JWSchedulerDataObject.ProgramUI.YourEmail + ": " + JWSchedulerDataObject.Settings.Email + System.Environment.NewLine + System.Environment.NewLine + JWSchedulerDataObject.ProgramUI.CongregationSharingPersonEmailNotMatch2)
                         {
                             Owner = App.Current.MainWindow,
                             DataContext = this
@@ -1756,7 +1756,7 @@ namespace JW_Scheduler.ViewModels
         private bool CanUpdateUserAccessExecute()
         {
             return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Loading
-                && SelectedSharedPerson != null && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit;
+                && SelectedSharedPerson != null && JWSchedulerDataObject.UserAccess != null && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit;
         }
 
         private void UpdateUserAccessExecute()
@@ -2117,12 +2117,12 @@ namespace JW_Scheduler.ViewModels
                 else if (SelectedLogDataType == SharedDataTypes.LiteratureItem)
                 {
                     JWSchedulerDataObject.UpdateAllLiteratureItemsTimestamp();
-                    await Task.Run(() => JWSchedulerDataObject.SharingConnector.RemoveSpecificData("territoryAssignments"));
+                    await Task.Run(() => JWSchedulerDataObject.SharingConnector.RemoveSpecificData("literatureItems"));
                 }
                 else if (SelectedLogDataType == SharedDataTypes.LiteratureRequest)
                 {
                     JWSchedulerDataObject.UpdateAllLiteratureRequestsTimestamp();
-                    await Task.Run(() => JWSchedulerDataObject.SharingConnector.RemoveSpecificData("territoryAssignments"));
+                    await Task.Run(() => JWSchedulerDataObject.SharingConnector.RemoveSpecificData("literatureRequests"));
                 }
                 else if (SelectedLogDataType == SharedDataTypes.FieldServiceGroup)
                 {
