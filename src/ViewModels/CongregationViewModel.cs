@@ -80,7 +80,7 @@ namespace JW_Scheduler.ViewModels
                     JWSchedulerDataObject.Congregation.WeekendMeetingDayNextYear = (DayOfWeek)value;
                     this.RaisePropertyChanged(nameof(WeekendMeetingDay));
                 }
-                else
+                else if (!NextYearSelected)
                 {
                     if ((int)JWSchedulerDataObject.Congregation.WeekendMeetingDay != value)
                     {
@@ -114,7 +114,7 @@ namespace JW_Scheduler.ViewModels
                     JWSchedulerDataObject.Congregation.MidweekMeetingDayNextYear = (DayOfWeek)value;
                     this.RaisePropertyChanged(nameof(MidweekMeetingDay));
                 }
-                else
+                else if (!NextYearSelected)
                 {
                     if ((int)JWSchedulerDataObject.Congregation.MidweekMeetingDay != value)
                     {
