@@ -142,7 +142,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         {
             // Only one attachment per announcement; an existing local path must be removed before
             // another can be added.
-            return SelectedCongregationAnnouncement != null && SelectedCongregationAnnouncement.AttachmentLocalPath == "";
+            return SelectedCongregationAnnouncement != null && SelectedCongregationAnnouncement.AttachmentLocalPath == "" && JWSchedulerDataObject.UserAccess.CongregationAnnouncementsAccess == ViewAccessTypes.Edit;
         }
 
         private void AddAttachmentExecute()
@@ -186,7 +186,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanRemoveAttachmentExecute()
         {
-            return SelectedCongregationAnnouncement != null && SelectedCongregationAnnouncement.AttachmentLocalPath != "";
+            return SelectedCongregationAnnouncement != null && SelectedCongregationAnnouncement.AttachmentLocalPath != "" && JWSchedulerDataObject.UserAccess.CongregationAnnouncementsAccess == ViewAccessTypes.Edit;
         }
 
         private void RemoveAttachmentExecute()
