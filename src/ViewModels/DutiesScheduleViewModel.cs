@@ -369,9 +369,9 @@ namespace JW_Scheduler.ViewModels
         /// </summary>
         private string GetDutyDisplayDate(DateTime date, bool shortMonth, CongregationEvent congregationEvent = null)
         {
-            // When no event is passed in, the event for the selected row is used, which is the
-            // case for the header DisplayDate.
-            congregationEvent ??= SpecialEvent;
+            // When no event is passed in for the header DisplayDate, the event for the selected
+            // row is used.
+            if (!shortMonth) congregationEvent ??= SpecialEvent;
 
             if (SelectedDutyAssignByPeriod == DutyAssignByPeriods.Week)
             {
@@ -1169,6 +1169,15 @@ namespace JW_Scheduler.ViewModels
             return false;
         }
 
+        private CongregationEvent GetEventForDate(DateTime date)
+        {
+            if (date.DayOfWeek == DayOfWeek.Monday)
+            {
+                return JWSchedulerDataObject.GetEventThisMidweek(date);
+            }
+            return JWSchedulerDataObject.GetEventThisWeekend(date);
+        }
+
         public void SetAutoAssign(DateTime startDate, int weeksToAutoAssign, DutyAssignByPeriods dutyAssignByPeriod,
             bool autoAssignDuty1P1, bool autoAssignDuty1P2, bool autoAssignDuty2P1, bool autoAssignDuty2P2, bool autoAssignDuty3P1, bool autoAssignDuty3P2,
             bool autoAssignDuty4P1, bool autoAssignDuty4P2, bool autoAssignDuty4P3, bool autoAssignDuty4P4, bool autoAssignDuty5P1, bool autoAssignDuty5P2,
@@ -1189,10 +1198,9 @@ namespace JW_Scheduler.ViewModels
             // start of Monday the 1st and 3 weeks it fills the 1st, 8th, 15th and 22nd.
             for (DateTime date = startDate; date <= startDate.AddDays(7 * weeksToAutoAssign); date = date.AddDays(7))
             {
-                // SpecialEvent comes from the selected row, not from the date in this loop, so the
-                // same event applies to every week being filled. A NoMeeting event on the selected
-                // row skips the whole run of weeks.
-                if (SpecialEvent == null || (SpecialEvent != null && SpecialEvent.Type != EventTypes.NoMeeting))
+                // The event is looked up for the date in this loop, so a NoMeeting event skips
+                // only the week it belongs to.
+                if (GetEventForDate(date)?.Type != EventTypes.NoMeeting)
                 {
                     if (autoAssignDuty1P1)
                     {
@@ -1357,7 +1365,7 @@ namespace JW_Scheduler.ViewModels
                         meetingDate = HelperMethods.GetNextWeekday(date, DayOfWeek.Monday);
                     }
 
-                    if (SpecialEvent == null || (SpecialEvent != null && SpecialEvent.Type != EventTypes.NoMeeting))
+                    if (GetEventForDate(meetingDate)?.Type != EventTypes.NoMeeting)
                     {
                         if (autoAssignDuty1P1)
                         {
