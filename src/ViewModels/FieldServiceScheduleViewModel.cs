@@ -524,6 +524,8 @@ namespace JW_Scheduler.ViewModels
                     }
                 }
 
+                UpdateFieldServiceMeetings();
+                SelectedFieldServiceMeeting = FieldServiceMeetings.FirstOrDefault();
                 UpdateWeekDisplay();
             }
         }
@@ -655,6 +657,7 @@ namespace JW_Scheduler.ViewModels
                 this.JWSchedulerDataObject.RemoveFieldServiceMeeting(this.SelectedFieldServiceMeeting.ID);
 
                 UpdateFieldServiceMeetings();
+                SelectedFieldServiceMeeting = FieldServiceMeetings.FirstOrDefault();
                 UpdateWeekDisplay();
             }
         }
