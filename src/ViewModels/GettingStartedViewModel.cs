@@ -82,6 +82,20 @@ namespace JW_Scheduler.ViewModels
                     if (zip1.Any(x => x.FileName.Equals(ProgramConstants.CONGREGATION_FILENAME) || x.FileName.Equals(ProgramConstants.CONGREGATION_NEW_FILENAME))
                         && EntriesStayInFolder(zip1, ProgramConstants.MY_DATA_FOLDER))
                     {
+                        // The archive password is derived from the configured key, so a backup
+                        // restores only under the same key it was written with.
+                        zip1.Password = HelperMethods.GetStringSha256Hash(JWSchedulerDataObject.Config.ZIP_KEY);
+
+                        // Every entry is read in full first, so a wrong key or a damaged entry
+                        // throws before any existing data is touched.
+                        foreach (ZipEntry entry in zip1.Entries)
+                        {
+                            if (!entry.IsDirectory)
+                            {
+                                entry.Extract(Stream.Null);
+                            }
+                        }
+
                         if (checkOnly)
                         {
                             return true;
@@ -100,10 +114,7 @@ namespace JW_Scheduler.ViewModels
                             dir.Delete(true);
                         }
 
-                        // The archive password is derived from the configured key, so a backup
-                        // restores only under the same key it was written with.
-                        zip1.Password = HelperMethods.GetStringSha256Hash(JWSchedulerDataObject.Config.ZIP_KEY);
-                        // If extraction fails part way, the folder is already empty and ends up
+                        // If writing fails part way, the folder is already empty and ends up
                         // partly filled; the catch below only reports the error.
                         zip1.ExtractAll(ProgramConstants.MY_DATA_FOLDER);
 
@@ -248,7 +259,7 @@ namespace JW_Scheduler.ViewModels
 
                     string importInactiveFileResult = "";
 
-                    (importInactiveFileResult, persons) = dataImportTSWin.ImportInactivePersons(dataFolder + @"\Inactive.xml", System.Linq.Enumerable.LastOrDefault(persons).PersonID);
+                    (importInactiveFileResult, persons) = dataImportTSWin.ImportInactivePersons(dataFolder + @"\Inactive.xml", System.Linq.Enumerable.LastOrDefault(persons)?.PersonID ?? 0);
 
                     ImportResult = ImportResult + " - Total Inactive Persons found: " + System.Linq.Enumerable.Count(persons).ToString() + Environment.NewLine;
 
@@ -275,7 +286,7 @@ namespace JW_Scheduler.ViewModels
 
                     string ImportNonPublisherFileResult = "";
 
-                    (ImportNonPublisherFileResult, persons) = dataImportTSWin.ImportNonPublisherPersons(dataFolder + @"\Non-Publishers.xml", System.Linq.Enumerable.LastOrDefault(persons).PersonID);
+                    (ImportNonPublisherFileResult, persons) = dataImportTSWin.ImportNonPublisherPersons(dataFolder + @"\Non-Publishers.xml", System.Linq.Enumerable.LastOrDefault(persons)?.PersonID ?? 0);
 
                     ImportResult = ImportResult + " - Total Non-Publishers found: " + System.Linq.Enumerable.Count(persons).ToString() + Environment.NewLine;
 
