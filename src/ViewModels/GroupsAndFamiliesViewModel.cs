@@ -1346,7 +1346,14 @@ namespace JW_Scheduler.ViewModels
                     // The family is removed by the person's FamilyID, not by SelectedFamily.ID.
                     // The selection is then cleared and the names are reloaded so the combo box no
                     // longer shows it.
-                    JWSchedulerDataObject.RemoveFamily(SelectedPerson.FamilyID, false);
+                    var familyID = SelectedPerson.FamilyID;
+                    foreach (var person in JWSchedulerDataObject.Persons.Where(x => x.FamilyID == familyID))
+                    {
+                        person.FamilyID = -1;
+                        person.FamilyHead = false;
+                    }
+
+                    JWSchedulerDataObject.RemoveFamily(familyID, false);
                     SelectedFamily = null;
                     SetGroupNames();
                 }
