@@ -418,7 +418,7 @@ namespace JW_Scheduler.ViewModels
         {
             // The new event takes the next free ID and is attached to the first field service
             // group in the list.
-            CongregationEvent congregationEvent = new CongregationEvent() { ID = JWSchedulerDataObject.CongregationEventsNextID(), Type = EventTypes.Other, Name = JWSchedulerDataObject.CongregationLanguageUI.ServiceOverseerVisit, FieldServiceGroupID = JWSchedulerDataObject.FieldServiceGroupsList.FirstOrDefault().ID};
+            CongregationEvent congregationEvent = new CongregationEvent() { ID = JWSchedulerDataObject.CongregationEventsNextID(), Type = EventTypes.Other, Name = JWSchedulerDataObject.CongregationLanguageUI.ServiceOverseerVisit, FieldServiceGroupID = JWSchedulerDataObject.FieldServiceGroupsList.Select(x => x.ID).FirstOrDefault()};
 
             // The event is stored before it is selected, so the events view can find it in the
             // list when it opens.
