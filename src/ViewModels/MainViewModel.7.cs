@@ -314,17 +314,28 @@ namespace JW_Scheduler.ViewModels
         }
         private void SendBetaReportExecute()
         {
-            JWSchedulerDataObject.Settings.LastBetaReportSent = ProgramConstants.PROGRAM_VERSION;
             if (HelperMethods.EmailAddressValid(JWSchedulerDataObject.Settings.Email))
             {
-                // The success message is shown right after this call, without checking a result
-                // from it.
-                SMTPEmailer.SendBetaReportEmail(JWSchedulerDataObject.Config.SMTP_HOST, JWSchedulerDataObject.Config.SMTP_USERNAME, JWSchedulerDataObject.Config.SMTP_PASSWORD, JWSchedulerDataObject.Config.SMTP_PORT, JWSchedulerDataObject.Settings.FirstName, JWSchedulerDataObject.Settings.Email, BetaProblemsFoundText, BetaCommentsText, EmailAttachments.ToList());
-                Application.Current.Dispatcher.Invoke(delegate
+                // The success message is shown and the report is marked as sent only when the
+                // send reports Sent.
+                var emailResult = SMTPEmailer.SendBetaReportEmail(JWSchedulerDataObject.Config.SMTP_HOST, JWSchedulerDataObject.Config.SMTP_USERNAME, JWSchedulerDataObject.Config.SMTP_PASSWORD, JWSchedulerDataObject.Config.SMTP_PORT, JWSchedulerDataObject.Settings.FirstName, JWSchedulerDataObject.Settings.Email, BetaProblemsFoundText, BetaCommentsText, EmailAttachments.ToList());
+                if (emailResult.ResultType == EmailResultTypes.Sent)
                 {
-                    var messageInformationSmall = new CustomMessageInformationSmallView(JWSchedulerDataObject.ProgramUI.SentSuccessfully) { Owner = Application.Current.MainWindow, DataContext = this };
-                    messageInformationSmall.ShowDialog();
-                });
+                    JWSchedulerDataObject.Settings.LastBetaReportSent = ProgramConstants.PROGRAM_VERSION;
+                    Application.Current.Dispatcher.Invoke(delegate
+                    {
+                        var messageInformationSmall = new CustomMessageInformationSmallView(JWSchedulerDataObject.ProgramUI.SentSuccessfully) { Owner = Application.Current.MainWindow, DataContext = this };
+                        messageInformationSmall.ShowDialog();
+                    });
+                }
+                else
+                {
+                    Application.Current.Dispatcher.Invoke(delegate
+                    {
+                        var errorView = new CustomErrorView(emailResult.ErrorMessage) { Owner = Application.Current.MainWindow, DataContext = this };
+                        errorView.ShowDialog();
+                    });
+                }
             }
         }
 
