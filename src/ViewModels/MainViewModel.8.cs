@@ -485,12 +485,12 @@ namespace JW_Scheduler.ViewModels
                         reportYear = reportYear - 1;
                     }
 
-                    foreach (PublisherReport pr in JWSchedulerDataObject.PublisherReports.Where(x => x.Date.Year == reportYear).ToList())
+                    foreach (PublisherReport pr in JWSchedulerDataObject.PublisherReports.Where(x => x.Date.DateToServiceYear() == reportYear).ToList())
                     {
                         JWSchedulerDataObject.RemovePublisherReport(pr.ID, false);
                     }
 
-                    foreach (PublisherReport report in reports.Where(x => x.Date.Year == reportYear))
+                    foreach (PublisherReport report in reports.Where(x => x.Date.DateToServiceYear() == reportYear))
                     {
                         report.Timestamp = JWSchedulerDataObject.LastUpdatedRecord.PublisherReportsTimestamp;
 
