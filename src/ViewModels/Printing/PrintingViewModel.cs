@@ -290,6 +290,8 @@ namespace JW_Scheduler.ViewModels.Printing
             // rely on the collection's own notifications instead.
             SeriesCollectionMeetingAttendance = seriesCollection;
             Labels = labels.ToArray();
+            YAxis1Title = string.Empty;
+            YAxis2Title = string.Empty;
         }
 
         /// <summary>
@@ -310,7 +312,7 @@ namespace JW_Scheduler.ViewModels.Printing
             foreach (var item in fieldServiceReports)
             {
                 // A month with no publishers adds no points, which avoids dividing by zero. Its
-                // label is still added below, for every report.
+                // label is left out as well, so points and labels stay aligned.
                 if (item.PublishersCount > 0)
                 {
                     // The float cast makes the division fractional, not integer. For example, 45
@@ -323,8 +325,8 @@ namespace JW_Scheduler.ViewModels.Printing
                     // Bible studies are the total, not divided by the count, and are rounded to a
                     // whole number. That matches the BibleStudiesTotal axis title.
                     ValuesBibleStudies.Add(Math.Round((double)item.PublishersBibleStudies));
+                    labels.Add(item.Date.ToString("MMM yy", JWSchedulerDataObject.CongregationLanguageCultureInfo));
                 }
-                labels.Add(item.Date.ToString("MMM yy", JWSchedulerDataObject.CongregationLanguageCultureInfo));
             }
             Labels = labels.ToArray();
             // The first axis title lists the four averaged series that share that axis, and hours
@@ -415,8 +417,8 @@ namespace JW_Scheduler.ViewModels.Printing
                     ValuesReturnVisits.Add(Math.Round((float)item.AuxiliaryPioneersReturnVisits / item.AuxiliaryPioneersCount, 1));
                     // This is a total, not a per-pioneer average, and it is plotted as reported.
                     ValuesBibleStudies.Add((double)item.AuxiliaryPioneersBibleStudies);
+                    labels.Add(item.Date.ToString("MMM yy", JWSchedulerDataObject.CongregationLanguageCultureInfo));
                 }
-                labels.Add(item.Date.ToString("MMM yy", JWSchedulerDataObject.CongregationLanguageCultureInfo));
             }
 
             Labels = labels.ToArray();
@@ -508,8 +510,8 @@ namespace JW_Scheduler.ViewModels.Printing
                     ValuesHours.Add(Math.Round((float)item.RegularPioneersHours / item.RegularPioneersCount, 1));
                     ValuesReturnVisits.Add(Math.Round((float)item.RegularPioneersReturnVisits / item.RegularPioneersCount, 1));
                     ValuesBibleStudies.Add((double)item.RegularPioneersBibleStudies);
+                    labels.Add(item.Date.ToString("MMM yy", JWSchedulerDataObject.CongregationLanguageCultureInfo));
                 }
-                labels.Add(item.Date.ToString("MMM yy", JWSchedulerDataObject.CongregationLanguageCultureInfo));
             }
 
             Labels = labels.ToArray();
