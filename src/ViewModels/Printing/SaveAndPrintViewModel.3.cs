@@ -77,10 +77,10 @@ namespace JW_Scheduler.ViewModels.Printing
             }
             else if (SelectedReportCategory == ReportCategories.CLM || SelectedReportType == ReportTypes.WeeklyOverview)
             {
-                // Groups by month number only, not by year, so meetings in the same month of
-                // different years collapse into the first one found. The stored Date is that
+                // Groups by year and month, so each month of each year is listed once, taken
+                // from the first meeting found in it. The stored Date is that
                 // meeting's own date, not the first of the month.
-                foreach (var uniqueMeeting in JWSchedulerDataObject.MeetingsProgramLanguage.GroupBy(x => x.Date.Month).Select(g => g.First()).ToList().OrderByDescending(x => x.Date))
+                foreach (var uniqueMeeting in JWSchedulerDataObject.MeetingsProgramLanguage.GroupBy(x => new { x.Date.Year, x.Date.Month }).Select(g => g.First()).ToList().OrderByDescending(x => x.Date))
                 {
                     // Named in the program language culture, unlike the other branches, which use
                     // the congregation language.
