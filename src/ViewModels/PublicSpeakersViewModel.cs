@@ -320,10 +320,13 @@ namespace JW_Scheduler.ViewModels
                 {
                     // The same split as the day setter: next-year mode writes only the next-year
                     // time and returns early.
-                    if (NextYearSelected && SelectedPublicSpeakerCongregation.WeekendMeetingTimeNextYear != value)
+                    if (NextYearSelected)
                     {
-                        SelectedPublicSpeakerCongregation.WeekendMeetingTimeNextYear = value;
-                        RaisePropertyChanged("WeekendMeetingTime");
+                        if (SelectedPublicSpeakerCongregation.WeekendMeetingTimeNextYear != value)
+                        {
+                            SelectedPublicSpeakerCongregation.WeekendMeetingTimeNextYear = value;
+                            RaisePropertyChanged("WeekendMeetingTime");
+                        }
                         return;
                     }
                     if (SelectedPublicSpeakerCongregation.WeekendMeetingTime != value)
