@@ -843,8 +843,14 @@ namespace JW_Scheduler.ViewModels
             {
                 // ToList copies the list but not the Outline objects. The LastGiven and
                 // LastGivenName written below therefore stay on the shared outlines after the
-                // getter returns. This loop only ever moves LastGiven later.
+                // getter returns. They are cleared first, so each call reflects only the selected
+                // group's assignments; the loop then only moves LastGiven later.
                 List<Outline> congregationPublicTalkHistory = JWSchedulerDataObject.ProgramLanguageOutlines.ToList();
+                foreach (Outline historyOutline in congregationPublicTalkHistory)
+                {
+                    historyOutline.LastGiven = null;
+                    historyOutline.LastGivenName = "";
+                }
 
                 foreach (Assignment assignment in JWSchedulerDataObject.Assignments.Where(x => x.Type == AssignmentTypes.LocalPublicTalk && x.LanguageGroupID == SelectedLanguageGroup?.ID).ToList())
                 {
@@ -2502,17 +2508,25 @@ namespace JW_Scheduler.ViewModels
         public void SetDefaultSelectedDisplayWeekendScheduleIndex()
         {
             // Use Updated date or set to next Saturday
+            int previousIndex = SelectedDisplayWeekendScheduleIndex;
             if (UpdatedDate != null)
             {
                 // FindIndex gives -1 when the date lies outside the window. That makes
                 // SelectedDisplayWeekendSchedule null and disables every command that needs a
-                // week. If the index equals the current one, the setter does nothing, so no
-                // assignment reload or RefreshDisplay happens.
+                // week. If the index equals the current one, the setter does nothing, so the
+                // assignment reload and RefreshDisplay are run below instead.
                 SelectedDisplayWeekendScheduleIndex = PublicTalkIncomingSchedule.ToList().FindIndex(x => x.Date.Date == UpdatedDate.Value.Date);
             }
             else
             {
                 SelectedDisplayWeekendScheduleIndex = PublicTalkIncomingSchedule.ToList().FindIndex(x => x.Date.Date == HelperMethods.GetNextWeekday(DateTime.Now.Date, DayOfWeek.Saturday).Date);
+            }
+            if (SelectedDisplayWeekendScheduleIndex == previousIndex)
+            {
+                RaisePropertyChanged("SelectedDisplayWeekendSchedule");
+                RaisePropertyChanged("CanSendEmailReminderConfirmationOrInvitation");
+                SetSelectedPublicSpeakerAssignment();
+                RefreshDisplay();
             }
         }
         /// <summary>
@@ -2760,9 +2774,9 @@ namespace JW_Scheduler.ViewModels
                 if (SelectedPublicSpeakerAssignment != null)
                 {
                     JWSchedulerDataObject.RemoveAssignment(SelectedPublicSpeakerAssignment.ID, false);
-                    // Moving to the first row reloads SelectedPublicSpeakerAssignment, so it no
-                    // longer points at the removed record.
-                    SelectedDisplayWeekendScheduleIndex = 0;
+                    // Rebuilding reselects this week and reloads SelectedPublicSpeakerAssignment,
+                    // so it no longer points at the removed record.
+                    SetPublicTalkIncomingSchedule();
                 }
 
                 CustomMessageInformationSmallView customMessageInformationSmallView = new CustomMessageInformationSmallView(JWSchedulerDataObject.ProgramUI.RequestCancelled);
