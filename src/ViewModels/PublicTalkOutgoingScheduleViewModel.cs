@@ -1383,9 +1383,8 @@ namespace JW_Scheduler.ViewModels
                 newItem.Date = SelectedDate.Date;
                 newItem.Type = AssignmentTypes.AwayPublicTalk;
                 newItem.PersonID = SelectedPublicSpeaker.PersonID;
-                // On this branch VisitingCongregationName is left as it was. On the typed-name
-                // branch OutgoingTalkCongregationID is left as it was. Switching an existing item
-                // from one form to the other keeps the old value of the other field.
+                // On this branch VisitingCongregationName is left as it was. The typed-name
+                // branch clears OutgoingTalkCongregationID so that the typed name is used.
                 newItem.OutgoingTalkCongregationID = SelectedPublicSpeakerCongregation.ID;
                 newItem.PublicSpeakerCongregationID = JWSchedulerDataObject.Congregation.ID;
                 newItem.OutlineNumber = outlineNumber;
@@ -1401,6 +1400,7 @@ namespace JW_Scheduler.ViewModels
                 newItem.PersonID = SelectedPublicSpeaker.PersonID;
                 newItem.PublicSpeakerCongregationID = JWSchedulerDataObject.Congregation.ID;
                 newItem.OutlineNumber = outlineNumber;
+                newItem.OutgoingTalkCongregationID = "";
                 newItem.VisitingCongregationName = OtherCongregationName;
             }
 
@@ -1593,8 +1593,8 @@ namespace JW_Scheduler.ViewModels
         }
 
         /// <summary>
-        /// Precondition: SelectedPublicSpeakerCongregation, SelectedPublicSpeaker and
-        /// SelectedOutline must all be non-null, because the summary reads their names directly.
+        /// SelectedPublicSpeakerCongregation, SelectedPublicSpeaker and SelectedOutline may be
+        /// null; a missing one shows as blank in the summary.
         /// CanApproveRequestExecute only checks that the request is in Requested status.
         /// </summary>
         private void ApproveRequestExecute()
@@ -1609,9 +1609,9 @@ namespace JW_Scheduler.ViewModels
             SelectedRequestHeading = JWSchedulerDataObject.ProgramUI.Approve;
 
             SelectedRequestSummary = $"{JWSchedulerDataObject.ProgramUI.Date}: {DisplayDate}{Environment.NewLine}" +
-                $"{JWSchedulerDataObject.ProgramUI.Congregation}: {SelectedPublicSpeakerCongregation.Name}{Environment.NewLine}" +
-                $"{JWSchedulerDataObject.ProgramUI.PublicSpeaker}: {SelectedPublicSpeaker.DisplayName}{Environment.NewLine}" +
-                $"{JWSchedulerDataObject.ProgramUI.Outline}: {SelectedOutline.DisplayName}";
+                $"{JWSchedulerDataObject.ProgramUI.Congregation}: {SelectedPublicSpeakerCongregation?.Name}{Environment.NewLine}" +
+                $"{JWSchedulerDataObject.ProgramUI.PublicSpeaker}: {SelectedPublicSpeaker?.DisplayName}{Environment.NewLine}" +
+                $"{JWSchedulerDataObject.ProgramUI.Outline}: {SelectedOutline?.DisplayName}";
 
             Views.PublicSpeakerSharingViews.PublicSpeakerSharingConfirmRequestView window = new Views.PublicSpeakerSharingViews.PublicSpeakerSharingConfirmRequestView();
             window.Owner = System.Windows.Application.Current.MainWindow;
@@ -1658,9 +1658,9 @@ namespace JW_Scheduler.ViewModels
             SelectedRequestHeading = JWSchedulerDataObject.ProgramUI.Deny;
 
             SelectedRequestSummary = $"{JWSchedulerDataObject.ProgramUI.Date}: {DisplayDate}{Environment.NewLine}" +
-                $"{JWSchedulerDataObject.ProgramUI.Congregation}: {SelectedPublicSpeakerCongregation.Name}{Environment.NewLine}" +
-                $"{JWSchedulerDataObject.ProgramUI.PublicSpeaker}: {SelectedPublicSpeaker.DisplayName}{Environment.NewLine}" +
-                $"{JWSchedulerDataObject.ProgramUI.Outline}: {SelectedOutline.DisplayName}";
+                $"{JWSchedulerDataObject.ProgramUI.Congregation}: {SelectedPublicSpeakerCongregation?.Name}{Environment.NewLine}" +
+                $"{JWSchedulerDataObject.ProgramUI.PublicSpeaker}: {SelectedPublicSpeaker?.DisplayName}{Environment.NewLine}" +
+                $"{JWSchedulerDataObject.ProgramUI.Outline}: {SelectedOutline?.DisplayName}";
 
 
             Views.PublicSpeakerSharingViews.PublicSpeakerSharingConfirmRequestView window = new Views.PublicSpeakerSharingViews.PublicSpeakerSharingConfirmRequestView();
