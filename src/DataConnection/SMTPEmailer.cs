@@ -211,6 +211,7 @@ namespace JW_Scheduler.DataConnection
                 }
             }
 
+            using (mm)
             using (var smtpClient = new SmtpClient(SMTPServer, SMTPPort))
             {
                 smtpClient.Credentials = new NetworkCredential(SMTPUsername, SMTPPassword);
