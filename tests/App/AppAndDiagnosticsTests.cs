@@ -4,6 +4,7 @@ using JW_Scheduler.Models;
 using JW_Scheduler.ViewModels;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
@@ -83,6 +84,24 @@ namespace JW_Scheduler.Tests.App
             Assert.Empty(data.AppDataList);
             DocumentSnapshot person = await db.Collection("congs").Document("119-482-107").Collection("personObjects").Document("7").GetSnapshotAsync();
             Assert.Equal("Attendant", Assert.Single(person.GetValue<List<Dictionary<string, object>>>("dut"))["des"]);
+        }
+
+        /// <summary>
+        /// A downloaded update archive that cannot be read is reported to the update step, which
+        /// then keeps the old version number so that the next check tries again.
+        /// </summary>
+        [Fact]
+        public void UpdateExtraction_ReportsACorruptArchive()
+        {
+            string archive = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".zip");
+            File.WriteAllText(archive, "not a zip archive");
+            var updateConnector = (UpdateConnector)FormatterServices.GetUninitializedObject(typeof(UpdateConnector));
+            MethodInfo extract = typeof(UpdateConnector).GetMethod("ExtractToDirectory", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            var error = Assert.Throws<TargetInvocationException>(() => extract.Invoke(updateConnector, new object[] { archive, Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()) }));
+
+            Assert.IsType<InvalidDataException>(error.InnerException);
+            File.Delete(archive);
         }
 
         /// <summary>
