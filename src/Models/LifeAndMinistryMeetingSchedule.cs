@@ -1296,8 +1296,7 @@ namespace JW_Scheduler.Models
         /// Fills every field for the meeting on the given date and for the given language group.
         /// When the date is DateTime.MinValue or the group is null, nothing is changed. Fields this
         /// method does not touch keep whatever they held before, so reusing an instance for another
-        /// week can carry values over. This applies to the apply labels, the Zoom link and
-        /// IsCOVisit.
+        /// week can carry values over. This applies to the apply labels and IsCOVisit.
         /// </summary>
         public void CreateSchedule(DateTime date, OtherGroup languageGroup, UI_Objects.ProgramUI languageUI, List<Meeting> meetings, List<CongregationEvent> congregationEventsThisWeek)
         {
@@ -1310,13 +1309,13 @@ namespace JW_Scheduler.Models
 
                 // An ID above 0 selects a separate language group with its own online meeting
                 // details. An ID of 0 or below means the main congregation. In that case the
-                // congregation's details are used and LanguageGroupName is left as it was.
+                // congregation's details are used and LanguageGroupName is cleared.
                 if (languageGroup.ID > 0)
                 {
                     LanguageGroupName = languageGroup.Name;
                     ZoomMeetingID = languageGroup.ZoomMeetingID;
                     ZoomMeetingPassword = languageGroup.ZoomMeetingPassword;
-                    // A blank link leaves ZoomMeetingLink unchanged instead of clearing it.
+                    // A blank link clears ZoomMeetingLink.
                     if (!string.IsNullOrWhiteSpace(languageGroup.ZoomMeetingLink))
                     {
                         if (languageGroup.ZoomMeetingLink.Length > 4)
@@ -1324,10 +1323,13 @@ namespace JW_Scheduler.Models
                         else if (languageGroup.ZoomMeetingLink.Length > 0)
                             ZoomMeetingLink = "http://" + languageGroup.ZoomMeetingLink;
                     }
+                    else
+                        ZoomMeetingLink = "";
                     DialInNumber = languageGroup.DialInNumber;
                 }
                 else
                 {
+                    LanguageGroupName = "";
                     ZoomMeetingID = JWSchedulerDataObject.Congregation.ZoomMeetingID;
                     ZoomMeetingPassword = JWSchedulerDataObject.Congregation.ZoomMeetingPassword;
                     // Uses the same link rules as the language-group branch, applied to the
@@ -1339,6 +1341,8 @@ namespace JW_Scheduler.Models
                         else if (JWSchedulerDataObject.Congregation.ZoomMeetingLink.Length > 0)
                             ZoomMeetingLink = "http://" + JWSchedulerDataObject.Congregation.ZoomMeetingLink;
                     }
+                    else
+                        ZoomMeetingLink = "";
                     DialInNumber = JWSchedulerDataObject.Congregation.DialInNumber;
                 }
 
