@@ -43,6 +43,28 @@ namespace JW_Scheduler.Tests.Schedules
         }
 
         /// <summary>
+        /// With the same apply part in two schools on one day, a student's assistant is the one of
+        /// the student's own school, both the person and the part.
+        /// </summary>
+        [Fact]
+        public void CLMAssistant_IsTheOneOfTheSameSchool()
+        {
+            var monday = new DateTime(2026, 12, 14);
+            var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            data.Persons = new ObservableCollection<Person> { new Person { PersonID = 11, FirstName = "Ann" }, new Person { PersonID = 12, FirstName = "Bea" } };
+            var student = new CLMAssignment { ID = 3, Date = monday, PartType = PartTypes.Apply1, School = 2, PersonID = 7 };
+            data.CLMAssignments = new ObservableCollection<CLMAssignment>
+            {
+                new CLMAssignment { ID = 1, Date = monday, PartType = PartTypes.Apply1Assistant, School = 1, PersonID = 11 },
+                new CLMAssignment { ID = 2, Date = monday, PartType = PartTypes.Apply1Assistant, School = 2, PersonID = 12 },
+                student,
+            };
+
+            Assert.Equal(12, data.GetAssistantID(student));
+            Assert.Equal(2, data.GetAssistantPartID(student));
+        }
+
+        /// <summary>
         /// The talk outlines the public talk pickers list and the study numbers the school
         /// worksheets use are read from the shipped files as numbered entries with titles
         /// (the reader answers an empty list for a file it cannot parse).
