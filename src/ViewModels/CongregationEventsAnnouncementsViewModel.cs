@@ -661,7 +661,7 @@ namespace JW_Scheduler.ViewModels
         {
             // Only one attachment is allowed, and an empty AttachmentLocalPath means there is none
             // yet.
-            if (SelectedCongregationAnnouncement != null && SelectedCongregationAnnouncement.AttachmentLocalPath == "")
+            if (SelectedCongregationAnnouncement != null && SelectedCongregationAnnouncement.AttachmentLocalPath == "" && JWSchedulerDataObject.UserAccess.CongregationEventsAnnouncementsAccess == ViewAccessTypes.Edit)
             {
                 return true;
             }
@@ -712,7 +712,7 @@ namespace JW_Scheduler.ViewModels
 
         private bool CanRemoveAttachmentExecute()
         {
-            if (SelectedCongregationAnnouncement != null && SelectedCongregationAnnouncement.AttachmentLocalPath != "")
+            if (SelectedCongregationAnnouncement != null && SelectedCongregationAnnouncement.AttachmentLocalPath != "" && JWSchedulerDataObject.UserAccess.CongregationEventsAnnouncementsAccess == ViewAccessTypes.Edit)
             {
                 return true;
             }
