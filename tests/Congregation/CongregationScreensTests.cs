@@ -91,6 +91,23 @@ namespace JW_Scheduler.Tests.CongregationScreens
         }
 
         /// <summary>
+        /// With next year selected, picking the day next year already has leaves this year's
+        /// meeting days as they are.
+        /// </summary>
+        [Fact]
+        public void MeetingDays_NextYearsOwnDayLeavesThisYearAlone()
+        {
+            var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            data.Congregation = new Congregation { WeekendMeetingDay = DayOfWeek.Sunday, WeekendMeetingDayNextYear = DayOfWeek.Saturday, MidweekMeetingDay = DayOfWeek.Tuesday, MidweekMeetingDayNextYear = DayOfWeek.Thursday };
+            var viewModel = new CongregationViewModel(data) { NextYearSelected = true };
+
+            viewModel.WeekendMeetingDay = (int)DayOfWeek.Saturday;
+            viewModel.MidweekMeetingDay = (int)DayOfWeek.Thursday;
+
+            Assert.Equal((DayOfWeek.Sunday, DayOfWeek.Tuesday), (data.Congregation.WeekendMeetingDay, data.Congregation.MidweekMeetingDay));
+        }
+
+        /// <summary>
         /// The information board lists the highest order first, so moving the bottom item up swaps
         /// its order with the item above it.
         /// </summary>
