@@ -276,16 +276,17 @@ namespace JW_Scheduler.ViewModels
             {
                 if (SelectedPublicSpeakerCongregation != null)
                 {
-                    // When the next-year view is on and the value differs, only the next-year day
-                    // is written and the method returns, so the current-year day is left as it is.
-                    if (NextYearSelected && (int)SelectedPublicSpeakerCongregation.WeekendMeetingDayNextYear != value)
+                    // When the next-year view is on, only the next-year day is written and the
+                    // method returns, so the current-year day is left as it is.
+                    if (NextYearSelected)
                     {
-                        SelectedPublicSpeakerCongregation.WeekendMeetingDayNextYear = (DayOfWeek)value;
-                        RaisePropertyChanged("WeekendMeetingDay");
+                        if ((int)SelectedPublicSpeakerCongregation.WeekendMeetingDayNextYear != value)
+                        {
+                            SelectedPublicSpeakerCongregation.WeekendMeetingDayNextYear = (DayOfWeek)value;
+                            RaisePropertyChanged("WeekendMeetingDay");
+                        }
                         return;
                     }
-                    // This branch also runs in next-year mode when the next-year day already
-                    // equals value, and then compares against the current-year day.
                     if ((int)SelectedPublicSpeakerCongregation.WeekendMeetingDay != value)
                     {
                         SelectedPublicSpeakerCongregation.WeekendMeetingDay = (DayOfWeek)value;
