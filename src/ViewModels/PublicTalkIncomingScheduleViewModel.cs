@@ -1763,9 +1763,9 @@ namespace JW_Scheduler.ViewModels
             // Confirm Cancel Request and Send
             SelectedRequestMessage = "";
             SelectedRequestHeading = JWSchedulerDataObject.ProgramUI.CancelRequest;
-            // Expects the congregation, speaker and outline to be selected along with the request.
+            // The congregation, speaker and outline may be null; a missing one shows as blank.
             // CanCancelRequestExecute checks only the request.
-            SelectedRequestSummary = $"{JWSchedulerDataObject.ProgramUI.Date}: {DisplayDate}{Environment.NewLine}{JWSchedulerDataObject.ProgramUI.Congregation}: {SelectedPublicSpeakerCongregation.Name}{Environment.NewLine}{JWSchedulerDataObject.ProgramUI.PublicSpeaker}: {SelectedPublicSpeaker.DisplayName}{Environment.NewLine}{JWSchedulerDataObject.ProgramUI.Outline}: {SelectedOutline.DisplayName}";
+            SelectedRequestSummary = $"{JWSchedulerDataObject.ProgramUI.Date}: {DisplayDate}{Environment.NewLine}{JWSchedulerDataObject.ProgramUI.Congregation}: {SelectedPublicSpeakerCongregation?.Name}{Environment.NewLine}{JWSchedulerDataObject.ProgramUI.PublicSpeaker}: {SelectedPublicSpeaker?.DisplayName}{Environment.NewLine}{JWSchedulerDataObject.ProgramUI.Outline}: {SelectedOutline?.DisplayName}";
 
             PublicSpeakerSharingConfirmRequestView publicSpeakerSharingCancelRequestView = new PublicSpeakerSharingConfirmRequestView
             {
