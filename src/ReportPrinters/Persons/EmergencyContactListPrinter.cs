@@ -69,7 +69,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         // whichever comes first in PersonsListHere. The search covers every person
                         // in PersonsListHere, not only the ones passed in.
                         overseerGroup = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.FieldServiceGroupID == group.ID && (x.GroupResponsibility == GroupResponsibilities.Overseer || x.GroupResponsibility == GroupResponsibilities.Servant));
-                        if (overseerGroup != null) individuals.Add($"{JWSchedulerDataObject.Congregation.ID}-{overseerGroup.PersonID}");
+                        if (overseerGroup != null && (!sendIndividually || persons.Any(x => x.FieldServiceGroupID == group.ID))) individuals.Add($"{JWSchedulerDataObject.Congregation.ID}-{overseerGroup.PersonID}");
 
                         // Each group only holds persons whose FieldServiceGroupID equals the
                         // group's ID, sorted by reversed full name. Without separation the
