@@ -71,10 +71,8 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         // filtered list, so a group still gets a file name even when its leader is
                         // filtered out.
                         groupOverseerOrServant = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.FieldServiceGroupID == group.ID && (x.GroupResponsibility == GroupResponsibilities.Overseer || x.GroupResponsibility == GroupResponsibilities.Servant));
-                        if (groupOverseerOrServant is not null)
+                        if (groupOverseerOrServant is not null && persons.Any(x => x.FieldServiceGroupID == group.ID))
                         {
-                            // This key is added whether or not the group has any persons, so the
-                            // list can name groups for which no file gets written.
                             WhatsAppFileNames.Add(JWSchedulerDataObject.Congregation.ID + "-" + groupOverseerOrServant.PersonID);
                         }
 
