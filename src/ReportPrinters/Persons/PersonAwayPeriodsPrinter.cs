@@ -68,11 +68,12 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         overseer = JWSchedulerDataObject.PersonsListHere
                             .FirstOrDefault(x => x.FieldServiceGroupID == group.ID && (x.GroupResponsibility == GroupResponsibilities.Overseer || x.GroupResponsibility == GroupResponsibilities.Servant));
 
-                        if (overseer != null)
+                        if (overseer != null && (!sendIndividually || persons.Any(x => x.FieldServiceGroupID == group.ID)))
                         {
                             // The key is congregation ID, a dash and the overseer's PersonID. It
                             // is recorded whenever a group has an overseer, even when no
-                            // individual files are written.
+                            // individual files are written; with individual files, only for a
+                            // group that has persons here.
                             sentAttachments.Add(JWSchedulerDataObject.Congregation.ID + "-" + overseer.PersonID);
                         }
 
