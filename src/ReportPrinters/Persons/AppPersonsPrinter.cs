@@ -71,7 +71,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         overseerOrServant = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.FieldServiceGroupID == group.ID
                         && (x.GroupResponsibility == GroupResponsibilities.Overseer || x.GroupResponsibility == GroupResponsibilities.Servant));
 
-                        if (overseerOrServant != null)
+                        if (overseerOrServant != null && (!sendIndividually || persons.Any(x => x.FieldServiceGroupID == group.ID)))
                             attachments.Add(JWSchedulerDataObject.Congregation.ID + "-" + overseerOrServant.PersonID.ToString());
 
                         // Only the per-group path sorts by name; otherwise the caller's order is
