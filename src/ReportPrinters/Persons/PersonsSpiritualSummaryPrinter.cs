@@ -68,12 +68,12 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         fsgOverseer = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.FieldServiceGroupID == group.ID &&
                             (x.GroupResponsibility == GroupResponsibilities.Overseer || x.GroupResponsibility == GroupResponsibilities.Servant));
 
-                        if (fsgOverseer != null)
+                        if (fsgOverseer != null && (!sendIndividually || persons.Any(x => x.FieldServiceGroupID == group.ID)))
                         {
                             // The attachment key is the congregation ID joined to the overseer's
-                            // PersonID, e.g. congregation 12 and person 345 give "12-345". It is
-                            // added before the group's members are checked, so an overseer whose
-                            // group has no listed members still gets an entry.
+                            // PersonID, e.g. congregation 12 and person 345 give "12-345". With
+                            // individual files, an overseer whose group has no listed members
+                            // gets no entry.
                             attachments.Add(JWSchedulerDataObject.Congregation.ID + "-" + fsgOverseer.PersonID);
                         }
 
