@@ -72,7 +72,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                         // or servant, taken from the full person list rather than from the
                         // filtered persons.
                         overseer = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.FieldServiceGroupID == group.ID && (x.GroupResponsibility == GroupResponsibilities.Overseer || x.GroupResponsibility == GroupResponsibilities.Servant));
-                        if (overseer != null)
+                        if (overseer != null && (sendIndividually == false || persons.Any(x => x.FieldServiceGroupID == group.ID)))
                         {
                             emailsToSendReport.Add($"{JWSchedulerDataObject.Congregation.ID}-{overseer.PersonID}");
                         }
