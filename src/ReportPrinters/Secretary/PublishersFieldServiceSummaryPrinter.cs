@@ -77,7 +77,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                         // The first overseer or servant found for the group is the recipient when
                         // sending individually. A group without one produces no individual file.
                         groupOverseer = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.FieldServiceGroupID == group.ID && (x.GroupResponsibility == GroupResponsibilities.Overseer || x.GroupResponsibility == GroupResponsibilities.Servant));
-                        if (groupOverseer != null)
+                        if (groupOverseer != null && (!sendIndividually || persons.Any(x => x.FieldServiceGroupID == group.ID)))
                         {
                             // The attachment key is the congregation ID and the person ID joined
                             // by a dash.
