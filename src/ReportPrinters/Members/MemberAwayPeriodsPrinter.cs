@@ -55,10 +55,11 @@ namespace JW_Scheduler.ReportPrinters.Members {
                         // Servant. A report ID "congregationID-memberID" is recorded only when one
                         // is found.
                         overseer = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.FieldServiceGroupID == group.ID && (x.GroupResponsibility == GroupResponsibilities.Overseer || x.GroupResponsibility == GroupResponsibilities.Servant));
-                        if (overseer != null)
+                        if (overseer != null && (!sendIndividually || members.Any(x => x.FieldServiceGroupID == group.ID)))
                         {
                             // IDs follow overseer order across groups, one per group that has an
-                            // overseer, even if the group has no members to list.
+                            // overseer; with individual files, only if the group has members to
+                            // list.
                             reportIDs.Add(JWSchedulerDataObject.Congregation.ID + "-" + overseer.MemberID);
                         }
                         groupedMembers = members.Where(x => x.FieldServiceGroupID == group.ID).OrderBy(x => x.FullNameReverse).ToList();
