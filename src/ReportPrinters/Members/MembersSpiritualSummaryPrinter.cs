@@ -64,10 +64,10 @@ namespace JW_Scheduler.ReportPrinters.Members
                         // per-group file and is added to the attachment list.
                         groupOverseer = JWSchedulerDataObject.MembersListHere.FirstOrDefault(x => x.FieldServiceGroupID == group.ID && (x.GroupResponsibility == GroupResponsibilities.Overseer || x.GroupResponsibility == GroupResponsibilities.Servant));
 
-                        if (groupOverseer != null)
+                        if (groupOverseer != null && (!sendIndividually || members.Any(x => x.FieldServiceGroupID == group.ID)))
                         {
-                            // The ID is added whenever an overseer exists, even if the group has
-                            // no selected members and no file is written for it.
+                            // The ID is added whenever an overseer exists; with individual files,
+                            // only if the group has selected members, for whom a file is written.
                             attachmentIDs.Add(JWSchedulerDataObject.Congregation.ID + "-" + groupOverseer.MemberID);
                         }
 
