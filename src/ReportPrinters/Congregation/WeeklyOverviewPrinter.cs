@@ -77,15 +77,13 @@ namespace JW_Scheduler.ReportPrinters.Congregation
             List<Meeting> meetings = JWSchedulerDataObject.MeetingsCongregationLanguage;
 
             // A positive ID means a real language group, which has its own UI texts, culture,
-            // outlines and meetings. Zero and negative IDs keep the congregation language. The
-            // group data is read from selectedLanguageGroup, not from LanguageGroup, so these
-            // lines assume a positive ID only comes from an explicit selection.
+            // outlines and meetings. Zero and negative IDs keep the congregation language.
             if (LanguageGroup.ID > 0)
             {
-                programUI = selectedLanguageGroup.LanguageUI;
-                cultureInfo = selectedLanguageGroup.LanguageCultureInfo;
-                outlines = selectedLanguageGroup.LanguageOutlines;
-                meetings = selectedLanguageGroup.LanguageMidweekMeetings;
+                programUI = LanguageGroup.LanguageUI;
+                cultureInfo = LanguageGroup.LanguageCultureInfo;
+                outlines = LanguageGroup.LanguageOutlines;
+                meetings = LanguageGroup.LanguageMidweekMeetings;
             }
 
             JWSchedulerDataObject.CurrentProgress = 0;
