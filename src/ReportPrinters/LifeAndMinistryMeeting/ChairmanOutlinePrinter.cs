@@ -55,10 +55,10 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
             // congregation's.
             if (LanguageGroup.ID > 0)
             {
-                reportUI = selectedLanguageGroup.LanguageUI;
-                var groupLanguageCultureInfo = selectedLanguageGroup.LanguageCultureInfo;
+                reportUI = LanguageGroup.LanguageUI;
+                var groupLanguageCultureInfo = LanguageGroup.LanguageCultureInfo;
 
-                meetings = selectedLanguageGroup.LanguageMidweekMeetings;
+                meetings = LanguageGroup.LanguageMidweekMeetings;
             }
 
             //Determine progress bar value for each scheduled saved
