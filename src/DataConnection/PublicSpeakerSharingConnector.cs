@@ -186,9 +186,9 @@ namespace JW_Scheduler.DataConnection
             }
             catch (Exception)
             {
+                // Passed on so that Connect reports the error instead of Connected.
+                throw;
             }
-
-            return null;
         }
 
         public async Task<(PublicSpeakerSharingStatus, string)> SyncPublicSpeakerSharingData(Circuit circuit)
