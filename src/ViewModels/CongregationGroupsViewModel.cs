@@ -1574,9 +1574,14 @@ namespace JW_Scheduler.ViewModels
 
                 if (customQuestion.ShowDialog() == true)
                 {
-                    // A family with no head is removed outright, but its members keep their
-                    // FamilyID; only the Delete command resets members to FamilyID -1.
-                    JWSchedulerDataObject.RemoveFamily(SelectedMember.FamilyID, false);
+                    var familyID = SelectedMember.FamilyID;
+                    foreach (Member member in JWSchedulerDataObject.Members.Where(x => x.FamilyID == familyID))
+                    {
+                        member.FamilyID = -1;
+                        member.FamilyHead = false;
+                    }
+
+                    JWSchedulerDataObject.RemoveFamily(familyID, false);
                     SelectedFamily = null;
                     SetGroupNames();
                 }
