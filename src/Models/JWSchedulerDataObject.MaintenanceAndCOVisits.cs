@@ -16,7 +16,7 @@ namespace JW_Scheduler.Models
   {
     public void RemoveMaintenanceTask(int id, bool fromSharing = false)
     {
-      MaintenanceTask maintenanceTask = this.MaintenanceTasks.FirstOrDefault<MaintenanceTask>((Func<MaintenanceTask, bool>) (x => x.ID == id));
+      MaintenanceTask maintenanceTask = this.MaintenanceTasks.FirstOrDefault<MaintenanceTask>(x => x.ID == id);
       if (maintenanceTask == null)
         return;
       // The collection is bound to WPF, so it is changed on the UI thread through the dispatcher.
@@ -46,12 +46,12 @@ namespace JW_Scheduler.Models
         // The matching duties are copied with ToList before the loop, because RemoveDuty changes
         // Duties while it is being enumerated. Only maintenance-type duties are checked, since
         // only those carry a MaintenanceTaskID.
-        foreach (Duty duty in this.Duties.Where<Duty>((Func<Duty, bool>) (x =>
+        foreach (Duty duty in this.Duties.Where<Duty>(x =>
         {
           if (HelperMethods.IsMaintenanceDuty(x.Type))
             return x.MaintenanceTaskID == maintenanceTask.ID;
           return false;
-        })).ToList<Duty>())
+        }).ToList<Duty>())
         {
           // RemoveDuty is called with fromSharing false so the duty's own removal is shared too.
           // It runs only for local deletes; a sharing peer removes its own duties.
@@ -132,7 +132,7 @@ namespace JW_Scheduler.Models
       for (int index = 0; index < 1000; ++index)
       {
         int num = JWSchedulerDataObject.Random.Next(100000, 999999);
-        if (!this.MaintenanceTasks.Any<MaintenanceTask>((Func<MaintenanceTask, bool>) (x => x.ID == num)))
+        if (!this.MaintenanceTasks.Any<MaintenanceTask>(x => x.ID == num))
           return num;
       }
       // After 1000 clashes the ID is returned without a uniqueness check, so it may duplicate an
@@ -142,7 +142,7 @@ namespace JW_Scheduler.Models
 
     public string GetMaintenanceTaskName(int id)
     {
-      MaintenanceTask maintenanceTask = this.MaintenanceTasks.FirstOrDefault<MaintenanceTask>((Func<MaintenanceTask, bool>) (x => x.ID == id));
+      MaintenanceTask maintenanceTask = this.MaintenanceTasks.FirstOrDefault<MaintenanceTask>(x => x.ID == id);
       // An unknown id returns an empty string rather than null.
       if (maintenanceTask == null)
         return "";
@@ -166,7 +166,7 @@ namespace JW_Scheduler.Models
     /// The list is sorted by Name and rebuilt on every read. A "no category" entry with ID 0 is
     /// always placed first, so real categories must not use ID 0.
     /// </summary>
-    public List<MaintenanceTaskCategory> MaintenanceTaskCategoryList => this.MaintenanceTaskCategories.OrderBy<MaintenanceTaskCategory, string>((Func<MaintenanceTaskCategory, string>) (x => x.Name)).Prepend<MaintenanceTaskCategory>(new MaintenanceTaskCategory()
+    public List<MaintenanceTaskCategory> MaintenanceTaskCategoryList => this.MaintenanceTaskCategories.OrderBy<MaintenanceTaskCategory, string>(x => x.Name).Prepend<MaintenanceTaskCategory>(new MaintenanceTaskCategory()
     {
       ID = 0,
       Name = this.ProgramUI.NoCategory
@@ -203,7 +203,7 @@ namespace JW_Scheduler.Models
       maintenanceTaskCategory.PropertyChanged += this._maintenanceTaskCategoryChangedEventHandler;
       // If no category has this ID, FirstOrDefault returns null and IndexOf returns -1, so the
       // category is added instead of replacing one.
-      int index = this.MaintenanceTaskCategories.IndexOf(this.MaintenanceTaskCategories.FirstOrDefault<MaintenanceTaskCategory>((Func<MaintenanceTaskCategory, bool>) (x => x.ID == maintenanceTaskCategory.ID)));
+      int index = this.MaintenanceTaskCategories.IndexOf(this.MaintenanceTaskCategories.FirstOrDefault<MaintenanceTaskCategory>(x => x.ID == maintenanceTaskCategory.ID));
       if (index != -1)
         System.Windows.Application.Current.Dispatcher.Invoke((Action) (() => this.MaintenanceTaskCategories[index] = maintenanceTaskCategory));
       else
@@ -259,7 +259,7 @@ namespace JW_Scheduler.Models
 
     public void RemoveMaintenanceTaskCategory(int id, bool fromSharing = false)
     {
-      MaintenanceTaskCategory maintenanceTaskCategory = this.MaintenanceTaskCategories.FirstOrDefault<MaintenanceTaskCategory>((Func<MaintenanceTaskCategory, bool>) (x => x.ID == id));
+      MaintenanceTaskCategory maintenanceTaskCategory = this.MaintenanceTaskCategories.FirstOrDefault<MaintenanceTaskCategory>(x => x.ID == id);
       if (maintenanceTaskCategory == null)
         return;
       System.Windows.Application.Current.Dispatcher.Invoke((Action) (() => this.MaintenanceTaskCategories.Remove(maintenanceTaskCategory)));
@@ -305,7 +305,7 @@ namespace JW_Scheduler.Models
       for (int index = 0; index < 1000; ++index)
       {
         int num = JWSchedulerDataObject.Random.Next(100000, 999999);
-        if (!this.MaintenanceTaskCategories.Any<MaintenanceTaskCategory>((Func<MaintenanceTaskCategory, bool>) (x => x.ID == num)))
+        if (!this.MaintenanceTaskCategories.Any<MaintenanceTaskCategory>(x => x.ID == num))
           return num;
       }
       return JWSchedulerDataObject.Random.Next(100000, 999999);
@@ -313,7 +313,7 @@ namespace JW_Scheduler.Models
 
     public string GetMaintenanceTaskCategoryName(int id)
     {
-      MaintenanceTaskCategory taskCategoryName = this.MaintenanceTaskCategories.FirstOrDefault<MaintenanceTaskCategory>((Func<MaintenanceTaskCategory, bool>) (x => x.ID == id));
+      MaintenanceTaskCategory taskCategoryName = this.MaintenanceTaskCategories.FirstOrDefault<MaintenanceTaskCategory>(x => x.ID == id);
       if (taskCategoryName == null)
         return "";
       return taskCategoryName.Name;
@@ -344,12 +344,12 @@ namespace JW_Scheduler.Models
             this._savingCOVisitActivities = true;
             this.StartResetSaveTimer();
           }
-          else if (!this.CongregationEvents.Any<CongregationEvent>((Func<CongregationEvent, bool>) (x =>
+          else if (!this.CongregationEvents.Any<CongregationEvent>(x =>
           {
             if (x.ID == cOVisitActivity.EventID)
               return x.StartDate.HasValue;
             return false;
-          })))
+          }))
           {
             this._savingCOVisitActivities = true;
             this.StartResetSaveTimer();
@@ -372,7 +372,7 @@ namespace JW_Scheduler.Models
     public void AddUpdateCOVisitActivity(COVisitActivity cOVisitActivity, bool fromSharing = false)
     {
       cOVisitActivity.PropertyChanged += this._cOVisitActivityChangedEventHandler;
-      int index = this.COVisitActivities.IndexOf(this.COVisitActivities.FirstOrDefault<COVisitActivity>((Func<COVisitActivity, bool>) (x => x.ID == cOVisitActivity.ID)));
+      int index = this.COVisitActivities.IndexOf(this.COVisitActivities.FirstOrDefault<COVisitActivity>(x => x.ID == cOVisitActivity.ID));
       if (index != -1)
         System.Windows.Application.Current.Dispatcher.Invoke((Action) (() => this.COVisitActivities[index] = cOVisitActivity));
       else
@@ -396,7 +396,7 @@ namespace JW_Scheduler.Models
         }
         if (this.Congregation.AppEnabled)
         {
-          CongregationEvent congregationEvent = this.CongregationEvents.FirstOrDefault<CongregationEvent>((Func<CongregationEvent, bool>) (x => x.ID == cOVisitActivity.EventID && x.StartDate.HasValue));
+          CongregationEvent congregationEvent = this.CongregationEvents.FirstOrDefault<CongregationEvent>(x => x.ID == cOVisitActivity.EventID && x.StartDate.HasValue);
           // The app is only told about events that started no more than six days ago or have not
           // ended yet. For example, an event that started eight days ago and ended yesterday gets
           // no app update.
@@ -435,7 +435,7 @@ namespace JW_Scheduler.Models
       }
       if (this.Congregation.AppEnabled)
       {
-        CongregationEvent congregationEvent = this.CongregationEvents.FirstOrDefault<CongregationEvent>((Func<CongregationEvent, bool>) (x => x.ID == cOVisitActivity.EventID && x.StartDate.HasValue));
+        CongregationEvent congregationEvent = this.CongregationEvents.FirstOrDefault<CongregationEvent>(x => x.ID == cOVisitActivity.EventID && x.StartDate.HasValue);
         if (congregationEvent != null && (congregationEvent.StartDate >= DateTime.Now.AddDays(-6.0) || congregationEvent.EndDate > DateTime.Now))
           this.AddAppData(new AppData()
           {
@@ -453,7 +453,7 @@ namespace JW_Scheduler.Models
 
     public void RemoveCOVisitActivity(int id, bool fromSharing = false)
     {
-      COVisitActivity cOVisitActivity = this.COVisitActivities.FirstOrDefault<COVisitActivity>((Func<COVisitActivity, bool>) (x => x.ID == id));
+      COVisitActivity cOVisitActivity = this.COVisitActivities.FirstOrDefault<COVisitActivity>(x => x.ID == id);
       if (cOVisitActivity == null)
         return;
       System.Windows.Application.Current.Dispatcher.Invoke((Action) (() => this.COVisitActivities.Remove(cOVisitActivity)));
@@ -476,12 +476,12 @@ namespace JW_Scheduler.Models
         }
         if (this.Congregation.AppEnabled)
         {
-          CongregationEvent congregationEvent = this.CongregationEvents.FirstOrDefault<CongregationEvent>((Func<CongregationEvent, bool>) (x =>
+          CongregationEvent congregationEvent = this.CongregationEvents.FirstOrDefault<CongregationEvent>(x =>
           {
             if (x.ID == cOVisitActivity.EventID)
               return x.StartDate.HasValue;
             return false;
-          }));
+          });
           if (congregationEvent != null && (congregationEvent.StartDate >= DateTime.Now.AddDays(-6.0) || congregationEvent.EndDate > DateTime.Now))
             this.AddAppData(new AppData()
             {
@@ -521,7 +521,7 @@ namespace JW_Scheduler.Models
       for (int index = 0; index < 10000; ++index)
       {
         int num = JWSchedulerDataObject.Random.Next(100000, 999999);
-        if (!this.COVisitActivities.Any<COVisitActivity>((Func<COVisitActivity, bool>) (x => x.ID == num)))
+        if (!this.COVisitActivities.Any<COVisitActivity>(x => x.ID == num))
           return num;
       }
       return JWSchedulerDataObject.Random.Next(100000, 999999);
@@ -547,7 +547,7 @@ namespace JW_Scheduler.Models
         {
           // A device whose Token is already present is skipped, so only the first entry for a
           // token survives. The save flag then rewrites the file without the duplicates.
-          if (this.Devices.Any<Device>((Func<Device, bool>) (x => x.Token == device.Token)))
+          if (this.Devices.Any<Device>(x => x.Token == device.Token))
           {
             this._savingDevices = true;
             this.StartResetSaveTimer();
@@ -567,7 +567,7 @@ namespace JW_Scheduler.Models
     public void AddUpdateDevice(Device device)
     {
       // Devices are matched by Token, and a device with a known token replaces the stored one.
-      int index = this.Devices.IndexOf(this.Devices.FirstOrDefault<Device>((Func<Device, bool>) (x => x.Token == device.Token)));
+      int index = this.Devices.IndexOf(this.Devices.FirstOrDefault<Device>(x => x.Token == device.Token));
       if (index != -1)
         System.Windows.Application.Current.Dispatcher.Invoke((Action) (() => this.Devices[index] = device));
       else
@@ -579,7 +579,7 @@ namespace JW_Scheduler.Models
 
     public void RemoveDevice(string token)
     {
-      Device device = this.Devices.FirstOrDefault<Device>((Func<Device, bool>) (x => x.Token == token));
+      Device device = this.Devices.FirstOrDefault<Device>(x => x.Token == token);
       if (device == null)
         return;
       System.Windows.Application.Current.Dispatcher.Invoke((Action) (() => this.Devices.Remove(device)));
@@ -595,7 +595,7 @@ namespace JW_Scheduler.Models
 
     public string GetDeviceName(string token)
     {
-      Device device = this.Devices.FirstOrDefault<Device>((Func<Device, bool>) (x => x.Token == token));
+      Device device = this.Devices.FirstOrDefault<Device>(x => x.Token == token);
       if (device != null)
         return device.Name;
       // An unknown token returns the fixed text "NO NAME".
