@@ -27,7 +27,7 @@ namespace JW_Scheduler.Helpers
             foreach (dynamic record in records)
             {
                 // Use ExpandoObject to create dynamic object for assigning fields
-                dynamic fakeTerr = new ExpandoObject();
+                dynamic cleanedRecord = new ExpandoObject();
 
                 // Treat record as a sequence of key/value pairs for easier iteration
                 var recordDict = (IEnumerable)record;
@@ -36,185 +36,185 @@ namespace JW_Scheduler.Helpers
                 foreach (KeyValuePair<string, object> field in recordDict)
                 {
                     if (field.Key.ToUpper().StartsWith("ID"))
-                        fakeTerr.id = field.Value;
+                        cleanedRecord.id = field.Value;
                     else if (field.Key.ToUpper().StartsWith("CONGREGATI"))
-                        fakeTerr.congregation = field.Value;
+                        cleanedRecord.congregation = field.Value;
                     else if (field.Key.ToUpper().StartsWith("LOCALCONGR"))
-                        fakeTerr.localcongregation = field.Value;
+                        cleanedRecord.localcongregation = field.Value;
                     else if (field.Key.ToUpper().StartsWith("CIRCUIT"))
-                        fakeTerr.circuit = field.Value;
+                        cleanedRecord.circuit = field.Value;
                     else if (field.Key.ToUpper().StartsWith("ADDRESS"))
-                        fakeTerr.address = field.Value;
+                        cleanedRecord.address = field.Value;
                     else if (field.Key.ToUpper().StartsWith("PO"))
-                        fakeTerr.po = field.Value;
+                        cleanedRecord.po = field.Value;
                     else if (field.Key.ToUpper().StartsWith("COORDINATO"))
-                        fakeTerr.coordinator = field.Value;
+                        cleanedRecord.coordinator = field.Value;
                     else if (field.Key.ToUpper().StartsWith("YEAR") && !field.Key.ToUpper().Contains("YEARMONTH"))
-                        fakeTerr.year = field.Value;
+                        cleanedRecord.year = field.Value;
                     else if (field.Key.ToUpper().StartsWith("DESC"))
-                        fakeTerr.desc = field.Value;
+                        cleanedRecord.desc = field.Value;
                     else if (field.Key.ToUpper().StartsWith("FSGROUP") && !field.Key.ToUpper().Contains("FSGROUP_ID") && !field.Key.ToUpper().Contains("FSGROUP2_I"))
-                        fakeTerr.fsgroup = field.Value;
+                        cleanedRecord.fsgroup = field.Value;
                     else if (field.Key.ToUpper().StartsWith("FSGROUP2_I"))
-                        fakeTerr.fsgroup2_id = field.Value;
+                        cleanedRecord.fsgroup2_id = field.Value;
                     else if (field.Key.ToUpper().StartsWith("TERRITORY"))
-                        fakeTerr.territory = field.Value;
+                        cleanedRecord.territory = field.Value;
                     else if (field.Key.ToUpper().StartsWith("PUBLISHER"))
-                        fakeTerr.publisher = field.Value;
+                        cleanedRecord.publisher = field.Value;
                     else if (field.Key.ToUpper().StartsWith("DATE_OUT"))
-                        fakeTerr.date_out = field.Value;
+                        cleanedRecord.date_out = field.Value;
                     else if (field.Key.ToUpper().StartsWith("DATE_IN"))
-                        fakeTerr.date_in = field.Value;
+                        cleanedRecord.date_in = field.Value;
                     else if (field.Key.ToUpper().StartsWith("LASTNAME"))
-                        fakeTerr.lastname = field.Value;
+                        cleanedRecord.lastname = field.Value;
                     else if (field.Key.ToUpper().StartsWith("FIRSTNAME"))
-                        fakeTerr.firstname = field.Value;
+                        cleanedRecord.firstname = field.Value;
                     else if (field.Key.ToUpper().StartsWith("ADDRESS"))
-                        fakeTerr.address = field.Value;
+                        cleanedRecord.address = field.Value;
                     else if (field.Key.ToUpper().StartsWith("EPHONE"))
-                        fakeTerr.ephone = field.Value;
+                        cleanedRecord.ephone = field.Value;
                     else if (field.Key.ToUpper().StartsWith("ECELLPHONE"))
-                        fakeTerr.ecellphone = field.Value;
+                        cleanedRecord.ecellphone = field.Value;
                     else if (field.Key.ToUpper().StartsWith("EWORKPHONE"))
-                        fakeTerr.eworkphone = field.Value;
+                        cleanedRecord.eworkphone = field.Value;
                     else if (field.Key.ToUpper().StartsWith("EMAIL") && !field.Key.ToUpper().Contains("EMAILS_FSR"))
-                        fakeTerr.email = field.Value;
+                        cleanedRecord.email = field.Value;
                     else if (field.Key.ToUpper().StartsWith("GENDER"))
-                        fakeTerr.gender = field.Value;
+                        cleanedRecord.gender = field.Value;
                     else if (field.Key.ToUpper().StartsWith("DOB"))
-                        fakeTerr.dob = field.Value;
+                        cleanedRecord.dob = field.Value;
                     else if (field.Key.ToUpper().StartsWith("CHILD"))
-                        fakeTerr.child = field.Value;
+                        cleanedRecord.child = field.Value;
                     else if (field.Key.ToUpper().StartsWith("INFIRMED"))
-                        fakeTerr.infirmed = field.Value;
+                        cleanedRecord.infirmed = field.Value;
                     else if (field.Key.ToUpper().StartsWith("DEAF"))
-                        fakeTerr.deaf = field.Value;
+                        cleanedRecord.deaf = field.Value;
                     else if (field.Key.ToUpper().StartsWith("BLIND"))
-                        fakeTerr.blind = field.Value;
+                        cleanedRecord.blind = field.Value;
                     else if (field.Key.ToUpper().StartsWith("NOTES"))
-                        fakeTerr.notes = field.Value;
+                        cleanedRecord.notes = field.Value;
                     else if (field.Key.ToUpper().StartsWith("DECEASED"))
-                        fakeTerr.deceased = field.Value;
+                        cleanedRecord.deceased = field.Value;
                     else if (field.Key.ToUpper().StartsWith("HEADOFHOUS"))
-                        fakeTerr.headofhouse = field.Value;
+                        cleanedRecord.headofhouse = field.Value;
                     else if (field.Key.ToUpper().StartsWith("FHID"))
-                        fakeTerr.fhid = field.Value;
+                        cleanedRecord.fhid = field.Value;
                     else if (field.Key.ToUpper().StartsWith("BAPTIZED") && !field.Key.ToUpper().Contains("BAPTIZEDON"))
-                        fakeTerr.baptized = field.Value;
+                        cleanedRecord.baptized = field.Value;
                     else if (field.Key.ToUpper().StartsWith("ELDER"))
-                        fakeTerr.elder = field.Value;
+                        cleanedRecord.elder = field.Value;
                     else if (field.Key.ToUpper().StartsWith("SERVANT"))
-                        fakeTerr.servant = field.Value;
+                        cleanedRecord.servant = field.Value;
                     else if (field.Key.ToUpper().StartsWith("UBP"))
-                        fakeTerr.ubp = field.Value;
+                        cleanedRecord.ubp = field.Value;
                     else if (field.Key.ToUpper().StartsWith("APPOINTED"))
-                        fakeTerr.appointed = field.Value;
+                        cleanedRecord.appointed = field.Value;
                     else if (field.Key.ToUpper().StartsWith("STATUS"))
-                        fakeTerr.status = field.Value;
+                        cleanedRecord.status = field.Value;
                     else if (field.Key.ToUpper().StartsWith("MOVE_DATE"))
-                        fakeTerr.move_date = field.Value;
+                        cleanedRecord.move_date = field.Value;
                     else if (field.Key.ToUpper().StartsWith("BAPTIZEDON"))
-                        fakeTerr.baptizedon = field.Value;
+                        cleanedRecord.baptizedon = field.Value;
                     else if (field.Key.ToUpper().StartsWith("ANOINTED"))
-                        fakeTerr.anointed = field.Value;
+                        cleanedRecord.anointed = field.Value;
                     else if (field.Key.ToUpper().StartsWith("KEYS"))
-                        fakeTerr.keys = field.Value;
+                        cleanedRecord.keys = field.Value;
                     else if (field.Key.ToUpper().StartsWith("KEYCODES"))
-                        fakeTerr.keycodes = field.Value;
+                        cleanedRecord.keycodes = field.Value;
                     else if (field.Key.ToUpper().StartsWith("RBC"))
-                        fakeTerr.rbc = field.Value;
+                        cleanedRecord.rbc = field.Value;
                     else if (field.Key.ToUpper().StartsWith("PIONEER") && !field.Key.ToUpper().Contains("PIONEERNO") && !field.Key.ToUpper().Contains("PIONEERDT"))
-                        fakeTerr.pioneer = field.Value;
+                        cleanedRecord.pioneer = field.Value;
                     else if (field.Key.ToUpper().StartsWith("PIONEERNO"))
-                        fakeTerr.pioneerno = field.Value;
+                        cleanedRecord.pioneerno = field.Value;
                     else if (field.Key.ToUpper().StartsWith("PIONEERDT"))
-                        fakeTerr.pioneerdt = field.Value;
+                        cleanedRecord.pioneerdt = field.Value;
                     else if (field.Key.ToUpper().StartsWith("AUX_PIONEE"))
-                        fakeTerr.aux_pioneer = field.Value;
+                        cleanedRecord.aux_pioneer = field.Value;
                     else if (field.Key.ToUpper().StartsWith("S_PIONEER"))
-                        fakeTerr.s_pioneer = field.Value;
+                        cleanedRecord.s_pioneer = field.Value;
                     else if (field.Key.ToUpper().StartsWith("MISSIONARY"))
-                        fakeTerr.missionary = field.Value;
+                        cleanedRecord.missionary = field.Value;
                     else if (field.Key.ToUpper().StartsWith("FSGROUP_ID"))
-                        fakeTerr.fsgroup_id = field.Value;
+                        cleanedRecord.fsgroup_id = field.Value;
                     else if (field.Key.ToUpper().StartsWith("FS_OVERSEE"))
-                        fakeTerr.fs_overseer = field.Value;
+                        cleanedRecord.fs_overseer = field.Value;
                     else if (field.Key.ToUpper().StartsWith("FS_SERVANT"))
-                        fakeTerr.fs_servant = field.Value;
+                        cleanedRecord.fs_servant = field.Value;
                     else if (field.Key.ToUpper().StartsWith("ASSISTANT"))
-                        fakeTerr.assistant = field.Value;
+                        cleanedRecord.assistant = field.Value;
                     else if (field.Key.ToUpper().StartsWith("PRAYER"))
-                        fakeTerr.prayer = field.Value;
+                        cleanedRecord.prayer = field.Value;
                     else if (field.Key.ToUpper().StartsWith("ATTENDANT"))
-                        fakeTerr.attendant = field.Value;
+                        cleanedRecord.attendant = field.Value;
                     else if (field.Key.ToUpper().StartsWith("DOOR"))
-                        fakeTerr.door = field.Value;
+                        cleanedRecord.door = field.Value;
                     else if (field.Key.ToUpper().StartsWith("MICS"))
-                        fakeTerr.mics = field.Value;
+                        cleanedRecord.mics = field.Value;
                     else if (field.Key.ToUpper().StartsWith("SOUND") && !field.Key.ToUpper().Contains("SOUND_"))
-                        fakeTerr.sound = field.Value;
+                        cleanedRecord.sound = field.Value;
                     else if (field.Key.ToUpper().StartsWith("VIDEOASST") && !field.Key.ToUpper().Contains("VIDEOASST_"))
-                        fakeTerr.videoasst = field.Value;
+                        cleanedRecord.videoasst = field.Value;
                     else if (field.Key.ToUpper().StartsWith("STAGE") && !field.Key.ToUpper().Contains("STAGE_"))
-                        fakeTerr.stage = field.Value;
+                        cleanedRecord.stage = field.Value;
                     else if (field.Key.ToUpper().StartsWith("SPEAKER") && !field.Key.ToUpper().Contains("SPEAKER_"))
-                        fakeTerr.speaker = field.Value;
+                        cleanedRecord.speaker = field.Value;
                     else if (field.Key.ToUpper().StartsWith("OUTGOING"))
-                        fakeTerr.outgoing = field.Value;
+                        cleanedRecord.outgoing = field.Value;
                     else if (field.Key.ToUpper().StartsWith("CHAIRMAN") && !field.Key.ToUpper().Contains("CHAIRMAN_"))
-                        fakeTerr.chairman = field.Value;
+                        cleanedRecord.chairman = field.Value;
                     else if (field.Key.ToUpper().StartsWith("READER"))
-                        fakeTerr.reader = field.Value;
+                        cleanedRecord.reader = field.Value;
                     else if (field.Key.ToUpper().StartsWith("HOST"))
-                        fakeTerr.host = field.Value;
+                        cleanedRecord.host = field.Value;
                     else if (field.Key.ToUpper().StartsWith("LM_CHAIRMA"))
-                        fakeTerr.lm_chairman = field.Value;
+                        cleanedRecord.lm_chairman = field.Value;
                     else if (field.Key.ToUpper().StartsWith("LM_AUX_ASS"))
-                        fakeTerr.lm_aux_asst = field.Value;
+                        cleanedRecord.lm_aux_asst = field.Value;
                     else if (field.Key.ToUpper().StartsWith("LM_TALK") && !field.Key.ToUpper().Contains("LM_TALKBYB"))
-                        fakeTerr.lm_talk = field.Value;
+                        cleanedRecord.lm_talk = field.Value;
                     else if (field.Key.ToUpper().StartsWith("LM_GEMS"))
-                        fakeTerr.lm_gems = field.Value;
+                        cleanedRecord.lm_gems = field.Value;
                     else if (field.Key.ToUpper().StartsWith("LM_BIBLERE"))
-                        fakeTerr.lm_biblereading = field.Value;
+                        cleanedRecord.lm_biblereading = field.Value;
                     else if (field.Key.ToUpper().StartsWith("LM_IC"))
-                        fakeTerr.lm_ic = field.Value;
+                        cleanedRecord.lm_ic = field.Value;
                     else if (field.Key.ToUpper().StartsWith("LM_RV"))
-                        fakeTerr.lm_rv = field.Value;
+                        cleanedRecord.lm_rv = field.Value;
                     else if (field.Key.ToUpper().StartsWith("LM_BS"))
-                        fakeTerr.lm_bs = field.Value;
+                        cleanedRecord.lm_bs = field.Value;
                     else if (field.Key.ToUpper().StartsWith("LM_ASSISTA"))
-                        fakeTerr.lm_assistant = field.Value;
+                        cleanedRecord.lm_assistant = field.Value;
                     else if (field.Key.ToUpper().StartsWith("LM_TALKBYB"))
-                        fakeTerr.lm_talkbybro = field.Value;
+                        cleanedRecord.lm_talkbybro = field.Value;
                     else if (field.Key.ToUpper().StartsWith("LM_MAIN_ON"))
-                        fakeTerr.lm_main_only = field.Value;
+                        cleanedRecord.lm_main_only = field.Value;
                     else if (field.Key.ToUpper().StartsWith("LM_AUX_ONL"))
-                        fakeTerr.lm_aux_only = field.Value;
+                        cleanedRecord.lm_aux_only = field.Value;
                     else if (field.Key.ToUpper().StartsWith("LM_PARTS"))
-                        fakeTerr.lm_parts = field.Value;
+                        cleanedRecord.lm_parts = field.Value;
                     else if (field.Key.ToUpper().StartsWith("CONDUCTOR"))
-                        fakeTerr.conductor = field.Value;
+                        cleanedRecord.conductor = field.Value;
                     else if (field.Key.ToUpper().StartsWith("BSREADER"))
-                        fakeTerr.bsreader = field.Value;
+                        cleanedRecord.bsreader = field.Value;
                     else if (field.Key.ToUpper().StartsWith("CART"))
-                        fakeTerr.cart = field.Value;
+                        cleanedRecord.cart = field.Value;
                     else if (field.Key.ToUpper().StartsWith("CBOE"))
-                        fakeTerr.cboe = field.Value;
+                        cleanedRecord.cboe = field.Value;
                     else if (field.Key.ToUpper().StartsWith("SECRETARY"))
-                        fakeTerr.secretary = field.Value;
+                        cleanedRecord.secretary = field.Value;
                     else if (field.Key.ToUpper().StartsWith("SERVICEOVE"))
-                        fakeTerr.serviceoverseer = field.Value;
+                        cleanedRecord.serviceoverseer = field.Value;
                     else if (field.Key.ToUpper().StartsWith("WTCONDUCTO"))
-                        fakeTerr.wtconductor = field.Value;
+                        cleanedRecord.wtconductor = field.Value;
                     else if (field.Key.ToUpper().StartsWith("PTCOORDINA"))
-                        fakeTerr.ptcoordinator = field.Value;
+                        cleanedRecord.ptcoordinator = field.Value;
                     else if (field.Key.ToUpper().StartsWith("LM_OVERSEE"))
-                        fakeTerr.lm_overseer = field.Value;
+                        cleanedRecord.lm_overseer = field.Value;
                     else if (field.Key.ToUpper().StartsWith("EMGCONTACT"))
-                        fakeTerr.emgcontact1 = field.Value;
+                        cleanedRecord.emgcontact1 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("EMGCONTAC2"))
-                        fakeTerr.emgcontact2 = field.Value;
+                        cleanedRecord.emgcontact2 = field.Value;
 
                     // This starts a new if chain, not another else if, so every heading is tested
                     // again here no matter what the first chain did. One heading can therefore set
@@ -226,139 +226,139 @@ namespace JW_Scheduler.Helpers
                     // IC_ASST1_ or MIC1_ keep suffixed headings out, and those headings match
                     // nothing in this chain. PAR claims any heading that starts with PAR.
                     if (field.Key.ToUpper().StartsWith("NAMES_ID"))
-                        fakeTerr.names_id = field.Value;
+                        cleanedRecord.names_id = field.Value;
                     else if (field.Key.ToUpper().StartsWith("YEARMONTH"))
-                        fakeTerr.yearmonth = field.Value;
+                        cleanedRecord.yearmonth = field.Value;
                     else if (field.Key.ToUpper().StartsWith("HOURS"))
-                        fakeTerr.hours = field.Value;
+                        cleanedRecord.hours = field.Value;
                     else if (field.Key.ToUpper().StartsWith("RVS"))
-                        fakeTerr.rvs = field.Value;
+                        cleanedRecord.rvs = field.Value;
                     else if (field.Key.ToUpper().StartsWith("STUDIES"))
-                        fakeTerr.studies = field.Value;
+                        cleanedRecord.studies = field.Value;
                     else if (field.Key.ToUpper().StartsWith("REMARKS"))
-                        fakeTerr.remarks = field.Value;
+                        cleanedRecord.remarks = field.Value;
                     else if (field.Key.ToUpper().StartsWith("PAR"))
-                        fakeTerr.par = field.Value;
+                        cleanedRecord.par = field.Value;
                     else if (field.Key.ToUpper().StartsWith("PLACEMENTS"))
-                        fakeTerr.placements = field.Value;
+                        cleanedRecord.placements = field.Value;
                     else if (field.Key.ToUpper().StartsWith("VIDEOS"))
-                        fakeTerr.videos = field.Value;
+                        cleanedRecord.videos = field.Value;
                     else if (field.Key.ToUpper().StartsWith("YEARMONTH"))
-                        fakeTerr.yearmonth = field.Value;
+                        cleanedRecord.yearmonth = field.Value;
                     else if (field.Key.ToUpper().StartsWith("TMS"))
-                        fakeTerr.tms = field.Value;
+                        cleanedRecord.tms = field.Value;
                     else if (field.Key.ToUpper().StartsWith("WEEK1"))
-                        fakeTerr.week1 = field.Value;
+                        cleanedRecord.week1 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("WEEK2"))
-                        fakeTerr.week2 = field.Value;
+                        cleanedRecord.week2 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("WEEK3"))
-                        fakeTerr.week3 = field.Value;
+                        cleanedRecord.week3 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("WEEK4"))
-                        fakeTerr.week4 = field.Value;
+                        cleanedRecord.week4 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("WEEK5"))
-                        fakeTerr.week5 = field.Value;
+                        cleanedRecord.week5 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("DATE") && !field.Key.ToUpper().Contains("DATE_OUT") && !field.Key.ToUpper().Contains("DATE_IN"))
-                        fakeTerr.date = field.Value;
+                        cleanedRecord.date = field.Value;
                     else if (field.Key.ToUpper().StartsWith("SPECIAL"))
-                        fakeTerr.special = field.Value;
+                        cleanedRecord.special = field.Value;
                     else if (field.Key.ToUpper().StartsWith("SONG3"))
-                        fakeTerr.song3 = field.Value;
+                        cleanedRecord.song3 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("PRAYER1") && !field.Key.ToUpper().Contains("PRAYER1_EM") && !field.Key.ToUpper().Contains("PRAYER1_TE"))
-                        fakeTerr.prayer1 = field.Value;
+                        cleanedRecord.prayer1 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("PRAYER2") && !field.Key.ToUpper().Contains("PRAYER2_EM") && !field.Key.ToUpper().Contains("PRAYER2_TE"))
-                        fakeTerr.prayer2 = field.Value;
+                        cleanedRecord.prayer2 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("TALK_ID"))
-                        fakeTerr.talk_id = field.Value;
+                        cleanedRecord.talk_id = field.Value;
                     else if (field.Key.ToUpper().StartsWith("GEMS") && !field.Key.ToUpper().Contains("GEMS_EMAIL") && !field.Key.ToUpper().Contains("GEMS_TEXT"))
-                        fakeTerr.gems = field.Value;
+                        cleanedRecord.gems = field.Value;
                     else if (field.Key.ToUpper().StartsWith("NAME1_ID"))
-                        fakeTerr.name1_id = field.Value;
+                        cleanedRecord.name1_id = field.Value;
                     else if (field.Key.ToUpper().StartsWith("NAME2_ID"))
-                        fakeTerr.name2_id = field.Value;
+                        cleanedRecord.name2_id = field.Value;
                     else if (field.Key.ToUpper().StartsWith("CBS_CONDUC"))
-                        fakeTerr.cbs_conductor = field.Value;
+                        cleanedRecord.cbs_conductor = field.Value;
                     else if (field.Key.ToUpper().StartsWith("CBS_READER"))
-                        fakeTerr.cbs_reader = field.Value;
+                        cleanedRecord.cbs_reader = field.Value;
                     else if (field.Key.ToUpper().StartsWith("COUNSELOR1"))
-                        fakeTerr.counselor1 = field.Value;
+                        cleanedRecord.counselor1 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("COUNSELOR2"))
-                        fakeTerr.counselor2 = field.Value;
+                        cleanedRecord.counselor2 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("BR1") && !field.Key.ToUpper().Contains("BR1_"))
-                        fakeTerr.br1 = field.Value;
+                        cleanedRecord.br1 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("BR2") && !field.Key.ToUpper().Contains("BR2_"))
-                        fakeTerr.br2 = field.Value;
+                        cleanedRecord.br2 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("IC1") && !field.Key.ToUpper().Contains("IC1_"))
-                        fakeTerr.ic1 = field.Value;
+                        cleanedRecord.ic1 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("IC2") && !field.Key.ToUpper().Contains("IC2_"))
-                        fakeTerr.ic2 = field.Value;
+                        cleanedRecord.ic2 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("IC_ASST1") && !field.Key.ToUpper().Contains("IC_ASST1_"))
-                        fakeTerr.ic_asst1 = field.Value;
+                        cleanedRecord.ic_asst1 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("IC_ASST2") && !field.Key.ToUpper().Contains("IC_ASST2_"))
-                        fakeTerr.ic_asst2 = field.Value;
+                        cleanedRecord.ic_asst2 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("RV1") && !field.Key.ToUpper().Contains("RV1_"))
-                        fakeTerr.rv1 = field.Value;
+                        cleanedRecord.rv1 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("RV2") && !field.Key.ToUpper().Contains("RV2_"))
-                        fakeTerr.rv2 = field.Value;
+                        cleanedRecord.rv2 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("RV_ASST1") && !field.Key.ToUpper().Contains("RV_ASST1_"))
-                        fakeTerr.rv_asst1 = field.Value;
+                        cleanedRecord.rv_asst1 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("RV_ASST2") && !field.Key.ToUpper().Contains("RV_ASST2_"))
-                        fakeTerr.rv_asst2 = field.Value;
+                        cleanedRecord.rv_asst2 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("BS1") && !field.Key.ToUpper().Contains("BS1_"))
-                        fakeTerr.bs1 = field.Value;
+                        cleanedRecord.bs1 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("BS2") && !field.Key.ToUpper().Contains("BS2_"))
-                        fakeTerr.bs2 = field.Value;
+                        cleanedRecord.bs2 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("BS_ASST1") && !field.Key.ToUpper().Contains("BS_ASST1_"))
-                        fakeTerr.bs_asst1 = field.Value;
+                        cleanedRecord.bs_asst1 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("BS_ASST2") && !field.Key.ToUpper().Contains("BS_ASST2_"))
-                        fakeTerr.bs_asst2 = field.Value;
+                        cleanedRecord.bs_asst2 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("FO1") && !field.Key.ToUpper().Contains("FO1_"))
-                        fakeTerr.fo1 = field.Value;
+                        cleanedRecord.fo1 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("FO2") && !field.Key.ToUpper().Contains("FO2_"))
-                        fakeTerr.fo2 = field.Value;
+                        cleanedRecord.fo2 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("FO_ASST1") && !field.Key.ToUpper().Contains("FO_ASST1_"))
-                        fakeTerr.fo_asst1 = field.Value;
+                        cleanedRecord.fo_asst1 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("FO_ASST2") && !field.Key.ToUpper().Contains("FO_ASST2_"))
-                        fakeTerr.fo_asst2 = field.Value;
+                        cleanedRecord.fo_asst2 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("OUTLINE"))
-                        fakeTerr.outline = field.Value;
+                        cleanedRecord.outline = field.Value;
                     else if (field.Key.ToUpper().StartsWith("SPEAKER") && !field.Key.ToUpper().Contains("SPEAKER_"))
-                        fakeTerr.speaker = field.Value;
+                        cleanedRecord.speaker = field.Value;
                     else if (field.Key.ToUpper().StartsWith("COUNSELOR1"))
-                        fakeTerr.counselor1 = field.Value;
+                        cleanedRecord.counselor1 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("COUNSELOR2"))
-                        fakeTerr.counselor2 = field.Value;
+                        cleanedRecord.counselor2 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("SPEAKER_ID"))
-                        fakeTerr.speaker_id = field.Value;
+                        cleanedRecord.speaker_id = field.Value;
                     else if (field.Key.ToUpper().StartsWith("TITLE"))
-                        fakeTerr.title = field.Value;
+                        cleanedRecord.title = field.Value;
                     else if (field.Key.ToUpper().StartsWith("CONFIRMED"))
-                        fakeTerr.confirmed = field.Value;
+                        cleanedRecord.confirmed = field.Value;
                     else if (field.Key.ToUpper().StartsWith("COVISIT"))
-                        fakeTerr.covisit = field.Value;
+                        cleanedRecord.covisit = field.Value;
                     else if (field.Key.ToUpper().StartsWith("COMMENTS"))
-                        fakeTerr.comments = field.Value;
+                        cleanedRecord.comments = field.Value;
                     else if (field.Key.ToUpper().StartsWith("ATTENDANT1"))
-                        fakeTerr.attendant1 = field.Value;
+                        cleanedRecord.attendant1 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("ATTENDANT2"))
-                        fakeTerr.attendant2 = field.Value;
+                        cleanedRecord.attendant2 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("ATTENDANT3"))
-                        fakeTerr.attendant3 = field.Value;
+                        cleanedRecord.attendant3 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("ATTENDANT4"))
-                        fakeTerr.attendant4 = field.Value;
+                        cleanedRecord.attendant4 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("MIC1") && !field.Key.ToUpper().Contains("MIC1_"))
-                        fakeTerr.mic1 = field.Value;
+                        cleanedRecord.mic1 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("MIC2") && !field.Key.ToUpper().Contains("MIC2_"))
-                        fakeTerr.mic2 = field.Value;
+                        cleanedRecord.mic2 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("MIC3") && !field.Key.ToUpper().Contains("MIC3_"))
-                        fakeTerr.mic3 = field.Value;
+                        cleanedRecord.mic3 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("MIC4") && !field.Key.ToUpper().Contains("MIC4_"))
-                        fakeTerr.mic4 = field.Value;
+                        cleanedRecord.mic4 = field.Value;
                     else if (field.Key.ToUpper().StartsWith("APPROVED"))
-                        fakeTerr.approved = field.Value;
+                        cleanedRecord.approved = field.Value;
                 }
                 // The record is added even when no heading matched and it has no members. This
                 // keeps each output position equal to its input row's position.
-                cleanedList.Add(fakeTerr);
+                cleanedList.Add(cleanedRecord);
             }
 
             // The list is always a new list, and it holds exactly as many entries as the input.

@@ -138,12 +138,12 @@ namespace JW_Scheduler.Helpers
 		/// </summary>
 		public static int GetNextID(this IEnumerable<int> ints)
 		{
-			int count = ints.Count() > 0 ? ints.First() : -1;
-			while(count < int.MaxValue)
+			int id = ints.Count() > 0 ? ints.First() : -1;
+			while(id < int.MaxValue)
 			{
-				if(!ints.Contains(++count))
+				if(!ints.Contains(++id))
 				{
-					return count;
+					return id;
 				}
 			}
 

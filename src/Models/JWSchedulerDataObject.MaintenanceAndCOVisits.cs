@@ -313,10 +313,10 @@ namespace JW_Scheduler.Models
 
     public string GetMaintenanceTaskCategoryName(int id)
     {
-      MaintenanceTaskCategory taskCategoryName = this.MaintenanceTaskCategories.FirstOrDefault<MaintenanceTaskCategory>(x => x.ID == id);
-      if (taskCategoryName == null)
+      MaintenanceTaskCategory maintenanceTaskCategory = this.MaintenanceTaskCategories.FirstOrDefault<MaintenanceTaskCategory>(x => x.ID == id);
+      if (maintenanceTaskCategory == null)
         return "";
-      return taskCategoryName.Name;
+      return maintenanceTaskCategory.Name;
     }
 
     public ObservableCollection<COVisitActivity> COVisitActivities

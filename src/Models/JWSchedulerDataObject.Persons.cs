@@ -283,18 +283,18 @@ namespace JW_Scheduler.Models
             // talks stay as history.
             if (e.PropertyName == "UseForPublicTalksLocal" && person.UseForPublicTalksLocal == false)
             {
-                var item_1 = Assignments.Where(x => x.PersonID == person.PersonID && x.Type == AssignmentTypes.Talk && x.Date > DateTime.Now);
+                var futureTalks = Assignments.Where(x => x.PersonID == person.PersonID && x.Type == AssignmentTypes.Talk && x.Date > DateTime.Now);
 
-                foreach (var item in item_1.ToList())
+                foreach (var item in futureTalks.ToList())
                 {
                     RemoveAssignment(item.ID, false);
                 }
             }
             else if (e.PropertyName == "UseForPublicTalksAway" && person.UseForPublicTalksAway == false)
             {
-                var item_2 = Assignments.Where(x => x.PersonID == person.PersonID && x.Type == AssignmentTypes.AwayPublicTalk && x.Date > DateTime.Now);
+                var futureAwayTalks = Assignments.Where(x => x.PersonID == person.PersonID && x.Type == AssignmentTypes.AwayPublicTalk && x.Date > DateTime.Now);
 
-                foreach (var item in item_2.ToList())
+                foreach (var item in futureAwayTalks.ToList())
                 {
                     RemoveAssignment(item.ID, false);
                 }

@@ -624,9 +624,9 @@ namespace JW_Scheduler.Models
         {
             maintenanceTask.PropertyChanged += _maintenanceTaskChangedEventHandler;
 
-            MaintenanceTask mtt = MaintenanceTasks.FirstOrDefault(x => x.ID == maintenanceTask.ID);
+            MaintenanceTask matched = MaintenanceTasks.FirstOrDefault(x => x.ID == maintenanceTask.ID);
 
-            int index = MaintenanceTasks.IndexOf(mtt);
+            int index = MaintenanceTasks.IndexOf(matched);
 
             if (index != -1)
             {

@@ -1350,7 +1350,7 @@ namespace JW_Scheduler.Models
                 EventTypes = congregationEventsThisWeek.Select(x => x.Type).ToList();
 
                 // Only the first circuit overseer event is used if several are present.
-                var privelege = congregationEventsThisWeek.Where(x => x.Type == UI_Objects.Enums.EventTypes.CircuitOverseer).FirstOrDefault();
+                var circuitOverseerEvent = congregationEventsThisWeek.Where(x => x.Type == UI_Objects.Enums.EventTypes.CircuitOverseer).FirstOrDefault();
                 // Matches on the calendar day only, so a time-of-day component on either side is
                 // ignored. With no meeting that day, every program field is cleared in the else
                 // branch below.
@@ -1370,15 +1370,15 @@ namespace JW_Scheduler.Models
                     // During a circuit overseer visit, the congregation Bible study is replaced by
                     // the service talk. CBS names and IDs are therefore not filled in this case
                     // and keep their earlier values.
-                    if (privelege != null)
+                    if (circuitOverseerEvent != null)
                     {
                         IsCOVisit = true;
-                        COServiceTalkTheme = privelege.MidweekServiceTalkTheme;
+                        COServiceTalkTheme = circuitOverseerEvent.MidweekServiceTalkTheme;
                         // A song number of 0 means no closing song, so only the theme is shown.
                         // Otherwise the localized label and number go on a new line. For example,
                         // the theme followed by a new line and "Closing Song: 123".
-                        if (privelege.MidweekClosingSong != 0)
-                            COServiceTalkTheme = COServiceTalkTheme + Environment.NewLine + languageUI.ClosingSong + ": " + privelege.MidweekClosingSong;
+                        if (circuitOverseerEvent.MidweekClosingSong != 0)
+                            COServiceTalkTheme = COServiceTalkTheme + Environment.NewLine + languageUI.ClosingSong + ": " + circuitOverseerEvent.MidweekClosingSong;
                     }
                     else
                     {
