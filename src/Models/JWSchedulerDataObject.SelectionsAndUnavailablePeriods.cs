@@ -539,7 +539,7 @@ namespace JW_Scheduler.Models
                 // AwayFrequencyType 1 blocks whole months. It runs from the first day of the
                 // talk's month to the last day of the month AwayFrequencyPeriod - 1 later. With
                 // period 2 and a talk on the 15th, it covers that whole month and the next.
-                if (person.AwayFrequencyType == 1)
+                if (person.AwayFrequencyType == (int)AwayFrequencyTypes.CalendarMonths)
                 {
                     var talk = new UnavailablePeriod();
                     talk.ID = UnavailablePeriodsNextID();

@@ -1708,7 +1708,7 @@ namespace JW_Scheduler.Models
                 // When the congregation assigns garden care by period 1, the key becomes the 1st
                 // of the meeting's month. All meetings in that month then share the same
                 // garden-care assignees.
-                if (JWSchedulerDataObject.Congregation.GardenCareAssignByPeriod == 1)
+                if (JWSchedulerDataObject.Congregation.GardenCareAssignByPeriod == (int)GardenCareAssignByPeriods.Month)
                     gardenCareDate = new DateTime(date.Year, date.Month, 1);
 
                 // Only records with a user or a neighbor congregation count. Empty placeholder

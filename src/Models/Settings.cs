@@ -488,12 +488,12 @@ namespace JW_Scheduler.Models
         /// 12-hour format and "14:05" with the 24-hour format.
         /// </summary>
         [JsonIgnore]
-        public string TimeFormat => UserTimeFormat != 1 ? $"h:mm tt" : $"HH:mm";
+        public string TimeFormat => UserTimeFormat != (int)TimeFormats.TwentyFourHourTime ? $"h:mm tt" : $"HH:mm";
         /// <summary>
         /// The 12-hour short form has no designator, so 02:05 and 14:05 both show as "2:05".
         /// </summary>
         [JsonIgnore]
-        public string TimeFormatShort => UserTimeFormat != 1 ? $"h:mm" : $"HH:mm";
+        public string TimeFormatShort => UserTimeFormat != (int)TimeFormats.TwentyFourHourTime ? $"h:mm" : $"HH:mm";
         /// <summary>
         /// Combines the short date and the full time. For example, with the defaults it gives
         /// "2018/01/20 2:05 PM". Both setters that feed it raise its notification.

@@ -1718,7 +1718,7 @@ namespace JW_Scheduler.Models
             // GardenCareAssignByPeriod is 1 it is keyed by the first day of the meeting's month,
             // so every meeting in that month shows the same people.
             DateTime gardenCareDate = HelperMethods.GetNextWeekday(date.AddDays(-6), DayOfWeek.Monday);
-            if (JWSchedulerDataObject.Congregation.GardenCareAssignByPeriod == 1)
+            if (JWSchedulerDataObject.Congregation.GardenCareAssignByPeriod == (int)GardenCareAssignByPeriods.Month)
             {
                 gardenCareDate = new DateTime(date.Year, date.Month, 1);
             }
