@@ -289,36 +289,36 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                             table.Rows[i].Cells[0].Paragraphs[0].Text = personName;
                             TextRange range = table.Rows[i].Cells[1].Paragraphs[0].AppendText(privilegeString);
                             range.CharacterFormat.TextColor = GetPrivilegeColor(person);
-                            Paragraph paraactive = table.Rows[i].Cells[2].Paragraphs[0];
-                            paraactive.ApplyStyle(style.Name);
-                            range = paraactive.AppendText(personActive);
+                            Paragraph activeParagraph = table.Rows[i].Cells[2].Paragraphs[0];
+                            activeParagraph.ApplyStyle(style.Name);
+                            range = activeParagraph.AppendText(personActive);
                             range.CharacterFormat.TextColor = GetActiveColor(person);
                             table.Rows[i].Cells[3].Paragraphs[0].Text = pioneerString;
-                            Paragraph parapl = table.Rows[i].Cells[4].Paragraphs[0];
-                            parapl.ApplyStyle(style.Name);
-                            range = parapl.AppendText(placements);
-                            Paragraph parab = table.Rows[i].Cells[5].Paragraphs[0];
-                            parab.ApplyStyle(style.Name);
-                            range = parab.AppendText(videos);
-                            Paragraph paraparahours = table.Rows[i].Cells[6].Paragraphs[0];
-                            paraparahours.ApplyStyle(style.Name);
-                            range = paraparahours.AppendText(hours);
+                            Paragraph placementsParagraph = table.Rows[i].Cells[4].Paragraphs[0];
+                            placementsParagraph.ApplyStyle(style.Name);
+                            range = placementsParagraph.AppendText(placements);
+                            Paragraph videosParagraph = table.Rows[i].Cells[5].Paragraphs[0];
+                            videosParagraph.ApplyStyle(style.Name);
+                            range = videosParagraph.AppendText(videos);
+                            Paragraph hoursParagraph = table.Rows[i].Cells[6].Paragraphs[0];
+                            hoursParagraph.ApplyStyle(style.Name);
+                            range = hoursParagraph.AppendText(hours);
                             if (hours == "—")
                             {
                                 range.CharacterFormat.HighlightColor = Color.Yellow;
                             }
-                            Paragraph someRandomVariableNameIForgotToRenameFromCopyPaste = table.Rows[i].Cells[7].Paragraphs[0];
-                            someRandomVariableNameIForgotToRenameFromCopyPaste.ApplyStyle(style.Name);
-                            range = someRandomVariableNameIForgotToRenameFromCopyPaste.AppendText(returnvisits);
-                            Paragraph paraparaparaparabi = table.Rows[i].Cells[8].Paragraphs[0];
-                            paraparaparaparabi.ApplyStyle(style.Name);
-                            range = paraparaparaparabi.AppendText(biblestudies);
-                            Paragraph paraparaparaparacredi = table.Rows[i].Cells[9].Paragraphs[0];
-                            paraparaparaparacredi.ApplyStyle(style.Name);
-                            range = paraparaparaparacredi.AppendText(credit);
-                            Paragraph even_more_paragraphs = table.Rows[i].Cells[10].Paragraphs[0];
-                            even_more_paragraphs.ApplyStyle(style.Name);
-                            range = even_more_paragraphs.AppendText(personRemarks);
+                            Paragraph returnVisitsParagraph = table.Rows[i].Cells[7].Paragraphs[0];
+                            returnVisitsParagraph.ApplyStyle(style.Name);
+                            range = returnVisitsParagraph.AppendText(returnvisits);
+                            Paragraph bibleStudiesParagraph = table.Rows[i].Cells[8].Paragraphs[0];
+                            bibleStudiesParagraph.ApplyStyle(style.Name);
+                            range = bibleStudiesParagraph.AppendText(biblestudies);
+                            Paragraph creditParagraph = table.Rows[i].Cells[9].Paragraphs[0];
+                            creditParagraph.ApplyStyle(style.Name);
+                            range = creditParagraph.AppendText(credit);
+                            Paragraph remarksParagraph = table.Rows[i].Cells[10].Paragraphs[0];
+                            remarksParagraph.ApplyStyle(style.Name);
+                            range = remarksParagraph.AppendText(personRemarks);
                         }
                         else
                         {
@@ -332,38 +332,38 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                             para.ApplyStyle(style.Name);
                             TextRange range = para.AppendText(privilegeString);
                             range.CharacterFormat.TextColor = GetPrivilegeColor(person);
-                            Paragraph paraa = table.Rows[i].Cells[2].AddParagraph();
-                            paraa.ApplyStyle(style.Name);
-                            range = paraa.AppendText(personActive);
+                            Paragraph activeParagraph = table.Rows[i].Cells[2].AddParagraph();
+                            activeParagraph.ApplyStyle(style.Name);
+                            range = activeParagraph.AppendText(personActive);
                             range.CharacterFormat.TextColor = GetActiveColor(person);
-                            Paragraph parab = table.Rows[i].Cells[3].AddParagraph();
-                            parab.ApplyStyle(style.Name);
-                            range = parab.AppendText(pioneerString);
-                            Paragraph para_para = table.Rows[i].Cells[4].AddParagraph();
-                            para_para.ApplyStyle(style.Name);
-                            range = para_para.AppendText(placements);
-                            Paragraph para_para_para = table.Rows[i].Cells[5].AddParagraph();
-                            para_para_para.ApplyStyle(style.Name);
-                            range = para_para_para.AppendText(videos);
-                            Paragraph para_para_para_para = table.Rows[i].Cells[6].AddParagraph();
-                            para_para_para_para.ApplyStyle(style.Name);
-                            range = para_para_para_para.AppendText(hours);
+                            Paragraph pioneerParagraph = table.Rows[i].Cells[3].AddParagraph();
+                            pioneerParagraph.ApplyStyle(style.Name);
+                            range = pioneerParagraph.AppendText(pioneerString);
+                            Paragraph placementsParagraph = table.Rows[i].Cells[4].AddParagraph();
+                            placementsParagraph.ApplyStyle(style.Name);
+                            range = placementsParagraph.AppendText(placements);
+                            Paragraph videosParagraph = table.Rows[i].Cells[5].AddParagraph();
+                            videosParagraph.ApplyStyle(style.Name);
+                            range = videosParagraph.AppendText(videos);
+                            Paragraph hoursParagraph = table.Rows[i].Cells[6].AddParagraph();
+                            hoursParagraph.ApplyStyle(style.Name);
+                            range = hoursParagraph.AppendText(hours);
                             if (hours == "—")
                             {
                                 range.CharacterFormat.HighlightColor = Color.Yellow;
                             }
-                            Paragraph para_para_para_para_para = table.Rows[i].Cells[7].AddParagraph();
-                            para_para_para_para_para.ApplyStyle(style.Name);
-                            range = para_para_para_para_para.AppendText(returnvisits);
-                            Paragraph para_para_para_para_para_para = table.Rows[i].Cells[8].AddParagraph();
-                            para_para_para_para_para_para.ApplyStyle(style.Name);
-                            range = para_para_para_para_para_para.AppendText(biblestudies);
-                            Paragraph para_para_para_para_para_para_para = table.Rows[i].Cells[9].AddParagraph();
-                            para_para_para_para_para_para_para.ApplyStyle(style.Name);
-                            range = para_para_para_para_para_para_para.AppendText(credit);
-                            Paragraph para_para_para_para_para_para_para_para = table.Rows[i].Cells[10].AddParagraph();
-                            para_para_para_para_para_para_para_para.ApplyStyle(style.Name);
-                            range = para_para_para_para_para_para_para_para.AppendText(personRemarks);
+                            Paragraph returnVisitsParagraph = table.Rows[i].Cells[7].AddParagraph();
+                            returnVisitsParagraph.ApplyStyle(style.Name);
+                            range = returnVisitsParagraph.AppendText(returnvisits);
+                            Paragraph bibleStudiesParagraph = table.Rows[i].Cells[8].AddParagraph();
+                            bibleStudiesParagraph.ApplyStyle(style.Name);
+                            range = bibleStudiesParagraph.AppendText(biblestudies);
+                            Paragraph creditParagraph = table.Rows[i].Cells[9].AddParagraph();
+                            creditParagraph.ApplyStyle(style.Name);
+                            range = creditParagraph.AppendText(credit);
+                            Paragraph remarksParagraph = table.Rows[i].Cells[10].AddParagraph();
+                            remarksParagraph.ApplyStyle(style.Name);
+                            range = remarksParagraph.AppendText(personRemarks);
                         }
                         
                         // This order decides the category. Auxiliary pioneer status, or a
