@@ -589,11 +589,11 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                         templateDocument.Replace("<TO" + table.ToString() + ">", closingSong.ToString(JWSchedulerDataObject.Settings.TimeFormatShort), true, true);
                         templateDocument.Replace("<TX" + table.ToString() + ">", livingAsChrisitansStart.ToString(JWSchedulerDataObject.Settings.TimeFormatShort), true, true);
                         
-                        string circuitOverseerTalk = "";
-                        string o1, out1, out2, out3, aq1, aq2;
+                        string cbsNames = "";
+                        string treasuresTalkName, gemsName, living1Name, living2Name, auxiliaryCounselor1Name, auxiliaryCounselor2Name;
                         string cbs, cbs_read;
                         string chairman, openingSchoolPrayer, closingSchoolPrayer;
-                        o1 = out1 = out2 = out3 = aq1 = aq2 = "";
+                        treasuresTalkName = gemsName = living1Name = living2Name = auxiliaryCounselor1Name = auxiliaryCounselor2Name = "";
                         cbs = cbs_read = "";
                         chairman = openingSchoolPrayer = closingSchoolPrayer = "";
 
@@ -603,24 +603,24 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                         openingSchoolPrayer = GetPersonName(currentMeeting.Date, PartTypes.OpeningPrayer, 1);
                         closingSchoolPrayer = GetPersonName(currentMeeting.Date, PartTypes.ClosingPrayer, 1);
                         
-                        o1 = GetPersonName(currentMeeting.Date, PartTypes.TreasuresTalk, 1);
-                        out1 = GetPersonName(currentMeeting.Date, PartTypes.Gems, 1);
-                        out2 = GetPersonName(currentMeeting.Date, PartTypes.Living1, 1);
-                        out3 = GetPersonName(currentMeeting.Date, PartTypes.Living2, 1);
+                        treasuresTalkName = GetPersonName(currentMeeting.Date, PartTypes.TreasuresTalk, 1);
+                        gemsName = GetPersonName(currentMeeting.Date, PartTypes.Gems, 1);
+                        living1Name = GetPersonName(currentMeeting.Date, PartTypes.Living1, 1);
+                        living2Name = GetPersonName(currentMeeting.Date, PartTypes.Living2, 1);
                         cbs = GetPersonName(currentMeeting.Date, PartTypes.CBS, 1);
                         cbs_read = GetPersonName(currentMeeting.Date, PartTypes.CBSReader, 1);
 
                         // Auxiliary counselors are read from schools 2 and 3 only; school 1 has
                         // none.
-                        aq1 = GetPersonName(currentMeeting.Date, PartTypes.AuxiliaryCounselor, 2);
-                        aq2 = GetPersonName(currentMeeting.Date, PartTypes.AuxiliaryCounselor, 3);
+                        auxiliaryCounselor1Name = GetPersonName(currentMeeting.Date, PartTypes.AuxiliaryCounselor, 2);
+                        auxiliaryCounselor2Name = GetPersonName(currentMeeting.Date, PartTypes.AuxiliaryCounselor, 3);
 
                         if (templateFilePath.Contains("Alternate"))
                         {
                             // The Alternate layout combines conductor and reader into one labelled
                             // two-line text, and lists every school under one placeholder per
                             // part.
-                            circuitOverseerTalk = languageUI.Conductor + ": " + GetPersonName(currentMeeting.Date, PartTypes.CBS, 1) + Environment.NewLine + languageUI.Reader + ": " + GetPersonName(currentMeeting.Date, PartTypes.CBSReader, 1);
+                            cbsNames = languageUI.Conductor + ": " + GetPersonName(currentMeeting.Date, PartTypes.CBS, 1) + Environment.NewLine + languageUI.Reader + ": " + GetPersonName(currentMeeting.Date, PartTypes.CBSReader, 1);
                             string br1, ap1, ap2, ap3, ap4;
                             br1 = ap1 = ap2 = ap3 = ap4 = "";
 
@@ -802,11 +802,11 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
                             if (!string.IsNullOrWhiteSpace(cbs_read))
                             {
-                                circuitOverseerTalk = cbs + "/" + cbs_read;
+                                cbsNames = cbs + "/" + cbs_read;
                             }
                             else
                             {
-                                circuitOverseerTalk = cbs;
+                                cbsNames = cbs;
                             }
                         }
                         templateDocument.Replace("<CHAIRMANW" + table.ToString() + ">", chairman, true, true);
@@ -816,36 +816,36 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                         // the first counselor, with the attendance group name when one is found.
                         if (templateFilePath.Contains("Landscape"))
                         {
-                            templateDocument.Replace("<AUX1W" + table.ToString() + ">", aq1, true, true);
-                            templateDocument.Replace("<AUX2W" + table.ToString() + ">", aq2, true, true);
+                            templateDocument.Replace("<AUX1W" + table.ToString() + ">", auxiliaryCounselor1Name, true, true);
+                            templateDocument.Replace("<AUX2W" + table.ToString() + ">", auxiliaryCounselor2Name, true, true);
                         }
                         else
                         {
                             if (auxClassGroup != null)
                             {
-                                templateDocument.Replace("<AUXW" + table.ToString() + ">", aq1 + " / " + auxClassGroup.Name, true, true);
+                                templateDocument.Replace("<AUXW" + table.ToString() + ">", auxiliaryCounselor1Name + " / " + auxClassGroup.Name, true, true);
                             }
                             else
                             {
-                                templateDocument.Replace("<AUXW" + table.ToString() + ">", aq1, true, true);
+                                templateDocument.Replace("<AUXW" + table.ToString() + ">", auxiliaryCounselor1Name, true, true);
                             }
                         }
 
-                        templateDocument.Replace("<TREASURESW" + table.ToString() + "_MEM>", o1, true, true);
-                        templateDocument.Replace("<GEMSW" + table.ToString() + "_MEM>", out1, true, true);
-                        templateDocument.Replace("<LP1W" + table.ToString() + "_MEM>", out2, true, true);
-                        templateDocument.Replace("<LP2W" + table.ToString() + "_MEM>", out3, true, true);
+                        templateDocument.Replace("<TREASURESW" + table.ToString() + "_MEM>", treasuresTalkName, true, true);
+                        templateDocument.Replace("<GEMSW" + table.ToString() + "_MEM>", gemsName, true, true);
+                        templateDocument.Replace("<LP1W" + table.ToString() + "_MEM>", living1Name, true, true);
+                        templateDocument.Replace("<LP2W" + table.ToString() + "_MEM>", living2Name, true, true);
 
                         // During a visit, the overseer's name replaces the conductor text built
                         // above, including the Alternate two-line text, and the reader is cleared.
                         if (congEvent != null && congEvent.Type == EventTypes.CircuitOverseerVisit)
                         {
-                            circuitOverseerTalk = JWSchedulerDataObject.Congregation.CircuitOverseerName;
+                            cbsNames = JWSchedulerDataObject.Congregation.CircuitOverseerName;
                             cbs = JWSchedulerDataObject.Congregation.CircuitOverseerName;
                             cbs_read = "";
                         }
 
-                        templateDocument.Replace("<CBSW" + table.ToString() + "_MEMS>", circuitOverseerTalk, true, true);
+                        templateDocument.Replace("<CBSW" + table.ToString() + "_MEMS>", cbsNames, true, true);
                         templateDocument.Replace("<CBSCONDUCTW" + table.ToString() + ">", cbs, true, true);
                         templateDocument.Replace("<CBSREADERW" + table.ToString() + ">", cbs_read, true, true);
                     }
