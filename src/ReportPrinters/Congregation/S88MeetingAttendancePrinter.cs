@@ -150,11 +150,11 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 // and third tables, so the template layout must keep those positions.
                 if (midweekMeetingAttendanceChart.Length != 0)
                 {
-                    ((document.Sections[0].Tables[1] as Table).Rows[15].Cells[0] as TableCell).Paragraphs[0].AppendPicture(Image.FromStream(new MemoryStream(midweekMeetingAttendanceChart)));
+                    (document.Sections[0].Tables[1] as Table).Rows[15].Cells[0].Paragraphs[0].AppendPicture(Image.FromStream(new MemoryStream(midweekMeetingAttendanceChart)));
                 }
                 if (weekendMeetingAttendanceChart.Length != 0)
                 {
-                    ((document.Sections[0].Tables[2] as Table).Rows[15].Cells[0] as TableCell).Paragraphs[0].AppendPicture(Image.FromStream(new MemoryStream(weekendMeetingAttendanceChart)));
+                    (document.Sections[0].Tables[2] as Table).Rows[15].Cells[0].Paragraphs[0].AppendPicture(Image.FromStream(new MemoryStream(weekendMeetingAttendanceChart)));
                 }
 
                 // Runs after every known tag has been replaced, so only leftover placeholders,

@@ -94,7 +94,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
                             var titleParagraph = isFirst ? table.Rows[1].Cells[i].Paragraphs[0] : table.Rows[1].Cells[i].AddParagraph();
                             isFirst = false;
                             titleParagraph.Format.HorizontalAlignment = HorizontalAlignment.Left;
-                            (titleParagraph.AppendText(fieldServiceMeeting.Title) as TextRange).CharacterFormat.Bold = true;
+                            titleParagraph.AppendText(fieldServiceMeeting.Title).CharacterFormat.Bold = true;
 
                             var paragraph = table.Rows[1].Cells[i].AddParagraph();
                             paragraph.Format.HorizontalAlignment = HorizontalAlignment.Left;

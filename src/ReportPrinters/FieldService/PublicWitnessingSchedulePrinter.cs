@@ -245,7 +245,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
                         }
                         else
                         {
-                            var paragraph1 = table.Rows[row].Cells[column].AddParagraph().AppendText(location_name) as TextRange;
+                            var paragraph1 = table.Rows[row].Cells[column].AddParagraph().AppendText(location_name);
                             paragraph1.CharacterFormat.Bold = true;
                             table.Rows[row].Cells[column].AddParagraph().Text = shiftStr;
                         }

@@ -98,7 +98,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                     var gRange = gaPara.AppendText($"{group.Name}");
                     gRange.CharacterFormat.Bold = true;
                     gRange.CharacterFormat.UnderlineStyle = UnderlineStyle.Single;
-                    gRange.CharacterFormat.FontSize = (float)8f;
+                    gRange.CharacterFormat.FontSize = 8f;
 
                     // List with the sorted publishers to add on to report
                     List<Person> sortedFamilyPublishers = new List<Person>();
@@ -168,7 +168,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         // Append person name
                         var pars = gaPara.AppendText($"\u000B" + personName);
                         pars.CharacterFormat.Bold = true;
-                        pars.CharacterFormat.FontSize = (float)8f;
+                        pars.CharacterFormat.FontSize = 8f;
 
                         // Append all the person information
                         string personInfo = $" | ";
@@ -253,7 +253,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         }
 
                         var info = gaPara.AppendText($"{personInfo}");
-                        info.CharacterFormat.FontSize = (float)8f;
+                        info.CharacterFormat.FontSize = 8f;
                     }
                 }
 
