@@ -172,8 +172,8 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                 {
                     // Only page 0 is rendered for the image format, so later pages of a multi-page
                     // document are not in the image.
-                    var srsdoc = templateDoc.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile);
-                    srsdoc.Save(outputFile, ImageFormat.Png);
+                    var image = templateDoc.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile);
+                    image.Save(outputFile, ImageFormat.Png);
                 }
 
                 // The document is closed only on the success path.

@@ -236,8 +236,8 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                         else if (fileFormat == ReportFileFormats.Image)
                         {
                             // Only the first page is rendered for the image format.
-                            var srsdoc = templateDoc.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile);
-                            srsdoc.Save(outputFile, ImageFormat.Png);
+                            var image = templateDoc.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile);
+                            image.Save(outputFile, ImageFormat.Png);
                         }
 
                         templateDoc.Close();
@@ -257,8 +257,8 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                         templateDoc.SaveToFile(outputFile, Spire.Doc.FileFormat.XPS);
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        var srsdoc = templateDoc.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile);
-                        srsdoc.Save(outputFile, ImageFormat.Png);
+                        var image = templateDoc.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile);
+                        image.Save(outputFile, ImageFormat.Png);
                     }
 
                     templateDoc.Close();
