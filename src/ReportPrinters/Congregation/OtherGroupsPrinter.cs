@@ -67,10 +67,10 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 // The flag is true when the path does not contain "Landscape". When true, the
                 // layout is 4 columns per table and two tables per section. When false, it is 6
                 // columns and one table per section.
-                bool Landscape = true;
+                bool portrait = true;
                 if (templateFilePath.Contains("Landscape"))
                 {
-                    Landscape = false;
+                    portrait = false;
                 }
 
                 #endregion
@@ -99,8 +99,8 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     {
                         // Once the current section's tables are full, another copy of the template
                         // is appended as a new section and filling continues in its second table.
-                        if ((Landscape == false && tableCount == 1) ||
-                            (Landscape == true && tableCount == 2))
+                        if ((portrait == false && tableCount == 1) ||
+                            (portrait == true && tableCount == 2))
                         {
                             doc.InsertTextFromFile(templateFilePath, FileFormat.Docx);
                             tableCount = 0;
@@ -119,7 +119,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                             #endregion
                         }
                         else if (colCount == 0 &&
-                            (tableCount == 1 && Landscape == true))
+                            (tableCount == 1 && portrait == true))
                         {
                             // The first table of the section is full, so filling moves on to that
                             // section's third table.
@@ -186,7 +186,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     colCount++;
 
                     //Time to go to next table
-                    if (colCount >= 6 || (Landscape == true && colCount >= 4))
+                    if (colCount >= 6 || (portrait == true && colCount >= 4))
                     {
                         tableCount++;
                         colCount = 0;
@@ -198,9 +198,9 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 #region Delete extra columns
 
                 // Unused template columns are removed only from the last table that was filled.
-                // Example: 6 groups with Landscape true means the section 0, table index 2 case. i
+                // Example: 6 groups with portrait true means the section 0, table index 2 case. i
                 // runs 4 then 3, removing columns 3 and 2 and leaving 2 columns.
-                if (Landscape)
+                if (portrait)
                 {
                     //Delete the extra columns
                     if (JWSchedulerDataObject.OtherGroups.Count() <= 4)
@@ -292,10 +292,10 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                 #region Delete unneeded tables
 
-                // With Landscape true, the unused table at index 2 is removed from a last section
+                // With portrait true, the unused table at index 2 is removed from a last section
                 // holding 4 or fewer groups. The ranges 1–4, 9–12 and 17–20 map to sections 0, 1
                 // and 2.
-                if (Landscape)
+                if (portrait)
                 {
                     if (JWSchedulerDataObject.OtherGroups.Count() <= 4)
                     {
