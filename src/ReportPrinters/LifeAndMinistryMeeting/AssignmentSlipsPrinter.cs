@@ -72,10 +72,10 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
                 Regex regex = new Regex("<.*?>");
 
-                bool isWeekend = false;
+                bool oneSlipPerPage = false;
                 // A template name containing "_1" counts as the one-slip-per-page layout. Every
                 // other template is taken to be the 2x2 layout.
-                if (templateFilePath.Contains("_1")) isWeekend = true;
+                if (templateFilePath.Contains("_1")) oneSlipPerPage = true;
 
                 int documentIndex = 0;
                 int documentPartCounter = 0;
@@ -160,7 +160,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                         partCounter = 1;
                                         documentPartCounter = 0;
                                     }
-                                    else if (isWeekend || documentIndex % 4 == 0)
+                                    else if (oneSlipPerPage || documentIndex % 4 == 0)
                                     {
                                         templateDocument.InsertTextFromFile(templateFilePath, FileFormat.Docx);
                                         ReplaceLabelText(templateDocument, languageUI);
@@ -184,14 +184,14 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                     // cell, table 2 holds the part-type boxes and table 3 holds
                                     // the hall boxes.
                                     ITable table;
-                                    if (isWeekend) table = templateDocument.Sections[documentPartCounter].Tables[2];
+                                    if (oneSlipPerPage) table = templateDocument.Sections[documentPartCounter].Tables[2];
                                     else if (partCounter == 1) table = ((Body)templateDocument.Sections[documentPartCounter].Tables[0].Rows[0].Cells[0]).Tables[2];
                                     else if (partCounter == 2) table = ((Body)templateDocument.Sections[documentPartCounter].Tables[0].Rows[0].Cells[1]).Tables[2];
                                     else if (partCounter == 3) table = ((Body)templateDocument.Sections[documentPartCounter].Tables[0].Rows[1].Cells[0]).Tables[2];
                                     else table = ((Body)templateDocument.Sections[documentPartCounter].Tables[0].Rows[1].Cells[1]).Tables[2];
                                     AddAssignmentCheckBoxes(table, cLMAssignment);
 
-                                    if (isWeekend) table = templateDocument.Sections[documentPartCounter].Tables[3];
+                                    if (oneSlipPerPage) table = templateDocument.Sections[documentPartCounter].Tables[3];
                                     else if (partCounter == 1) table = ((Body)templateDocument.Sections[documentPartCounter].Tables[0].Rows[0].Cells[0]).Tables[3];
                                     else if (partCounter == 2) table = ((Body)templateDocument.Sections[documentPartCounter].Tables[0].Rows[0].Cells[1]).Tables[3];
                                     else if (partCounter == 3) table = ((Body)templateDocument.Sections[documentPartCounter].Tables[0].Rows[1].Cells[0]).Tables[3];
@@ -204,7 +204,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                     // because every slot on the page has been filled.
                                     // documentPartCounter moves on so the next page's tables are
                                     // found in the next section.
-                                    if (partCounter == 4 || isWeekend)
+                                    if (partCounter == 4 || oneSlipPerPage)
                                     {
                                         // Removes every remaining placeholder, such as an unused
                                         // <ASSISTANT_TEXTn> or <OTHER_TEXTn>, so no raw tags show
@@ -312,7 +312,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                         partCounter = 1;
                                         documentPartCounter = 0;
                                     }
-                                    else if (isWeekend || documentIndex % 4 == 0)
+                                    else if (oneSlipPerPage || documentIndex % 4 == 0)
                                     {
                                         templateDocument.InsertTextFromFile(templateFilePath, FileFormat.Docx);
                                         ReplaceLabelText(templateDocument, languageUI);
@@ -345,14 +345,14 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
 
                                     ITable table;
-                                    if (isWeekend) table = templateDocument.Sections[documentPartCounter].Tables[2];
+                                    if (oneSlipPerPage) table = templateDocument.Sections[documentPartCounter].Tables[2];
                                     else if (partCounter == 1) table = ((Body)templateDocument.Sections[documentPartCounter].Tables[0].Rows[0].Cells[0]).Tables[2];
                                     else if (partCounter == 2) table = ((Body)templateDocument.Sections[documentPartCounter].Tables[0].Rows[0].Cells[1]).Tables[2];
                                     else if (partCounter == 3) table = ((Body)templateDocument.Sections[documentPartCounter].Tables[0].Rows[1].Cells[0]).Tables[2];
                                     else table = ((Body)templateDocument.Sections[documentPartCounter].Tables[0].Rows[1].Cells[1]).Tables[2];
                                     AddAssignmentCheckBoxes(table, cLMAssignment);
 
-                                    if (isWeekend) table = templateDocument.Sections[documentPartCounter].Tables[3];
+                                    if (oneSlipPerPage) table = templateDocument.Sections[documentPartCounter].Tables[3];
                                     else if (partCounter == 1) table = ((Body)templateDocument.Sections[documentPartCounter].Tables[0].Rows[0].Cells[0]).Tables[3];
                                     else if (partCounter == 2) table = ((Body)templateDocument.Sections[documentPartCounter].Tables[0].Rows[0].Cells[1]).Tables[3];
                                     else if (partCounter == 3) table = ((Body)templateDocument.Sections[documentPartCounter].Tables[0].Rows[1].Cells[0]).Tables[3];
@@ -423,7 +423,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
 
 
-                                    if (partCounter == 4 || isWeekend)
+                                    if (partCounter == 4 || oneSlipPerPage)
                                     {
                                         templateDocument.Replace(regex, "");
                                         if (sendIndividually)
@@ -454,7 +454,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                 }
                 // Clears the tags on a last page that has fewer than four slips. Weekend pages
                 // were already cleared one by one.
-                if (templateDocument != null && !isWeekend) templateDocument.Replace(regex, "");
+                if (templateDocument != null && !oneSlipPerPage) templateDocument.Replace(regex, "");
 
 
 
