@@ -59,13 +59,13 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 				Doc.Replace("<CONGREGATION_NAME>", JWSchedulerDataObject.Congregation.Name, true, true);
 				Doc.Replace("<PRINTED_DATE>", JWSchedulerDataObject.CongregationLanguageUI.Printed + " " + DateTime.Now.ToString(JWSchedulerDataObject.Settings.DateFormat), true, true);
 
-				// The flag is inverted against the file name: a template whose path contains
+				// The flag follows the file name: a template whose path contains
 				// "Landscape" is laid out with 6 columns per table and one table per section, any
 				// other template with 4 columns and two tables per section.
-				bool isLandscape = true;
+				bool isPortrait = true;
 				if (templateFilePath.Contains("Landscape"))
 				{
-					isLandscape = false;
+					isPortrait = false;
 				}
 				int Sect = 0;
 				int col = 0;
@@ -92,7 +92,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 					// columns in portrait, or after two 4-column tables in landscape. The template
 					// is appended as a new section and its placeholders are replaced again, since
 					// Replace acts on the whole document.
-					if ((col == 0 && ((!isLandscape && page == 1) || (isLandscape && page == 2))))
+					if ((col == 0 && ((!isPortrait && page == 1) || (isPortrait && page == 2))))
 					{
 						Doc.InsertTextFromFile(templateFilePath, FileFormat.Docx);
 						page = 0;
@@ -102,7 +102,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 						Doc.Replace("<PRINTED_DATE>", JWSchedulerDataObject.CongregationLanguageUI.Printed + " " + DateTime.Now.ToString(JWSchedulerDataObject.Settings.DateFormat), true, true);
 						tableToUse = Doc.Sections[Sect].Tables[1] as Table;
 					}
-					else if (col == 0 && page == 1 && isLandscape)
+					else if (col == 0 && page == 1 && isPortrait)
 					{
 						tableToUse = Doc.Sections[Sect].Tables[2] as Table;
 					}
@@ -291,18 +291,18 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 					}
 					col += 1;
 
-					// Columns wrap at 6 per table, or at 4 when isLandscape is set. Example with
-					// isLandscape false: groups 1-6 fill section 0, group 7 starts section 1.
-					if (col >= 6 || (isLandscape && col >= 4))
+					// Columns wrap at 6 per table, or at 4 when isPortrait is set. Example with
+					// isPortrait false: groups 1-6 fill section 0, group 7 starts section 1.
+					if (col >= 6 || (isPortrait && col >= 4))
 					{
 						page += 1;
 						col = 0;
 					}
 				}
 				// Unused trailing columns are deleted from the last table filled, highest index
-				// first so earlier indexes stay valid. Example with isLandscape set and 6 groups:
+				// first so earlier indexes stay valid. Example with isPortrait set and 6 groups:
 				// the second table keeps 2 columns and columns 4 and 3 are removed.
-				if (isLandscape)
+				if (isPortrait)
 				{
 					if (Groups.Count() <= 4)
 					{
@@ -402,7 +402,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 						tableToUse.Rows.RemoveAt(2);
 					}
 
-					if (isLandscape)
+					if (isPortrait)
 					{
 						tableToUse = Doc.Sections[i].Tables[2] as Table;
 
@@ -421,7 +421,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 				// A landscape section whose second table received no groups has that table
 				// removed. This runs after the row removal loop, which reads Tables[2] of every
 				// section.
-				if (isLandscape)
+				if (isPortrait)
 				{
 					if (Groups.Count() <= 4)
 					{
