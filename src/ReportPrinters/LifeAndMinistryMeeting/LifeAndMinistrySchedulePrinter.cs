@@ -62,8 +62,8 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
                 // Any, not All: the method stops here only when none of the requested weeks has a
                 // meeting. Weeks without a meeting are handled later as title-only weeks.
-                bool allMeetingsAvailable = midweekMeetings.Any(x => weeks.Any(y => y.Date == x.Date));
-                if (!allMeetingsAvailable)
+                bool anyMeetingAvailable = midweekMeetings.Any(x => weeks.Any(y => y.Date == x.Date));
+                if (!anyMeetingAvailable)
                 {
                     return (false, personsWithPart);
                 }
