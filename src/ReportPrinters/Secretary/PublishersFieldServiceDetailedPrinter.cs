@@ -147,7 +147,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                         {
                             table.Rows[x].Cells[0].Paragraphs[0].Text = person.DisplayName;
 
-                            int totalPlacements = 0;
+                            int totalCount = 0;
                             float totalHours = 0;
                             for (int i = 0; i < 12; i++)
                             {
@@ -161,7 +161,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                                         if (thisMonthPublisherReport.Placements != null)
                                         {
                                             cellText = thisMonthPublisherReport.Placements.ToString();
-                                            totalPlacements += (int)thisMonthPublisherReport.Placements;
+                                            totalCount += (int)thisMonthPublisherReport.Placements;
                                         }
                                     }
 
@@ -170,7 +170,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                                         if (thisMonthPublisherReport.VideoShowings != null)
                                         {
                                             cellText = thisMonthPublisherReport.VideoShowings.ToString();
-                                            totalPlacements += (int)thisMonthPublisherReport.VideoShowings;
+                                            totalCount += (int)thisMonthPublisherReport.VideoShowings;
                                         }
                                     }
 
@@ -188,7 +188,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                                         if (thisMonthPublisherReport.ReturnVisits != null)
                                         {
                                             cellText = thisMonthPublisherReport.ReturnVisits.ToString();
-                                            totalPlacements += (int)thisMonthPublisherReport.ReturnVisits;
+                                            totalCount += (int)thisMonthPublisherReport.ReturnVisits;
                                         }
                                     }
 
@@ -197,7 +197,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                                         if (thisMonthPublisherReport.BibleStudies != null)
                                         {
                                             cellText = thisMonthPublisherReport.BibleStudies.ToString();
-                                            totalPlacements += (int)thisMonthPublisherReport.BibleStudies;
+                                            totalCount += (int)thisMonthPublisherReport.BibleStudies;
                                         }
                                     }
 
@@ -206,7 +206,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                                         if (thisMonthPublisherReport.Credit != null)
                                         {
                                             cellText = thisMonthPublisherReport.Credit.ToString();
-                                            totalPlacements += (int)thisMonthPublisherReport.Credit;
+                                            totalCount += (int)thisMonthPublisherReport.Credit;
                                         }
                                     }
                                 }
@@ -217,13 +217,13 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                             // Count types sum into an int and Hours into a float; only one of them
                             // can be non-zero for a given type. If both are zero, the average and
                             // total cells stay blank.
-                            if (totalPlacements != 0)
+                            if (totalCount != 0)
                             {
                                 // The average always divides by 12, whether or not a report exists
                                 // for every month. For example, a total of 30 gives "2.5", and a
                                 // total of 5 gives "0.4".
-                                table.Rows[x].Cells[13].Paragraphs[0].Text = ((float)totalPlacements / 12).ToString("0.0");
-                                table.Rows[x].Cells[14].Paragraphs[0].Text = totalPlacements.ToString();
+                                table.Rows[x].Cells[13].Paragraphs[0].Text = ((float)totalCount / 12).ToString("0.0");
+                                table.Rows[x].Cells[14].Paragraphs[0].Text = totalCount.ToString();
                             }
                             else if (totalHours != 0)
                             {
@@ -236,7 +236,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                             table.AddRow(true);
                             table.Rows[x].Cells[0].AddParagraph().Text = person.DisplayName;
 
-                            int totalPlacements = 0;
+                            int totalCount = 0;
                             float totalHours = 0;
                             for (int i = 0; i < 12; i++)
                             {
@@ -250,7 +250,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                                         if (thisMonthPublisherReport.Placements != null)
                                         {
                                             cellText = thisMonthPublisherReport.Placements.ToString();
-                                            totalPlacements += (int)thisMonthPublisherReport.Placements;
+                                            totalCount += (int)thisMonthPublisherReport.Placements;
                                         }
                                     }
 
@@ -259,7 +259,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                                         if (thisMonthPublisherReport.VideoShowings != null)
                                         {
                                             cellText = thisMonthPublisherReport.VideoShowings.ToString();
-                                            totalPlacements += (int)thisMonthPublisherReport.VideoShowings;
+                                            totalCount += (int)thisMonthPublisherReport.VideoShowings;
                                         }
                                     }
 
@@ -277,7 +277,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                                         if (thisMonthPublisherReport.ReturnVisits != null)
                                         {
                                             cellText = thisMonthPublisherReport.ReturnVisits.ToString();
-                                            totalPlacements += (int)thisMonthPublisherReport.ReturnVisits;
+                                            totalCount += (int)thisMonthPublisherReport.ReturnVisits;
                                         }
                                     }
 
@@ -286,7 +286,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                                         if (thisMonthPublisherReport.BibleStudies != null)
                                         {
                                             cellText = thisMonthPublisherReport.BibleStudies.ToString();
-                                            totalPlacements += (int)thisMonthPublisherReport.BibleStudies;
+                                            totalCount += (int)thisMonthPublisherReport.BibleStudies;
                                         }
                                     }
 
@@ -295,7 +295,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                                         if (thisMonthPublisherReport.Credit != null)
                                         {
                                             cellText = thisMonthPublisherReport.Credit.ToString();
-                                            totalPlacements += (int)thisMonthPublisherReport.Credit;
+                                            totalCount += (int)thisMonthPublisherReport.Credit;
                                         }
                                     }
                                 }
@@ -305,15 +305,15 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                                 hold.AppendText(cellText);
                             }
 
-                            if (totalPlacements != 0)
+                            if (totalCount != 0)
                             {
                                 Paragraph hold = table.Rows[x].Cells[13].AddParagraph();
                                 hold.ApplyStyle(textStyle.Name);
-                                hold.AppendText(((float)totalPlacements / 12).ToString("0.0"));
+                                hold.AppendText(((float)totalCount / 12).ToString("0.0"));
 
                                 Paragraph hold2 = table.Rows[x].Cells[14].AddParagraph();
                                 hold2.ApplyStyle(textStyle.Name);
-                                hold2.AppendText(totalPlacements.ToString());
+                                hold2.AppendText(totalCount.ToString());
                             }
                             else if (totalHours != 0)
                             {
@@ -336,7 +336,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                     // Totals
                     for (int i = 0; i < 12; i++)
                     {
-                        int totalPlacements = 0;
+                        int totalCount = 0;
                         float totalHours = 0;
                         // The group's monthly total only counts reports from people in this group
                         // whose date falls in that column's month.
@@ -346,7 +346,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                             {
                                 if (PublisherReport.Placements != null)
                                 {
-                                    totalPlacements += (int)PublisherReport.Placements;
+                                    totalCount += (int)PublisherReport.Placements;
                                     // Once the selected type has been added, the remaining type
                                     // checks for this report are skipped.
                                     continue;
@@ -357,7 +357,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                             {
                                 if (PublisherReport.VideoShowings != null)
                                 {
-                                    totalPlacements += (int)PublisherReport.VideoShowings;
+                                    totalCount += (int)PublisherReport.VideoShowings;
                                     continue;
                                 }
                             }
@@ -375,7 +375,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                             {
                                 if (PublisherReport.ReturnVisits != null)
                                 {
-                                    totalPlacements += (int)PublisherReport.ReturnVisits;
+                                    totalCount += (int)PublisherReport.ReturnVisits;
                                     continue;
                                 }
                             }
@@ -384,7 +384,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                             {
                                 if (PublisherReport.BibleStudies != null)
                                 {
-                                    totalPlacements += (int)PublisherReport.BibleStudies;
+                                    totalCount += (int)PublisherReport.BibleStudies;
                                     continue;
                                 }
                             }
@@ -393,14 +393,14 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                             {
                                 if (PublisherReport.Credit != null)
                                 {
-                                    totalPlacements += (int)PublisherReport.Credit;
+                                    totalCount += (int)PublisherReport.Credit;
                                 }
                             }
                         }
 
-                        if (totalPlacements != 0)
+                        if (totalCount != 0)
                         {
-                            table.Rows[0].Cells[i + 1].Paragraphs[0].Text = totalPlacements.ToString();
+                            table.Rows[0].Cells[i + 1].Paragraphs[0].Text = totalCount.ToString();
                         }
                         else if (totalHours != 0)
                         {
