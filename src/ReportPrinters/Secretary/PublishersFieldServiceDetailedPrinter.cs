@@ -227,7 +227,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                             }
                             else if (totalHours != 0)
                             {
-                                table.Rows[x].Cells[13].Paragraphs[0].Text = ((float)totalHours / 12).ToString("0.0");
+                                table.Rows[x].Cells[13].Paragraphs[0].Text = (totalHours / 12).ToString("0.0");
                                 table.Rows[x].Cells[14].Paragraphs[0].Text = totalHours.ToString();
                             }
                         }
@@ -319,7 +319,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                             {
                                 Paragraph hold = table.Rows[x].Cells[13].AddParagraph();
                                 hold.ApplyStyle(textStyle.Name);
-                                hold.AppendText(((float)totalHours / 12).ToString("0.0"));
+                                hold.AppendText((totalHours / 12).ToString("0.0"));
 
                                 Paragraph hold2 = table.Rows[x].Cells[14].AddParagraph();
                                 hold2.ApplyStyle(textStyle.Name);
