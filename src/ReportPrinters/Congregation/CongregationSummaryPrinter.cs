@@ -98,7 +98,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                 // In each table, row 0 is left to the template. Columns 1 to 4 hold this month,
                 // then the 3-, 6- and 12-month figures.
-                Table tmpI = document.Sections[0].Tables[1] as Table;
+                Table publishersTable = document.Sections[0].Tables[1] as Table;
 
                 // The single-month value comes from the report dated exactly on the selected
                 // month's date, compared as whole days.
@@ -139,10 +139,10 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                 // The averages are rounded to whole numbers by the "0" format, so 84.6 shows as
                 // 85.
-                tmpI.Rows[1].Cells[1].Paragraphs[0].Text = totalUnitZeroProgress.ToString();
-                tmpI.Rows[1].Cells[2].Paragraphs[0].Text = totalUnitThreeProgress.ToString("0");
-                tmpI.Rows[1].Cells[3].Paragraphs[0].Text = totalUnitSixProgress.ToString("0");
-                tmpI.Rows[1].Cells[4].Paragraphs[0].Text = totalUnitTwelveProgress.ToString("0");
+                publishersTable.Rows[1].Cells[1].Paragraphs[0].Text = totalUnitZeroProgress.ToString();
+                publishersTable.Rows[1].Cells[2].Paragraphs[0].Text = totalUnitThreeProgress.ToString("0");
+                publishersTable.Rows[1].Cells[3].Paragraphs[0].Text = totalUnitSixProgress.ToString("0");
+                publishersTable.Rows[1].Cells[4].Paragraphs[0].Text = totalUnitTwelveProgress.ToString("0");
 
                 // Unlike the active count, the inactive averages below include months whose value
                 // is zero.
@@ -159,22 +159,22 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 // would otherwise divide by zero. A skipped cell keeps the template's text.
                 if ((activityOneUnitZeroProgress + totalUnitZeroProgress) > 0)
                 {
-                    tmpI.Rows[2].Cells[1].Paragraphs[0].Text = activityOneUnitZeroProgress.ToString() + " (" + ((float)activityOneUnitZeroProgress / (activityOneUnitZeroProgress + totalUnitZeroProgress) * 100).ToString("0") + "%)";
+                    publishersTable.Rows[2].Cells[1].Paragraphs[0].Text = activityOneUnitZeroProgress.ToString() + " (" + ((float)activityOneUnitZeroProgress / (activityOneUnitZeroProgress + totalUnitZeroProgress) * 100).ToString("0") + "%)";
                 }
                 if ((activityOneUnitThreeProgress + totalUnitThreeProgress) > 0)
                 {
                     // In the windowed columns the share uses the two averages. With an inactive
                     // average of 4.5 and an active average of 85.5 this shows "5 (5%)", since 4.5
                     // / 90 = 5%. The "0" format rounds both numbers.
-                    tmpI.Rows[2].Cells[2].Paragraphs[0].Text = activityOneUnitThreeProgress.ToString("0") + " (" + ((float)activityOneUnitThreeProgress / (activityOneUnitThreeProgress + totalUnitThreeProgress) * 100).ToString("0") + "%)";
+                    publishersTable.Rows[2].Cells[2].Paragraphs[0].Text = activityOneUnitThreeProgress.ToString("0") + " (" + ((float)activityOneUnitThreeProgress / (activityOneUnitThreeProgress + totalUnitThreeProgress) * 100).ToString("0") + "%)";
                 }
                 if ((activityOneUnitSixProgress + totalUnitSixProgress) > 0)
                 {
-                    tmpI.Rows[2].Cells[3].Paragraphs[0].Text = activityOneUnitSixProgress.ToString("0") + " (" + ((float)activityOneUnitSixProgress / (activityOneUnitSixProgress + totalUnitSixProgress) * 100).ToString("0") + "%)";
+                    publishersTable.Rows[2].Cells[3].Paragraphs[0].Text = activityOneUnitSixProgress.ToString("0") + " (" + ((float)activityOneUnitSixProgress / (activityOneUnitSixProgress + totalUnitSixProgress) * 100).ToString("0") + "%)";
                 }
                 if ((activityOneUnitTwelveProgress + totalUnitTwelveProgress) > 0)
                 {
-                    tmpI.Rows[2].Cells[4].Paragraphs[0].Text = activityOneUnitTwelveProgress.ToString("0") + " (" + ((float)activityOneUnitTwelveProgress / (activityOneUnitTwelveProgress + totalUnitTwelveProgress) * 100).ToString("0") + "%)";
+                    publishersTable.Rows[2].Cells[4].Paragraphs[0].Text = activityOneUnitTwelveProgress.ToString("0") + " (" + ((float)activityOneUnitTwelveProgress / (activityOneUnitTwelveProgress + totalUnitTwelveProgress) * 100).ToString("0") + "%)";
                 }
 
                 // Irregular publishers follow the same rule as inactive ones. Each share uses the
@@ -192,60 +192,60 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 {
                     // The single-month share here, as in the inactive row, is built from exact
                     // counts. Only the percentage is rounded.
-                    tmpI.Rows[3].Cells[1].Paragraphs[0].Text = activityTwoUnitZeroProgress.ToString() + " (" + ((float)activityTwoUnitZeroProgress / (activityTwoUnitZeroProgress + totalUnitZeroProgress) * 100).ToString("0") + "%)";
+                    publishersTable.Rows[3].Cells[1].Paragraphs[0].Text = activityTwoUnitZeroProgress.ToString() + " (" + ((float)activityTwoUnitZeroProgress / (activityTwoUnitZeroProgress + totalUnitZeroProgress) * 100).ToString("0") + "%)";
                 }
                 if ((activityTwoUnitThreeProgress + totalUnitThreeProgress) > 0)
                 {
-                    tmpI.Rows[3].Cells[2].Paragraphs[0].Text = activityTwoUnitThreeProgress.ToString("0") + " (" + ((float)activityTwoUnitThreeProgress / (activityTwoUnitThreeProgress + totalUnitThreeProgress) * 100).ToString("0") + "%)";
+                    publishersTable.Rows[3].Cells[2].Paragraphs[0].Text = activityTwoUnitThreeProgress.ToString("0") + " (" + ((float)activityTwoUnitThreeProgress / (activityTwoUnitThreeProgress + totalUnitThreeProgress) * 100).ToString("0") + "%)";
                 }
                 if ((activityTwoUnitSixProgress + totalUnitSixProgress) > 0)
                 {
-                    tmpI.Rows[3].Cells[3].Paragraphs[0].Text = activityTwoUnitSixProgress.ToString("0") + " (" + ((float)activityTwoUnitSixProgress / (activityTwoUnitSixProgress + totalUnitSixProgress) * 100).ToString("0") + "%)";
+                    publishersTable.Rows[3].Cells[3].Paragraphs[0].Text = activityTwoUnitSixProgress.ToString("0") + " (" + ((float)activityTwoUnitSixProgress / (activityTwoUnitSixProgress + totalUnitSixProgress) * 100).ToString("0") + "%)";
                 }
                 if ((activityTwoUnitTwelveProgress + totalUnitTwelveProgress) > 0)
                 {
-                    tmpI.Rows[3].Cells[4].Paragraphs[0].Text = activityTwoUnitTwelveProgress.ToString("0") + " (" + ((float)activityTwoUnitTwelveProgress / (activityTwoUnitTwelveProgress + totalUnitTwelveProgress) * 100).ToString("0") + "%)";
+                    publishersTable.Rows[3].Cells[4].Paragraphs[0].Text = activityTwoUnitTwelveProgress.ToString("0") + " (" + ((float)activityTwoUnitTwelveProgress / (activityTwoUnitTwelveProgress + totalUnitTwelveProgress) * 100).ToString("0") + "%)";
                 }
 
                 // Unbaptised publishers are a plain average over every report in the window, zero
                 // months included, and no share is shown.
-                tmpI.Rows[4].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).UnbaptisedPublishersCount.ToString();
-                tmpI.Rows[4].Cells[2].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date && 
+                publishersTable.Rows[4].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).UnbaptisedPublishersCount.ToString();
+                publishersTable.Rows[4].Cells[2].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date && 
                                                                                                                             x.Date.Date <= reportUntilMonth.Date).Average(x => x.UnbaptisedPublishersCount).ToString("0");
-                tmpI.Rows[4].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
+                publishersTable.Rows[4].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
                                                                                                                             x.Date.Date <= reportUntilMonth.Date).Average(x => x.UnbaptisedPublishersCount).ToString("0");
-                tmpI.Rows[4].Cells[4].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date &&
+                publishersTable.Rows[4].Cells[4].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date &&
                                                                                                                             x.Date.Date <= reportUntilMonth.Date).Average(x => x.UnbaptisedPublishersCount).ToString("0");
                 // The publisher table is complete; the second stage of progress is added.
                 JWSchedulerDataObject.CurrentProgress += progressStep;
 
                 // The table for appointed men, baptisms, removals and groups. Rows 1 to 7 follow
                 // the order of the assignments below.
-                Table spI = document.Sections[0].Tables[2] as Table;
+                Table congregationTable = document.Sections[0].Tables[2] as Table;
 
-                spI.Rows[1].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).Elders.ToString();
-                spI.Rows[1].Cells[2].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
+                congregationTable.Rows[1].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).Elders.ToString();
+                congregationTable.Rows[1].Cells[2].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.Elders).ToString("0");
-                spI.Rows[1].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
+                congregationTable.Rows[1].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.Elders).ToString("0");
-                spI.Rows[1].Cells[4].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date &&
+                congregationTable.Rows[1].Cells[4].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.Elders).ToString("0");
-                spI.Rows[2].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).MS.ToString();
-                spI.Rows[2].Cells[2].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
+                congregationTable.Rows[2].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).MS.ToString();
+                congregationTable.Rows[2].Cells[2].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.MS).ToString("0");
-                spI.Rows[2].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
+                congregationTable.Rows[2].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.MS).ToString("0");
-                spI.Rows[2].Cells[4].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date &&
+                congregationTable.Rows[2].Cells[4].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.MS).ToString("0");
             
                 // Baptisms are summed over the window, not averaged. The trailing "*" marks a
                 // column value as a total, which sets it apart from the averaged rows.
-                spI.Rows[3].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth).Baptised.ToString();
-                spI.Rows[3].Cells[2].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date && 
+                congregationTable.Rows[3].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth).Baptised.ToString();
+                congregationTable.Rows[3].Cells[2].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date && 
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Sum(x => x.Baptised).ToString() + "*";
-                spI.Rows[3].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
+                congregationTable.Rows[3].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Sum(x => x.Baptised).ToString() + "*";
-                spI.Rows[3].Cells[4].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date && 
+                congregationTable.Rows[3].Cells[4].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date && 
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Sum(x => x.Baptised).ToString() + "*";
 
                 // These counts come from the person records and their dates, not from the monthly
@@ -273,10 +273,10 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                                                                                           x.DateOfDisfellowshipped.Value.Date < (reportUntilMonth.Date).AddMonths(1));
 
                 // Only the multi-month cells carry "*", which marks them as totals.
-                spI.Rows[4].Cells[1].Paragraphs[0].Text = disfellowshippedOneUnit.ToString();
-                spI.Rows[4].Cells[2].Paragraphs[0].Text = disfellowshippedThreeUnit.ToString()  + "*";
-                spI.Rows[4].Cells[3].Paragraphs[0].Text = disfelloswshippedSixUnit.ToString() + "*";
-                spI.Rows[4].Cells[4].Paragraphs[0].Text = disfellowshippedTwelveUnit.ToString() + "*";
+                congregationTable.Rows[4].Cells[1].Paragraphs[0].Text = disfellowshippedOneUnit.ToString();
+                congregationTable.Rows[4].Cells[2].Paragraphs[0].Text = disfellowshippedThreeUnit.ToString()  + "*";
+                congregationTable.Rows[4].Cells[3].Paragraphs[0].Text = disfelloswshippedSixUnit.ToString() + "*";
+                congregationTable.Rows[4].Cells[4].Paragraphs[0].Text = disfellowshippedTwelveUnit.ToString() + "*";
 
                 // The value is kept as text so that it can go straight into the cell. The sums
                 // below are totals over the report windows, with the same bounds as the averages.
@@ -288,10 +288,10 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 string newInactivePublishersUnitTwelveCount = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date &&
                                                                                                                               x.Date.Date <= reportUntilMonth.Date).Sum(x => x.NewInactivePublishersCount).ToString();
             
-                spI.Rows[5].Cells[1].Paragraphs[0].Text = newInactivePublishersUnitZeroCount.ToString();
-                spI.Rows[5].Cells[2].Paragraphs[0].Text = newInactivePublishersUnitThreeCount.ToString() + "*";
-                spI.Rows[5].Cells[3].Paragraphs[0].Text = newInactivePublishersUnitSixCount.ToString() + "*";
-                spI.Rows[5].Cells[4].Paragraphs[0].Text = newInactivePublishersUnitTwelveCount.ToString() + "*";
+                congregationTable.Rows[5].Cells[1].Paragraphs[0].Text = newInactivePublishersUnitZeroCount.ToString();
+                congregationTable.Rows[5].Cells[2].Paragraphs[0].Text = newInactivePublishersUnitThreeCount.ToString() + "*";
+                congregationTable.Rows[5].Cells[3].Paragraphs[0].Text = newInactivePublishersUnitSixCount.ToString() + "*";
+                congregationTable.Rows[5].Cells[4].Paragraphs[0].Text = newInactivePublishersUnitTwelveCount.ToString() + "*";
 
                 // Reactivated publishers are summed in the same way as newly inactive ones, and
                 // they carry the same "*" total marker.
@@ -303,69 +303,69 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 string reactivatedPublishersUnitTwelveCount = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date &&
                                                                                                                                x.Date.Date <= reportUntilMonth.Date).Sum(x => x.ReactivatedPublishersCount).ToString();
             
-                spI.Rows[6].Cells[1].Paragraphs[0].Text = reactivatedPublishersUnitZeroCount.ToString();
-                spI.Rows[6].Cells[2].Paragraphs[0].Text = reactivatedPublishersUnitThreeCount.ToString() + "*";
-                spI.Rows[6].Cells[3].Paragraphs[0].Text = reactivatedPublishersUnitSixCount.ToString() + "*";
-                spI.Rows[6].Cells[4].Paragraphs[0].Text = reactivatedPublishersUnitTwelveCount.ToString() + "*";
+                congregationTable.Rows[6].Cells[1].Paragraphs[0].Text = reactivatedPublishersUnitZeroCount.ToString();
+                congregationTable.Rows[6].Cells[2].Paragraphs[0].Text = reactivatedPublishersUnitThreeCount.ToString() + "*";
+                congregationTable.Rows[6].Cells[3].Paragraphs[0].Text = reactivatedPublishersUnitSixCount.ToString() + "*";
+                congregationTable.Rows[6].Cells[4].Paragraphs[0].Text = reactivatedPublishersUnitTwelveCount.ToString() + "*";
                 
                 // The number of field service groups is averaged and rounded to a whole number, so
                 // 3.4 shows as 3.
-                spI.Rows[7].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).FSGroups.ToString();
-                spI.Rows[7].Cells[2].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
+                congregationTable.Rows[7].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).FSGroups.ToString();
+                congregationTable.Rows[7].Cells[2].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.FSGroups).ToString("0");
-                spI.Rows[7].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
+                congregationTable.Rows[7].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.FSGroups).ToString("0");
-                spI.Rows[7].Cells[4].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date &&
+                congregationTable.Rows[7].Cells[4].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.FSGroups).ToString("0");
                 JWSchedulerDataObject.CurrentProgress += progressStep;
 
                 // The attendance table has the midweek figures in row 1 and the weekend figures in
                 // row 2.
-                Table tmpII = document.Sections[0].Tables[3] as Table;
+                Table attendanceTable = document.Sections[0].Tables[3] as Table;
 
                 // A missing midweek average counts as 0 here. Attendance is shown with one decimal
                 // place, for example 72.35 shows as 72.4.
-                tmpII.Rows[1].Cells[1].Paragraphs[0].Text = (JWSchedulerDataObject.MeetingAttendanceRecords.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date)?.AverageMidweek).GetValueOrDefault().ToString("0.0");
+                attendanceTable.Rows[1].Cells[1].Paragraphs[0].Text = (JWSchedulerDataObject.MeetingAttendanceRecords.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date)?.AverageMidweek).GetValueOrDefault().ToString("0.0");
 
                 // Months whose midweek average is zero or not recorded are left out. When nothing
                 // is left, the cell keeps the template's text rather than showing 0.
                 IEnumerable<MeetingAttendanceRecord> section2Rows = JWSchedulerDataObject.MeetingAttendanceRecords.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date && x.Date.Date <= reportUntilMonth.Date && x.AverageMidweek.GetValueOrDefault() != 0);
                 if (section2Rows.Any())
                 {
-                    tmpII.Rows[1].Cells[2].Paragraphs[0].Text = section2Rows.Average(x => x.AverageMidweek.GetValueOrDefault()).ToString("0.0");
+                    attendanceTable.Rows[1].Cells[2].Paragraphs[0].Text = section2Rows.Average(x => x.AverageMidweek.GetValueOrDefault()).ToString("0.0");
                 }
 
                 IEnumerable<MeetingAttendanceRecord> section3Rows = JWSchedulerDataObject.MeetingAttendanceRecords.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date && x.Date.Date <= reportUntilMonth.Date && x.AverageMidweek.GetValueOrDefault() != 0);
                 if (section3Rows.Any())
                 {
-                    tmpII.Rows[1].Cells[3].Paragraphs[0].Text = section3Rows.Average(x => x.AverageMidweek.GetValueOrDefault()).ToString("0.0");
+                    attendanceTable.Rows[1].Cells[3].Paragraphs[0].Text = section3Rows.Average(x => x.AverageMidweek.GetValueOrDefault()).ToString("0.0");
                 }
 
                 IEnumerable<MeetingAttendanceRecord> section4Rows = JWSchedulerDataObject.MeetingAttendanceRecords.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date && x.Date.Date <= reportUntilMonth.Date && x.AverageMidweek.GetValueOrDefault() != 0);
                 if (section4Rows.Any())
                 {
-                    tmpII.Rows[1].Cells[4].Paragraphs[0].Text = section4Rows.Average(x => x.AverageMidweek.GetValueOrDefault()).ToString("0.0");
+                    attendanceTable.Rows[1].Cells[4].Paragraphs[0].Text = section4Rows.Average(x => x.AverageMidweek.GetValueOrDefault()).ToString("0.0");
                 }
 
                 // The weekend row repeats the midweek rules, but uses the weekend average.
-                tmpII.Rows[2].Cells[1].Paragraphs[0].Text = (JWSchedulerDataObject.MeetingAttendanceRecords.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date)?.AverageWeekend).GetValueOrDefault().ToString("0.0");
+                attendanceTable.Rows[2].Cells[1].Paragraphs[0].Text = (JWSchedulerDataObject.MeetingAttendanceRecords.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date)?.AverageWeekend).GetValueOrDefault().ToString("0.0");
 
                 IEnumerable<MeetingAttendanceRecord> section22Rows = JWSchedulerDataObject.MeetingAttendanceRecords.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date && x.Date.Date <= reportUntilMonth.Date && x.AverageWeekend.GetValueOrDefault() != 0);
                 if (section22Rows.Any())
                 {
-                    tmpII.Rows[2].Cells[2].Paragraphs[0].Text = section22Rows.Average(x => x.AverageWeekend.GetValueOrDefault()).ToString("0.0");
+                    attendanceTable.Rows[2].Cells[2].Paragraphs[0].Text = section22Rows.Average(x => x.AverageWeekend.GetValueOrDefault()).ToString("0.0");
                 }
 
                 IEnumerable<MeetingAttendanceRecord> section23Rows = JWSchedulerDataObject.MeetingAttendanceRecords.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date && x.Date.Date <= reportUntilMonth.Date && x.AverageWeekend.GetValueOrDefault() != 0);
                 if (section23Rows.Any())
                 {
-                    tmpII.Rows[2].Cells[3].Paragraphs[0].Text = section23Rows.Average(x => x.AverageWeekend.GetValueOrDefault()).ToString("0.0");
+                    attendanceTable.Rows[2].Cells[3].Paragraphs[0].Text = section23Rows.Average(x => x.AverageWeekend.GetValueOrDefault()).ToString("0.0");
                 }
 
                 IEnumerable<MeetingAttendanceRecord> section24Rows = JWSchedulerDataObject.MeetingAttendanceRecords.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date && x.Date.Date <= reportUntilMonth.Date && x.AverageWeekend.GetValueOrDefault() != 0);
                 if (section24Rows.Any())
                 {
-                    tmpII.Rows[2].Cells[4].Paragraphs[0].Text = section24Rows.Average(x => x.AverageWeekend.GetValueOrDefault()).ToString("0.0");
+                    attendanceTable.Rows[2].Cells[4].Paragraphs[0].Text = section24Rows.Average(x => x.AverageWeekend.GetValueOrDefault()).ToString("0.0");
                 }
                 // After this step, the third and fourth sixths of progress have been added.
                 JWSchedulerDataObject.CurrentProgress += progressStep;
@@ -373,7 +373,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 // The field service table has publishers in row 1, then auxiliary, regular and
                 // special pioneers. Each row shows the single month as a whole count and the
                 // windows as rounded averages.
-                Table tmpV = document.Sections[0].Tables[4] as Table;
+                Table fieldServiceTable = document.Sections[0].Tables[4] as Table;
 
                 // This is the reported publisher total. It is separate from the active count used
                 // in the first table.
@@ -385,10 +385,10 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 double fieldServiceUnitTwelveCount = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.PublishersCount);
             
-                tmpV.Rows[1].Cells[1].Paragraphs[0].Text = fieldServiceUnitZeroCount.ToString();
-                tmpV.Rows[1].Cells[2].Paragraphs[0].Text = fieldServiceUnitThreeCount.ToString("0");
-                tmpV.Rows[1].Cells[3].Paragraphs[0].Text = fieldServiceUnitSixCount.ToString("0");
-                tmpV.Rows[1].Cells[4].Paragraphs[0].Text = fieldServiceUnitTwelveCount.ToString("0");
+                fieldServiceTable.Rows[1].Cells[1].Paragraphs[0].Text = fieldServiceUnitZeroCount.ToString();
+                fieldServiceTable.Rows[1].Cells[2].Paragraphs[0].Text = fieldServiceUnitThreeCount.ToString("0");
+                fieldServiceTable.Rows[1].Cells[3].Paragraphs[0].Text = fieldServiceUnitSixCount.ToString("0");
+                fieldServiceTable.Rows[1].Cells[4].Paragraphs[0].Text = fieldServiceUnitTwelveCount.ToString("0");
 
                 // Auxiliary pioneer averages include months with zero, so a month without any
                 // lowers the average. For example, 3, 0 and 6 averages to 3.
@@ -400,10 +400,10 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 double auxillaryPioneersTwelve = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date &&
                                                                                                                  x.Date.Date <= reportUntilMonth.Date).Average(x => x.AuxiliaryPioneersCount);
             
-                tmpV.Rows[2].Cells[1].Paragraphs[0].Text = auxillaryPioneersOne.ToString();
-                tmpV.Rows[2].Cells[2].Paragraphs[0].Text = auxillaryPioneersThree.ToString("0");
-                tmpV.Rows[2].Cells[3].Paragraphs[0].Text = auxillaryPioneersSix.ToString("0");
-                tmpV.Rows[2].Cells[4].Paragraphs[0].Text = auxillaryPioneersTwelve.ToString("0");
+                fieldServiceTable.Rows[2].Cells[1].Paragraphs[0].Text = auxillaryPioneersOne.ToString();
+                fieldServiceTable.Rows[2].Cells[2].Paragraphs[0].Text = auxillaryPioneersThree.ToString("0");
+                fieldServiceTable.Rows[2].Cells[3].Paragraphs[0].Text = auxillaryPioneersSix.ToString("0");
+                fieldServiceTable.Rows[2].Cells[4].Paragraphs[0].Text = auxillaryPioneersTwelve.ToString("0");
 
                 int regularPioneersUnitZeroCount = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).RegularPioneersCount;
                 double regularPioneersUnitThreeCount = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
@@ -413,19 +413,19 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 double regularPioneersUnitTwelveCount = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.RegularPioneersCount);
 
-                tmpV.Rows[3].Cells[1].Paragraphs[0].Text = regularPioneersUnitZeroCount.ToString();
-                tmpV.Rows[3].Cells[2].Paragraphs[0].Text = regularPioneersUnitThreeCount.ToString("0");
-                tmpV.Rows[3].Cells[3].Paragraphs[0].Text = regularPioneersUnitSixCount.ToString("0");
-                tmpV.Rows[3].Cells[4].Paragraphs[0].Text = regularPioneersUnitTwelveCount.ToString("0");
+                fieldServiceTable.Rows[3].Cells[1].Paragraphs[0].Text = regularPioneersUnitZeroCount.ToString();
+                fieldServiceTable.Rows[3].Cells[2].Paragraphs[0].Text = regularPioneersUnitThreeCount.ToString("0");
+                fieldServiceTable.Rows[3].Cells[3].Paragraphs[0].Text = regularPioneersUnitSixCount.ToString("0");
+                fieldServiceTable.Rows[3].Cells[4].Paragraphs[0].Text = regularPioneersUnitTwelveCount.ToString("0");
                 
                 // Special pioneers are averaged over every month in the window, like the other
                 // pioneer rows.
-                tmpV.Rows[4].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth).SpecialPioneersCount.ToString();
-                tmpV.Rows[4].Cells[2].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
+                fieldServiceTable.Rows[4].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth).SpecialPioneersCount.ToString();
+                fieldServiceTable.Rows[4].Cells[2].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.SpecialPioneersCount).ToString("0");
-                tmpV.Rows[4].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
+                fieldServiceTable.Rows[4].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.SpecialPioneersCount).ToString("0");
-                tmpV.Rows[4].Cells[4].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date &&
+                fieldServiceTable.Rows[4].Cells[4].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.SpecialPioneersCount).ToString("0");
                 // Every table is filled by this point, before the file is written. A failure
                 // during saving therefore still leaves progress at this value.
