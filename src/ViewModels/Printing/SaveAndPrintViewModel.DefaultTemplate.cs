@@ -122,7 +122,7 @@ namespace JW_Scheduler.ViewModels.Printing
             // nothing contains the text, null is returned, and callers must handle having no
             // default.
             return Output ?? TemplatesAvailable
-                .FirstOrDefault(x => x.Name.Contains(JWSchedulerDataObject.Settings.PaperSize == 1 ? "A4" : "Letter"));
+                .FirstOrDefault(x => x.Name.Contains(JWSchedulerDataObject.Settings.PaperSize == (int)PaperSizes.A4 ? "A4" : "Letter"));
         }
 
     }

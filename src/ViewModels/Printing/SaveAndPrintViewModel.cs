@@ -47,7 +47,7 @@ namespace JW_Scheduler.ViewModels.Printing
         /// <summary>
         /// Starting index for the detailed publisher field service report option.
         /// </summary>
-        private int _selectedPublishersFieldServiceDetailedType = 2;
+        private int _selectedPublishersFieldServiceDetailedType = (int)PublishersFieldServiceDetailedTypes.Hours;
         private int _selectedNameFormatIndex;
         private int _selectedFileFormatIndex;
         private CongregationEvent _nextCOVisit;
@@ -508,10 +508,7 @@ namespace JW_Scheduler.ViewModels.Printing
                     RaisePropertyChanged(nameof(SelectedReportCategoryIndex));
                     RaisePropertyChanged(nameof(SelectedReportCategory));
                     UpdateView();
-                    // Category index 8 is the one whose next visit gets loaded; this matches
-                    // ReportCategories.CO only while the enum order stays unchanged, which
-                    // ShowNoNextCOVisit depends on.
-                    if (value == 8)
+                    if (value == (int)ReportCategories.CO)
                     {
                         SetNextCOVisit();
                     }
