@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
+using static JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.ViewModels.Printing
 {
@@ -189,7 +190,7 @@ namespace JW_Scheduler.ViewModels.Printing
         /// Field-service labels show for every category except meeting attendance. That matches the
         /// second Y axis, which only the field-service charts use.
         /// </summary>
-        public bool ShowFieldServiceLabels { get { return SelectedGraphCategoryIndex != 0; } }
+        public bool ShowFieldServiceLabels { get { return SelectedGraphCategoryIndex != (int)GraphCategories.MeetingAttendance; } }
 
 
         /// <summary>
@@ -200,7 +201,7 @@ namespace JW_Scheduler.ViewModels.Printing
         {
             get
             {
-                if (SelectedGraphCategoryIndex != 0)
+                if (SelectedGraphCategoryIndex != (int)GraphCategories.MeetingAttendance)
                     return Visibility.Visible;
 
                 return Visibility.Collapsed;
@@ -217,19 +218,19 @@ namespace JW_Scheduler.ViewModels.Printing
         /// </summary>
         public void CreateSelectedGraph()
         {
-            if (SelectedGraphCategoryIndex == 0)
+            if (SelectedGraphCategoryIndex == (int)GraphCategories.MeetingAttendance)
             {
                 CreateMeetingAttendanceGraph();
             }
-            else if (SelectedGraphCategoryIndex == 1)
+            else if (SelectedGraphCategoryIndex == (int)GraphCategories.Publishers)
             {
                 CreatePublishersGraph();
             }
-            else if (SelectedGraphCategoryIndex == 2)
+            else if (SelectedGraphCategoryIndex == (int)GraphCategories.AuxiliaryPioneers)
             {
                 CreateAuxiliaryPioneersGraph();
             }
-            else if (SelectedGraphCategoryIndex == 3)
+            else if (SelectedGraphCategoryIndex == (int)GraphCategories.RegularPioneers)
             {
                 CreateRegularPioneersGraph();
             }
