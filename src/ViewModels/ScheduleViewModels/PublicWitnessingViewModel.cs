@@ -371,7 +371,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
         {
             // Sub-filters exist only for mode 1 (cart number) and mode 2 (field service location).
             // Mode 0 lists everything.
-            get { return SelectedPublicWitnessingLocationFilterIndex == 1 || SelectedPublicWitnessingLocationFilterIndex == 2; }
+            get { return SelectedPublicWitnessingLocationFilterIndex == (int)PublicWitnessingLocationsFilterTypes.Cart || SelectedPublicWitnessingLocationFilterIndex == (int)PublicWitnessingLocationsFilterTypes.Location; }
         }
         public Dictionary<int, string> PublicWitnessingLocationFilterDataList
         {
@@ -382,7 +382,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
                 // location.
                 dictionary.Add(0, JWSchedulerDataObject.ProgramUI.All);
 
-                if (SelectedPublicWitnessingLocationFilterIndex == 1)
+                if (SelectedPublicWitnessingLocationFilterIndex == (int)PublicWitnessingLocationsFilterTypes.Cart)
                 {
                     // Only the first location per cart number is kept, so each cart number appears
                     // once. Its key is that first location's ID, while the filter itself matches
@@ -396,7 +396,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
                         dictionary.Add(publicWitnessingLocation.ID, publicWitnessingLocation.CartNumber);
                     }
                 }
-                else if (SelectedPublicWitnessingLocationFilterIndex == 2)
+                else if (SelectedPublicWitnessingLocationFilterIndex == (int)PublicWitnessingLocationsFilterTypes.Location)
                 {
                     foreach (FieldServiceLocation fieldServiceLocation in JWSchedulerDataObject.FieldServiceLocationsList)
                     {
@@ -434,11 +434,11 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
             {
                 // Mode 1 compares cart numbers by text, so every location sharing the chosen cart
                 // number is listed.
-                if (SelectedPublicWitnessingLocationFilterIndex == 1)
+                if (SelectedPublicWitnessingLocationFilterIndex == (int)PublicWitnessingLocationsFilterTypes.Cart)
                     return JWSchedulerDataObject.PublicWitnessingLocations.Where(x => x.CartNumber == SelectedPublicWitnessingLocationFilterData.Value || SelectedPublicWitnessingLocationFilterData.Key == 0).ToList();
                 // Mode 2 compares the location's LocationID with the chosen field service location
                 // ID.
-                if (SelectedPublicWitnessingLocationFilterIndex == 2)
+                if (SelectedPublicWitnessingLocationFilterIndex == (int)PublicWitnessingLocationsFilterTypes.Location)
                     return JWSchedulerDataObject.PublicWitnessingLocations.Where(x => x.LocationID == SelectedPublicWitnessingLocationFilterData.Key || SelectedPublicWitnessingLocationFilterData.Key == 0).ToList();
                 else
                     return JWSchedulerDataObject.PublicWitnessingLocations.OrderBy(x => x.CartNumber).ThenBy(x => x.LocationID).ToList();
