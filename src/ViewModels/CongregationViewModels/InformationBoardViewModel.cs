@@ -53,9 +53,9 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
             }
         }
 
-        public bool IsAnnouncementTypeSelected { get { return SelectedTypeIndex == 0; } }
-        public bool IsLetterTypeSelected { get { return SelectedTypeIndex == 1; } }
-        public bool IsDocumentTypeSelected { get { return SelectedTypeIndex == 2; } }
+        public bool IsAnnouncementTypeSelected { get { return SelectedTypeIndex == (int)InformationBoardTypes.Announcement; } }
+        public bool IsLetterTypeSelected { get { return SelectedTypeIndex == (int)InformationBoardTypes.Letter; } }
+        public bool IsDocumentTypeSelected { get { return SelectedTypeIndex == (int)InformationBoardTypes.Document; } }
 
         /// <summary>
         /// Announcements may stay up at most 90 days from now, letters and documents 365; the bound
@@ -199,17 +199,17 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         /// </summary>
         public bool IsAnnouncementSelected
         {
-            get { return SelectedTypeIndex == 0 && SelectedCongregationAnnouncement != null; }
+            get { return SelectedTypeIndex == (int)InformationBoardTypes.Announcement && SelectedCongregationAnnouncement != null; }
         }
 
         public bool IsLetterSelected
         {
-            get { return SelectedTypeIndex == 1 && SelectedCongregationLetter != null; }
+            get { return SelectedTypeIndex == (int)InformationBoardTypes.Letter && SelectedCongregationLetter != null; }
         }
 
         public bool IsDocumentSelected
         {
-            get { return SelectedTypeIndex == 2 && SelectedCongregationDocument != null; }
+            get { return SelectedTypeIndex == (int)InformationBoardTypes.Document && SelectedCongregationDocument != null; }
         }
 
         public bool IsObjectSelected { get { return IsAnnouncementSelected || IsLetterSelected || IsDocumentSelected; } }
@@ -597,15 +597,15 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
             if (dialogResult == true)
             {
-                if (SelectedTypeIndex == 0)
+                if (SelectedTypeIndex == (int)InformationBoardTypes.Announcement)
                 {
                     JWSchedulerDataObject.RemoveCongregationAnnouncement(SelectedCongregationAnnouncement.ID);
                 }
-                else if (SelectedTypeIndex == 1)
+                else if (SelectedTypeIndex == (int)InformationBoardTypes.Letter)
                 {
                     JWSchedulerDataObject.RemoveCongregationDocument(SelectedCongregationLetter.ID);
                 }
-                else if (SelectedTypeIndex == 2)
+                else if (SelectedTypeIndex == (int)InformationBoardTypes.Document)
                 {
                     JWSchedulerDataObject.RemoveCongregationDocument(SelectedCongregationDocument.ID);
                 }
@@ -676,19 +676,19 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                     return;
                 }
 
-                if (SelectedTypeIndex == 0)
+                if (SelectedTypeIndex == (int)InformationBoardTypes.Announcement)
                 {
                     // Random.Next(100, 999) gives 100 to 998, so the attachment ID always has
                     // three digits; 0 is used for "no attachment".
                     SelectedCongregationAnnouncement.AttachmentID = JWSchedulerDataObject.Random.Next(100, 999);
                     SelectedCongregationAnnouncement.AttachmentLocalPath = fileDialog.FileName;
                 }
-                else if (SelectedTypeIndex == 1)
+                else if (SelectedTypeIndex == (int)InformationBoardTypes.Letter)
                 {
                     SelectedCongregationLetter.AttachmentID = JWSchedulerDataObject.Random.Next(100, 999);
                     SelectedCongregationLetter.AttachmentLocalPath = fileDialog.FileName;
                 }
-                else if (SelectedTypeIndex == 2)
+                else if (SelectedTypeIndex == (int)InformationBoardTypes.Document)
                 {
                     SelectedCongregationDocument.AttachmentID = JWSchedulerDataObject.Random.Next(100, 999);
                     SelectedCongregationDocument.AttachmentLocalPath = fileDialog.FileName;
@@ -719,17 +719,17 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         /// </summary>
         private void RemoveAttachmentExecute()
         {
-            if (SelectedTypeIndex == 0)
+            if (SelectedTypeIndex == (int)InformationBoardTypes.Announcement)
             {
                 SelectedCongregationAnnouncement.AttachmentLocalPath = SelectedCongregationAnnouncement.AttachmentDownloadURL = "";
                 SelectedCongregationAnnouncement.AttachmentID = 0;
             }
-            else if (SelectedTypeIndex == 1)
+            else if (SelectedTypeIndex == (int)InformationBoardTypes.Letter)
             {
                 SelectedCongregationLetter.AttachmentLocalPath = SelectedCongregationLetter.AttachmentDownloadURL = "";
                 SelectedCongregationLetter.AttachmentID = 0;
             }
-            else if (SelectedTypeIndex == 2)
+            else if (SelectedTypeIndex == (int)InformationBoardTypes.Document)
             {
                 SelectedCongregationDocument.AttachmentLocalPath = SelectedCongregationDocument.AttachmentDownloadURL = "";
                 SelectedCongregationDocument.AttachmentID = 0;
@@ -758,7 +758,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         {
             // The order check stops the item already at the top (order equal to Count) from moving
             // further.
-            if (SelectedTypeIndex == 0 && SelectedCongregationAnnouncement.Order < JWSchedulerDataObject.CongregationAnnouncementsOrdered.Count)
+            if (SelectedTypeIndex == (int)InformationBoardTypes.Announcement && SelectedCongregationAnnouncement.Order < JWSchedulerDataObject.CongregationAnnouncementsOrdered.Count)
             {
                 int indexOf = JWSchedulerDataObject.CongregationAnnouncementsOrdered.IndexOf(SelectedCongregationAnnouncement);
 
@@ -777,7 +777,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                     SelectedCongregationAnnouncement.Order = JWSchedulerDataObject.CongregationAnnouncementsOrdered.Count - indexOf + 1;
                 }
             }
-            else if (SelectedTypeIndex == 1 && SelectedCongregationLetter.Order < JWSchedulerDataObject.CongregationLettersOrdered.Count)
+            else if (SelectedTypeIndex == (int)InformationBoardTypes.Letter && SelectedCongregationLetter.Order < JWSchedulerDataObject.CongregationLettersOrdered.Count)
             {
                 int indexOf = JWSchedulerDataObject.CongregationLettersOrdered.IndexOf(SelectedCongregationLetter);
 
@@ -794,7 +794,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                 }
 
             }
-            else if (SelectedTypeIndex == 2 && SelectedCongregationDocument.Order < JWSchedulerDataObject.CongregationDocumentsOrdered.Count)
+            else if (SelectedTypeIndex == (int)InformationBoardTypes.Document && SelectedCongregationDocument.Order < JWSchedulerDataObject.CongregationDocumentsOrdered.Count)
             {
                 int indexOf = JWSchedulerDataObject.CongregationDocumentsOrdered.IndexOf(SelectedCongregationDocument);
 
@@ -830,7 +830,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         /// </summary>
         private void OrderDownExecute()
         {
-            if (SelectedTypeIndex == 0 && SelectedCongregationAnnouncement.Order > 1)
+            if (SelectedTypeIndex == (int)InformationBoardTypes.Announcement && SelectedCongregationAnnouncement.Order > 1)
             {
                 int indexOf = JWSchedulerDataObject.CongregationAnnouncementsOrdered.IndexOf(SelectedCongregationAnnouncement);
 
@@ -848,7 +848,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                     SelectedCongregationAnnouncement.Order = JWSchedulerDataObject.CongregationAnnouncementsOrdered.Count - indexOf - 1;
                 }
             }
-            else if (SelectedTypeIndex == 1 && SelectedCongregationLetter.Order > 1)
+            else if (SelectedTypeIndex == (int)InformationBoardTypes.Letter && SelectedCongregationLetter.Order > 1)
             {
                 int indexOf = JWSchedulerDataObject.CongregationLettersOrdered.IndexOf(SelectedCongregationLetter);
 
@@ -865,7 +865,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                 }
 
             }
-            else if (SelectedTypeIndex == 2 && SelectedCongregationDocument.Order > 1)
+            else if (SelectedTypeIndex == (int)InformationBoardTypes.Document && SelectedCongregationDocument.Order > 1)
             {
                 int indexOf = JWSchedulerDataObject.CongregationDocumentsOrdered.IndexOf(SelectedCongregationDocument);
 
