@@ -1467,7 +1467,7 @@ namespace JW_Scheduler.ViewModels
             var tempPublicSpeakerCongregation = SelectedPublicSpeakerCongregation;
 
             var tempOtherCongregationName = OtherCongregationName;
-            var tempOutlineNumber = SelectedOutline;
+            var tempOutline = SelectedOutline;
             var tempNotes = Notes;
 
             PublicTalksAwaySelectPublicTalkView window = new PublicTalksAwaySelectPublicTalkView();
@@ -1493,7 +1493,7 @@ namespace JW_Scheduler.ViewModels
                     // The assignment is written only when a field differs from what was loaded.
                     // This avoids creating an assignment when the dialog is confirmed without
                     // edits.
-                    if (tempPublicSpeakerCongregation != SelectedPublicSpeakerCongregation || tempOtherCongregationName != OtherCongregationName || tempOutlineNumber != SelectedOutline || tempNotes != Notes)
+                    if (tempPublicSpeakerCongregation != SelectedPublicSpeakerCongregation || tempOtherCongregationName != OtherCongregationName || tempOutline != SelectedOutline || tempNotes != Notes)
                     {
                         SetOutgoingTalk();
                     }

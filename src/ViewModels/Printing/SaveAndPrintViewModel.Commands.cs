@@ -611,34 +611,34 @@ namespace JW_Scheduler.ViewModels.Printing
             {
                 string getFileName = GetReportName();
 
-                var outputFile = new Microsoft.Win32.SaveFileDialog
+                var saveFileDialog = new Microsoft.Win32.SaveFileDialog
                 {
                     FileName = getFileName
                 };
 
                 if (SelectedFileFormat == ReportFileFormats.Word)
                 {
-                    outputFile.DefaultExt = ".docx";
-                    outputFile.Filter = "DOCX (.docx)|*.docx";
+                    saveFileDialog.DefaultExt = ".docx";
+                    saveFileDialog.Filter = "DOCX (.docx)|*.docx";
                 }
                 else if (SelectedFileFormat == ReportFileFormats.PDF)
                 {
-                    outputFile.DefaultExt = ".pdf";
-                    outputFile.Filter = "PDF (.pdf)|*.pdf";
+                    saveFileDialog.DefaultExt = ".pdf";
+                    saveFileDialog.Filter = "PDF (.pdf)|*.pdf";
                 }
                 else if (SelectedFileFormat == ReportFileFormats.Image)
                 {
-                    outputFile.DefaultExt = ".png";
-                    outputFile.Filter = "PNG (.png)|*.png";
+                    saveFileDialog.DefaultExt = ".png";
+                    saveFileDialog.Filter = "PNG (.png)|*.png";
                 }
                 else if (SelectedFileFormat == ReportFileFormats.XPS)
                 {
-                    outputFile.DefaultExt = ".xps";
-                    outputFile.Filter = "XPS (.xps)|*.xps";
+                    saveFileDialog.DefaultExt = ".xps";
+                    saveFileDialog.Filter = "XPS (.xps)|*.xps";
                 }
 
-                var result = outputFile.ShowDialog();
-                return result == true ? outputFile.FileName : "";
+                var result = saveFileDialog.ShowDialog();
+                return result == true ? saveFileDialog.FileName : "";
             }
             catch (Exception ex)
             {
