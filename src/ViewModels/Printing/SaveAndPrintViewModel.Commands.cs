@@ -609,11 +609,9 @@ namespace JW_Scheduler.ViewModels.Printing
         {
             try
             {
-                string getFileName = GetReportName();
-
                 var saveFileDialog = new Microsoft.Win32.SaveFileDialog
                 {
-                    FileName = getFileName
+                    FileName = GetReportName()
                 };
 
                 if (SelectedFileFormat == ReportFileFormats.Word)
