@@ -28,7 +28,7 @@ namespace JW_Scheduler.ViewModels.Printing
                 SelectedReportType == ReportTypes.CircuitOverseerReport) // Show only past months
             {
                 // Starts at the month before the current one, so the current month is never
-                // offered for these types. Line 82 then finds nothing and the fallback below picks
+                // offered for these types. The preselection below then finds nothing and its fallback picks
                 // last month. The list is newest first and stops at the record-keeping start date.
                 for (DateTime date = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-1); date >= ProgramConstants.PUBLISHER_RECORD_KEEP_START_DATE; date = date.AddMonths(-1))
                 {
