@@ -1,7 +1,7 @@
 // Left out of the build: MainWindow_Closing comes from another version of the program. It reads
 // members that this version does not have (GlobalProperty, AvailableCongregations, SelectedSchedule,
 // Helper, SaveToExcel, ImportExportConfigurationOptions, JW_Scheduler.Functions, ...) and nothing
-// subscribes it; this version saves and closes through MainViewModel.CloseProgram (MainViewModel.9.cs).
+// subscribes it; this version saves and closes through MainViewModel.CloseProgram (MainViewModel.CongregationIDAndClosing.cs).
 using JW_Scheduler.Functions;
 using static JW_Scheduler.UI_Objects.Enums;
 using System;
