@@ -36,7 +36,7 @@ namespace JW_Scheduler.ViewModels
             // already showing, must not start from the welcome or getting-started pages, and needs
             // a congregation ID that IsCongregationIDValid accepts. A null data object or
             // congregation passes null to that check.
-            if (SelectedViewModel != null && SelectedViewModel != ((object)WelcomeViewModel) && SelectedViewModel != ((object)GettingStartedViewModel) && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID))
+            if (SelectedViewModel != null && SelectedViewModel != WelcomeViewModel && SelectedViewModel != GettingStartedViewModel && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID))
             {
                 return true;
             }
@@ -58,7 +58,7 @@ namespace JW_Scheduler.ViewModels
         public ICommand SelectCleaningScheduleView => new RelayCommand(SelectCleaningScheduleViewExecute, CanSelectCleaningScheduleViewExecute);
         bool CanSelectCleaningScheduleViewExecute()
         {
-            if (SelectedViewModel != null && SelectedViewModel != ((object)WelcomeViewModel) && SelectedViewModel != ((object)GettingStartedViewModel) && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID))
+            if (SelectedViewModel != null && SelectedViewModel != WelcomeViewModel && SelectedViewModel != GettingStartedViewModel && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID))
             {
                 return true;
             }
@@ -75,7 +75,7 @@ namespace JW_Scheduler.ViewModels
         public ICommand SelectMaintenanceScheduleView => new RelayCommand(SelectMaintenanceScheduleViewExecute, CanSelectMaintenanceScheduleViewExecute);
         bool CanSelectMaintenanceScheduleViewExecute()
         {
-            if (SelectedViewModel != null && SelectedViewModel != ((object)WelcomeViewModel) && SelectedViewModel != ((object)GettingStartedViewModel) && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID))
+            if (SelectedViewModel != null && SelectedViewModel != WelcomeViewModel && SelectedViewModel != GettingStartedViewModel && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID))
             {
                 return true;
             }
@@ -91,7 +91,7 @@ namespace JW_Scheduler.ViewModels
         public ICommand SelectGardenCareScheduleView => new RelayCommand(SelectGardenCareScheduleViewExecute, CanSelectGardenCareScheduleViewExecute);
         bool CanSelectGardenCareScheduleViewExecute()
         {
-            if (SelectedViewModel != null && SelectedViewModel != ((object)WelcomeViewModel) && SelectedViewModel != ((object)GettingStartedViewModel) && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID))
+            if (SelectedViewModel != null && SelectedViewModel != WelcomeViewModel && SelectedViewModel != GettingStartedViewModel && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID))
             {
                 return true;
             }
@@ -108,7 +108,7 @@ namespace JW_Scheduler.ViewModels
         public ICommand SelectCOVisitScheduleView => new RelayCommand(SelectCOVisitScheduleViewExecute, CanSelectCOVisitScheduleViewExecute);
         bool CanSelectCOVisitScheduleViewExecute()
         {
-            if (SelectedViewModel != null && SelectedViewModel != ((object)WelcomeViewModel) && SelectedViewModel != ((object)GettingStartedViewModel) && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID))
+            if (SelectedViewModel != null && SelectedViewModel != WelcomeViewModel && SelectedViewModel != GettingStartedViewModel && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID))
             {
                 return true;
             }
@@ -131,7 +131,7 @@ namespace JW_Scheduler.ViewModels
         {
             // This check compares the congregation ID with an empty string instead of calling
             // IsCongregationIDValid, so a null ID passes this test.
-            if (SelectedViewModel != null && SelectedViewModel != ((object)WelcomeViewModel) && SelectedViewModel != ((object)GettingStartedViewModel) && JWSchedulerDataObject?.Congregation?.ID != "")
+            if (SelectedViewModel != null && SelectedViewModel != WelcomeViewModel && SelectedViewModel != GettingStartedViewModel && JWSchedulerDataObject?.Congregation?.ID != "")
             {
                 return true;
             }
@@ -150,7 +150,7 @@ namespace JW_Scheduler.ViewModels
         public ICommand SelectSaveAndPrintView => new RelayCommand(SelectSaveAndPrintViewExecute, CanSelectSaveAndPrintViewExecute);
         bool CanSelectSaveAndPrintViewExecute()
         {
-            if (SelectedViewModel != null && SelectedViewModel != ((object)WelcomeViewModel) && SelectedViewModel != ((object)GettingStartedViewModel) && JWSchedulerDataObject?.Congregation?.ID != "")
+            if (SelectedViewModel != null && SelectedViewModel != WelcomeViewModel && SelectedViewModel != GettingStartedViewModel && JWSchedulerDataObject?.Congregation?.ID != "")
             {
                 return true;
             }
@@ -169,7 +169,7 @@ namespace JW_Scheduler.ViewModels
             // Email and the app view are also blocked when the congregation was exported for the
             // CO. ExportedForCO == false is false when it is null, so a missing congregation also
             // blocks them.
-            if (SelectedViewModel != null && SelectedViewModel != ((object)WelcomeViewModel) && SelectedViewModel != ((object)GettingStartedViewModel) && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID) && JWSchedulerDataObject?.Congregation?.ExportedForCO == false)
+            if (SelectedViewModel != null && SelectedViewModel != WelcomeViewModel && SelectedViewModel != GettingStartedViewModel && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID) && JWSchedulerDataObject?.Congregation?.ExportedForCO == false)
             {
                 return true;
             }
@@ -187,7 +187,7 @@ namespace JW_Scheduler.ViewModels
         public ICommand SelectAppView => new RelayCommand(SelectAppViewExecute, CanSelectAppViewExecute);
         bool CanSelectAppViewExecute()
         {
-            if (SelectedViewModel != null && SelectedViewModel != ((object)WelcomeViewModel) && SelectedViewModel != ((object)GettingStartedViewModel) && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID) && JWSchedulerDataObject?.Congregation?.ExportedForCO == false)
+            if (SelectedViewModel != null && SelectedViewModel != WelcomeViewModel && SelectedViewModel != GettingStartedViewModel && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID) && JWSchedulerDataObject?.Congregation?.ExportedForCO == false)
             {
                 return true;
             }
@@ -224,7 +224,7 @@ namespace JW_Scheduler.ViewModels
         {
             // The app persons and send-data screens do not require a valid congregation ID. They
             // only require an active view that is neither welcome nor getting started.
-            if (SelectedViewModel != null && SelectedViewModel != ((object)WelcomeViewModel) && SelectedViewModel != ((object)GettingStartedViewModel))
+            if (SelectedViewModel != null && SelectedViewModel != WelcomeViewModel && SelectedViewModel != GettingStartedViewModel)
             {
                 return true;
             }
@@ -257,7 +257,7 @@ namespace JW_Scheduler.ViewModels
         public ICommand SelectSendAppDataView => new RelayCommand(SelectSendAppDataViewExecute, CanSelectSendAppDataViewExecute);
         bool CanSelectSendAppDataViewExecute()
         {
-            if (SelectedViewModel != null && SelectedViewModel != ((object)WelcomeViewModel) && SelectedViewModel != ((object)GettingStartedViewModel))
+            if (SelectedViewModel != null && SelectedViewModel != WelcomeViewModel && SelectedViewModel != GettingStartedViewModel)
             {
                 return true;
             }
@@ -276,7 +276,7 @@ namespace JW_Scheduler.ViewModels
         public ICommand SelectMeView => new RelayCommand(SelectMeViewExecute, CanSelectMeViewExecute);
         bool CanSelectMeViewExecute()
         {
-            if (SelectedViewModel != null && SelectedViewModel != ((object)WelcomeViewModel) && SelectedViewModel != ((object)GettingStartedViewModel) && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID))
+            if (SelectedViewModel != null && SelectedViewModel != WelcomeViewModel && SelectedViewModel != GettingStartedViewModel && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID))
             {
                 return true;
             }
@@ -298,7 +298,7 @@ namespace JW_Scheduler.ViewModels
         public ICommand SelectTasksView => new RelayCommand(SelectTasksViewExecute, CanSelectTasksViewExecute);
         bool CanSelectTasksViewExecute()
         {
-            if (SelectedViewModel != null && SelectedViewModel != ((object)WelcomeViewModel) && SelectedViewModel != ((object)GettingStartedViewModel) && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID))
+            if (SelectedViewModel != null && SelectedViewModel != WelcomeViewModel && SelectedViewModel != GettingStartedViewModel && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID))
             {
                 return true;
             }
@@ -314,7 +314,7 @@ namespace JW_Scheduler.ViewModels
         public ICommand SelectRegistrationView => new RelayCommand(SelectRegistrationViewExecute, CanSelectRegistrationViewExecute);
         bool CanSelectRegistrationViewExecute()
         {
-            if (SelectedViewModel != null && SelectedViewModel != ((object)WelcomeViewModel) && SelectedViewModel != ((object)GettingStartedViewModel) && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID))
+            if (SelectedViewModel != null && SelectedViewModel != WelcomeViewModel && SelectedViewModel != GettingStartedViewModel && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID))
             {
                 return true;
             }
@@ -332,7 +332,7 @@ namespace JW_Scheduler.ViewModels
         public ICommand SelectSettingsView => new RelayCommand(SelectSettingsViewExecute, CanSelectSettingsViewExecute);
         bool CanSelectSettingsViewExecute()
         {
-            if (SelectedViewModel != null && SelectedViewModel != ((object)WelcomeViewModel) && SelectedViewModel != ((object)GettingStartedViewModel) && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID))
+            if (SelectedViewModel != null && SelectedViewModel != WelcomeViewModel && SelectedViewModel != GettingStartedViewModel && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID))
             {
                 return true;
             }
@@ -348,7 +348,7 @@ namespace JW_Scheduler.ViewModels
         public ICommand SelectUpdatesView => new RelayCommand(SelectUpdatesViewExecute, CanSelectUpdatesViewExecute);
         bool CanSelectUpdatesViewExecute()
         {
-            if (SelectedViewModel != null && SelectedViewModel != ((object)WelcomeViewModel) && SelectedViewModel != ((object)GettingStartedViewModel))
+            if (SelectedViewModel != null && SelectedViewModel != WelcomeViewModel && SelectedViewModel != GettingStartedViewModel)
             {
                 return true;
             }
@@ -369,7 +369,7 @@ namespace JW_Scheduler.ViewModels
         {
             // Help can be opened from the getting-started page. Only the welcome page and having
             // no view block it.
-            if (SelectedViewModel != null && SelectedViewModel != ((object)WelcomeViewModel))
+            if (SelectedViewModel != null && SelectedViewModel != WelcomeViewModel)
             {
                 return true;
             }
