@@ -524,8 +524,7 @@ namespace JW_Scheduler.ViewModels
 
                 // The slip template is looked up by its exact name. If no template has that name,
                 // the selected template becomes null.
-                var template = JWSchedulerDataObject.Templates.Where(x => x.Name == "S-89 (1 per page)").FirstOrDefault();
-                SaveAndPrintViewModel.SelectedTemplate = template;
+                SaveAndPrintViewModel.SelectedTemplate = JWSchedulerDataObject.Templates.Where(x => x.Name == "S-89 (1 per page)").FirstOrDefault();
 
                 QuickStepLoadEmailTemplate(100054);
 

@@ -555,8 +555,7 @@ namespace JW_Scheduler.ViewModels
             // The view is selected before the group is looked up, so the list index is applied to
             // the view after it opens.
             SelectGroupsAndFamiliesViewExecute();
-            int index = JWSchedulerDataObject.FieldServiceGroupsListWithUnassigned.FindIndex(x => x.ID == groupID);
-            GroupsAndFamiliesViewModel.SelectedGroupOrFamilyIndex = index;
+            GroupsAndFamiliesViewModel.SelectedGroupOrFamilyIndex = JWSchedulerDataObject.FieldServiceGroupsListWithUnassigned.FindIndex(x => x.ID == groupID);
         }
 
         public ICommand NavigateFamiliesView => new RelayCommand<int?>(NavigateFamiliesViewExecute);
