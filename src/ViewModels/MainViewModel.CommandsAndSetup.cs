@@ -62,7 +62,7 @@ namespace JW_Scheduler.ViewModels
                 // The report settings below must be in place before EmailExecute runs, because it
                 // reads them from SaveAndPrintViewModel.
                 IsProcessingQuickStep = true;
-                SaveAndPrintViewModel.SelectedFileFormatIndex = 1;
+                SaveAndPrintViewModel.SelectedFileFormatIndex = (int)ReportFileFormats.PDF;
                 SaveAndPrintViewModel.SelectedReportType = ReportTypes.CleaningSchedule;
                 SaveAndPrintViewModel.SelectedStartMonth = QuickStepSelectedStartMonth;
                 SaveAndPrintViewModel.SelectedEndMonth = QuickStepSelectedEndMonth;

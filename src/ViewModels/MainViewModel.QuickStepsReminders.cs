@@ -52,7 +52,7 @@ namespace JW_Scheduler.ViewModels
 
                 IsProcessingQuickStep = true;
 
-                SaveAndPrintViewModel.SelectedFileFormatIndex = 1;
+                SaveAndPrintViewModel.SelectedFileFormatIndex = (int)ReportFileFormats.PDF;
                 SaveAndPrintViewModel.SelectedReportType = ReportTypes.SchoolWorksheets;
                 SaveAndPrintViewModel.SelectedMonth = QuickStepSelectedMonth;
                 SaveAndPrintViewModel.Weeks.Clear();
@@ -76,7 +76,7 @@ namespace JW_Scheduler.ViewModels
         {
             IsProcessingQuickStep = true;
 
-            SaveAndPrintViewModel.SelectedFileFormatIndex = 1;
+            SaveAndPrintViewModel.SelectedFileFormatIndex = (int)ReportFileFormats.PDF;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.TerritoryCoverage;
             SaveAndPrintViewModel.IncludeGraphs = true;
 
@@ -102,7 +102,7 @@ namespace JW_Scheduler.ViewModels
 
             IsProcessingQuickStep = true;
 
-            SaveAndPrintViewModel.SelectedFileFormatIndex = 1;
+            SaveAndPrintViewModel.SelectedFileFormatIndex = (int)ReportFileFormats.PDF;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.TerritoriesAssigned;
             SaveAndPrintViewModel.SendIndividually = true;
 
@@ -413,7 +413,7 @@ namespace JW_Scheduler.ViewModels
             {
                 IsProcessingQuickStep = true;
 
-                SaveAndPrintViewModel.SelectedFileFormatIndex = 1;
+                SaveAndPrintViewModel.SelectedFileFormatIndex = (int)ReportFileFormats.PDF;
                 SaveAndPrintViewModel.SelectedReportType = ReportTypes.PublicTalkAssignments;
                 SaveAndPrintViewModel.SelectedStartMonth = QuickStepSelectedStartMonth;
                 SaveAndPrintViewModel.SelectedEndMonth = QuickStepSelectedEndMonth;
@@ -452,7 +452,7 @@ namespace JW_Scheduler.ViewModels
             {
                 IsProcessingQuickStep = true;
 
-                SaveAndPrintViewModel.SelectedFileFormatIndex = 1;
+                SaveAndPrintViewModel.SelectedFileFormatIndex = (int)ReportFileFormats.PDF;
                 SaveAndPrintViewModel.SelectedReportType = ReportTypes.VisitingSpeakerInvitations;
                 SaveAndPrintViewModel.SelectedStartMonth = QuickStepSelectedStartMonth;
                 SaveAndPrintViewModel.SelectedEndMonth = QuickStepSelectedEndMonth;
@@ -525,7 +525,7 @@ namespace JW_Scheduler.ViewModels
             {
                 IsProcessingQuickStep = true;
 
-                SaveAndPrintViewModel.SelectedFileFormatIndex = 1;
+                SaveAndPrintViewModel.SelectedFileFormatIndex = (int)ReportFileFormats.PDF;
                 // SendIndividually is not set here, so this send uses whatever value
                 // SaveAndPrintViewModel already holds.
                 SaveAndPrintViewModel.SelectedReportType = ReportTypes.DutiesSchedule;

@@ -86,7 +86,7 @@ namespace JW_Scheduler.ViewModels
                 // was.
                 if (QuickStepWeeks.Count(x => x.IsSelected) == 0) { return; }
                 IsProcessingQuickStep = true;
-                SaveAndPrintViewModel.SelectedFileFormatIndex = 1;
+                SaveAndPrintViewModel.SelectedFileFormatIndex = (int)ReportFileFormats.PDF;
                 SaveAndPrintViewModel.SelectedReportType = ReportTypes.WeeklyOverview;
                 SaveAndPrintViewModel.SelectedMonth = QuickStepSelectedMonth;
 
@@ -158,7 +158,7 @@ namespace JW_Scheduler.ViewModels
             if (view.ShowDialog() == true)
             {
                 IsProcessingQuickStep = true;
-                SaveAndPrintViewModel.SelectedFileFormatIndex = 1;
+                SaveAndPrintViewModel.SelectedFileFormatIndex = (int)ReportFileFormats.PDF;
                 SaveAndPrintViewModel.SelectedReportType = ReportTypes.PublishersFieldServiceSummary;
                 // The summary covers a single month because the start and end of the range are the
                 // same entry.
@@ -213,7 +213,7 @@ namespace JW_Scheduler.ViewModels
             if (view.ShowDialog() == true)
             {
                 IsProcessingQuickStep = true;
-                SaveAndPrintViewModel.SelectedFileFormatIndex = 1;
+                SaveAndPrintViewModel.SelectedFileFormatIndex = (int)ReportFileFormats.PDF;
                 SaveAndPrintViewModel.SelectedReportType = ReportTypes.CongregationFieldServiceSummary;
                 SaveAndPrintViewModel.SelectedMonth = QuickStepSelectedMonth;
                 SaveAndPrintViewModel.IncludeGraphs = true;
@@ -241,7 +241,7 @@ namespace JW_Scheduler.ViewModels
             // This step opens no dialog and sends straight away, so it uses whatever state the
             // other settings were left in, apart from the lines below.
             IsProcessingQuickStep = true;
-            SaveAndPrintViewModel.SelectedFileFormatIndex = 1;
+            SaveAndPrintViewModel.SelectedFileFormatIndex = (int)ReportFileFormats.PDF;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.EmergencyContactList;
             SaveAndPrintViewModel.GroupByFamily = true;
             SaveAndPrintViewModel.SeparateByGroup = true;
@@ -279,7 +279,7 @@ namespace JW_Scheduler.ViewModels
             if (view.ShowDialog() == true)
             {
                 IsProcessingQuickStep = true;
-                SaveAndPrintViewModel.SelectedFileFormatIndex = 1;
+                SaveAndPrintViewModel.SelectedFileFormatIndex = (int)ReportFileFormats.PDF;
 
                 // The condensed list goes out as one report. The full list is sent separately per
                 // recipient.
@@ -346,7 +346,7 @@ namespace JW_Scheduler.ViewModels
             if (view.ShowDialog() == true)
             {
                 IsProcessingQuickStep = true;
-                SaveAndPrintViewModel.SelectedFileFormatIndex = 1;
+                SaveAndPrintViewModel.SelectedFileFormatIndex = (int)ReportFileFormats.PDF;
                 SaveAndPrintViewModel.SelectedReportType = ReportTypes.MissingReports;
                 SaveAndPrintViewModel.SelectedMonth = QuickStepSelectedMonth;
                 SaveAndPrintViewModel.SendIndividually = true;
@@ -457,7 +457,7 @@ namespace JW_Scheduler.ViewModels
                 // With no week ticked, the step returns before anything is changed or sent.
                 if (QuickStepWeeks.Count(x => x.IsSelected) == 0) { return; }
                 IsProcessingQuickStep = true;
-                SaveAndPrintViewModel.SelectedFileFormatIndex = 1;
+                SaveAndPrintViewModel.SelectedFileFormatIndex = (int)ReportFileFormats.PDF;
                 SaveAndPrintViewModel.SelectedReportType = ReportTypes.ChairmanOutline;
                 SaveAndPrintViewModel.SelectedMonth = QuickStepSelectedMonth;
 
@@ -510,7 +510,7 @@ namespace JW_Scheduler.ViewModels
                 // With no week ticked, the step returns before anything is changed or sent.
                 if (QuickStepWeeks.Count(x => x.IsSelected) == 0) { return; }
                 IsProcessingQuickStep = true;
-                SaveAndPrintViewModel.SelectedFileFormatIndex = 1;
+                SaveAndPrintViewModel.SelectedFileFormatIndex = (int)ReportFileFormats.PDF;
                 SaveAndPrintViewModel.SelectedReportType = ReportTypes.AssignmentSlips;
                 SaveAndPrintViewModel.SelectedMonth = QuickStepSelectedMonth;
 
