@@ -257,12 +257,12 @@ namespace JW_Scheduler.ViewModels
                     // month alone still appears. The shared assignment below is skipped by the
                     // return.
                     PublishersReports =
-                           [.. (from option in filteredListHere
-                                join type in personFilteredList on option.PersonID equals type.PersonID
-                                select new { option, type })
-                               .Where(a => (a.type.PioneerStatus == PioneerStatusTypes.AuxiliaryPioneer || a.option.AP))
-                               .OrderBy(a => a.type.FullNameReverse)
-                               .Select(a => a.option)];
+                           [.. (from report in filteredListHere
+                                join person in personFilteredList on report.PersonID equals person.PersonID
+                                select new { report, person })
+                               .Where(a => (a.person.PioneerStatus == PioneerStatusTypes.AuxiliaryPioneer || a.report.AP))
+                               .OrderBy(a => a.person.FullNameReverse)
+                               .Select(a => a.report)];
 
                     return;
                 }
@@ -272,11 +272,11 @@ namespace JW_Scheduler.ViewModels
                 // The join on PersonID drops reports whose person is not in PersonsListReportHere
                 // or fails the privilege filter. The list is sorted by FullNameReverse.
                 PublishersReports =
-                       [.. (from option in filteredListHere
-                            join type in personFilteredList on option.PersonID equals type.PersonID
-                            select new { option, type })
-                           .OrderBy(a => a.type.FullNameReverse)
-                           .Select(a => a.option)];
+                       [.. (from report in filteredListHere
+                            join person in personFilteredList on report.PersonID equals person.PersonID
+                            select new { report, person })
+                           .OrderBy(a => a.person.FullNameReverse)
+                           .Select(a => a.report)];
             }
         }
         private ViewAccessTypes CongregationPublisherRecordsUserAccessConvertor()
