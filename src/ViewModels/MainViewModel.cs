@@ -72,7 +72,7 @@ namespace JW_Scheduler.ViewModels
         private CongregationFieldServiceReportCongregationViewModel _congregationFieldServiceReportCongregationViewModel;
         private CongregationFieldServiceReportJWorgViewModel _congregationFieldServiceReportJWorgViewModel;
         private CongregationFieldServiceReportPublishersViewModel _congregationFieldServiceReportPublishersViewModel;
-        private CongregationResponsibilitiesViewModel _congregationAssignmentsViewModel;
+        private CongregationResponsibilitiesViewModel _congregationResponsibilitiesViewModel;
         private TerritoriesViewModel _territoriesViewModel;
         private TerritoryInformationViewModel _territoryInformationViewModel;
         private TerritoryAssignmentRecordsViewModel _territoryAssignmentRecordsViewModel;
@@ -611,12 +611,12 @@ namespace JW_Scheduler.ViewModels
 
         public CongregationResponsibilitiesViewModel CongregationResponsibilitiesViewModel
         {
-            get { return _congregationAssignmentsViewModel; }
+            get { return _congregationResponsibilitiesViewModel; }
             set
             {
-                if (_congregationAssignmentsViewModel != value)
+                if (_congregationResponsibilitiesViewModel != value)
                 {
-                    _congregationAssignmentsViewModel = value;
+                    _congregationResponsibilitiesViewModel = value;
                     RaisePropertyChanged("CongregationResponsibilitiesViewModel");
                 }
             }
