@@ -22,14 +22,14 @@ namespace JW_Scheduler.DataConnection
 		{
 			// This string collects the whole import log. It starts with the date and the import
 			// mode, and it is what the method returns.
-			string today = DateTime.Now.ToString("yyyy-MM-dd");
+			string log = DateTime.Now.ToString("yyyy-MM-dd");
 			if (importType == ImportTypes.MembersAndCLM)
-				today += " Import Log (CLM Explorer - Persons and CLM Schedule) ";
+				log += " Import Log (CLM Explorer - Persons and CLM Schedule) ";
 			else if (importType == ImportTypes.MembersAndFieldService)
-				today += " Import Log (CLM Explorer - Persons only) ";
+				log += " Import Log (CLM Explorer - Persons only) ";
 			else if (importType == ImportTypes.CLM)
-				today += " Import Log (CLM Explorer - CLM Schedule only) ";
-			today += $"{ProgramConstants.PROGRAM_VERSION} {ProgramConstants.BUILD_VERSION}{Environment.NewLine}";
+				log += " Import Log (CLM Explorer - CLM Schedule only) ";
+			log += $"{ProgramConstants.PROGRAM_VERSION} {ProgramConstants.BUILD_VERSION}{Environment.NewLine}";
 
 			// Persons are imported before the schedule. This lets schedule rows in a combined
 			// import find people added from Students.csv.
@@ -37,14 +37,14 @@ namespace JW_Scheduler.DataConnection
 			{
 				if (File.Exists(folderName + "/Students.csv"))
 				{
-					today += $"Students.csv FOUND! Importing Persons...{Environment.NewLine}";
+					log += $"Students.csv FOUND! Importing Persons...{Environment.NewLine}";
 
 					// Any parse error is appended to the log, but the loop still runs over
 					// whatever persons were read.
 					var (result, personsList) = ImportCLMExplorerPersons(folderName + "/Students.csv");
-					today += result;
+					log += result;
 
-					today += $"Persons Found: {personsList.Count}{Environment.NewLine}";
+					log += $"Persons Found: {personsList.Count}{Environment.NewLine}";
 					foreach (var person in personsList)
 					{
 						// The limit is checked against the current list before each person. Once
@@ -53,11 +53,11 @@ namespace JW_Scheduler.DataConnection
 						// file.
 						if (JWSchedulerDataObject.ProgramStatus == ProgramStatusTypes.CongregationStandard && JWSchedulerDataObject.PersonsListHere.Count >= 150)
 						{
-							today += $" - Importing Person: {person.DisplayName}. {JWSchedulerDataObject.ProgramUI.FeatureExceeded150Persons}{Environment.NewLine}";
+							log += $" - Importing Person: {person.DisplayName}. {JWSchedulerDataObject.ProgramUI.FeatureExceeded150Persons}{Environment.NewLine}";
 							continue;
 						}
 						else
-							today += $" - Importing Person: {person.DisplayName}{Environment.NewLine}";
+							log += $" - Importing Person: {person.DisplayName}{Environment.NewLine}";
 
 						// A person counts as already on file if the offset ID matches, or if first
 						// and last names match after trimming and upper-casing. If several people
@@ -66,7 +66,7 @@ namespace JW_Scheduler.DataConnection
 
 						if (exPerson != null)
 						{
-							today += $"    - Existing Person found! Updating... PersonID: {exPerson.PersonID}{Environment.NewLine}";
+							log += $"    - Existing Person found! Updating... PersonID: {exPerson.PersonID}{Environment.NewLine}";
 
 							exPerson.Gender = person.Gender;
 							exPerson.Active = person.Active;
@@ -93,7 +93,7 @@ namespace JW_Scheduler.DataConnection
 						}
 						else
 						{
-							today += $"    - Adding New Person... PersonID: {person.PersonID}{Environment.NewLine}";
+							log += $"    - Adding New Person... PersonID: {person.PersonID}{Environment.NewLine}";
 
 							// New persons are assigned to the current congregation and given a
 							// generated PIN before they are stored.
@@ -106,7 +106,7 @@ namespace JW_Scheduler.DataConnection
 				}
 				else
 				{
-					today += $"Students.csv NOT FOUND! Cannot import Persons.{Environment.NewLine}{Environment.NewLine}";
+					log += $"Students.csv NOT FOUND! Cannot import Persons.{Environment.NewLine}{Environment.NewLine}";
 				}
 			}
 
@@ -114,18 +114,18 @@ namespace JW_Scheduler.DataConnection
 			{
 				if (File.Exists(folderName + "/Talk History.csv"))
 				{
-					today += $"{Environment.NewLine}{Environment.NewLine}Talk History.csv FOUND! Importing CLM Schedule...{Environment.NewLine}";
+					log += $"{Environment.NewLine}{Environment.NewLine}Talk History.csv FOUND! Importing CLM Schedule...{Environment.NewLine}";
 
 					string result = ImportCLMExplorerSchedule(JWSchedulerDataObject, folderName + "/Talk History.csv", selectedDateFormat);
-					today += result;
+					log += result;
 				}
 				else
 				{
-					today += $"{Environment.NewLine}{Environment.NewLine}Talk History.csv NOT FOUND! Cannot import CLM Schedule.{Environment.NewLine}{Environment.NewLine}";
+					log += $"{Environment.NewLine}{Environment.NewLine}Talk History.csv NOT FOUND! Cannot import CLM Schedule.{Environment.NewLine}{Environment.NewLine}";
 				}
 			}
 
-			return today;
+			return log;
 		}
 
 		/// <summary>

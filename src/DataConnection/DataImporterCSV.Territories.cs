@@ -20,13 +20,13 @@ namespace JW_Scheduler.DataConnection
             string status_text = "";
             try
             {
-                var val = HelperMethods.GetCSVRecords(fileName, false);
+                var records = HelperMethods.GetCSVRecords(fileName, false);
 
                 // Row numbers in the report start at 1 and count every row, including the ones
                 // that are skipped.
                 int recordID = 1;
                 //Territories
-                foreach (var record in val)
+                foreach (var record in records)
                 {
                     status_text += " - Importing Record " + recordID + ": " + Environment.NewLine;
                     Console.WriteLine("record: " + Newtonsoft.Json.JsonConvert.SerializeObject(record));

@@ -16,12 +16,12 @@ namespace JW_Scheduler.DataConnection
     {
         // Import Public Speakers from KHS
         //
-        // Returns errorMessage, congregationPersons, wtStudies
-        private static (string errorMessage, List<Person> congregationPersons, List<Person> wtStudies) ImportPublicSpeakers(JWSchedulerDataObject jWSchedulerDataObject, string fileName)
+        // Returns errorMessage, congregationPersons, neighborSpeakers
+        private static (string errorMessage, List<Person> congregationPersons, List<Person> neighborSpeakers) ImportPublicSpeakers(JWSchedulerDataObject jWSchedulerDataObject, string fileName)
         {
             var errorMessage = "";
             var congregationPersons = new List<Person>();
-            var wtStudies = new List<Person>();
+            var neighborSpeakers = new List<Person>();
 
             try
             {
@@ -161,7 +161,7 @@ namespace JW_Scheduler.DataConnection
                             // approved column. Their congregation number is offset by 200000 and
                             // stored as text, e.g. 37 becomes "200037", so it stays apart from the
                             // home congregation's ID.
-                            wtStudies.Add(person);
+                            neighborSpeakers.Add(person);
                         }
                     }
                     else
@@ -189,7 +189,7 @@ namespace JW_Scheduler.DataConnection
                 errorMessage += "ImportPublicSpeakers() Error: " + ex.ToString();
             }
 
-            return (errorMessage, congregationPersons, wtStudies);
+            return (errorMessage, congregationPersons, neighborSpeakers);
         }
     }
 }

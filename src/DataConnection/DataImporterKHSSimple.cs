@@ -98,11 +98,11 @@ namespace JW_Scheduler.DataConnection
             // Group IDs start at 10002 and rise by one per distinct trimmed overseer name, in
             // order of first appearance. With overseers A, B, A the IDs are A=10002 and B=10003.
             int groupIDGenerator = 10002;
-            foreach (string message in lines.Skip(1))
+            foreach (string line in lines.Skip(1))
             {
                 try
                 {
-                    string[] data = SplitCSV(message);
+                    string[] data = SplitCSV(line);
                     // Every column check except firstlast treats index 0 as "header not found", so
                     // those fields are never read from the first column.
                     if (colGroup != 0 && colGroup < data.Length)
@@ -129,7 +129,7 @@ namespace JW_Scheduler.DataConnection
             int personID = 1;
             // This second pass runs after every group is collected, so the lookup below always
             // sees the full group list.
-            foreach (string message in lines.Skip(1))
+            foreach (string line in lines.Skip(1))
             {
                 try
                 {
@@ -138,7 +138,7 @@ namespace JW_Scheduler.DataConnection
                         CongregationID = JWSchedulerDataObject.Congregation.ID,
                         PersonID = personID
                     };
-                    string[] data = SplitCSV(message);
+                    string[] data = SplitCSV(line);
                     string fullname = "";
 
                     // There is no != 0 test here, so if no "firstlast" header exists the first
@@ -206,10 +206,10 @@ namespace JW_Scheduler.DataConnection
 
                     if (colGroup != 0 && colGroup < data.Length)
                     {
-                        FieldServiceGroup field = listGroups.FirstOrDefault(x => (x.Name == data[colGroup].Trim()));
-                        if (field != null)
+                        FieldServiceGroup group = listGroups.FirstOrDefault(x => (x.Name == data[colGroup].Trim()));
+                        if (group != null)
                         {
-                            person.FieldServiceGroupID = field.ID;
+                            person.FieldServiceGroupID = group.ID;
                         }
                     }
 

@@ -37,12 +37,12 @@ namespace JW_Scheduler.DataConnection
 
             XElement xml = XElement.Parse(fileContent);
             // Only Pub elements that are direct children of an Active element are taken.
-            IEnumerable<XElement> Inactives =
-                from inactive in xml.Descendants("Active").Elements()
-                where inactive.Name == "Pub"
-                select inactive;
+            IEnumerable<XElement> actives =
+                from active in xml.Descendants("Active").Elements()
+                where active.Name == "Pub"
+                select active;
 
-            foreach (XElement element in Inactives)
+            foreach (XElement element in actives)
             {
                 // The ID and PIN are taken before any field is read, so a record that fails a
                 // field is still added with the values it has.
