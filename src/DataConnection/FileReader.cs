@@ -116,9 +116,9 @@ namespace JW_Scheduler.DataConnection
                         var user = JsonConvert.DeserializeObject<UserAccess>(text);
                         return user;
                     }
-                    catch (Exception k)
+                    catch (Exception ex)
                     {
-                        LogWriter.WriteLog(k.ToString());
+                        LogWriter.WriteLog(ex.ToString());
                         return new UserAccess();
                     }
                 }
@@ -231,8 +231,8 @@ namespace JW_Scheduler.DataConnection
                     XmlSerializer xmlSerial = new XmlSerializer(typeof(List<Language>));
                     using (var reader = new StreamReader(ProgramConstants.PROGRAM_DATA_FOLDER + ProgramConstants.LANGUAGES_FILENAME))
                     {
-                        var language = xmlSerial.Deserialize(reader) as List<Language>;
-                        return (true, "", language);
+                        var languages = xmlSerial.Deserialize(reader) as List<Language>;
+                        return (true, "", languages);
                     }
                 }
                 catch (Exception ex)
@@ -424,8 +424,8 @@ namespace JW_Scheduler.DataConnection
                     XmlSerializer xmlSerial = new XmlSerializer(typeof(ProgramUI));
                     using (var reader = new StreamReader(ProgramConstants.PROGRAM_DATA_FOLDER + languageCode + "\\" + ProgramConstants.PROGRAM_UI_FILENAME))
                     {
-                        var language = xmlSerial.Deserialize(reader) as ProgramUI;
-                        return (true, "", language);
+                        var programUI = xmlSerial.Deserialize(reader) as ProgramUI;
+                        return (true, "", programUI);
                     }
                 }
                 catch (Exception ex)
@@ -1074,20 +1074,20 @@ namespace JW_Scheduler.DataConnection
 
         public List<Duty> LoadDuties(string folder)
         {
-            var assignments = new List<Duty>();
+            var duties = new List<Duty>();
             if (File.Exists(folder + ProgramConstants.DUTIES_NEW_FILENAME))
             {
                 try
                 {
                     var text = StringCipher.Decrypt(File.ReadAllText(folder + ProgramConstants.DUTIES_NEW_FILENAME), JWSchedulerDataObject.Config.DATA_KEY);
-                    assignments = JsonConvert.DeserializeObject<List<Duty>>(text);
+                    duties = JsonConvert.DeserializeObject<List<Duty>>(text);
                 }
                 catch (Exception ex)
                 {
                     LogWriter.WriteLog(ex.ToString());
                 }
             }
-            return assignments;
+            return duties;
         }
 
         public List<FieldServiceLocation> LoadFieldServiceLocations(string folder)

@@ -640,28 +640,28 @@ namespace JW_Scheduler.DataConnection
             // From the flags set above, only elders have UseForPublicTalksLocal set, so this list
             // holds the 9 elders.
             List<Person> publictalksuserlocal = JWSchedulerDataObject.Persons.Where(x => x.UseForPublicTalksLocal).ToList();
-            bool assigntopipublicspeaker = true;
-            int publips = 0;
+            bool assignLocalSpeaker = true;
+            int localSpeakerIndex = 0;
 
             // Weekly Saturdays run from 48 months back to 6 months ahead, about 235 weeks. The
             // weeks alternate between a home speaker and a visiting speaker.
             for (DateTime talkDate = Helpers.HelperMethods.GetNextWeekday(DateTime.UtcNow.Date.AddMonths(-48), DayOfWeek.Saturday); talkDate <= DateTime.Now.AddMonths(6); talkDate = talkDate.AddDays(7))
             {
                 // Toggle assignment between congregational and public speaker
-                if (publips == publictalksuserlocal.Count())
+                if (localSpeakerIndex == publictalksuserlocal.Count())
                 {
-                    publips = 0;
+                    localSpeakerIndex = 0;
                 }
 
-                if (assigntopipublicspeaker)
+                if (assignLocalSpeaker)
                 {
-                    assigntopipublicspeaker = false;
+                    assignLocalSpeaker = false;
                     JWSchedulerDataObject.AddUpdateAssignment(new Assignment
                     {
                         ID = JWSchedulerDataObject.AssignmentNextID(),
                         Date = talkDate,
                         Type = Enums.AssignmentTypes.LocalPublicTalk,
-                        PersonID = publictalksuserlocal[publips].PersonID,
+                        PersonID = publictalksuserlocal[localSpeakerIndex].PersonID,
                         PublicSpeakerCongregationID = JWSchedulerDataObject.Congregation.ID,
                         OutlineNumber = JWSchedulerDataObject.Random.Next(JWSchedulerDataObject.ProgramLanguageOutlines.Count()),
                         OutlineName = "",
@@ -669,11 +669,11 @@ namespace JW_Scheduler.DataConnection
                     true);
                     // The counter moves only on home-speaker weeks, so visiting weeks do not skip
                     // anyone in the rotation.
-                    publips++;
+                    localSpeakerIndex++;
                 }
                 else
                 {
-                    assigntopipublicspeaker = true;
+                    assignLocalSpeaker = true;
                     // The visiting speaker keeps their own congregation ID. Home assignments use
                     // the home Congregation.ID instead.
                     Person person = JWSchedulerDataObject.PublicSpeakers[JWSchedulerDataObject.Random.Next(JWSchedulerDataObject.PublicSpeakers.Count())];

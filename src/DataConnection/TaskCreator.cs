@@ -229,11 +229,11 @@ namespace JW_Scheduler.DataConnection
             }
             // The group role is read from the person record, not from the congregation role IDs.
             // If SharedPersonID matches no person, this block is skipped.
-            Person person2 = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Settings.SharedPersonID);
-            if (person2 != null)
+            Person sharedPerson = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Settings.SharedPersonID);
+            if (sharedPerson != null)
             {
-                if (person2.GroupResponsibility == GroupResponsibilities.Overseer
-                    || person2.GroupResponsibility == GroupResponsibilities.Servant)
+                if (sharedPerson.GroupResponsibility == GroupResponsibilities.Overseer
+                    || sharedPerson.GroupResponsibility == GroupResponsibilities.Servant)
                 {
                     // The group activity review runs twice a year, in April and October. Both
                     // share one type and are told apart only by their due dates, 1 May and 1
