@@ -160,7 +160,7 @@ namespace JW_Scheduler.DataConnection
                     foreach (var (column, partType) in parts)
                     {
                         int personID = 0;
-                        if (HelperMethods.HasProperty(record, column)) { _ = int.TryParse((string)((IDictionary<string, object>)record)[column]?.ToString(), out personID); }
+                        if (HelperMethods.HasProperty(record, column)) { _ = int.TryParse(((IDictionary<string, object>)record)[column]?.ToString(), out personID); }
                         if (personID > 0)
                         {
                             assignments.Add(new CLMAssignment

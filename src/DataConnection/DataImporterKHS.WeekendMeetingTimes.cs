@@ -33,15 +33,15 @@ namespace JW_Scheduler.DataConnection
 
                     // Rows that lack a column keep the default 0 or empty value and are skipped by
                     // the check below, so a missing column never throws.
-                    if (((dynamic)HelperMethods.HasProperty(record, "id")))
+                    if (HelperMethods.HasProperty(record, "id"))
                     {
                         int.TryParse(record.id, out congregationID);
                     }
-                    if (((dynamic)HelperMethods.HasProperty(record, "year")))
+                    if (HelperMethods.HasProperty(record, "year"))
                     {
                         int.TryParse(record.year, out year);
                     }
-                    if (((dynamic)HelperMethods.HasProperty(record, "desc")))
+                    if (HelperMethods.HasProperty(record, "desc"))
                     {
                         desc = (string)record.desc;
                     }
