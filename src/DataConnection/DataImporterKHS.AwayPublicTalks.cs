@@ -27,9 +27,8 @@ namespace JW_Scheduler.DataConnection
           DateTime speakerTalkDateTime = DateTime.MinValue;  // Public talk dates use the Saturday, so we will override the requested/selected weekday later.
           if (HelperMethods.HasProperty(record, "date"))
           {
-            var (d, m) = HelperMethods.GetKHSDate((string)record.date, dateFormat);
+            var (d, message) = HelperMethods.GetKHSDate((string)record.date, dateFormat);
             speakerTalkDateTime = d;
-            var message = m;
             if (!string.IsNullOrWhiteSpace(message))
             {
               statusMessage += message;

@@ -161,8 +161,7 @@ namespace JW_Scheduler.DataConnection
             {
                 try
                 {
-                    var text = File.ReadAllText(ProgramConstants.LOG_FOLDER + ProgramConstants.APP_NOTIFICATIONS_LOG_FILENAME);
-                    return text;
+                    return File.ReadAllText(ProgramConstants.LOG_FOLDER + ProgramConstants.APP_NOTIFICATIONS_LOG_FILENAME);
                 }
                 catch (Exception ex)
                 {
@@ -182,8 +181,7 @@ namespace JW_Scheduler.DataConnection
             {
                 try
                 {
-                    var text = File.ReadAllText(ProgramConstants.SHARING_LOG_FOLDER + ProgramConstants.PT_SHARING_LOG_FILENAME);
-                    return text;
+                    return File.ReadAllText(ProgramConstants.SHARING_LOG_FOLDER + ProgramConstants.PT_SHARING_LOG_FILENAME);
                 }
                 catch (Exception ex)
                 {
@@ -203,8 +201,7 @@ namespace JW_Scheduler.DataConnection
             {
                 try
                 {
-                    var text = File.ReadAllText(ProgramConstants.LOG_FOLDER + ProgramConstants.EMAIL_SEND_LOG_FILENAME);
-                    return text;
+                    return File.ReadAllText(ProgramConstants.LOG_FOLDER + ProgramConstants.EMAIL_SEND_LOG_FILENAME);
                 }
                 catch (Exception ex)
                 {
