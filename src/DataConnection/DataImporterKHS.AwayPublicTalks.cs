@@ -72,7 +72,7 @@ namespace JW_Scheduler.DataConnection
                   Date = speakerTalkDateTime,
                   PersonID = speakerPerson.PersonID,
                   PublicSpeakerCongregationID = jWSchedulerDataObject.Congregation.ID,
-                  OutgoingTalkCongregationID = (outgoingCongregationID + 200000).ToString(),
+                  OutgoingTalkCongregationID = (outgoingCongregationID + HelperMethods.PersonIDOffset_200000_PublicSpeakers).ToString(),
                   OutlineNumber = outlineNumber,
                   Type = AssignmentTypes.AwayPublicTalk
                 });

@@ -110,7 +110,7 @@ namespace JW_Scheduler.DataConnection
                         //Public Speaker Congregations Records
                         var publicCongregation = new PublicSpeakerCongregation()
                         {
-                            ID = (id + 200000).ToString(),   //Won't cause collisions.
+                            ID = (id + HelperMethods.PersonIDOffset_200000_PublicSpeakers).ToString(),   //Won't cause collisions.
                             Name = congregationName,
                             KingdomHallAddress = congregationAddress,
                         };

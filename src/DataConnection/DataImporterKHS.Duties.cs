@@ -51,7 +51,7 @@ namespace JW_Scheduler.DataConnection
                                 {
                                     ID = jWSchedulerDataObject.DutyNextID(),
                                     Date = date,
-                                    UserID = duty + 300000,
+                                    UserID = duty + HelperMethods.PersonIDOffset_300000_Persons,
                                     Type = DutyTypes.Duty1P1,
                                     AssignTo = DutyAssignedToTypes.Person
                                 });
@@ -66,7 +66,7 @@ namespace JW_Scheduler.DataConnection
                                 {
                                     ID = jWSchedulerDataObject.DutyNextID(),
                                     Date = date,
-                                    UserID = duty + 300000,
+                                    UserID = duty + HelperMethods.PersonIDOffset_300000_Persons,
                                     Type = DutyTypes.Duty1P2,
                                     AssignTo = DutyAssignedToTypes.Person
                                 });
@@ -81,7 +81,7 @@ namespace JW_Scheduler.DataConnection
                                 {
                                     ID = jWSchedulerDataObject.DutyNextID(),
                                     Date = date,
-                                    UserID = duty + 300000,
+                                    UserID = duty + HelperMethods.PersonIDOffset_300000_Persons,
                                     Type = DutyTypes.Duty2P1,
                                     AssignTo = DutyAssignedToTypes.Person
                                 });
@@ -96,7 +96,7 @@ namespace JW_Scheduler.DataConnection
                                 {
                                     ID = jWSchedulerDataObject.DutyNextID(),
                                     Date = date,
-                                    UserID = duty + 300000,
+                                    UserID = duty + HelperMethods.PersonIDOffset_300000_Persons,
                                     Type = DutyTypes.Duty2P2,
                                     AssignTo = DutyAssignedToTypes.Person
                                 });
@@ -111,7 +111,7 @@ namespace JW_Scheduler.DataConnection
                                 {
                                     ID = jWSchedulerDataObject.DutyNextID(),
                                     Date = date,
-                                    UserID = duty + 300000,
+                                    UserID = duty + HelperMethods.PersonIDOffset_300000_Persons,
                                     Type = DutyTypes.Duty5P1,
                                     AssignTo = DutyAssignedToTypes.Person
                                 });
@@ -126,7 +126,7 @@ namespace JW_Scheduler.DataConnection
                                 {
                                     ID = jWSchedulerDataObject.DutyNextID(),
                                     Date = date,
-                                    UserID = duty + 300000,
+                                    UserID = duty + HelperMethods.PersonIDOffset_300000_Persons,
                                     Type = DutyTypes.Duty6P1,
                                     AssignTo = DutyAssignedToTypes.Person
                                 });
@@ -141,7 +141,7 @@ namespace JW_Scheduler.DataConnection
                                 {
                                     ID = jWSchedulerDataObject.DutyNextID(),
                                     Date = date,
-                                    UserID = duty + 300000,
+                                    UserID = duty + HelperMethods.PersonIDOffset_300000_Persons,
                                     Type = DutyTypes.Duty7P1,
                                     AssignTo = DutyAssignedToTypes.Person
                                 });
@@ -156,7 +156,7 @@ namespace JW_Scheduler.DataConnection
                                 {
                                     ID = jWSchedulerDataObject.DutyNextID(),
                                     Date = date,
-                                    UserID = duty + 300000,
+                                    UserID = duty + HelperMethods.PersonIDOffset_300000_Persons,
                                     Type = DutyTypes.Duty4P1,
                                     AssignTo = DutyAssignedToTypes.Person
                                 });
@@ -171,7 +171,7 @@ namespace JW_Scheduler.DataConnection
                                 {
                                     ID = jWSchedulerDataObject.DutyNextID(),
                                     Date = date,
-                                    UserID = duty + 300000,
+                                    UserID = duty + HelperMethods.PersonIDOffset_300000_Persons,
                                     Type = DutyTypes.Duty4P2,
                                     AssignTo = DutyAssignedToTypes.Person
                                 });
@@ -186,7 +186,7 @@ namespace JW_Scheduler.DataConnection
                                 {
                                     ID = jWSchedulerDataObject.DutyNextID(),
                                     Date = date,
-                                    UserID = duty + 300000,
+                                    UserID = duty + HelperMethods.PersonIDOffset_300000_Persons,
                                     Type = DutyTypes.Duty4P3,
                                     AssignTo = DutyAssignedToTypes.Person
                                 });
@@ -201,7 +201,7 @@ namespace JW_Scheduler.DataConnection
                                 {
                                     ID = jWSchedulerDataObject.DutyNextID(),
                                     Date = date,
-                                    UserID = duty + 300000,
+                                    UserID = duty + HelperMethods.PersonIDOffset_300000_Persons,
                                     Type = DutyTypes.Duty4P4,
                                     AssignTo = DutyAssignedToTypes.Person
                                 });

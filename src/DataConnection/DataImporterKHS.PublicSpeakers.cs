@@ -145,7 +145,7 @@ namespace JW_Scheduler.DataConnection
                             // Create Person object
                             var person = new Person()
                             {
-                                CongregationID = (congregationID + 200000).ToString(),
+                                CongregationID = (congregationID + HelperMethods.PersonIDOffset_200000_PublicSpeakers).ToString(),
                                 PersonID = jWSchedulerDataObject.PersonsNextID(),
                                 SpeakerID = speakerID,
                                 FirstName = firstName,

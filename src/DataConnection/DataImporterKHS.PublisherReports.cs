@@ -60,7 +60,7 @@ namespace JW_Scheduler.DataConnection
                     {
 						PublisherReport publisherReport = new()
 						{
-							PersonID = personId + 300000,
+							PersonID = personId + HelperMethods.PersonIDOffset_300000_Persons,
 							Date = new DateTime(yearmonth.Year, yearmonth.Month, 1)
 						};
 

@@ -96,12 +96,12 @@ namespace JW_Scheduler.DataConnection
                                         // Export IDs map to stored IDs by adding 200000, e.g.
                                         // export ID 5 becomes "200005". A congregation with no
                                         // match is skipped silently.
-                                        psCongregation = publicSpeakerCongregations.FirstOrDefault(x => x.ID == (congregationID + 200000).ToString()); // We recorded an ID of 1 as Local Congregation. Public Speaker Congregations start at 200001. So we will use the CSV ID value + 200000 for the ID.
+                                        psCongregation = publicSpeakerCongregations.FirstOrDefault(x => x.ID == (congregationID + HelperMethods.PersonIDOffset_200000_PublicSpeakers).ToString()); // We recorded an ID of 1 as Local Congregation. Public Speaker Congregations start at 200001. So we will use the CSV ID value + 200000 for the ID.
                                     }
                                     else
                                     {
 
-                                        psCongregation = jWSchedulerDataObject.PublicSpeakerCongregations.FirstOrDefault(x => x.ID == (congregationID + 200000).ToString()); // We recorded an ID of 1 as Local Congregation. Public Speaker Congregations start at 200001. So we will use the CSV ID value + 200000 for the ID.
+                                        psCongregation = jWSchedulerDataObject.PublicSpeakerCongregations.FirstOrDefault(x => x.ID == (congregationID + HelperMethods.PersonIDOffset_200000_PublicSpeakers).ToString()); // We recorded an ID of 1 as Local Congregation. Public Speaker Congregations start at 200001. So we will use the CSV ID value + 200000 for the ID.
                                     }
 
                                     if (psCongregation != null)
