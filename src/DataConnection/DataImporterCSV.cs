@@ -134,8 +134,8 @@ namespace JW_Scheduler.DataConnection
                     if (personCSVRecord.FamilyID is not null and not 0) { person.FamilyID = (int)personCSVRecord.FamilyID; }
                     if (personCSVRecord.FamilyName != "") { person.FamilyName = personCSVRecord.FamilyName; }
                     if (personCSVRecord.CLMStudent.ToUpper() == "TRUE") { person.CLMStudent = true; }
-                    if (personCSVRecord.AllowedHall.ToUpper() == "MAINONLY") { person.AllowedHall = 1; }
-                    else if (personCSVRecord.AllowedHall.ToUpper() == "AUXONLY") { person.AllowedHall = 2; }
+                    if (personCSVRecord.AllowedHall.ToUpper() == "MAINONLY") { person.AllowedHall = (int)HallTypes.MainOnly; }
+                    else if (personCSVRecord.AllowedHall.ToUpper() == "AUXONLY") { person.AllowedHall = (int)HallTypes.AuxOnly; }
                     if (personCSVRecord.Anointed.ToUpper() == "TRUE") { person.Anointed = true; }
                     if (personCSVRecord.ElderlyInfirm.ToUpper() == "TRUE") { person.ElderlyInfirm = true; }
                     if (personCSVRecord.CustomInformation1.ToUpper() == "TRUE") { person.CustomInformation1 = true; }

@@ -411,11 +411,11 @@ namespace JW_Scheduler.DataConnection
 
                         if (decision == 3)
                         {
-                            person.AllowedHall = 1;
+                            person.AllowedHall = (int)HallTypes.MainOnly;
                         }
                         else if (decision == 4)
                         {
-                            person.AllowedHall = 2;
+                            person.AllowedHall = (int)HallTypes.AuxOnly;
                         }
 
                     }
@@ -503,11 +503,11 @@ namespace JW_Scheduler.DataConnection
 
                         if (decision == 3 )
                         {
-                            person.AllowedHall = 1;
+                            person.AllowedHall = (int)HallTypes.MainOnly;
                         }
                         else if (decision == 4)
                         {
-                            person.AllowedHall = 2;
+                            person.AllowedHall = (int)HallTypes.AuxOnly;
                         }
                     }
 
