@@ -95,17 +95,17 @@ namespace JW_Scheduler.DataConnection
                 // The SharedDataTypes[5] label names this data type in the logged message. The
                 // DataID holds the time only to the minute, so errors logged in the same minute
                 // share an ID.
-                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[5] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + cex.GetType()?.ToString() + " " + cex.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION });
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.CongregationFieldServiceReport] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + cex.GetType()?.ToString() + " " + cex.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION });
             }
             catch (FormatException fex)
             {
                 // A FormatException gets the same "could not be decrypted" text. It can come from
                 // the payload or from parsing a value elsewhere in the try block.
-                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[5] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + fex.GetType()?.ToString() + " " + fex.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION });
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.CongregationFieldServiceReport] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + fex.GetType()?.ToString() + " " + fex.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION });
             }
             catch (Exception ex)
             {
-                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[5] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION });
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.CongregationFieldServiceReport] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION });
             }
         }
 
@@ -186,17 +186,17 @@ namespace JW_Scheduler.DataConnection
             catch (CryptographicException cex)
             {
                 // SharedDataTypes[6] labels this data type in the logged message.
-                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[6] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + cex.GetType()?.ToString() + " " + cex.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION });
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.FieldServiceGroup] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + cex.GetType()?.ToString() + " " + cex.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION });
             }
             catch (FormatException fex)
             {
                 // Parse failures from deleted IDs also end up here and are reported with the
                 // decryption text.
-                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[6] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + fex.GetType()?.ToString() + " " + fex.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION });
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.FieldServiceGroup] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + fex.GetType()?.ToString() + " " + fex.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION });
             }
             catch (Exception ex)
             {
-                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[6] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION });
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.FieldServiceGroup] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION });
             }
         }
 
@@ -276,15 +276,15 @@ namespace JW_Scheduler.DataConnection
             catch (CryptographicException cex)
             {
                 // SharedDataTypes[7] labels this data type in the logged message.
-                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[7] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + cex.GetType()?.ToString() + " " + cex.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION });
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.OtherGroup] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + cex.GetType()?.ToString() + " " + cex.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION });
             }
             catch (FormatException fex)
             {
-                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[7] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + fex.GetType()?.ToString() + " " + fex.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION });
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.OtherGroup] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + fex.GetType()?.ToString() + " " + fex.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION });
             }
             catch (Exception ex)
             {
-                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[7] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION });
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.OtherGroup] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION });
             }
         }
     }

@@ -111,17 +111,17 @@ namespace JW_Scheduler.DataConnection
             {
                 // Index 3 picks the announcement label. DataID has minute precision, so two errors
                 // in the same minute share an id.
-                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[3]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.CongregationAnnouncement]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
             }
             catch (FormatException ex)
             {
-                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[3]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.CongregationAnnouncement]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
             }
             catch (Exception ex)
             {
                 // Any other failure, including network errors from the queries, lands here with
                 // the generic error text.
-                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[3]} - {JWSchedulerDataObject.ProgramUI.Error} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.CongregationAnnouncement]} - {JWSchedulerDataObject.ProgramUI.Error} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
             }
         }
 
@@ -206,15 +206,15 @@ namespace JW_Scheduler.DataConnection
             catch (CryptographicException ex)
             {
                 // Index 4 picks the document label for the error text.
-                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[4]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.CongregationDocument]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
             }
             catch (FormatException ex)
             {
-                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[4]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.CongregationDocument]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
             }
             catch (Exception ex)
             {
-                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[4]} - {JWSchedulerDataObject.ProgramUI.Error} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.CongregationDocument]} - {JWSchedulerDataObject.ProgramUI.Error} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
             }
         }
 
@@ -299,15 +299,15 @@ namespace JW_Scheduler.DataConnection
             catch (CryptographicException ex)
             {
                 // Index 2 picks the event label for the error text.
-                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[2]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.CongregationEvent]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
             }
             catch (FormatException ex)
             {
-                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[2]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.CongregationEvent]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
             }
             catch (Exception ex)
             {
-                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[2]} - {JWSchedulerDataObject.ProgramUI.Error} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
+                JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData() { DataID = DateTime.Now.ToString("yyyyMMddHHmm"), Type = SharedDataTypes.ReceiveDataError, Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.CongregationEvent]} - {JWSchedulerDataObject.ProgramUI.Error} [{ex.GetType()} {ex.Message}]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
             }
         }
 

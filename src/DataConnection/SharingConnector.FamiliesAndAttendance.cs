@@ -129,7 +129,7 @@ namespace JW_Scheduler.DataConnection
                     {
                         DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                         Type = SharedDataTypes.ReceiveDataError,
-                        Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[8] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType() + " " + ex.Message + "]",
+                        Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.Family] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType() + " " + ex.Message + "]",
                         SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                         LogTimestamp = DateTime.Now,
                         ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION,
@@ -143,7 +143,7 @@ namespace JW_Scheduler.DataConnection
                     {
                         DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                         Type = SharedDataTypes.ReceiveDataError,
-                        Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[8] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType() + " " + ex.Message + "]",
+                        Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.Family] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType() + " " + ex.Message + "]",
                         SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                         LogTimestamp = DateTime.Now,
                         ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION,
@@ -157,7 +157,7 @@ namespace JW_Scheduler.DataConnection
                     {
                         DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                         Type = SharedDataTypes.ReceiveDataError,
-                        Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[8] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + ex.GetType() + " " + ex.Message + "]",
+                        Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.Family] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + ex.GetType() + " " + ex.Message + "]",
                         SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                         LogTimestamp = DateTime.Now,
                         ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION,
@@ -248,7 +248,7 @@ namespace JW_Scheduler.DataConnection
                     {
                         DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                         Type = SharedDataTypes.ReceiveDataError,
-                        Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[9] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType() + " " + ex.Message + "]",
+                        Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.MeetingAttendanceRecord] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType() + " " + ex.Message + "]",
                         SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                         LogTimestamp = DateTime.Now,
                         ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION,
@@ -262,7 +262,7 @@ namespace JW_Scheduler.DataConnection
                     {
                         DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                         Type = SharedDataTypes.ReceiveDataError,
-                        Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[9] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType() + " " + ex.Message + "]",
+                        Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.MeetingAttendanceRecord] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType() + " " + ex.Message + "]",
                         SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                         LogTimestamp = DateTime.Now,
                         ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION,
@@ -276,7 +276,7 @@ namespace JW_Scheduler.DataConnection
                     {
                         DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                         Type = SharedDataTypes.ReceiveDataError,
-                        Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[9] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + ex.GetType() + " " + ex.Message + "]",
+                        Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.MeetingAttendanceRecord] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + ex.GetType() + " " + ex.Message + "]",
                         SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                         LogTimestamp = DateTime.Now,
                         ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION,
@@ -377,7 +377,7 @@ namespace JW_Scheduler.DataConnection
                     {
                         DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                         Type = SharedDataTypes.ReceiveDataError,
-                        Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[10] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType() + " " + ex.Message + "]",
+                        Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.TerritoryArea] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType() + " " + ex.Message + "]",
                         SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                         LogTimestamp = DateTime.Now,
                         ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION,
@@ -391,7 +391,7 @@ namespace JW_Scheduler.DataConnection
                     {
                         DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                         Type = SharedDataTypes.ReceiveDataError,
-                        Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[10] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType() + " " + ex.Message + "]",
+                        Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.TerritoryArea] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType() + " " + ex.Message + "]",
                         SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                         LogTimestamp = DateTime.Now,
                         ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION,
@@ -405,7 +405,7 @@ namespace JW_Scheduler.DataConnection
                     {
                         DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                         Type = SharedDataTypes.ReceiveDataError,
-                        Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[10] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + ex.GetType() + " " + ex.Message + "]",
+                        Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.TerritoryArea] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + ex.GetType() + " " + ex.Message + "]",
                         SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                         LogTimestamp = DateTime.Now,
                         ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION,

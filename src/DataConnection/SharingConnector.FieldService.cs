@@ -120,7 +120,7 @@ private async Task SyncFieldServiceLocations(DocumentSnapshot snapshot)
 				{
 					DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
 					Type = SharedDataTypes.ReceiveDataError,
-					Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[27]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
+					Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.FieldServiceLocation]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
 					SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
 					LogTimestamp = DateTime.Now,
 					ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}"
@@ -132,7 +132,7 @@ private async Task SyncFieldServiceLocations(DocumentSnapshot snapshot)
 				{
 					DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
 					Type = SharedDataTypes.ReceiveDataError,
-					Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[27]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
+					Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.FieldServiceLocation]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
 					SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
 					LogTimestamp = DateTime.Now,
 					ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}"
@@ -144,7 +144,7 @@ private async Task SyncFieldServiceLocations(DocumentSnapshot snapshot)
 				{
 					DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
 					Type = SharedDataTypes.ReceiveDataError,
-					Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[27]} - {JWSchedulerDataObject.ProgramUI.Error} [{e.GetType()?.ToString()} {e.Message}]",
+					Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.FieldServiceLocation]} - {JWSchedulerDataObject.ProgramUI.Error} [{e.GetType()?.ToString()} {e.Message}]",
 					SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
 					LogTimestamp = DateTime.Now,
 					ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}"
@@ -243,7 +243,7 @@ private async Task SyncFieldServiceLocations(DocumentSnapshot snapshot)
 				{
 					DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
 					Type = SharedDataTypes.ReceiveDataError,
-					Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[28]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
+					Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.FieldServiceMeeting]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
 					SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
 					LogTimestamp = DateTime.Now,
 					ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}"
@@ -255,7 +255,7 @@ private async Task SyncFieldServiceLocations(DocumentSnapshot snapshot)
 				{
 					DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
 					Type = SharedDataTypes.ReceiveDataError,
-					Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[28]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
+					Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.FieldServiceMeeting]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
 					SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
 					LogTimestamp = DateTime.Now,
 					ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}"
@@ -267,7 +267,7 @@ private async Task SyncFieldServiceLocations(DocumentSnapshot snapshot)
 				{
 					DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
 					Type = SharedDataTypes.ReceiveDataError,
-					Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[28]} - {JWSchedulerDataObject.ProgramUI.Error} [{e.GetType()?.ToString()} {e.Message}]",
+					Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.FieldServiceMeeting]} - {JWSchedulerDataObject.ProgramUI.Error} [{e.GetType()?.ToString()} {e.Message}]",
 					SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
 					LogTimestamp = DateTime.Now,
 					ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}"
@@ -361,7 +361,7 @@ private async Task SyncFieldServiceLocations(DocumentSnapshot snapshot)
     			{
     				DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
     				Type = SharedDataTypes.ReceiveDataError,
-    				Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[29]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
+    				Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.FieldServiceTemplate]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
     				SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
     				LogTimestamp = DateTime.Now,
     				ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}"
@@ -373,7 +373,7 @@ private async Task SyncFieldServiceLocations(DocumentSnapshot snapshot)
     			{
     				DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
     				Type = SharedDataTypes.ReceiveDataError,
-    				Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[29]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
+    				Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.FieldServiceTemplate]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
     				SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
     				LogTimestamp = DateTime.Now,
     				ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}"
@@ -385,7 +385,7 @@ private async Task SyncFieldServiceLocations(DocumentSnapshot snapshot)
     			{
     				DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
     				Type = SharedDataTypes.ReceiveDataError,
-    				Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[29]} - {JWSchedulerDataObject.ProgramUI.Error} [{e.GetType()?.ToString()} {e.Message}]",
+    				Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.FieldServiceTemplate]} - {JWSchedulerDataObject.ProgramUI.Error} [{e.GetType()?.ToString()} {e.Message}]",
     				SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
     				LogTimestamp = DateTime.Now,
     				ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}"

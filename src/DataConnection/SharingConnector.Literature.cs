@@ -143,7 +143,7 @@ namespace JW_Scheduler.DataConnection
                 // one minute share the same DataID.
                 JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData { DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                                                                               Type = SharedDataTypes.ReceiveDataError,
-                                                                              Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[37]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
+                                                                              Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.LiteratureItem]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
                                                                               SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                                                                               LogTimestamp = DateTime.Now,
                                                                               ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
@@ -152,7 +152,7 @@ namespace JW_Scheduler.DataConnection
             {
                 JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData { DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                                                                               Type = SharedDataTypes.ReceiveDataError,
-                                                                              Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[37]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
+                                                                              Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.LiteratureItem]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
                                                                               SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                                                                               LogTimestamp = DateTime.Now,
                                                                               ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
@@ -161,7 +161,7 @@ namespace JW_Scheduler.DataConnection
             {
                 JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData { DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                                                                               Type = SharedDataTypes.ReceiveDataError,
-                                                                              Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[37]} - {JWSchedulerDataObject.ProgramUI.Error} [{e.GetType()?.ToString()} {e.Message}]",
+                                                                              Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.LiteratureItem]} - {JWSchedulerDataObject.ProgramUI.Error} [{e.GetType()?.ToString()} {e.Message}]",
                                                                               SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                                                                               LogTimestamp = DateTime.Now,
                                                                               ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
@@ -249,7 +249,7 @@ namespace JW_Scheduler.DataConnection
             {
                 JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData { DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                                                                               Type = SharedDataTypes.ReceiveDataError,
-                                                                              Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[36]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
+                                                                              Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.LiteratureRequest]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
                                                                               SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                                                                               LogTimestamp = DateTime.Now,
                                                                               ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
@@ -258,7 +258,7 @@ namespace JW_Scheduler.DataConnection
             {
                 JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData { DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                                                                               Type = SharedDataTypes.ReceiveDataError,
-                                                                              Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[36]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
+                                                                              Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.LiteratureRequest]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
                                                                               SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                                                                               LogTimestamp = DateTime.Now,
                                                                               ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
@@ -267,7 +267,7 @@ namespace JW_Scheduler.DataConnection
             {
                 JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData { DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                                                                               Type = SharedDataTypes.ReceiveDataError,
-                                                                              Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[36]} - {JWSchedulerDataObject.ProgramUI.Error} [{e.GetType()?.ToString()} {e.Message}]",
+                                                                              Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.LiteratureRequest]} - {JWSchedulerDataObject.ProgramUI.Error} [{e.GetType()?.ToString()} {e.Message}]",
                                                                               SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                                                                               LogTimestamp = DateTime.Now,
                                                                               ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
@@ -356,7 +356,7 @@ namespace JW_Scheduler.DataConnection
                 // minute-resolution DataID as the other syncs.
                 JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData { DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                                                                               Type = SharedDataTypes.ReceiveDataError,
-                                                                              Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[13]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
+                                                                              Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.Circuit]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
                                                                               SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                                                                               LogTimestamp = DateTime.Now,
                                                                               ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
@@ -365,7 +365,7 @@ namespace JW_Scheduler.DataConnection
             {
                 JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData { DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                                                                               Type = SharedDataTypes.ReceiveDataError,
-                                                                              Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[13]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
+                                                                              Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.Circuit]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
                                                                               SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                                                                               LogTimestamp = DateTime.Now,
                                                                               ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });
@@ -374,7 +374,7 @@ namespace JW_Scheduler.DataConnection
             {
                 JWSchedulerDataObject.ReceivedDataErrors.Add(new SharedData { DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                                                                               Type = SharedDataTypes.ReceiveDataError,
-                                                                              Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[13]} - {JWSchedulerDataObject.ProgramUI.Error} [{e.GetType()?.ToString()} {e.Message}]",
+                                                                              Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.Circuit]} - {JWSchedulerDataObject.ProgramUI.Error} [{e.GetType()?.ToString()} {e.Message}]",
                                                                               SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                                                                               LogTimestamp = DateTime.Now,
                                                                               ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}" });

@@ -138,7 +138,7 @@ namespace JW_Scheduler.DataConnection
 				{
 					DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
 					Type = SharedDataTypes.ReceiveDataError,
-					Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[17] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]",
+					Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.Person] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]",
 					SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
 					LogTimestamp = DateTime.Now,
 					ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION
@@ -152,7 +152,7 @@ namespace JW_Scheduler.DataConnection
 				{
 					DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
 					Type = SharedDataTypes.ReceiveDataError,
-					Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[17] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]",
+					Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.Person] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]",
 					SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
 					LogTimestamp = DateTime.Now,
 					ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION
@@ -166,7 +166,7 @@ namespace JW_Scheduler.DataConnection
 				{
 					DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
 					Type = SharedDataTypes.ReceiveDataError,
-					Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[17] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]",
+					Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.Person] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]",
 					SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
 					LogTimestamp = DateTime.Now,
 					ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION
@@ -280,7 +280,7 @@ namespace JW_Scheduler.DataConnection
 				{
 					DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
 					Type = SharedDataTypes.ReceiveDataError,
-					Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[18] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]",
+					Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.UnavailablePeriod] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]",
 					SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
 					LogTimestamp = DateTime.Now,
 					ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION
@@ -292,7 +292,7 @@ namespace JW_Scheduler.DataConnection
 				{
 					DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
 					Type = SharedDataTypes.ReceiveDataError,
-					Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[18] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]",
+					Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.UnavailablePeriod] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]",
 					SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
 					LogTimestamp = DateTime.Now,
 					ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION
@@ -304,7 +304,7 @@ namespace JW_Scheduler.DataConnection
 				{
 					DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
 					Type = SharedDataTypes.ReceiveDataError,
-					Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[18] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]",
+					Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.UnavailablePeriod] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]",
 					SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
 					LogTimestamp = DateTime.Now,
 					ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION
@@ -412,7 +412,7 @@ namespace JW_Scheduler.DataConnection
 				{
 					DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
 					Type = SharedDataTypes.ReceiveDataError,
-					Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[19] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]",
+					Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.EmergencyContact] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]",
 					SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
 					LogTimestamp = DateTime.Now,
 					ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION
@@ -424,7 +424,7 @@ namespace JW_Scheduler.DataConnection
 				{
 					DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
 					Type = SharedDataTypes.ReceiveDataError,
-					Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[19] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]",
+					Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.EmergencyContact] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]",
 					SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
 					LogTimestamp = DateTime.Now,
 					ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION
@@ -436,7 +436,7 @@ namespace JW_Scheduler.DataConnection
 				{
 					DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
 					Type = SharedDataTypes.ReceiveDataError,
-					Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[19] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]",
+					Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.EmergencyContact] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + ex.GetType()?.ToString() + " " + ex.Message + "]",
 					SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
 					LogTimestamp = DateTime.Now,
 					ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION

@@ -116,7 +116,7 @@ public partial class SharingConnector : ObservableObject
             {
                 DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                 Type = SharedDataTypes.ReceiveDataError,
-                Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[14] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + e.GetType().ToString() + " " + e.Message + "]",
+                Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.PublicSpeakerCongregation] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + e.GetType().ToString() + " " + e.Message + "]",
                 SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                 LogTimestamp = DateTime.Now,
                 ProgramVersion = PROGRAM_VERSION + " #" + BUILD_VERSION
@@ -130,7 +130,7 @@ public partial class SharingConnector : ObservableObject
             {
                 DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                 Type = SharedDataTypes.ReceiveDataError,
-                Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[14] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + e.GetType().ToString() + " " + e.Message + "]",
+                Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.PublicSpeakerCongregation] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + e.GetType().ToString() + " " + e.Message + "]",
                 SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                 LogTimestamp = DateTime.Now,
                 ProgramVersion = PROGRAM_VERSION + " #" + BUILD_VERSION
@@ -144,7 +144,7 @@ public partial class SharingConnector : ObservableObject
             {
                 DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                 Type = SharedDataTypes.ReceiveDataError,
-                Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[14] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + e.GetType().ToString() + " " + e.Message + "]",
+                Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.PublicSpeakerCongregation] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + e.GetType().ToString() + " " + e.Message + "]",
                 SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                 LogTimestamp = DateTime.Now,
                 ProgramVersion = PROGRAM_VERSION + " #" + BUILD_VERSION
@@ -240,7 +240,7 @@ public partial class SharingConnector : ObservableObject
             {
                 DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                 Type = SharedDataTypes.ReceiveDataError,
-                Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[15] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + e.GetType().ToString() + " " + e.Message + "]",
+                Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.PublicSpeaker] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + e.GetType().ToString() + " " + e.Message + "]",
                 SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                 LogTimestamp = DateTime.Now,
                 ProgramVersion = PROGRAM_VERSION + " #" + BUILD_VERSION
@@ -252,7 +252,7 @@ public partial class SharingConnector : ObservableObject
             {
                 DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                 Type = SharedDataTypes.ReceiveDataError,
-                Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[15] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + e.GetType().ToString() + " " + e.Message + "]",
+                Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.PublicSpeaker] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + e.GetType().ToString() + " " + e.Message + "]",
                 SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                 LogTimestamp = DateTime.Now,
                 ProgramVersion = PROGRAM_VERSION + " #" + BUILD_VERSION
@@ -264,7 +264,7 @@ public partial class SharingConnector : ObservableObject
             {
                 DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                 Type = SharedDataTypes.ReceiveDataError,
-                Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[15] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + e.GetType().ToString() + " " + e.Message + "]",
+                Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.PublicSpeaker] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + e.GetType().ToString() + " " + e.Message + "]",
                 SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                 LogTimestamp = DateTime.Now,
                 ProgramVersion = PROGRAM_VERSION + " #" + BUILD_VERSION
@@ -359,7 +359,7 @@ public partial class SharingConnector : ObservableObject
             {
                 DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                 Type = SharedDataTypes.ReceiveDataError,
-                Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[16] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + e.GetType().ToString() + " " + e.Message + "]",
+                Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.PublicSpeakerRequest] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + e.GetType().ToString() + " " + e.Message + "]",
                 SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                 LogTimestamp = DateTime.Now,
                 ProgramVersion = PROGRAM_VERSION + " #" + BUILD_VERSION
@@ -371,7 +371,7 @@ public partial class SharingConnector : ObservableObject
             {
                 DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                 Type = SharedDataTypes.ReceiveDataError,
-                Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[16] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + e.GetType().ToString() + " " + e.Message + "]",
+                Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.PublicSpeakerRequest] + " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + e.GetType().ToString() + " " + e.Message + "]",
                 SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                 LogTimestamp = DateTime.Now,
                 ProgramVersion = PROGRAM_VERSION + " #" + BUILD_VERSION
@@ -383,7 +383,7 @@ public partial class SharingConnector : ObservableObject
             {
                 DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                 Type = SharedDataTypes.ReceiveDataError,
-                Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[16] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + e.GetType().ToString() + " " + e.Message + "]",
+                Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.PublicSpeakerRequest] + " - " + JWSchedulerDataObject.ProgramUI.Error + " [" + e.GetType().ToString() + " " + e.Message + "]",
                 SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                 LogTimestamp = DateTime.Now,
                 ProgramVersion = PROGRAM_VERSION + " #" + BUILD_VERSION

@@ -122,7 +122,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                     Type = SharedDataTypes.ReceiveDataError,
-                    Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[38]+ " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ce.GetType() + " " + ce.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
+                    Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.PublicWitnessingLocation]+ " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ce.GetType() + " " + ce.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                     LogTimestamp = DateTime.Now,
                     ProgramVersion = ProgramConstants.PROGRAM_VERSION +" #"+ ProgramConstants.BUILD_VERSION,
                 });
@@ -133,7 +133,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                     Type = SharedDataTypes.ReceiveDataError,
-                    Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[38]+ " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + fe.GetType() + " " + fe.Message + "]",
+                    Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.PublicWitnessingLocation]+ " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + fe.GetType() + " " + fe.Message + "]",
                     SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                     LogTimestamp = DateTime.Now,
                     ProgramVersion = ProgramConstants.PROGRAM_VERSION +" #"+ ProgramConstants.BUILD_VERSION,
@@ -145,7 +145,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                     Type = SharedDataTypes.ReceiveDataError,
-                    Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[38]+ " - " + JWSchedulerDataObject.ProgramUI.Error+ " [" + e.GetType() + " " + e.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
+                    Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.PublicWitnessingLocation]+ " - " + JWSchedulerDataObject.ProgramUI.Error+ " [" + e.GetType() + " " + e.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                     LogTimestamp = DateTime.Now,
                     ProgramVersion = ProgramConstants.PROGRAM_VERSION +" #"+ ProgramConstants.BUILD_VERSION,
                 });
@@ -243,7 +243,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                     Type = SharedDataTypes.ReceiveDataError,
-                    Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[39]+ " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ce.GetType() + " " + ce.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
+                    Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.PublicWitnessingReservation]+ " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ce.GetType() + " " + ce.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                     LogTimestamp = DateTime.Now,
                     ProgramVersion = ProgramConstants.PROGRAM_VERSION +" #"+ ProgramConstants.BUILD_VERSION,
                 });
@@ -254,7 +254,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                     Type = SharedDataTypes.ReceiveDataError,
-                    Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[39]+ " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + fe.GetType() + " " + fe.Message + "]",
+                    Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.PublicWitnessingReservation]+ " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + fe.GetType() + " " + fe.Message + "]",
                     SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                     LogTimestamp = DateTime.Now,
                     ProgramVersion = ProgramConstants.PROGRAM_VERSION +" #"+ ProgramConstants.BUILD_VERSION,
@@ -266,7 +266,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                     Type = SharedDataTypes.ReceiveDataError,
-                    Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[39]+ " - " + JWSchedulerDataObject.ProgramUI.Error+ " [" + e.GetType() + " " + e.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
+                    Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.PublicWitnessingReservation]+ " - " + JWSchedulerDataObject.ProgramUI.Error+ " [" + e.GetType() + " " + e.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                     LogTimestamp = DateTime.Now,
                     ProgramVersion = ProgramConstants.PROGRAM_VERSION +" #"+ ProgramConstants.BUILD_VERSION,
                 });
@@ -360,7 +360,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                     Type = SharedDataTypes.ReceiveDataError,
-                    Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[41]+ " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ce.GetType() + " " + ce.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
+                    Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.MaintenanceTask]+ " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ce.GetType() + " " + ce.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                     LogTimestamp = DateTime.Now,
                     ProgramVersion = ProgramConstants.PROGRAM_VERSION +" #"+ ProgramConstants.BUILD_VERSION,
                 });
@@ -371,7 +371,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                     Type = SharedDataTypes.ReceiveDataError,
-                    Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[41]+ " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + fe.GetType() + " " + fe.Message + "]",
+                    Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.MaintenanceTask]+ " - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + fe.GetType() + " " + fe.Message + "]",
                     SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                     LogTimestamp = DateTime.Now,
                     ProgramVersion = ProgramConstants.PROGRAM_VERSION +" #"+ ProgramConstants.BUILD_VERSION,
@@ -383,7 +383,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                     Type = SharedDataTypes.ReceiveDataError,
-                    Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[41]+ " - " + JWSchedulerDataObject.ProgramUI.Error+ " [" + e.GetType() + " " + e.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
+                    Description = JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.MaintenanceTask]+ " - " + JWSchedulerDataObject.ProgramUI.Error+ " [" + e.GetType() + " " + e.Message + "]", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                     LogTimestamp = DateTime.Now,
                     ProgramVersion = ProgramConstants.PROGRAM_VERSION +" #"+ ProgramConstants.BUILD_VERSION,
                 });

@@ -151,7 +151,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                     Type = SharedDataTypes.ReceiveDataError,
-                    Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[20]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
+                    Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.PublisherReport]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString()} {e.Message}]",
                     SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                     LogTimestamp = DateTime.Now,
                     ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}"
@@ -163,7 +163,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                     Type = SharedDataTypes.ReceiveDataError,
-                    Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[20]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{f.GetType()?.ToString() + " " + f.Message}]",
+                    Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.PublisherReport]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{f.GetType()?.ToString() + " " + f.Message}]",
                     SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                     LogTimestamp = DateTime.Now,
                     ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}"
@@ -175,7 +175,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                     Type = SharedDataTypes.ReceiveDataError,
-                    Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[20]} - {JWSchedulerDataObject.ProgramUI.Error} [{e.GetType()?.ToString()} {e.Message}]",
+                    Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.PublisherReport]} - {JWSchedulerDataObject.ProgramUI.Error} [{e.GetType()?.ToString()} {e.Message}]",
                     SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                     LogTimestamp = DateTime.Now,
                     ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}"
@@ -279,7 +279,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                     Type = SharedDataTypes.ReceiveDataError,
-                    Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[22]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString() + " " + e.Message}]",
+                    Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.CLMSchedule]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString() + " " + e.Message}]",
                     SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                     LogTimestamp = DateTime.Now,
                     ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}"
@@ -291,7 +291,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                     Type = SharedDataTypes.ReceiveDataError,
-                    Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[22]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{f.GetType()?.ToString() + " " + f.Message}]",
+                    Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.CLMSchedule]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{f.GetType()?.ToString() + " " + f.Message}]",
                     SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                     LogTimestamp = DateTime.Now,
                     ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}"
@@ -303,7 +303,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                     Type = SharedDataTypes.ReceiveDataError,
-                    Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[22]} - {JWSchedulerDataObject.ProgramUI.Error} [{e.GetType()?.ToString()} {e.Message}]",
+                    Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.CLMSchedule]} - {JWSchedulerDataObject.ProgramUI.Error} [{e.GetType()?.ToString()} {e.Message}]",
                     SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                     LogTimestamp = DateTime.Now,
                     ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}"
@@ -420,7 +420,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                     Type = SharedDataTypes.ReceiveDataError,
-                    Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[23]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString() + " " + e.Message}]",
+                    Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.CLMAssignment]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{e.GetType()?.ToString() + " " + e.Message}]",
                     SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                     LogTimestamp = DateTime.Now,
                     ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}"
@@ -432,7 +432,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                     Type = SharedDataTypes.ReceiveDataError,
-                    Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[23]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{f.GetType()?.ToString() + " " + f.Message}]",
+                    Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.CLMAssignment]} - {JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{f.GetType()?.ToString() + " " + f.Message}]",
                     SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                     LogTimestamp = DateTime.Now,
                     ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}"
@@ -444,7 +444,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     DataID = DateTime.Now.ToString("yyyyMMddHHmm"),
                     Type = SharedDataTypes.ReceiveDataError,
-                    Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[23]} - {JWSchedulerDataObject.ProgramUI.Error} [{e.GetType()?.ToString()} {e.Message}]",
+                    Description = $"{JWSchedulerDataObject.ProgramUI.SharedDataTypes[(int)SharedDataTypes.CLMAssignment]} - {JWSchedulerDataObject.ProgramUI.Error} [{e.GetType()?.ToString()} {e.Message}]",
                     SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID,
                     LogTimestamp = DateTime.Now,
                     ProgramVersion = $"{ProgramConstants.PROGRAM_VERSION} #{ProgramConstants.BUILD_VERSION}"
