@@ -20,28 +20,28 @@ namespace JW_Scheduler.DataConnection
         {
             try
             {
-                dynamic congregationObject = new ExpandoObject();
-                congregationObject.ID = cLMAssignment.ID.ToString();
-                congregationObject.pID = cLMAssignment.PersonID;
+                dynamic clmAssignmentObject = new ExpandoObject();
+                clmAssignmentObject.ID = cLMAssignment.ID.ToString();
+                clmAssignmentObject.pID = cLMAssignment.PersonID;
                 // Only positive group IDs get a group name, so -2 and 0 never produce lGN.
                 if (cLMAssignment.LanguageGroupID > 0)
                 {
-                    congregationObject.lGN = JWSchedulerDataObject.GetFieldServiceGroupName(cLMAssignment.LanguageGroupID);
+                    clmAssignmentObject.lGN = JWSchedulerDataObject.GetFieldServiceGroupName(cLMAssignment.LanguageGroupID);
                 }
-                congregationObject.des = JWSchedulerDataObject.GetCLMPartDescription(cLMAssignment.Date, cLMAssignment.PartType);
-                congregationObject.pTh = JWSchedulerDataObject.GetCLMPartTheme(cLMAssignment);
-                congregationObject.t = AssignmentTypes.CLM;
-                congregationObject.aPT = cLMAssignment.PartType;
-                congregationObject.aSPT = cLMAssignment.SchoolPartType;
+                clmAssignmentObject.des = JWSchedulerDataObject.GetCLMPartDescription(cLMAssignment.Date, cLMAssignment.PartType);
+                clmAssignmentObject.pTh = JWSchedulerDataObject.GetCLMPartTheme(cLMAssignment);
+                clmAssignmentObject.t = AssignmentTypes.CLM;
+                clmAssignmentObject.aPT = cLMAssignment.PartType;
+                clmAssignmentObject.aSPT = cLMAssignment.SchoolPartType;
                 // A school value of zero is left off the record rather than stored.
                 if (cLMAssignment.School != 0)
                 {
-                    congregationObject.s = cLMAssignment.School;
+                    clmAssignmentObject.s = cLMAssignment.School;
                 }
                 // The timestamp is parsed from its digits as yyyyMMddHHmmss. If parsing fails, the
                 // result is DateTime.MinValue, and that is still stored.
                 DateTime.TryParseExact(cLMAssignment.Timestamp.ToString(), "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime timestamp);
-                congregationObject.timestamp = timestamp.ToUniversalTime();
+                clmAssignmentObject.timestamp = timestamp.ToUniversalTime();
                 // If no branch below sets a time, this stays at DateTime's default, and the stored
                 // meeting date is then the start of year 1 converted to UTC.
                 DateTime date = new DateTime();
@@ -86,7 +86,7 @@ namespace JW_Scheduler.DataConnection
                 // converted to UTC. Seconds are dropped, so 19:30:45 is stored as 19:30 local
                 // time.
                 Timestamp meetingTimestamp = Timestamp.FromDateTime(TimeZoneInfo.ConvertTimeToUtc(new DateTime(date.Year, date.Month, date.Day, date.Hour, date.Minute, 0, DateTimeKind.Unspecified), JWSchedulerDataObject.Congregation.TimeZone));
-                congregationObject.date = meetingTimestamp;
+                clmAssignmentObject.date = meetingTimestamp;
 
                 string pName = "";
                 string aName = "";
@@ -109,12 +109,12 @@ namespace JW_Scheduler.DataConnection
                     // setting. They are always given false and store no assistant name.
                     pName = HelperMethods.HideString(JWSchedulerDataObject.GetPersonDisplayName(cLMAssignment.PersonID, false), HelperMethods.ComputeSha256Hash(JWSchedulerDataObject.Congregation.ID));
                 }
-                congregationObject.pN = pName;
+                clmAssignmentObject.pN = pName;
                 // The aN field is left off the record entirely when there is no assistant name,
                 // rather than being sent as an empty string.
                 if (aName != "")
                 {
-                    congregationObject.aN = aName;
+                    clmAssignmentObject.aN = aName;
                 }
                 if (cLMAssignment.PartType == PartTypes.Living1 || cLMAssignment.PartType == PartTypes.Living2)
                 {
@@ -125,15 +125,15 @@ namespace JW_Scheduler.DataConnection
                     {
                         if (cLMAssignment.PartType == PartTypes.Living1 && cLMSchedule.Living1Length != 0)
                         {
-                            congregationObject.pTi = cLMSchedule.Living1Length;
+                            clmAssignmentObject.pTi = cLMSchedule.Living1Length;
                         }
                         else if (cLMAssignment.PartType == PartTypes.Living2 && cLMSchedule.Living2Length != 0)
                         {
-                            congregationObject.pTi = cLMSchedule.Living2Length;
+                            clmAssignmentObject.pTi = cLMSchedule.Living2Length;
                         }
                     }
                 }
-                return congregationObject;
+                return clmAssignmentObject;
             }
             catch (Exception ex)
             {

@@ -47,13 +47,13 @@ namespace JW_Scheduler.DataConnection
 
                 if (congregationDocumentsUpdated.Count > 0)
                 {
-                    List<dynamic> announcementsObjects = new List<dynamic>();
+                    List<dynamic> documentsObjects = new List<dynamic>();
 
                     // Documents with neither a link nor a server file name are left out, because
                     // the app has nothing to open for them.
-                    foreach (var item in JWSchedulerDataObject.CongregationDocuments.Where(x => x.ExpiryDate.Date >= DateTime.Now.Date && (!string.IsNullOrWhiteSpace(x.Link) || !string.IsNullOrWhiteSpace(x.ServerFileName))).ToList()) announcementsObjects.Add(await CreateDocumentObject(item));
+                    foreach (var item in JWSchedulerDataObject.CongregationDocuments.Where(x => x.ExpiryDate.Date >= DateTime.Now.Date && (!string.IsNullOrWhiteSpace(x.Link) || !string.IsNullOrWhiteSpace(x.ServerFileName))).ToList()) documentsObjects.Add(await CreateDocumentObject(item));
 
-                    congregationObject.cD = announcementsObjects;
+                    congregationObject.cD = documentsObjects;
                 }
 
                 if (congregationEventsUpdated.Count > 0)

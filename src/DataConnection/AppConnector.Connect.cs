@@ -22,20 +22,20 @@ namespace JW_Scheduler.DataConnection
         /// </summary>
         public async Task<(AppStatus status, string error)> Connect(string congregationID, string code)
         {
-            string Source = "";
+            string tokenError = "";
             AppStatus appStatus = AppStatus.Error;
 
             try
             {
                 dynamic response;
-                (response, Source) = await GetAuthenticationToken(code, congregationID);
+                (response, tokenError) = await GetAuthenticationToken(code, congregationID);
 
                 Console.WriteLine("  response.result: " + response?.result);
 
                 if (response == null)
                 {
                     appStatus = AppStatus.Error;
-                    return (appStatus, "AppConnector - Connect() RESPONSE NULL - " + Source);
+                    return (appStatus, "AppConnector - Connect() RESPONSE NULL - " + tokenError);
                 }
 
                 // An unrecognised result string leaves the status at Error, but still goes on to
@@ -75,7 +75,7 @@ namespace JW_Scheduler.DataConnection
 
                 // Reached when the token is null or empty; the status already chosen is kept, so a
                 // caller can get Connected together with a non-empty error.
-                string Error = $"AppConnector - Connect() RESPONSE TOKEN EMPTY{Environment.NewLine}GetAuthenticationToken() Error: {Source}{Environment.NewLine}response.errorMessage: ";
+                string Error = $"AppConnector - Connect() RESPONSE TOKEN EMPTY{Environment.NewLine}GetAuthenticationToken() Error: {tokenError}{Environment.NewLine}response.errorMessage: ";
                 return (appStatus, Error + response.errorMessage);
             }
             catch (Exception ex)

@@ -318,13 +318,13 @@ namespace JW_Scheduler.DataConnection
                     // Going through the date string drops the time of day. The date is reparsed
                     // and converted to UTC midnight before shifting, so the stored Start always
                     // lands on a day boundary.
-                    DateTime dateStr2 = (DateTimeOffset.Parse(dateStr1).ToOffset(TimeSpan.Zero).UtcDateTime);
+                    DateTime weekDateUtc = (DateTimeOffset.Parse(dateStr1).ToOffset(TimeSpan.Zero).UtcDateTime);
                     if (restore == 1)
                     {
                         // The cast truncates the day difference. For example, 6 days and 23 hours
                         // moves meetings by 6 days.
                         int x = (int)difference.TotalDays;
-                        DateTime newDate = dateStr2.AddDays(x);
+                        DateTime newDate = weekDateUtc.AddDays(x);
                         // The new document id is the end of the week that holds the shifted date,
                         // so a moved meeting is keyed by its new week, not by its old id.
                         var newId = CongregationUtilities.GetEndOfWeek(newDate).ToString("yyyy-MM-dd");
@@ -339,9 +339,9 @@ namespace JW_Scheduler.DataConnection
                     }
                     else
                     {
-                        var newId = CongregationUtilities.GetEndOfWeek(dateStr2.AddDays(7)).ToString("yyyy-MM-dd");
+                        var newId = CongregationUtilities.GetEndOfWeek(weekDateUtc.AddDays(7)).ToString("yyyy-MM-dd");
 
-                        schedDict[nameof(Meeting.Start)] = Timestamp.FromDateTime(dateStr2.AddDays(7));
+                        schedDict[nameof(Meeting.Start)] = Timestamp.FromDateTime(weekDateUtc.AddDays(7));
 
                         // Save under the new week id
                         await firestore.Collection("Meetings").Document(newId)

@@ -25,17 +25,17 @@ namespace JW_Scheduler.DataConnection
 
                     // With a type code the name reads "Code-Number", for example "B-12"; without
                     // one it is just the number.
-                    string strittyNumber = "";
+                    string territoryNumber = "";
                     TerritoryType territoryType = JWSchedulerDataObject.TerritoryTypes.FirstOrDefault(tt => tt.ID == territory.TypeID);
                     if (territoryType != null && !string.IsNullOrWhiteSpace(territoryType.Code))
                     {
-                        strittyNumber = territoryType.Code + "-" + territory.Number;
+                        territoryNumber = territoryType.Code + "-" + territory.Number;
                     }
                     else
                     {
-                        strittyNumber = territory.Number.ToString();
+                        territoryNumber = territory.Number.ToString();
                     }
-                    ex.name = strittyNumber; ;
+                    ex.name = territoryNumber; ;
 
                     // Area name is only set when AreaID matches a known area, so the field may
                     // be absent.
