@@ -141,12 +141,12 @@ namespace JW_Scheduler.DataConnection
         {
             // The email is lower-cased and trimmed so the token matches however the address was
             // typed.
-            string cleanedString = TokenGenerator.Encrypt(congregationID + ProgramConstants.TOKEN_DELIMITER + JWSchedulerDataObject.Settings.Email.ToLower().Trim(), JWSchedulerDataObject.Config.SHARING_TOKEN_CODE);
+            string requestToken = TokenGenerator.Encrypt(congregationID + ProgramConstants.TOKEN_DELIMITER + JWSchedulerDataObject.Settings.Email.ToLower().Trim(), JWSchedulerDataObject.Config.SHARING_TOKEN_CODE);
 
             try
             {
                 await (JWSchedulerDataObject.SharingRegions.FirstOrDefault(x => x.ID == JWSchedulerDataObject.Settings.SharingServerRegion)?.CloudFunction + ".cloudfunctions.net/resendVerificationCode")
-                    .WithHeader("Content-Type", "application/json; charset=utf-8").PostJsonAsync(new { data = cleanedString }).ReceiveJson();
+                    .WithHeader("Content-Type", "application/json; charset=utf-8").PostJsonAsync(new { data = requestToken }).ReceiveJson();
             }
             catch (RpcException rpcEx)
             {

@@ -84,9 +84,9 @@ namespace JW_Scheduler.DataConnection
 					{
 						// Only records stamped after the server value are queued, and only users
 						// with edit access to some member view reach this point.
-						List<Person> SyncPersons = JWSchedulerDataObject.Persons.Where(x => x.Timestamp > serverLastUpdated).ToList();
+						List<Person> newerPersons = JWSchedulerDataObject.Persons.Where(x => x.Timestamp > serverLastUpdated).ToList();
 						
-						foreach (Person person in SyncPersons)
+						foreach (Person person in newerPersons)
 						{
 							JWSchedulerDataObject.AddSharedDataToSend(new SharedData
 							{
@@ -109,11 +109,11 @@ namespace JW_Scheduler.DataConnection
 
 					// During setup only members of the current congregation with a non-blank
 					// congregation ID are stamped and queued.
-					List<Person> SyncPersons = JWSchedulerDataObject.Persons.Where(x => !String.IsNullOrWhiteSpace(x.CongregationID) && x.CongregationID == JWSchedulerDataObject.Congregation.ID).ToList();
+					List<Person> congregationPersons = JWSchedulerDataObject.Persons.Where(x => !String.IsNullOrWhiteSpace(x.CongregationID) && x.CongregationID == JWSchedulerDataObject.Congregation.ID).ToList();
 
 					// The loop runs over a copy, so the source collection can change during the
 					// loop without breaking the enumeration.
-					foreach (Person person in SyncPersons.ToList())
+					foreach (Person person in congregationPersons.ToList())
 					{
 						// MANUAL OVERRIDE TIMESTAMP, SO THAT ALL'S ARE KEPT THE SAME
 						person.Timestamp = JWSchedulerDataObject.LastUpdatedRecord.PersonsTimestamp;
@@ -229,8 +229,8 @@ namespace JW_Scheduler.DataConnection
 					{
 						// Upload requires edit access to person information. DataID is the person
 						// ID, so a person with several newer periods is queued once per period.
-						List<UnavailablePeriod> SyncUnavailablePeriods = JWSchedulerDataObject.UnavailablePeriods.Where(x => x.Timestamp > serverLastUpdated).ToList();
-						foreach (UnavailablePeriod unavailablePeriod in SyncUnavailablePeriods)
+						List<UnavailablePeriod> newerUnavailablePeriods = JWSchedulerDataObject.UnavailablePeriods.Where(x => x.Timestamp > serverLastUpdated).ToList();
+						foreach (UnavailablePeriod unavailablePeriod in newerUnavailablePeriods)
 						{
 							JWSchedulerDataObject.AddSharedDataToSend(new SharedData
 							{
@@ -349,10 +349,10 @@ namespace JW_Scheduler.DataConnection
 									// SHARING DATA, DON'T HAVE TO WORRY ABOUT NEWER DATA ON OTHER USERS AS STILL SYNCED TO SERVER
 									JWSchedulerDataObject.RemoveEmergencyContact(data.ID, true);
 								}
-								foreach (EmergencyContact period in contactList)
+								foreach (EmergencyContact emergencyContact in contactList)
 								{
 									// SHARING DATA, BUT ERROR DOWNLOADING, SO ADD AS FULLY SYNCED
-									JWSchedulerDataObject.AddUpdateEmergencyContact(period, true);
+									JWSchedulerDataObject.AddUpdateEmergencyContact(emergencyContact, true);
 								}
 							}
 						}
@@ -365,8 +365,8 @@ namespace JW_Scheduler.DataConnection
 						// Upload requires edit access to person information. DataID is the
 						// person's ID, so a person with several changed contacts is queued once
 						// per contact.
-						List<EmergencyContact> SyncEmergencyContacts = JWSchedulerDataObject.EmergencyContacts.Where(x => x.Timestamp > serverLastUpdated).ToList();
-						foreach (EmergencyContact contact in SyncEmergencyContacts)
+						List<EmergencyContact> newerEmergencyContacts = JWSchedulerDataObject.EmergencyContacts.Where(x => x.Timestamp > serverLastUpdated).ToList();
+						foreach (EmergencyContact contact in newerEmergencyContacts)
 						{
 							JWSchedulerDataObject.AddSharedDataToSend(new SharedData
 							{

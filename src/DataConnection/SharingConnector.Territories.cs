@@ -118,10 +118,10 @@ namespace JW_Scheduler.DataConnection
                         // unless the timestamp never updates because it isn't saved. Check all types using
                         // the server value as a Timestamp. Set their updated values on the server.
 
-                        foreach (TerritoryType territory in JWSchedulerDataObject.TerritoryTypes.Where(x => x.Timestamp > serverTerritoryTypesTimestamp))
+                        foreach (TerritoryType territoryType in JWSchedulerDataObject.TerritoryTypes.Where(x => x.Timestamp > serverTerritoryTypesTimestamp))
                         {
                             // send updated data to server
-                            JWSchedulerDataObject.AddSharedDataToSend(new SharedData() { DataID = territory.ID.ToString(), Type = SharedDataTypes.TerritoryType, FieldsChanged = "LOCAL DATA NEWER - THIS USUALLY INDICATES AN ERROR", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION});
+                            JWSchedulerDataObject.AddSharedDataToSend(new SharedData() { DataID = territoryType.ID.ToString(), Type = SharedDataTypes.TerritoryType, FieldsChanged = "LOCAL DATA NEWER - THIS USUALLY INDICATES AN ERROR", SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID, LogTimestamp = DateTime.Now, ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION});
                         }
                     }
                 }
