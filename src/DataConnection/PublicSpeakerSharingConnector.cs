@@ -245,11 +245,11 @@ namespace JW_Scheduler.DataConnection
                     }
 
                     //Mark local circuit congregation as not shared if not found in status search
-                    foreach (var publidSpeakerCongregation in JWSchedulerDataObject.PublicSpeakerCongregations.Where(x => x.CircuitID == circuit.ID))
+                    foreach (var publicSpeakerCongregation in JWSchedulerDataObject.PublicSpeakerCongregations.Where(x => x.CircuitID == circuit.ID))
                     {
-                        if (!publicSpeakerCongregations.Any(x => x.ID == publidSpeakerCongregation.ID))
+                        if (!publicSpeakerCongregations.Any(x => x.ID == publicSpeakerCongregation.ID))
                         {
-                            publidSpeakerCongregation.Shared = false;
+                            publicSpeakerCongregation.Shared = false;
                         }
                     }
 
@@ -509,17 +509,17 @@ namespace JW_Scheduler.DataConnection
                 {
                     WriteBatch batch = db.StartBatch();
 
-                    DocumentReference washingtonRef = db.Collection("circuits").Document(circuitID).Collection("private").Document(JWSchedulerDataObject.MyPublicSpeakerCongregation.ID);
+                    DocumentReference congregationRef = db.Collection("circuits").Document(circuitID).Collection("private").Document(JWSchedulerDataObject.MyPublicSpeakerCongregation.ID);
 
-                    batch.Set(washingtonRef, new Dictionary<string, object>
+                    batch.Set(congregationRef, new Dictionary<string, object>
                     {
                         { "data", CreateMyCongregationObject(JWSchedulerDataObject.MyPublicSpeakerCongregation) },
                         { "speakers", CreateMyPublicSpeakersObject() },
                         { "timestamp", long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss")) },
                     });
 
-                    washingtonRef = db.Collection("circuits").Document(circuitID).Collection("public").Document(JWSchedulerDataObject.MyPublicSpeakerCongregation.ID);
-                    batch.Set(washingtonRef, new Dictionary<string, object>
+                    congregationRef = db.Collection("circuits").Document(circuitID).Collection("public").Document(JWSchedulerDataObject.MyPublicSpeakerCongregation.ID);
+                    batch.Set(congregationRef, new Dictionary<string, object>
                     {
                         { "name", JWSchedulerDataObject.MyPublicSpeakerCongregation.Name },
                         { "circuitID", JWSchedulerDataObject.MyPublicSpeakerCongregation.CircuitID },
