@@ -80,7 +80,7 @@ namespace JW_Scheduler.DataConnection
                 FirebaseAuthProvider authProvider = new FirebaseAuthProvider(new FirebaseConfig(JWSchedulerDataObject.Config.FIREBASE_JWS_DIAGNOSTICS_WEB_API));
                 firebaseAuth = authProvider.SignInWithCustomTokenAsync(token).Result;
                 CallCredentials credential = CallCredentials.FromInterceptor(
-                    async (context, metasata) =>
+                    async (context, metadata) =>
                     {
                         // The interceptor runs for every gRPC call, so an expired sign-in is
                         // refreshed before its token is attached.
@@ -90,8 +90,8 @@ namespace JW_Scheduler.DataConnection
                         if (string.IsNullOrEmpty(firebaseAuth.FirebaseToken))
                             return;
                         // Clearing first leaves exactly one authorization entry in the metadata.
-                        metasata.Clear();
-                        metasata.Add("authorization", "Bearer " + firebaseAuth.FirebaseToken);
+                        metadata.Clear();
+                        metadata.Add("authorization", "Bearer " + firebaseAuth.FirebaseToken);
                     }
                 );
 
