@@ -427,7 +427,7 @@ namespace JW_Scheduler.DataConnection
                     circuitID = myCongregation.CircuitID,
                     circuitName = myCongregation.CircuitName,
                     timestamp = myCongregation.Timestamp,
-                    status = 3,
+                    status = (int)CircuitStatus.Approved,
                     statusUpdatedBy = myCongregation.Name,
                     lastAccessed = DateTime.UtcNow,
                     cOBEName = Encrypt(myCongregation.COBEName, myCongregation.ID),
@@ -691,7 +691,7 @@ namespace JW_Scheduler.DataConnection
             {
                 await db.Collection("circuits").Document(circuitID).Collection("public").Document(congregationID).SetAsync(new
                 {
-                    status = 3,
+                    status = (int)CircuitStatus.Approved,
                     statusUpdatedBy = JWSchedulerDataObject.Congregation.Name,
                     lastAccessed = DateTime.UtcNow
                 }, SetOptions.MergeAll);
@@ -709,7 +709,7 @@ namespace JW_Scheduler.DataConnection
             {
                 await db.Collection("circuits").Document(circuitID).Collection("public").Document(congregationID).SetAsync(new
                 {
-                    status = 4,
+                    status = (int)CircuitStatus.Denied,
                     statusUpdatedBy = JWSchedulerDataObject.Congregation.Name,
                     lastAccessed = DateTime.UtcNow
                 }, SetOptions.MergeAll);
