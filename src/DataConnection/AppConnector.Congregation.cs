@@ -33,8 +33,7 @@ namespace JW_Scheduler.DataConnection
 
                 // The PIN is stored only as a SHA-256 hash of the hashed congregation ID joined
                 // with the PIN, so the same PIN yields a different value for each congregation.
-                var encryptedCPin = HelperMethods.ComputeSha256Hash(HelperMethods.ComputeSha256Hash(JWSchedulerDataObject.Congregation.ID) + JWSchedulerDataObject.Congregation.CongregationPIN);
-                congregationObject.cPIN = encryptedCPin;
+                congregationObject.cPIN = HelperMethods.ComputeSha256Hash(HelperMethods.ComputeSha256Hash(JWSchedulerDataObject.Congregation.ID) + JWSchedulerDataObject.Congregation.CongregationPIN);
 
                 if (congregationAnnouncementsUpdated.Count > 0)
                 {

@@ -182,9 +182,7 @@ namespace JW_Scheduler.DataConnection
 
                 var pwSchedule = new PublicWitnessingSchedule();
                 pwSchedule.CreateSchedule(this.JWSchedulerDataObject, true);
-                var pwObject = JsonConvert.DeserializeObject<ExpandoObject>(JsonConvert.SerializeObject(pwSchedule, settings));
-
-                return pwObject;
+                return JsonConvert.DeserializeObject<ExpandoObject>(JsonConvert.SerializeObject(pwSchedule, settings));
             }
             catch (Exception e)
             {

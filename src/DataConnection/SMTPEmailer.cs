@@ -175,7 +175,6 @@ namespace JW_Scheduler.DataConnection
         public static SMTPEmailResult SendBetaReportEmail(string SMTPServer, string SMTPUsername, string SMTPPassword, int SMTPPort, string fromName, string fromEmail, string betaProblemsFoundText, string betaCommentsText, List<EmailAttachment> attachments)
         {
             var fromAddress = "mailer@mailer-app.example";
-            var fromName2 = fromName;
             // The subject names the build so that reports from different versions can be told
             // apart.
             var subject = "Beta Testing Report - " + ProgramConstants.PROGRAM_VERSION + " " + ProgramConstants.BUILD_VERSION;
@@ -190,7 +189,7 @@ namespace JW_Scheduler.DataConnection
             MailMessage mm = new MailMessage
             {
                 IsBodyHtml = true,
-                From = new MailAddress(fromAddress, fromName2),
+                From = new MailAddress(fromAddress, fromName),
                 Subject = subject,
                 Body = msg
             };

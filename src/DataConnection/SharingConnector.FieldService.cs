@@ -91,10 +91,9 @@ private async Task SyncFieldServiceLocations(DocumentSnapshot snapshot)
 			{
 				// There is no server timestamp yet, so this is first use. Every local location is
 				// stamped with the current UTC time and queued as a SETUP record.
-				var t = JWSchedulerDataObject.LastUpdatedRecord;
 				// The timestamp is UTC time written as digits, for example 2024-03-05 14:07:09
 				// becomes 20240305140709. It fits in a long and sorts in time order.
-				t.FieldServiceLocationsTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
+				JWSchedulerDataObject.LastUpdatedRecord.FieldServiceLocationsTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
 
 				// ToList takes a snapshot first, so AddSharedDataToSend can change the collection
 				// without breaking the loop.
@@ -219,8 +218,7 @@ private async Task SyncFieldServiceLocations(DocumentSnapshot snapshot)
 				{
 					// First use: every local meeting gets the current UTC stamp and is queued
 					// under its week key. A week with several meetings is queued once per meeting.
-					var t = JWSchedulerDataObject.LastUpdatedRecord;
-					t.FieldServiceMeetingsTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
+					JWSchedulerDataObject.LastUpdatedRecord.FieldServiceMeetingsTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
 
 					foreach (FieldServiceMeeting fsm in JWSchedulerDataObject.FieldServiceMeetings.ToList())
 					{
@@ -333,10 +331,9 @@ private async Task SyncFieldServiceLocations(DocumentSnapshot snapshot)
             }
             else
             {
-                var t = JWSchedulerDataObject.LastUpdatedRecord;
                 // The stamp uses the same yyyyMMddHHmmss UTC digits, so server and local values
                 // compare as plain numbers.
-                t.FieldServiceTemplatesTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
+                JWSchedulerDataObject.LastUpdatedRecord.FieldServiceTemplatesTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
 
                 foreach (FieldServiceTemplate fst in JWSchedulerDataObject.FieldServiceTemplates.ToList())
                 {
