@@ -44,7 +44,7 @@ namespace JW_Scheduler.DataConnection
                 else
                 {
                     var message = error;
-                    string result = auth.Result;
+                    string result = auth.result;
                     PublicSpeakerSharingStatus status = PublicSpeakerSharingStatus.Connected;
                     switch (result)
                     {
