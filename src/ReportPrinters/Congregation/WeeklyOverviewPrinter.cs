@@ -1392,11 +1392,9 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                             templateDocument.Replace("<GARDEN_TYPE2_MEMS>", gardenCaring2Names, true, true);
                         }
 
-                        // The garden row and then the cleaning 3–4 row are both removed at index
-                        // 2. If the garden row sits at index 3 in the template, removing the
-                        // cleaning 3–4 row first shifts it into index 2, but the code removes
-                        // garden first. The rows in the template must keep this layout for the
-                        // indexes to hold.
+                        // The template has the garden row at index 2 and the cleaning 3–4 row
+                        // at index 3. Garden is removed first, so the cleaning 3–4 row is at
+                        // index 2 once the garden row is gone and at index 3 while it stays.
                         if (string.IsNullOrWhiteSpace(gardenCaring1Names) && string.IsNullOrWhiteSpace(gardenCaring2Names))
                         {
                             templateDocument.Sections[sectionIndex].Tables[tableIndex].Rows.RemoveAt(2);
@@ -1416,7 +1414,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                         if (string.IsNullOrWhiteSpace(cleaningT3Names) && string.IsNullOrWhiteSpace(cleaningT4Names))
                         {
-                            templateDocument.Sections[sectionIndex].Tables[tableIndex].Rows.RemoveAt(2);
+                            templateDocument.Sections[sectionIndex].Tables[tableIndex].Rows.RemoveAt(string.IsNullOrWhiteSpace(gardenCaring1Names) && string.IsNullOrWhiteSpace(gardenCaring2Names) ? 2 : 3);
                         }
 
                         if (!string.IsNullOrWhiteSpace(cleaningT1Names))
