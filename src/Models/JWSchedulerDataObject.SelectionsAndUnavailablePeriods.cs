@@ -341,6 +341,16 @@ namespace JW_Scheduler.Models
                         }
                     }
                 }
+                // A current or future period of a speaker who gives talks away is sent to the
+                // public speaker sharing, as when a period is changed or removed.
+                if (Congregation.PublicSpeakerSharingEnabled && unavailablePeriod.ToDate.Date >= DateTime.Now.Date)
+                {
+                    Person person = PersonsListHere.FirstOrDefault(x => x.ID == unavailablePeriod.PersonID);
+                    if (person != null && person.UseForPublicTalksAway)
+                    {
+                        _publicSpeakerSharingDataWaitingToSend = true;
+                    }
+                }
             }
             _savingUnavailablePeriods = true;
             StartResetSaveTimer();
