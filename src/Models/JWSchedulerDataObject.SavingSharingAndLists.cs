@@ -926,6 +926,11 @@ namespace JW_Scheduler.Models
         /// </summary>
         public string GetPublicSpeakerCongregationName(string id, Assignment assignment = null)
         {
+            // A typed-in congregation name overrides the looked-up one.
+            if (!string.IsNullOrWhiteSpace(assignment?.VisitingCongregationName))
+            {
+                return assignment.VisitingCongregationName;
+            }
             if (id == Congregation.ID)
             {
                 return Congregation.Name;

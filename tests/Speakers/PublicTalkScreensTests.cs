@@ -31,5 +31,20 @@ namespace JW_Scheduler.Tests.Speakers
             Assert.Equal(new DateTime(2000, 1, 1, 10, 0, 0), congregation.WeekendMeetingTime);
             Assert.Equal(DayOfWeek.Sunday, congregation.WeekendMeetingDay);
         }
+
+        /// <summary>
+        /// The schedules show a talk's congregation: a typed-in name stands before a listed one,
+        /// as on the incoming talks screen.
+        /// </summary>
+        [Fact]
+        public void CongregationName_TypedInNameStandsBeforeTheListedOne()
+        {
+            var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            data.Congregation = new Congregation { ID = "1" };
+            data.PublicSpeakerCongregations = new System.Collections.ObjectModel.ObservableCollection<PublicSpeakerCongregation> { new PublicSpeakerCongregation { ID = "2", Name = "Listed" } };
+
+            Assert.Equal("Typed", data.GetPublicSpeakerCongregationName("", new Assignment { VisitingCongregationName = "Typed" }));
+            Assert.Equal("Listed", data.GetPublicSpeakerCongregationName("2", new Assignment()));
+        }
     }
 }
