@@ -108,16 +108,7 @@ namespace JW_Scheduler.ViewModels
             {
                 if (SelectedDisplayDuties != null)
                 {
-                    // Monday rows look up the midweek event, and Saturday rows in Meeting mode
-                    // look up the weekend event.
-                    if (SelectedDisplayDuties.Date.DayOfWeek == DayOfWeek.Monday)
-                    {
-                        return JWSchedulerDataObject.GetEventThisMidweek(SelectedDisplayDuties.Date);
-                    }
-                    else
-                    {
-                        return JWSchedulerDataObject.GetEventThisWeekend(SelectedDisplayDuties.Date);
-                    }
+                    return GetEventForDate(SelectedDisplayDuties.Date);
                 }
                 return null;
             }
@@ -1171,6 +1162,8 @@ namespace JW_Scheduler.ViewModels
 
         private CongregationEvent GetEventForDate(DateTime date)
         {
+            // Monday rows look up the midweek event, and Saturday rows in Meeting mode look up
+            // the weekend event.
             if (date.DayOfWeek == DayOfWeek.Monday)
             {
                 return JWSchedulerDataObject.GetEventThisMidweek(date);
