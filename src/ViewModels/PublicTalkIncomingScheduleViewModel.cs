@@ -136,15 +136,20 @@ namespace JW_Scheduler.ViewModels
                 {
                     _selectedDisplayWeekendScheduleIndex = value;
                     RaisePropertyChanged("SelectedDisplayWeekendScheduleIndex");
-                    RaisePropertyChanged("SelectedDisplayWeekendSchedule");
-                    // The assignment for the new week is loaded before RefreshDisplay raises the
-                    // properties that depend on it.
-                    RaisePropertyChanged("CanSendEmailReminderConfirmationOrInvitation");
-
-                    SetSelectedPublicSpeakerAssignment();
-                    RefreshDisplay();
+                    LoadSelectedWeek();
                 }
             }
+        }
+
+        private void LoadSelectedWeek()
+        {
+            RaisePropertyChanged("SelectedDisplayWeekendSchedule");
+            // The assignment for the new week is loaded before RefreshDisplay raises the
+            // properties that depend on it.
+            RaisePropertyChanged("CanSendEmailReminderConfirmationOrInvitation");
+
+            SetSelectedPublicSpeakerAssignment();
+            RefreshDisplay();
         }
         public DisplayWeekendSchedule SelectedDisplayWeekendSchedule
         {
@@ -2514,7 +2519,7 @@ namespace JW_Scheduler.ViewModels
                 // FindIndex gives -1 when the date lies outside the window. That makes
                 // SelectedDisplayWeekendSchedule null and disables every command that needs a
                 // week. If the index equals the current one, the setter does nothing, so the
-                // assignment reload and RefreshDisplay are run below instead.
+                // week is loaded below instead.
                 SelectedDisplayWeekendScheduleIndex = PublicTalkIncomingSchedule.ToList().FindIndex(x => x.Date.Date == UpdatedDate.Value.Date);
             }
             else
@@ -2523,10 +2528,7 @@ namespace JW_Scheduler.ViewModels
             }
             if (SelectedDisplayWeekendScheduleIndex == previousIndex)
             {
-                RaisePropertyChanged("SelectedDisplayWeekendSchedule");
-                RaisePropertyChanged("CanSendEmailReminderConfirmationOrInvitation");
-                SetSelectedPublicSpeakerAssignment();
-                RefreshDisplay();
+                LoadSelectedWeek();
             }
         }
         /// <summary>
