@@ -341,20 +341,27 @@ namespace JW_Scheduler.Models
                         }
                     }
                 }
-                // A current or future period of a speaker who gives talks away is sent to the
-                // public speaker sharing, as when a period is changed or removed.
-                if (Congregation.PublicSpeakerSharingEnabled && unavailablePeriod.ToDate.Date >= DateTime.Now.Date)
-                {
-                    Person person = PersonsListHere.FirstOrDefault(x => x.ID == unavailablePeriod.PersonID);
-                    if (person != null && person.UseForPublicTalksAway)
-                    {
-                        _publicSpeakerSharingDataWaitingToSend = true;
-                    }
-                }
+                SetPublicSpeakerSharingWaiting(unavailablePeriod);
             }
             _savingUnavailablePeriods = true;
             StartResetSaveTimer();
             RaisePropertyChanged("UnavailablePeriods");
+        }
+
+        /// <summary>
+        /// An added or changed period is sent to the public speaker sharing only when it is current
+        /// or in the future and its person gives talks away.
+        /// </summary>
+        private void SetPublicSpeakerSharingWaiting(UnavailablePeriod unavailablePeriod)
+        {
+            if (Congregation.PublicSpeakerSharingEnabled && unavailablePeriod.ToDate.Date >= DateTime.Now.Date)
+            {
+                Person person = PersonsListHere.FirstOrDefault(x => x.ID == unavailablePeriod.PersonID);
+                if (person != null && person.UseForPublicTalksAway)
+                {
+                    _publicSpeakerSharingDataWaitingToSend = true;
+                }
+            }
         }
 
         private void UnavailablePeriodChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -404,22 +411,7 @@ namespace JW_Scheduler.Models
                     }
                 }
             }
-            if (Congregation.PublicSpeakerSharingEnabled)
-            {
-                // The public speaker flag is only raised here when the changed period is current
-                // or in the future.
-                if (unavailablePeriod.ToDate.Date >= DateTime.Now.Date)
-                {
-                    Person person = PersonsListHere.FirstOrDefault(x => x.ID == unavailablePeriod.PersonID);
-                    if (person != null)
-                    {
-                        if (person.UseForPublicTalksAway)
-                        {
-                            _publicSpeakerSharingDataWaitingToSend = true;
-                        }
-                    }
-                }
-            }
+            SetPublicSpeakerSharingWaiting(unavailablePeriod);
 
             _savingUnavailablePeriods = true;
             StartResetSaveTimer();
