@@ -291,6 +291,20 @@ namespace JW_Scheduler.Models
             return Random.Next(100000, 999999);
         }
 
+        public int PublicWitnessingShiftsNextID()
+        {
+            // The same six-digit draw, checked against the shift IDs in use.
+            for (int i = 0; i < 10000; i++)
+            {
+                int potentialId = Random.Next(100000, 999999);
+
+                if (!PublicWitnessingLocations.Any(x => x.PublicWitnessingShifts.Any(y => y.ID == potentialId)) && !PublicWitnessingReservations.Any(x => x.ShiftID == potentialId))
+                    return potentialId;
+            }
+
+            return Random.Next(100000, 999999);
+        }
+
         public ObservableCollection<PublicWitnessingReservation> PublicWitnessingReservations
         {
             get { return _publicWitnessingReservations; }

@@ -833,20 +833,6 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
             return publicWitnessingShifts;
         }
 
-        private int PublicWitnessingShiftsNextID()
-        {
-            // The same six-digit draw as the other IDs, checked against the shift IDs in use.
-            for (int i = 0; i < 10000; i++)
-            {
-                int potentialId = JWSchedulerDataObject.Random.Next(100000, 999999);
-
-                if (!JWSchedulerDataObject.PublicWitnessingLocations.Any(x => x.PublicWitnessingShifts.Any(y => y.ID == potentialId)) && !JWSchedulerDataObject.PublicWitnessingReservations.Any(x => x.ShiftID == potentialId))
-                    return potentialId;
-            }
-
-            return JWSchedulerDataObject.Random.Next(100000, 999999);
-        }
-
         private void UpdatePublicWitnessingShiftDisplay()
         {
             RaisePropertyChanged("IsPublicWitnessingShiftSelected");
@@ -1268,7 +1254,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
 
             PublicWitnessingShift newPublicWitnessingShift = new PublicWitnessingShift
             {
-                ID = PublicWitnessingShiftsNextID(),
+                ID = JWSchedulerDataObject.PublicWitnessingShiftsNextID(),
                 DayOfWeek = dayOfWeek,
                 StartTime = startTime,
                 EndTime = endTime,
