@@ -829,18 +829,18 @@ namespace JW_Scheduler.DataConnection
                 Name = "City University - South Gate"
             }, false);
 
-            // Public witnessing IDs come from one counter. The first three values go to loc1id,
-            // loc2id and loc3id, and the following six go to shifts. The three locations added
-            // below use loc1id, loc2id and loc3id.
+            // Public witnessing IDs all come from the location ID draw. The first three go to
+            // loc1id, loc2id and loc3id, and the following six go to shifts. The three locations
+            // added below use loc1id, loc2id and loc3id.
             var loc1id = JWSchedulerDataObject.PublicWitnessingLocationsNextID();
             var loc2id = JWSchedulerDataObject.PublicWitnessingLocationsNextID();
             var loc3id = JWSchedulerDataObject.PublicWitnessingLocationsNextID();
             var loc1shift1id = JWSchedulerDataObject.PublicWitnessingLocationsNextID();
             var loc1shift2id = JWSchedulerDataObject.PublicWitnessingLocationsNextID();
-            var loc1shift3id = JWSchedulerDataObject.PublicWitnessingLocationsNextID();
-            var loc1shift4id = JWSchedulerDataObject.PublicWitnessingLocationsNextID();
-            var loc1shift5id = JWSchedulerDataObject.PublicWitnessingLocationsNextID();
-            var loc1shift6id = JWSchedulerDataObject.PublicWitnessingLocationsNextID();
+            var loc2shift1id = JWSchedulerDataObject.PublicWitnessingLocationsNextID();
+            var loc2shift2id = JWSchedulerDataObject.PublicWitnessingLocationsNextID();
+            var loc3shift1id = JWSchedulerDataObject.PublicWitnessingLocationsNextID();
+            var loc3shift2id = JWSchedulerDataObject.PublicWitnessingLocationsNextID();
 
             // Shift times use the fixed date 2000-01-01, so only the time of day differs between
             // shifts.
@@ -870,7 +870,7 @@ namespace JW_Scheduler.DataConnection
             {
                 new PublicWitnessingShift
                 {
-                    ID = loc1shift3id,
+                    ID = loc2shift1id,
                     DayOfWeek = (int)DayOfWeek.Tuesday,
                     PublicWitnessingLocationID = loc2id,
                     StartTime = new DateTime(2000, 1, 1, 7, 0, 0),
@@ -879,7 +879,7 @@ namespace JW_Scheduler.DataConnection
                 },
                 new PublicWitnessingShift
                 {
-                    ID = loc1shift4id,
+                    ID = loc2shift2id,
                     DayOfWeek = (int)DayOfWeek.Wednesday,
                     PublicWitnessingLocationID = loc2id,
                     StartTime = new DateTime(2000, 1, 1, 6, 30, 0),
@@ -892,7 +892,7 @@ namespace JW_Scheduler.DataConnection
             {
                 new PublicWitnessingShift
                 {
-                    ID = loc1shift5id,
+                    ID = loc3shift1id,
                     DayOfWeek = (int)DayOfWeek.Friday,
                     PublicWitnessingLocationID = loc3id,
                     StartTime = new DateTime(2000, 1, 1, 10, 00, 0),
@@ -901,7 +901,7 @@ namespace JW_Scheduler.DataConnection
                 },
                 new PublicWitnessingShift
                 {
-                    ID = loc1shift6id,
+                    ID = loc3shift2id,
                     DayOfWeek = (int)DayOfWeek.Saturday,
                     PublicWitnessingLocationID = loc3id,
                     StartTime = new DateTime(2000, 1, 1, 14, 30, 0),
@@ -967,25 +967,25 @@ namespace JW_Scheduler.DataConnection
             {
                 Date = rshift2,
                 PersonID = JWSchedulerDataObject.PersonsListPublicWitnessing[JWSchedulerDataObject.Random.Next(0, JWSchedulerDataObject.PersonsListPublicWitnessing.Count())].PersonID,
-                ShiftID = loc1shift3id
+                ShiftID = loc2shift1id
             }, false, false);
             JWSchedulerDataObject.AddUpdatePublicWitnessingReservation(new PublicWitnessingReservation
             {
                 Date = rshift3,
                 PersonID = JWSchedulerDataObject.PersonsListPublicWitnessing[JWSchedulerDataObject.Random.Next(0, JWSchedulerDataObject.PersonsListPublicWitnessing.Count())].PersonID,
-                ShiftID = loc1shift4id
+                ShiftID = loc2shift2id
             }, false, false);
             JWSchedulerDataObject.AddUpdatePublicWitnessingReservation(new PublicWitnessingReservation
             {
                 Date = rshift4,
                 PersonID = JWSchedulerDataObject.PersonsListPublicWitnessing[JWSchedulerDataObject.Random.Next(0, JWSchedulerDataObject.PersonsListPublicWitnessing.Count())].PersonID,
-                ShiftID = loc1shift5id
+                ShiftID = loc3shift1id
             }, false, false);
             JWSchedulerDataObject.AddUpdatePublicWitnessingReservation(new PublicWitnessingReservation
             {
                 Date = rshift5,
                 PersonID = JWSchedulerDataObject.PersonsListPublicWitnessing[JWSchedulerDataObject.Random.Next(0, JWSchedulerDataObject.PersonsListPublicWitnessing.Count())].PersonID,
-                ShiftID = loc1shift6id
+                ShiftID = loc3shift2id
             }, false, false);
 
             // Add Territory Areas and Territories
