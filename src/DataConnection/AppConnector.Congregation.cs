@@ -94,8 +94,7 @@ namespace JW_Scheduler.DataConnection
                             // date; null keys are skipped rather than throwing.
                             var isUpdated = midweekMeetingSchedulesUpdated.Any(x => x != null && x.Contains(date.ToString("yyyyMMdd")));
 
-                            dynamic tmo = CreateCLMScheduleObject(date, languageGroup, languageUI, languageObjects, isUpdated);
-                            scheduleObjects.Add(tmo);
+                            scheduleObjects.Add(CreateCLMScheduleObject(date, languageGroup, languageUI, languageObjects, isUpdated));
                         }
                     }
 
@@ -120,8 +119,7 @@ namespace JW_Scheduler.DataConnection
                         {
                             var isUpdated = weekendMeetingSchedulesUpdated.Any(x => x != null && x.Contains(date.ToString("yyyyMMdd")));
 
-                            dynamic tmo = CreateWeekendScheduleObject(date, languageGroup, languageUI, languageObjects, isUpdated);
-                            scheduleObjects.Add(tmo);
+                            scheduleObjects.Add(CreateWeekendScheduleObject(date, languageGroup, languageUI, languageObjects, isUpdated));
                         }
                     }
 
@@ -140,8 +138,7 @@ namespace JW_Scheduler.DataConnection
                         // as 20240115 always fits in an int.
                         var isUpdated = fieldServiceSchedulesUpdated.Any(x => x == int.Parse(date.ToString("yyyyMMdd")));
 
-                        dynamic fso = CreateFieldServiceScheduleObject(date, isUpdated);
-                        scheduleObjects.Add(fso);
+                        scheduleObjects.Add(CreateFieldServiceScheduleObject(date, isUpdated));
                     }
 
                     congregationObject.sFS = scheduleObjects;
