@@ -39,8 +39,8 @@ namespace JW_Scheduler.DataConnection
                 };
                 // ReceiveJson returns a dynamic object, so any field the function replies with is
                 // read by name at run time with no compile-time check.
-                var call1 = await "https://app-functions.example/verifyDesktop".WithHeader("Content-Type", "application/json; charset=utf-8").PostJsonAsync(callBody).ReceiveJson();
-                return (call1, "");
+                var response = await "https://app-functions.example/verifyDesktop".WithHeader("Content-Type", "application/json; charset=utf-8").PostJsonAsync(callBody).ReceiveJson();
+                return (response, "");
             }
             catch (Exception ex)
             {
