@@ -1079,7 +1079,7 @@ namespace JW_Scheduler.Models
         /// Resets the report for new entry. It works through the public setters, so each changed
         /// value raises its event, including the Total* events. Some values are left unchanged:
         /// Date, Submitted, Timestamp, ActiveList, IrregularList, InactiveList, ActivePublishers,
-        /// InactivePublishers, IrregularPublishers, UnbaptisedPublishers and Baptised.
+        /// InactivePublishers, IrregularPublishers and UnbaptisedPublishers.
         /// </summary>
         public void ClearValues()
         {
@@ -1134,7 +1134,7 @@ namespace JW_Scheduler.Models
             ReportsToBranchReturnVisits = 0;
             ReportsToBranchBibleStudies = 0;
 
-            // Only the membership counts listed here are reset. Elders, MS, FSGroups and
+            // Only the membership counts listed here are reset. Elders, MS, FSGroups, Baptised and
             // Disfellowshipped are zeroed together with attendance.
             ActivePublishersCount = 0;
             InactivePublishersCount = 0;
@@ -1146,6 +1146,7 @@ namespace JW_Scheduler.Models
             Elders = 0;
             MS = 0;
             FSGroups = 0;
+            Baptised = 0;
             Disfellowshipped = 0;
         }
     }
