@@ -1277,13 +1277,13 @@ namespace JW_Scheduler.Models
             // Only the first circuit overseer event counts. Its closing song is appended on a new
             // line only when it is not 0. For example, the theme followed by a new line and
             // "Closing Song: 123", using the label from languageUI.
-            var c = congregationEventsThisWeek.FirstOrDefault(x => x.Type == UI_Objects.Enums.EventTypes.CircuitOverseer);
-            if (c != null)
+            var circuitOverseerEvent = congregationEventsThisWeek.FirstOrDefault(x => x.Type == UI_Objects.Enums.EventTypes.CircuitOverseer);
+            if (circuitOverseerEvent != null)
             {
-                COServiceTalkThemeAndSong = c.WeekendServiceTalkTheme;
-                if (c.WeekendClosingSong != 0)
+                COServiceTalkThemeAndSong = circuitOverseerEvent.WeekendServiceTalkTheme;
+                if (circuitOverseerEvent.WeekendClosingSong != 0)
                 {
-                    COServiceTalkThemeAndSong = COServiceTalkThemeAndSong + Environment.NewLine + languageUI.ClosingSong + ": " + c.WeekendClosingSong;
+                    COServiceTalkThemeAndSong = COServiceTalkThemeAndSong + Environment.NewLine + languageUI.ClosingSong + ": " + circuitOverseerEvent.WeekendClosingSong;
                 }
             }
             else
