@@ -344,7 +344,7 @@ namespace JW_Scheduler.Helpers
 
 			// Months are compared by reference, so two separate objects for the same month still
 			// give a range.
-			if((object)firstMonth != (object)lastMonth)
+			if(firstMonth != lastMonth)
 			{
 				if(firstMonth.Date.Year == lastMonth.Date.Year)
 				{
