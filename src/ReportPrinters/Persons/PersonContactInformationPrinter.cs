@@ -32,7 +32,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
         /// Fills the contact-list template once per service group (or once overall) and saves
         /// either one combined file or one file per group overseer or servant. The returned list
         /// holds a congregation-ID-and-person-ID key for each group that has an overseer or
-        /// servant. The flag is true on every path, including the two catch blocks.
+        /// servant. The flag is false after an error dialog has been shown.
         /// </summary>
         public (bool, List<string>) SaveSchedule(List<Person> persons, string filterText, bool separateByGroup, bool groupByFamily, bool sendIndividually, string templateFilePath, string outputFile, ReportFileFormats fileFormat)
         {
@@ -316,7 +316,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         DataContext = this
                     }.ShowDialog();
                 });
-                return (true, WhatsAppFileNames);
+                return (false, WhatsAppFileNames);
             }
             catch (Exception ex)
             {
@@ -333,7 +333,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         DataContext = this
                     }.ShowDialog();
                 });
-                return (true, WhatsAppFileNames);
+                return (false, WhatsAppFileNames);
             }
         }
     }
