@@ -331,10 +331,8 @@ namespace JW_Scheduler.ReportPrinters.Members
                     new CustomErrorView(JWSchedulerDataObject.ProgramUI.FileAlreadyExistsPleaseClose) { Owner = Application.Current.MainWindow, DataContext = this }.ShowDialog();
                 });
 
-                // Every path returns true, including after errors, so callers can't tell a failed
-                // run from a successful one by the flag; the list holds the identifiers added
-                // before the failure.
-                return (true, ReportFilesCreated);
+                // The list holds the identifiers added before the failure.
+                return (false, ReportFilesCreated);
             }
             catch (Exception ex)
             {
@@ -348,7 +346,7 @@ namespace JW_Scheduler.ReportPrinters.Members
                     new CustomErrorLargeView("SaveSchedule() - Line: " + line.ToString() + Environment.NewLine + ex.ToString()) { Owner = Application.Current.MainWindow, DataContext = this }.ShowDialog();
                 });
 
-                return (true, ReportFilesCreated);
+                return (false, ReportFilesCreated);
             }
         }
     }
