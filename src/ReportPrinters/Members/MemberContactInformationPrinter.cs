@@ -262,7 +262,7 @@ namespace JW_Scheduler.ReportPrinters.Members
                                 // TheOverseer.ID is used here, but MemberID was used in the
                                 // returned identifier above; the file name includes the group
                                 // name, so it is unique per group.
-                                string OutputFileName = HelperMethods.CleanFileName(TheOverseer.ID + "_" + group.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.EmergencyContactList + HelperMethods.GetAttachmentExtension(fileFormat));
+                                string OutputFileName = HelperMethods.CleanFileName(TheOverseer.ID + "_" + group.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.MemberContactInformation + HelperMethods.GetAttachmentExtension(fileFormat));
 
                                 // When sending individually, the caller's outputFile is
                                 // overwritten and ignored; files go to the attachments folder.
