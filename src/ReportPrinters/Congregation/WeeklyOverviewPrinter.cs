@@ -1370,8 +1370,8 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     }
 
                     // The table is removed only when every cleaning and garden name is empty.
-                    // Otherwise rows are pruned: first the garden row at 3, reached as index 2
-                    // once any earlier row is gone... each removal refers to the current position,
+                    // Otherwise rows are pruned: first the garden row at 2, then cleaning 3–4 at
+                    // 2 or 3, then cleaning 1–2 at 1. Each removal refers to the current position,
                     // so the steps must run in this order: garden, cleaning 3–4, then cleaning
                     // 1–2.
                     if (string.IsNullOrWhiteSpace(cleaningT1Names) && string.IsNullOrWhiteSpace(cleaningT2Names) && string.IsNullOrWhiteSpace(cleaningT3Names) && string.IsNullOrWhiteSpace(cleaningT4Names) && string.IsNullOrWhiteSpace(gardenCaring1Names) && string.IsNullOrWhiteSpace(gardenCaring2Names))
