@@ -266,10 +266,10 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
                                     templateDocument.Replace("<COUNSELOR_MEM>", GetPersonName(meeting.Date, PartTypes.AuxiliaryCounselor, school), true, true);
 
-                                    var culminatingProgramAssignment = JWSchedulerDataObject.CLMAssignments.FirstOrDefault(x => x.Date.Date == meeting.Date.Date && x.PartType == PartTypes.AuxiliaryCounselor && x.School == 2);
-                                    if (culminatingProgramAssignment != null)
+                                    var auxiliaryCounselorAssignment = JWSchedulerDataObject.CLMAssignments.FirstOrDefault(x => x.Date.Date == meeting.Date.Date && x.PartType == PartTypes.AuxiliaryCounselor && x.School == 2);
+                                    if (auxiliaryCounselorAssignment != null)
                                     {
-                                        member = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == culminatingProgramAssignment.PersonID);
+                                        member = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == auxiliaryCounselorAssignment.PersonID);
                                         if (member != null)
                                         {
                                             personsWithPart.Add(JWSchedulerDataObject.Congregation.ID + "-" + member.PersonID);
@@ -282,10 +282,10 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
                                     templateDocument.Replace("<COUNSELOR_MEM>", GetPersonName(meeting.Date, PartTypes.AuxiliaryCounselor, school), true, true);
 
-                                    var culminatingProgramAssignment = JWSchedulerDataObject.CLMAssignments.FirstOrDefault(x => x.Date.Date == meeting.Date.Date && x.PartType == PartTypes.AuxiliaryCounselor && x.School == 3);
-                                    if (culminatingProgramAssignment != null)
+                                    var auxiliaryCounselorAssignment = JWSchedulerDataObject.CLMAssignments.FirstOrDefault(x => x.Date.Date == meeting.Date.Date && x.PartType == PartTypes.AuxiliaryCounselor && x.School == 3);
+                                    if (auxiliaryCounselorAssignment != null)
                                     {
-                                        member = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == culminatingProgramAssignment.PersonID);
+                                        member = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == auxiliaryCounselorAssignment.PersonID);
                                         if (member != null)
                                         {
                                             personsWithPart.Add(JWSchedulerDataObject.Congregation.ID + "-" + member.PersonID);
