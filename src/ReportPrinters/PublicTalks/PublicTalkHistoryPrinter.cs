@@ -88,7 +88,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                 // Assignments after the last year column still pass this filter; the FindIndex
                 // check further down drops them.
                 var assignments = JWSchedulerDataObject.Assignments.Where(x => x.Type == AssignmentTypes.PUBLIC_TALK 
-                && x.Date.Year >= years.First() && (x.Status == 0 || x.Status == PublicSpeakerRequestStatus.Approved));
+                && x.Date.Year >= years.First() && (x.Status == PublicSpeakerRequestStatus.NotRequested || x.Status == PublicSpeakerRequestStatus.Approved));
 
                 JWSchedulerDataObject.CurrentProgress = 0;
                 // With no matching assignments this divides by zero and gives infinity, which is
