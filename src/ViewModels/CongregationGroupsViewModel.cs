@@ -83,17 +83,17 @@ namespace JW_Scheduler.ViewModels
         /// </summary>
         private void SetGroupNames()
         {
-            if (SelectedGroupTypeIndex == 0)
+            if (SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups)
             {
                 // The list is replaced with a new collection rather than updated in place, so the
                 // view rebinds through the GroupNames change notification.
                 GroupNames = new ObservableCollection<string>(JWSchedulerDataObject.FieldServiceGroupsList.Select(x => x.Name));
             }
-            else if (SelectedGroupTypeIndex == 2)
+            else if (SelectedGroupTypeIndex == (int)GroupTypes.Families)
             {
                 GroupNames = new ObservableCollection<string>(JWSchedulerDataObject.FamiliesList.Select(x => x.Name));
             }
-            else if (SelectedGroupTypeIndex == 1)
+            else if (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups)
             {
                 // Other groups are sorted by name here while field service groups and families
                 // keep their list order; SetGroupOrFamily must apply the same ordering or the
@@ -348,7 +348,7 @@ namespace JW_Scheduler.ViewModels
         public string MembersNotInGroupFamilyText
         {
             // Index 2 is families; the other types share the group text.
-            get { return SelectedGroupTypeIndex == 2 ? JWSchedulerDataObject.ProgramUI.MembersNotInFamily : JWSchedulerDataObject.ProgramUI.MembersNotInGroup; }
+            get { return SelectedGroupTypeIndex == (int)GroupTypes.Families ? JWSchedulerDataObject.ProgramUI.MembersNotInFamily : JWSchedulerDataObject.ProgramUI.MembersNotInGroup; }
         }
 
         /// <summary>
@@ -357,7 +357,7 @@ namespace JW_Scheduler.ViewModels
         private void SetGroupOrFamily()
         {
             // FieldServiceGroup.
-            if (SelectedGroupTypeIndex == 0 && JWSchedulerDataObject.FieldServiceGroupsList.ElementAtOrDefault(SelectedGroupOrFamilyIndex) != null)
+            if (SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && JWSchedulerDataObject.FieldServiceGroupsList.ElementAtOrDefault(SelectedGroupOrFamilyIndex) != null)
             {
                 // ElementAtOrDefault above guards the index, so -1 or an out-of-range index leaves
                 // the current selection unchanged.
@@ -366,7 +366,7 @@ namespace JW_Scheduler.ViewModels
                 SelectedFamily = null;
             }
             // OtherGroup.
-            else if (SelectedGroupTypeIndex == 1 && JWSchedulerDataObject.OtherGroups.OrderBy(x => x.Name).ElementAtOrDefault(SelectedGroupOrFamilyIndex) != null)
+            else if (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && JWSchedulerDataObject.OtherGroups.OrderBy(x => x.Name).ElementAtOrDefault(SelectedGroupOrFamilyIndex) != null)
             {
                 // Other groups are shown sorted by name, so the index must be resolved against the
                 // same OrderBy used in SetGroupNames, not against OtherGroups' own order.
@@ -376,7 +376,7 @@ namespace JW_Scheduler.ViewModels
                 SelectedFamily = null;
             }
             // Family.
-            else if (SelectedGroupTypeIndex == 2 && JWSchedulerDataObject.FamiliesList.ElementAtOrDefault(SelectedGroupOrFamilyIndex) != null)
+            else if (SelectedGroupTypeIndex == (int)GroupTypes.Families && JWSchedulerDataObject.FamiliesList.ElementAtOrDefault(SelectedGroupOrFamilyIndex) != null)
             {
                 SelectedFamily = JWSchedulerDataObject.FamiliesList[SelectedGroupOrFamilyIndex];
 
@@ -894,7 +894,7 @@ namespace JW_Scheduler.ViewModels
         private void NewGroupOrFamilyExecute()
         {
             // FieldServiceGroup.
-            if (SelectedGroupTypeIndex == 0)
+            if (SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups)
             {
                 // Creates new FieldServiceGroup.
                 SelectedFieldServiceGroup = new FieldServiceGroup() { ID = JWSchedulerDataObject.FieldServiceGroupsNextID(), Name = "<" + JWSchedulerDataObject.ProgramUI.Name + ">" };
@@ -903,7 +903,7 @@ namespace JW_Scheduler.ViewModels
                 JWSchedulerDataObject.AddUpdateFieldServiceGroup(SelectedFieldServiceGroup, false);
             }
             // OtherGroup.
-            else if (SelectedGroupTypeIndex == 1)
+            else if (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups)
             {
                 // Creates new OtherGroup.
                 SelectedOtherGroup = new OtherGroup() { ID = JWSchedulerDataObject.OtherGroupsNextID(), Name = "<" + JWSchedulerDataObject.ProgramUI.Name + ">" };
@@ -912,7 +912,7 @@ namespace JW_Scheduler.ViewModels
                 JWSchedulerDataObject.AddUpdateOtherGroup(SelectedOtherGroup, false);
             }
             // Family.
-            else if (SelectedGroupTypeIndex == 2)
+            else if (SelectedGroupTypeIndex == (int)GroupTypes.Families)
             {
                 // Creates new Family.
                 SelectedFamily = new Family() { ID = JWSchedulerDataObject.FamiliesNextID(), Name = "<" + JWSchedulerDataObject.ProgramUI.Name + ">" };
@@ -944,9 +944,9 @@ namespace JW_Scheduler.ViewModels
         {
             if (JWSchedulerDataObject.UserAccess.CongregationGroupsAccess == ViewAccessTypes.Edit)
             {
-                if ((SelectedGroupTypeIndex == 0 && SelectedFieldServiceGroup != null && SelectedFieldServiceGroup.ID != 0) ||
-                    (SelectedGroupTypeIndex == 1 && SelectedOtherGroup != null) ||
-                    (SelectedGroupTypeIndex == 2 && SelectedFamily != null && SelectedFamily.ID != -1))
+                if ((SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && SelectedFieldServiceGroup != null && SelectedFieldServiceGroup.ID != 0) ||
+                    (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && SelectedOtherGroup != null) ||
+                    (SelectedGroupTypeIndex == (int)GroupTypes.Families && SelectedFamily != null && SelectedFamily.ID != -1))
                 {
                     return true;
                 }
@@ -969,7 +969,7 @@ namespace JW_Scheduler.ViewModels
             if (areYouSure.ShowDialog() == true)
             {
                 // FieldServiceGroup.
-                if (SelectedGroupTypeIndex == 0)
+                if (SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups)
                 {
                     // Sets group to none for the members.
                     foreach (Member member in JWSchedulerDataObject.Members.Where(x => x.FieldServiceGroupID == SelectedFieldServiceGroup.ID))
@@ -984,14 +984,14 @@ namespace JW_Scheduler.ViewModels
                     SelectedFieldServiceGroup = null;
                 }
                 // OtherGroup.
-                else if (SelectedGroupTypeIndex == 1)
+                else if (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups)
                 {
                     // Removes other group.
                     JWSchedulerDataObject.RemoveOtherGroup(SelectedOtherGroup.ID, false);
                     SelectedOtherGroup = null;
                 }
                 // Family.
-                else if (SelectedGroupTypeIndex == 2)
+                else if (SelectedGroupTypeIndex == (int)GroupTypes.Families)
                 {
                     // Sets family relationship to none for the members.
                     foreach (Member member in JWSchedulerDataObject.Members.Where(x => x.FamilyID == SelectedFamily.ID))
@@ -1138,9 +1138,9 @@ namespace JW_Scheduler.ViewModels
         {
             if (MembersNotInGroup.Any(x => x.IsSelected == true))
             {
-                if ((SelectedGroupTypeIndex == 0 && SelectedFieldServiceGroup != null) || 
-                    (SelectedGroupTypeIndex == 1 && SelectedOtherGroup != null) || 
-                    (SelectedGroupTypeIndex == 2 && SelectedFamily != null))
+                if ((SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && SelectedFieldServiceGroup != null) || 
+                    (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && SelectedOtherGroup != null) || 
+                    (SelectedGroupTypeIndex == (int)GroupTypes.Families && SelectedFamily != null))
                 {
                     return true;
                 }
@@ -1155,7 +1155,7 @@ namespace JW_Scheduler.ViewModels
         private void AddMemberToGroupExecute()
         {
             // FieldServiceGroup.
-            if (SelectedGroupTypeIndex == 0 && SelectedFieldServiceGroup != null)
+            if (SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && SelectedFieldServiceGroup != null)
             {
                 // Adds member to group.
                 foreach (Member item in MembersNotInGroup.Where(x => x.IsSelected == true))
@@ -1164,7 +1164,7 @@ namespace JW_Scheduler.ViewModels
                 }
             }
             // OtherGroup.
-            else if (SelectedGroupTypeIndex == 1 && SelectedOtherGroup != null)
+            else if (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && SelectedOtherGroup != null)
             {
                 // Adds member to other group.
                 foreach (Member item in MembersNotInGroup.Where(x => x.IsSelected == true))
@@ -1181,7 +1181,7 @@ namespace JW_Scheduler.ViewModels
                 }
             }
             // Family.
-            else if (SelectedGroupTypeIndex == 2 && SelectedFamily != null)
+            else if (SelectedGroupTypeIndex == (int)GroupTypes.Families && SelectedFamily != null)
             {
                 // Adds member to family.
                 foreach (Member item in MembersNotInGroup.Where(x => x.IsSelected == true))
@@ -1210,9 +1210,9 @@ namespace JW_Scheduler.ViewModels
         {
             if (MembersNotInGroup.Count > 0)
             {
-                if ((SelectedGroupTypeIndex == 0 && SelectedFieldServiceGroup != null) || 
-                    (SelectedGroupTypeIndex == 1 && SelectedOtherGroup != null) || 
-                    (SelectedGroupTypeIndex == 2 && SelectedFamily != null))
+                if ((SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && SelectedFieldServiceGroup != null) || 
+                    (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && SelectedOtherGroup != null) || 
+                    (SelectedGroupTypeIndex == (int)GroupTypes.Families && SelectedFamily != null))
                 {
                     return true;
                 }
@@ -1235,7 +1235,7 @@ namespace JW_Scheduler.ViewModels
             if (areYouSure.ShowDialog() == true)
             {
                 // FieldServiceGroup.
-                if (SelectedGroupTypeIndex == 0 && SelectedFieldServiceGroup != null)
+                if (SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && SelectedFieldServiceGroup != null)
                 {
                     // Adds member to group.
                     foreach (Member member in MembersNotInGroup)
@@ -1244,7 +1244,7 @@ namespace JW_Scheduler.ViewModels
                     }
                 }
                 // OtherGroup.
-                else if (SelectedGroupTypeIndex == 1 && SelectedOtherGroup != null)
+                else if (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && SelectedOtherGroup != null)
                 {
                     // Adds member to other group.
                     foreach (Member member in MembersNotInGroup)
@@ -1259,7 +1259,7 @@ namespace JW_Scheduler.ViewModels
                     }
                 }
                 // Family.
-                else if (SelectedGroupTypeIndex == 2 && SelectedFamily != null)
+                else if (SelectedGroupTypeIndex == (int)GroupTypes.Families && SelectedFamily != null)
                 {
                     // Adds member to family.
                     foreach (Member member in MembersNotInGroup)
@@ -1289,9 +1289,9 @@ namespace JW_Scheduler.ViewModels
         {
             if (SelectedMember != null)
             {
-                if ((SelectedGroupTypeIndex == 0 && SelectedFieldServiceGroup != null) || 
-                    (SelectedGroupTypeIndex == 1 && SelectedOtherGroup != null) || 
-                    (SelectedGroupTypeIndex == 2 && SelectedFamily != null))
+                if ((SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && SelectedFieldServiceGroup != null) || 
+                    (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && SelectedOtherGroup != null) || 
+                    (SelectedGroupTypeIndex == (int)GroupTypes.Families && SelectedFamily != null))
                 {
                     return true;
                 }
@@ -1314,7 +1314,7 @@ namespace JW_Scheduler.ViewModels
             if (areYouSure.ShowDialog() == true)
             {
                 // FieldServiceGroup.
-                if (SelectedGroupTypeIndex == 0 && SelectedFieldServiceGroup != null)
+                if (SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && SelectedFieldServiceGroup != null)
                 {
                     // Removes member from group.
                     foreach (Member item in MembersInGroup.Where(x => x.IsSelected == true))
@@ -1323,7 +1323,7 @@ namespace JW_Scheduler.ViewModels
                     }
                 }
                 // OtherGroup.
-                else if (SelectedGroupTypeIndex == 1 && SelectedOtherGroup != null)
+                else if (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && SelectedOtherGroup != null)
                 {
                     // Removes member from other group.
                     foreach (Member item in MembersInGroup.Where(x => x.IsSelected == true))
@@ -1346,7 +1346,7 @@ namespace JW_Scheduler.ViewModels
                     }
                 }
                 // Family.
-                else if (SelectedGroupTypeIndex == 2 && SelectedFamily != null)
+                else if (SelectedGroupTypeIndex == (int)GroupTypes.Families && SelectedFamily != null)
                 {
                     // Removes member from family.
                     foreach (Member item in MembersInGroup.Where(x => x.IsSelected == true))
@@ -1377,9 +1377,9 @@ namespace JW_Scheduler.ViewModels
         {
             if (MembersInGroup.Count > 0)
             {
-                if ((SelectedGroupTypeIndex == 0 && SelectedFieldServiceGroup != null) ||
-                    (SelectedGroupTypeIndex == 1 && SelectedOtherGroup != null) ||
-                    (SelectedGroupTypeIndex == 2 && SelectedFamily != null))
+                if ((SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && SelectedFieldServiceGroup != null) ||
+                    (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && SelectedOtherGroup != null) ||
+                    (SelectedGroupTypeIndex == (int)GroupTypes.Families && SelectedFamily != null))
                 {
                     return true;
                 }
@@ -1402,7 +1402,7 @@ namespace JW_Scheduler.ViewModels
             if (areYouSure.ShowDialog() == true)
             {
                 // FieldServiceGroup.
-                if (SelectedGroupTypeIndex == 0 && SelectedFieldServiceGroup != null)
+                if (SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && SelectedFieldServiceGroup != null)
                 {
                     // Removes member from group.
                     foreach (Member member in MembersInGroup)
@@ -1411,7 +1411,7 @@ namespace JW_Scheduler.ViewModels
                     }
                 }
                 // OtherGroup.
-                else if (SelectedGroupTypeIndex == 1 && SelectedOtherGroup != null)
+                else if (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && SelectedOtherGroup != null)
                 {
                     // Removes captain.
                     SelectedOtherGroup.CaptainID = "";
@@ -1429,7 +1429,7 @@ namespace JW_Scheduler.ViewModels
                     }
                 }
                 // Family.
-                else if (SelectedGroupTypeIndex == 2 && SelectedFamily != null)
+                else if (SelectedGroupTypeIndex == (int)GroupTypes.Families && SelectedFamily != null)
                 {
                     // Removes all members from family.
                     foreach (Member member in MembersInGroup)

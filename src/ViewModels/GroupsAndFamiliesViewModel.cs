@@ -101,11 +101,11 @@ namespace JW_Scheduler.ViewModels
             // The index order here must match SetGroupOrFamily: 0 is field service groups
             // (including the unassigned entry), 1 is other groups sorted by name, 2 is families.
             // Position N in GroupNames is the object at position N in the same source list.
-            if (SelectedGroupTypeIndex == 0)
+            if (SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups)
                 GroupNames = new ObservableCollection<string>(JWSchedulerDataObject.FieldServiceGroupsListWithUnassigned.Select(x => x.Name));
-            else if (SelectedGroupTypeIndex == 2)
+            else if (SelectedGroupTypeIndex == (int)GroupTypes.Families)
                 GroupNames = new ObservableCollection<string>(JWSchedulerDataObject.FamiliesList.Select(x => x.Name));
-            else if (SelectedGroupTypeIndex == 1) // Other group
+            else if (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups) // Other group
                 GroupNames = new ObservableCollection<string>(JWSchedulerDataObject.OtherGroups.OrderBy(x => x.Name).Select(x => x.Name));
         }
         private void ClearSelected()
@@ -425,7 +425,7 @@ namespace JW_Scheduler.ViewModels
         {
             get
             {
-                if (SelectedGroupTypeIndex == 2)
+                if (SelectedGroupTypeIndex == (int)GroupTypes.Families)
                     return JWSchedulerDataObject.ProgramUI.NotInFamily;
                 else
                     return JWSchedulerDataObject.ProgramUI.NotInGroup;
@@ -540,7 +540,7 @@ namespace JW_Scheduler.ViewModels
         {
             // ElementAtOrDefault guards against -1 or out-of-range indexes, for example after a
             // delete sets the index to -1. In that case the current selection is left as it is.
-            if (SelectedGroupTypeIndex == 0 && JWSchedulerDataObject.FieldServiceGroupsListWithUnassigned.ElementAtOrDefault(SelectedGroupOrFamilyIndex) != null)
+            if (SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && JWSchedulerDataObject.FieldServiceGroupsListWithUnassigned.ElementAtOrDefault(SelectedGroupOrFamilyIndex) != null)
             {
                 // Each branch sets one selection and clears the other two, so at most one of field
                 // service group, other group or family is active at a time.
@@ -548,7 +548,7 @@ namespace JW_Scheduler.ViewModels
                 SelectedOtherGroup = null;
                 SelectedFamily = null;
             }
-            else if (SelectedGroupTypeIndex == 1 && JWSchedulerDataObject.OtherGroups.OrderBy(x => x.Name).ElementAtOrDefault(SelectedGroupOrFamilyIndex) != null)
+            else if (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && JWSchedulerDataObject.OtherGroups.OrderBy(x => x.Name).ElementAtOrDefault(SelectedGroupOrFamilyIndex) != null)
             {
                 // Sorted by name exactly as in SetGroupNames, so the combo box index points at the
                 // same group that was displayed. If either sort changes, the wrong group gets
@@ -557,7 +557,7 @@ namespace JW_Scheduler.ViewModels
                 SelectedFieldServiceGroup = null;
                 SelectedFamily = null;
             }
-            else if (SelectedGroupTypeIndex == 2 && JWSchedulerDataObject.FamiliesList.ElementAtOrDefault(SelectedGroupOrFamilyIndex) != null)
+            else if (SelectedGroupTypeIndex == (int)GroupTypes.Families && JWSchedulerDataObject.FamiliesList.ElementAtOrDefault(SelectedGroupOrFamilyIndex) != null)
             {
                 SelectedFamily = JWSchedulerDataObject.FamiliesList[SelectedGroupOrFamilyIndex];
                 SelectedFieldServiceGroup = null;
@@ -867,19 +867,19 @@ namespace JW_Scheduler.ViewModels
         }
         private void NewGroupOrFamilyExecute() // When button is pressed
         {
-            if (SelectedGroupTypeIndex == 0)
+            if (SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups)
             {
                 // A new entry gets the next free ID and a placeholder name in angle brackets,
                 // which the user then renames.
                 SelectedFieldServiceGroup = new FieldServiceGroup { ID = JWSchedulerDataObject.FieldServiceGroupsNextID(), Name = "<" + JWSchedulerDataObject.ProgramUI.Name + ">" };
                 JWSchedulerDataObject.AddUpdateFieldServiceGroup(SelectedFieldServiceGroup, false);
             }
-            else if (SelectedGroupTypeIndex == 1)
+            else if (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups)
             {
                 SelectedOtherGroup = new OtherGroup { ID = JWSchedulerDataObject.OtherGroupsNextID(), Name = "<" + JWSchedulerDataObject.ProgramUI.Name + ">" };
                 JWSchedulerDataObject.AddUpdateOtherGroup(SelectedOtherGroup, false);
             }
-            else if (SelectedGroupTypeIndex == 2)
+            else if (SelectedGroupTypeIndex == (int)GroupTypes.Families)
             {
                 SelectedFamily = new Family { ID = JWSchedulerDataObject.FamiliesNextID(), Name = "<" + JWSchedulerDataObject.ProgramUI.Name + ">" };
                 JWSchedulerDataObject.AddUpdateFamily(SelectedFamily, false);
@@ -907,9 +907,9 @@ namespace JW_Scheduler.ViewModels
             // The default field service group (ID 0) and the default family (ID -1) can never be
             // deleted. Other groups can always be deleted when the user has edit access.
             return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Undefined && JWSchedulerDataObject.UserAccess.CongregationGroupsAccess == ViewAccessTypes.Edit
-                && ((SelectedGroupTypeIndex == 0 && SelectedFieldServiceGroup != null && SelectedFieldServiceGroup.ID != 0)
-                    || (SelectedGroupTypeIndex == 1 && SelectedOtherGroup != null)
-                    || (SelectedGroupTypeIndex == 2 && SelectedFamily != null && SelectedFamily.ID != -1));
+                && ((SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && SelectedFieldServiceGroup != null && SelectedFieldServiceGroup.ID != 0)
+                    || (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && SelectedOtherGroup != null)
+                    || (SelectedGroupTypeIndex == (int)GroupTypes.Families && SelectedFamily != null && SelectedFamily.ID != -1));
         }
         private void DeleteGroupOrFamilyExecute()
         {
@@ -921,7 +921,7 @@ namespace JW_Scheduler.ViewModels
 
             if (result == true)
             {
-                if (SelectedGroupTypeIndex == 0)
+                if (SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups)
                 {
                     // Members are moved to group 0 before the group is removed, so no person is
                     // left pointing at a deleted group ID.
@@ -931,12 +931,12 @@ namespace JW_Scheduler.ViewModels
                     JWSchedulerDataObject.RemoveFieldServiceGroup(SelectedFieldServiceGroup.ID, false);
                     SelectedFieldServiceGroup = null;
                 }
-                else if (SelectedGroupTypeIndex == 1)
+                else if (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups)
                 {
                     JWSchedulerDataObject.RemoveOtherGroup(SelectedOtherGroup.ID, false);
                     SelectedOtherGroup = null;
                 }
-                else if (SelectedGroupTypeIndex == 2)
+                else if (SelectedGroupTypeIndex == (int)GroupTypes.Families)
                 {
                     // Members are detached (FamilyID -1) and lose their head flag before the
                     // family is removed.
@@ -992,13 +992,13 @@ namespace JW_Scheduler.ViewModels
             // Adding needs at least one ticked candidate and a selection that matches the current
             // group type.
             return PersonsNotInGroup.Any(x => x.IsSelected) // Only move if the item is actually selected
-                && ((SelectedGroupTypeIndex == 0 && SelectedFieldServiceGroup != null)
-                    || (SelectedGroupTypeIndex == 1 && SelectedOtherGroup != null)
-                    || (SelectedGroupTypeIndex == 2 && SelectedFamily != null));
+                && ((SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && SelectedFieldServiceGroup != null)
+                    || (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && SelectedOtherGroup != null)
+                    || (SelectedGroupTypeIndex == (int)GroupTypes.Families && SelectedFamily != null));
         }
         private void AddPersonToGroupExecute()
         {
-            if (SelectedGroupTypeIndex == 0 && SelectedFieldServiceGroup != null)
+            if (SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && SelectedFieldServiceGroup != null)
             {
                 // Only ticked candidates are moved. Assigning the ID replaces any field service
                 // group the person had before.
@@ -1015,7 +1015,7 @@ namespace JW_Scheduler.ViewModels
                     JWSchedulerDataObject.AddAppData(new AppData { Type = AppDataTypes.CongregationEvent, Action = AppDataActions.Change, DataID = congregationEvent.ID, Description = SelectedFieldServiceGroup.Name + ": " + congregationEvent.Name, GroupID = congregationEvent.FieldServiceGroupID });
                 }
             }
-            else if (SelectedGroupTypeIndex == 1 && SelectedOtherGroup != null)
+            else if (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && SelectedOtherGroup != null)
             {
                 foreach (var person in PersonsNotInGroup.Where(x => x.IsSelected == true))
                 {
@@ -1030,7 +1030,7 @@ namespace JW_Scheduler.ViewModels
                     JWSchedulerDataObject.AddAppData(new AppData { Type = AppDataTypes.CongregationEvent, Action = AppDataActions.Change, DataID = congregationEvent.ID, Description = SelectedOtherGroup.Name + ": " + congregationEvent.Name, GroupID = congregationEvent.OtherGroupID });
                 }
             }
-            else if (SelectedGroupTypeIndex == 2 && SelectedFamily != null)
+            else if (SelectedGroupTypeIndex == (int)GroupTypes.Families && SelectedFamily != null)
             {
                 foreach (var person in PersonsNotInGroup.Where(x => x.IsSelected == true))
                 {
@@ -1055,9 +1055,9 @@ namespace JW_Scheduler.ViewModels
             // Adding everyone needs a non-empty candidate list and a selection that matches the
             // current group type.
             return PersonsNotInGroup.Count > 0
-                && ((SelectedGroupTypeIndex == 0 && SelectedFieldServiceGroup != null)
-                    || (SelectedGroupTypeIndex == 1 && SelectedOtherGroup != null)
-                    || (SelectedGroupTypeIndex == 2 && SelectedFamily != null));
+                && ((SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && SelectedFieldServiceGroup != null)
+                    || (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && SelectedOtherGroup != null)
+                    || (SelectedGroupTypeIndex == (int)GroupTypes.Families && SelectedFamily != null));
         }
         private void AddAllPersonsToGroupExecute()
         {
@@ -1069,7 +1069,7 @@ namespace JW_Scheduler.ViewModels
 
             if (result == true)
             {
-                if (SelectedGroupTypeIndex == 0 && SelectedFieldServiceGroup != null)
+                if (SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && SelectedFieldServiceGroup != null)
                 {
                     foreach (var person in PersonsNotInGroup)
                     {
@@ -1081,7 +1081,7 @@ namespace JW_Scheduler.ViewModels
                         JWSchedulerDataObject.AddAppData(new AppData { Type = AppDataTypes.CongregationEvent, Action = AppDataActions.Change, DataID = congregationEvent.ID, Description = SelectedFieldServiceGroup.Name + ": " + congregationEvent.Name, GroupID = congregationEvent.FieldServiceGroupID });
                     }
                 }
-                else if (SelectedGroupTypeIndex == 1 && SelectedOtherGroup != null)
+                else if (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && SelectedOtherGroup != null)
                 {
                     foreach (var person in PersonsNotInGroup)
                     {
@@ -1093,7 +1093,7 @@ namespace JW_Scheduler.ViewModels
                         JWSchedulerDataObject.AddAppData(new AppData { Type = AppDataTypes.CongregationEvent, Action = AppDataActions.Change, DataID = congregationEvent.ID, Description = SelectedOtherGroup.Name + ": " + congregationEvent.Name, GroupID = congregationEvent.OtherGroupID });
                     }
                 }
-                else if (SelectedGroupTypeIndex == 2 && SelectedFamily != null)
+                else if (SelectedGroupTypeIndex == (int)GroupTypes.Families && SelectedFamily != null)
                 {
                     foreach (var person in PersonsNotInGroup)
                     {
@@ -1115,9 +1115,9 @@ namespace JW_Scheduler.ViewModels
         private bool CanRemovePersonFromGroupExecute()
         {
             return SelectedPerson != null
-                && ((SelectedGroupTypeIndex == 0 && SelectedFieldServiceGroup != null)
-                    || (SelectedGroupTypeIndex == 1 && SelectedOtherGroup != null)
-                    || (SelectedGroupTypeIndex == 2 && SelectedFamily != null));
+                && ((SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && SelectedFieldServiceGroup != null)
+                    || (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && SelectedOtherGroup != null)
+                    || (SelectedGroupTypeIndex == (int)GroupTypes.Families && SelectedFamily != null));
         }
         private void RemovePersonFromGroupExecute()
         {
@@ -1129,7 +1129,7 @@ namespace JW_Scheduler.ViewModels
 
             if (result == true)
             {
-                if (SelectedGroupTypeIndex == 0 && SelectedFieldServiceGroup != null)
+                if (SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && SelectedFieldServiceGroup != null)
                 {
                     foreach (var person in PersonsInGroup.Where(x => x.IsSelected == true))
                     {
@@ -1141,7 +1141,7 @@ namespace JW_Scheduler.ViewModels
                         JWSchedulerDataObject.AddAppData(new AppData { Type = AppDataTypes.CongregationEvent, Action = AppDataActions.Change, DataID = congregationEvent.ID, Description = SelectedFieldServiceGroup.Name + ": " + congregationEvent.Name, GroupID = congregationEvent.FieldServiceGroupID });
                     }
                 }
-                else if (SelectedGroupTypeIndex == 1 && SelectedOtherGroup != null)
+                else if (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && SelectedOtherGroup != null)
                 {
                     foreach (var person in PersonsInGroup.Where(x => x.IsSelected == true))
                     {
@@ -1158,7 +1158,7 @@ namespace JW_Scheduler.ViewModels
                         JWSchedulerDataObject.AddAppData(new AppData { Type = AppDataTypes.CongregationEvent, Action = AppDataActions.Change, DataID = congregationEvent.ID, Description = SelectedOtherGroup.Name + ": " + congregationEvent.Name, GroupID = congregationEvent.OtherGroupID });
                     }
                 }
-                else if (SelectedGroupTypeIndex == 2 && SelectedFamily != null)
+                else if (SelectedGroupTypeIndex == (int)GroupTypes.Families && SelectedFamily != null)
                 {
                     foreach (var person in PersonsInGroup.Where(x => x.IsSelected == true))
                     {
@@ -1183,9 +1183,9 @@ namespace JW_Scheduler.ViewModels
             // Removing everyone needs a non-empty member list and a selection that matches the
             // current group type.
             return PersonsInGroup.Count > 0
-                && ((SelectedGroupTypeIndex == 0 && SelectedFieldServiceGroup != null)
-                    || (SelectedGroupTypeIndex == 1 && SelectedOtherGroup != null)
-                    || (SelectedGroupTypeIndex == 2 && SelectedFamily != null));
+                && ((SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && SelectedFieldServiceGroup != null)
+                    || (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && SelectedOtherGroup != null)
+                    || (SelectedGroupTypeIndex == (int)GroupTypes.Families && SelectedFamily != null));
         }
         private void RemoveAllPersonsFromGroupExecute()
         {
@@ -1197,7 +1197,7 @@ namespace JW_Scheduler.ViewModels
 
             if (result == true)
             {
-                if (SelectedGroupTypeIndex == 0 && SelectedFieldServiceGroup != null)
+                if (SelectedGroupTypeIndex == (int)GroupTypes.FieldServiceGroups && SelectedFieldServiceGroup != null)
                 {
                     // Only people shown in PersonsInGroup are moved to group 0, so inactive
                     // ordinary members hidden by ShowActiveOnly stay in this group.
@@ -1211,7 +1211,7 @@ namespace JW_Scheduler.ViewModels
                         JWSchedulerDataObject.AddAppData(new AppData { Type = AppDataTypes.CongregationEvent, Action = AppDataActions.Change, DataID = congregationEvent.ID, Description = SelectedFieldServiceGroup.Name + ": " + congregationEvent.Name, GroupID = congregationEvent.FieldServiceGroupID });
                     }
                 }
-                else if (SelectedGroupTypeIndex == 1 && SelectedOtherGroup != null)
+                else if (SelectedGroupTypeIndex == (int)GroupTypes.OtherGroups && SelectedOtherGroup != null)
                 {
                     // The captain is cleared first, then all members are removed. The member list
                     // is copied with ToList because RemovePerson changes it during the loop.
@@ -1228,7 +1228,7 @@ namespace JW_Scheduler.ViewModels
                         JWSchedulerDataObject.AddAppData(new AppData { Type = AppDataTypes.CongregationEvent, Action = AppDataActions.Change, DataID = congregationEvent.ID, Description = SelectedOtherGroup.Name + ": " + congregationEvent.Name, GroupID = congregationEvent.OtherGroupID });
                     }
                 }
-                else if (SelectedGroupTypeIndex == 2 && SelectedFamily != null)
+                else if (SelectedGroupTypeIndex == (int)GroupTypes.Families && SelectedFamily != null)
                 {
                     // Only the displayed family members are detached. Each one also loses the head
                     // flag.

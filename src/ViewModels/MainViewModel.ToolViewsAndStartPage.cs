@@ -549,9 +549,8 @@ namespace JW_Scheduler.ViewModels
         void NavigateFieldServiceGroupsViewExecute(int? groupID = 0)
         {
             // The group type index is set before the view is selected, so the view opens on field
-            // service groups. Index 0 is field service groups, 1 is other groups and 2 is
-            // families.
-            GroupsAndFamiliesViewModel.SelectedGroupTypeIndex = 0;
+            // service groups.
+            GroupsAndFamiliesViewModel.SelectedGroupTypeIndex = (int)GroupTypes.FieldServiceGroups;
             // The view is selected before the group is looked up, so the list index is applied to
             // the view after it opens.
             SelectGroupsAndFamiliesViewExecute();
@@ -568,14 +567,14 @@ namespace JW_Scheduler.ViewModels
                 GroupsAndFamiliesViewModel.NavigatePersonID = (int)personID;
             }
 
-            GroupsAndFamiliesViewModel.SelectedGroupTypeIndex = 2;
+            GroupsAndFamiliesViewModel.SelectedGroupTypeIndex = (int)GroupTypes.Families;
             SelectGroupsAndFamiliesViewExecute();
         }
 
         public ICommand NavigateOtherGroupsView => new RelayCommand(NavigateOtherGroupsViewExecute);
         void NavigateOtherGroupsViewExecute()
         {
-            GroupsAndFamiliesViewModel.SelectedGroupTypeIndex = 1;
+            GroupsAndFamiliesViewModel.SelectedGroupTypeIndex = (int)GroupTypes.OtherGroups;
             SelectGroupsAndFamiliesViewExecute();
         }
 
