@@ -520,23 +520,22 @@ namespace JW_Scheduler.ViewModels
         public ICommand NavigateCircuitsView => new RelayCommand(NavigateCircuitsViewExecute);
         void NavigateCircuitsViewExecute()
         {
-            // Type index 0 is circuits, 1 is locations and 2 is areas. The index has to be set
-            // before the shared view is selected.
-            CircuitsLocationsAndAreasViewModel.SelectedTypeIndex = 0;
+            // The index has to be set before the shared view is selected.
+            CircuitsLocationsAndAreasViewModel.SelectedTypeIndex = (int)CircuitsLocationsAreasTypes.Circuits;
             SelectCircuitsLocationsAndAreasViewExecute();
         }
 
         public ICommand NavigateAreasView => new RelayCommand(NavigateAreasViewExecute);
         void NavigateAreasViewExecute()
         {
-            CircuitsLocationsAndAreasViewModel.SelectedTypeIndex = 2;
+            CircuitsLocationsAndAreasViewModel.SelectedTypeIndex = (int)CircuitsLocationsAreasTypes.Areas;
             SelectCircuitsLocationsAndAreasViewExecute();
         }
 
         public ICommand NavigateLocationsView => new RelayCommand(NavigateLocationsViewExecute);
         void NavigateLocationsViewExecute()
         {
-            CircuitsLocationsAndAreasViewModel.SelectedTypeIndex = 1;
+            CircuitsLocationsAndAreasViewModel.SelectedTypeIndex = (int)CircuitsLocationsAreasTypes.Locations;
             SelectCircuitsLocationsAndAreasViewExecute();
         }
 
