@@ -290,13 +290,12 @@ namespace JW_Scheduler.ViewModels
             {
                 IsProcessingQuickStep = true;
 
-                // Email types 0, 1 and 2 choose the reminder, confirmation or invitation template.
-                // Any other value keeps the template already loaded.
-                if (QuickStepSelectedPublicTalkEmailType == 0)
+                // Any other email type keeps the template already loaded.
+                if (QuickStepSelectedPublicTalkEmailType == (int)QuickStepPublicTalkEmailTypes.Reminder)
                     QuickStepLoadEmailTemplate(100070);
-                else if (QuickStepSelectedPublicTalkEmailType == 1)
+                else if (QuickStepSelectedPublicTalkEmailType == (int)QuickStepPublicTalkEmailTypes.Confirmation)
                     QuickStepLoadEmailTemplate(100071);
-                else if(QuickStepSelectedPublicTalkEmailType == 2)
+                else if(QuickStepSelectedPublicTalkEmailType == (int)QuickStepPublicTalkEmailTypes.Invitation)
                     QuickStepLoadEmailTemplate(100072);
 
                 EmailViewModel.SelectedSpecialEmailFilter = (int)(EmailSpecialFilterTypes.AllPersonsWithPublicTalkAssignments);
