@@ -213,11 +213,10 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintFieldServiceGroupsExecute()
         {
             SelectSaveAndPrintViewExecute();
-            // Each print command picks the report category by its position in the category list,
-            // then the report type within it. The category must be set before the type, and the
-            // type must belong to that category. Reordering the category list means updating every
-            // index here.
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 0;
+            // Each print command picks the report category by its ReportCategories value, which is
+            // its position in the category list, then the report type within it. The category must
+            // be set before the type, and the type must belong to that category.
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Congregation;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.FieldServiceGroups;
         }
 
@@ -225,7 +224,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintPublicSpeakersExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 4;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.PublicTalks;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.PublicSpeakersList;
         }
 
@@ -233,7 +232,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintCongregationResponsibilitiesExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 0;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Congregation;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.CongregationResponsibilities;
         }
 
@@ -241,7 +240,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintTerritoryAssignmentRecordsExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 0;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Congregation;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.TerritoryAssignmentRecords;
         }
 
@@ -249,9 +248,9 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintTerritoryAssignmentRecordsCOExecute()
         {
             SelectSaveAndPrintViewExecute();
-            // Category 8 also offers TerritoryAssignmentRecords, so the same report type is
-            // reached from two categories, 0 and 8.
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 8;
+            // The CO category also offers TerritoryAssignmentRecords, so the same report type is
+            // reached from two categories, Congregation and CO.
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.CO;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.TerritoryAssignmentRecords;
         }
 
@@ -259,7 +258,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintLiteratureRequestsExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 0;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Congregation;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.LiteratureRequests;
         }
 
@@ -267,7 +266,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintFieldServiceSummaryExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 1;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Secretary;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.PublishersFieldServiceSummary;
         }
 
@@ -275,7 +274,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintMissingReportsExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 1;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Secretary;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.MissingReports;
         }
 
@@ -283,7 +282,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintJWorgSummaryExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 1;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Secretary;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.JWOrgSummary;
         }
 
@@ -291,7 +290,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintPersonInformationExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 2;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Persons;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.PersonDetailedInformation;
         }
 
@@ -299,7 +298,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintPersonSpiritualExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 2;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Persons;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.PersonsSpiritualSummary;
         }
 
@@ -307,7 +306,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintPersonAssignExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 2;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Persons;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.AssignmentsByPerson;
         }
 
@@ -315,8 +314,9 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintPersonPublisherRecordsExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 1;
-            // S21 publisher cards sit in category 1, while the CO copy of them sits in category 8.
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Secretary;
+            // S21 publisher cards sit in the Secretary category, while the CO copy of them sits in
+            // the CO category.
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.S21PublisherCards;
         }
 
@@ -324,7 +324,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintPersonContactInformationExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 8;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.CO;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.PersonContactInformation;
         }
 
@@ -332,7 +332,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintAppPersonsExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 2;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Persons;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.AppPersons;
         }
 
@@ -340,7 +340,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintMeetingAttendanceRecordsExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 0;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Congregation;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.S88MeetingAttendanceRecord;
         }
 
@@ -348,7 +348,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintWeeklyOverviewExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 0;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Congregation;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.WeeklyOverview;
             // Matches on month number only, so the first month in the list whose month equals the
             // current one is chosen, whatever its year. If no month matches, the selection becomes
@@ -360,7 +360,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintCLMScheduleExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 3;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.CLM;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.LifeAndMinistrySchedule;
         }
 
@@ -368,7 +368,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintPublicTalkLocalScheduleExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 4;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.PublicTalks;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.PublicTalkSchedule;
         }
 
@@ -376,7 +376,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintPublicTalkOutgoingScheduleExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 4;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.PublicTalks;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.PublicTalkAssignments;
         }
 
@@ -384,7 +384,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintDutiesScheduleExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 6;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Duties;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.DutiesSchedule;
         }
 
@@ -392,7 +392,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintCleaningScheduleExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 6;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Duties;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.CleaningSchedule;
         }
 
@@ -400,7 +400,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintMaintenanceScheduleExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 7;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Maintenance;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.MaintenanceCalendar;
         }
 
@@ -408,7 +408,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintGardenScheduleExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 6;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Duties;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.GardenCareSchedule;
         }
 
@@ -416,7 +416,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintFieldServiceScheduleExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 5;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.FieldService;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.FieldServiceSchedule;
         }
 
@@ -424,7 +424,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintPublicWitnessingScheduleExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 5;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.FieldService;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.PublicWitnessingSchedule;
         }
 
@@ -432,7 +432,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintCOVisitScheduleExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 8;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.CO;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.CircuitOverseerVisitSchedule;
         }
 
@@ -440,7 +440,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintCOReportExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 8;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.CO;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.CircuitOverseerReport;
         }
 
@@ -448,7 +448,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintDetailsOfHostShepherdingMealsExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 8;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.CO;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.CODetailsHostShepherdingMeals;
         }
 
@@ -456,7 +456,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintPublisherRecordsCOExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 8;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.CO;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.S21PublisherCardsForCO;
         }
 
@@ -464,7 +464,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintCOListScheduledFieldMinistryExecute()
         {
             SelectSaveAndPrintViewExecute();
-            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = 8;
+            this.SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.CO;
             this.SaveAndPrintViewModel.SelectedReportType = ReportTypes.COListScheduledFieldMinistry;
         }
 
