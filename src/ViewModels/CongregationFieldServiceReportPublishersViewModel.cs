@@ -210,16 +210,14 @@ namespace JW_Scheduler.ViewModels
 
                 List<PublisherReport>? filteredListHere = null;
 
-                // SelectedFilterIndex meanings as used here: 1 is missing reports (Hours still
-                // null), 2 to 5 are privileges E, MS, PUB and UBP, 6 is auxiliary pioneers, 7 is
-                // regular and 8 is special pioneers; 0 and any other index keep everyone. Group ID
-                // -1 means all groups.
-                if (SelectedFilterIndex == 1 && IncludeInactive)
+                // Missing reports are those whose Hours are still null. Everyone, and any index
+                // not handled here, keeps everyone. Group ID -1 means all groups.
+                if (SelectedFilterIndex == (int)PublisherReportsFilters.MissingReport && IncludeInactive)
                     filteredListHere = [.. JWSchedulerDataObject.PublisherReports.Where(x =>
                     x.Date.Date == SelectedCongregationFieldServiceReport.Date.Date &&
                     JWSchedulerDataObject.PersonsListReportHere.Where(y => y.FieldServiceGroupID == SelectedFieldServiceGroup.ID || SelectedFieldServiceGroup.ID == -1).Any(z => z.PersonID == x.PersonID) &&
                     x.Hours == null)];
-                else if (SelectedFilterIndex == 1)
+                else if (SelectedFilterIndex == (int)PublisherReportsFilters.MissingReport)
                     filteredListHere = [.. JWSchedulerDataObject.PublisherReports.Where(x =>
                     x.Date.Date == SelectedCongregationFieldServiceReport.Date.Date &&
                     JWSchedulerDataObject.PersonsListReportHere.Where(y => y.Active == true && (y.FieldServiceGroupID == SelectedFieldServiceGroup.ID || SelectedFieldServiceGroup.ID == -1)).Any(z => z.PersonID == x.PersonID) &&
@@ -237,19 +235,19 @@ namespace JW_Scheduler.ViewModels
                 // through the join below, so both sets of conditions must hold.
                 IEnumerable<Person> personFilteredList = JWSchedulerDataObject.PersonsListReportHere;
 
-                if (SelectedFilterIndex == 2)
+                if (SelectedFilterIndex == (int)PublisherReportsFilters.Elders)
                     personFilteredList = JWSchedulerDataObject.PersonsListReportHere.Where(x => x.Privilege == Privilege.E);
-                else if (SelectedFilterIndex == 3)
+                else if (SelectedFilterIndex == (int)PublisherReportsFilters.MinisterialServants)
                     personFilteredList = JWSchedulerDataObject.PersonsListReportHere.Where(x => x.Privilege == Privilege.MS);
-                else if (SelectedFilterIndex == 4)
+                else if (SelectedFilterIndex == (int)PublisherReportsFilters.Publishers)
                     personFilteredList = JWSchedulerDataObject.PersonsListReportHere.Where(x => x.Privilege == Privilege.PUB);
-                else if (SelectedFilterIndex == 5)
+                else if (SelectedFilterIndex == (int)PublisherReportsFilters.UnbaptisedPublishers)
                     personFilteredList = JWSchedulerDataObject.PersonsListReportHere.Where(x => x.Privilege == Privilege.UBP);
-                else if (SelectedFilterIndex == 8)
+                else if (SelectedFilterIndex == (int)PublisherReportsFilters.SpecialPioneers)
                     personFilteredList = JWSchedulerDataObject.PersonsListReportHere.Where(x => x.PioneerStatus == PioneerStatusTypes.SpecialPioneer);
-                else if (SelectedFilterIndex == 7)
+                else if (SelectedFilterIndex == (int)PublisherReportsFilters.RegularPioneers)
                     personFilteredList = JWSchedulerDataObject.PersonsListReportHere.Where(x => x.PioneerStatus == PioneerStatusTypes.RegularPioneer);
-                else if (SelectedFilterIndex == 6)
+                else if (SelectedFilterIndex == (int)PublisherReportsFilters.AuxiliaryPioneers)
                 {
                     personFilteredList = JWSchedulerDataObject.PersonsListReportHere;
                     // Auxiliary pioneers are matched either by the person's pioneer status or by
