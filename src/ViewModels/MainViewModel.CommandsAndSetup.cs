@@ -370,11 +370,11 @@ namespace JW_Scheduler.ViewModels
                 JWSchedulerDataObject.Settings.CurrentProgramVersion = JWSchedulerDataObject.Settings.ProgramVersion;
                 SelectUpdatesViewExecute();
             }
-            else if (JWSchedulerDataObject.Settings.InitialView == 2)
+            else if (JWSchedulerDataObject.Settings.InitialView == (int)InitialViewTypes.CongregationView)
             {
                 SelectCongregationViewExecute();
             }
-            else if (JWSchedulerDataObject.Settings.InitialView == 1)
+            else if (JWSchedulerDataObject.Settings.InitialView == (int)InitialViewTypes.ScheduleView)
             {
                 SelectScheduleViewExecute();
             }
