@@ -57,7 +57,7 @@ namespace JW_Scheduler.ViewModels.MeViewModels
                             else if (i2 == 7) { DutiesAwayConflicts6Display += "..."; }
                         }
                     }
-                    if (JWSchedulerDataObject.Congregation.DutiesAssignBy == 1)
+                    if (JWSchedulerDataObject.Congregation.DutiesAssignBy == (int)DutyAssignByPeriods.Meeting)
                     {
                         DateTime upcomingSaturdayDate = HelperMethods.GetNextWeekday(thisMonday, DayOfWeek.Saturday);
                         DateTime weekendMeetingDateTime = HelperMethods.SaturdayDateToCongregationWeekendMeetingDateTime(upcomingSaturdayDate, JWSchedulerDataObject.Congregation);
