@@ -15,11 +15,11 @@ namespace JW_Scheduler.ViewModels.MeViewModels
             DutiesNotScheduledDisplay = DutiesScheduledDisplay = "";
             DutiesNotScheduled1Date = DutiesNotScheduled2Date = DutiesNotScheduled3Date = DutiesNotScheduled4Date = DutiesNotScheduled5Date = DutiesNotScheduled6Date = default;
             DutiesNotScheduled1Display = DutiesNotScheduled2Display = DutiesNotScheduled3Display = DutiesNotScheduled4Display = DutiesNotScheduled5Display = DutiesNotScheduled6Display = "";
-            int i = 0;
+            int notScheduledCount = 0;
             DutiesAwayConflictsDisplay = "";
             DutiesAwayConflicts1Date = DutiesAwayConflicts2Date = DutiesAwayConflicts3Date = DutiesAwayConflicts4Date = DutiesAwayConflicts5Date = DutiesAwayConflicts6Date = default;
             DutiesAwayConflicts1Display = DutiesAwayConflicts2Display = DutiesAwayConflicts3Display = DutiesAwayConflicts4Display = DutiesAwayConflicts5Display = DutiesAwayConflicts6Display = "";
-            int i2 = 0;
+            int awayConflictsCount = 0;
             DateTime now = DateTime.Now;
 
             DateTime weekStartDate = HelperMethods.GetNextWeekday(now.AddDays(-6), DayOfWeek.Monday);
@@ -34,27 +34,27 @@ namespace JW_Scheduler.ViewModels.MeViewModels
                     Duty duty = JWSchedulerDataObject.Duties.FirstOrDefault(x => x.Date.Date == thisMonday.Date && x.Type == dutyType && x.UserID > 0);
                     if (duty == null)
                     {
-                        i++;
-                        if (i == 1) { DutiesNotScheduled1Date = thisMonday; DutiesNotScheduled1Display = midweekMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
-                        else if (i == 2) { DutiesNotScheduled2Date = thisMonday; DutiesNotScheduled2Display = ", " + midweekMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
-                        else if (i == 3) { DutiesNotScheduled3Date = thisMonday; DutiesNotScheduled3Display = ", " + midweekMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
-                        else if (i == 4) { DutiesNotScheduled4Date = thisMonday; DutiesNotScheduled4Display = ", " + midweekMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
-                        else if (i == 5) { DutiesNotScheduled5Date = thisMonday; DutiesNotScheduled5Display = ", " + midweekMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
-                        else if (i == 6) { DutiesNotScheduled6Date = thisMonday; DutiesNotScheduled6Display = ", " + midweekMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
-                        else if (i == 7) { DutiesNotScheduled6Display += "..."; }
+                        notScheduledCount++;
+                        if (notScheduledCount == 1) { DutiesNotScheduled1Date = thisMonday; DutiesNotScheduled1Display = midweekMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
+                        else if (notScheduledCount == 2) { DutiesNotScheduled2Date = thisMonday; DutiesNotScheduled2Display = ", " + midweekMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
+                        else if (notScheduledCount == 3) { DutiesNotScheduled3Date = thisMonday; DutiesNotScheduled3Display = ", " + midweekMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
+                        else if (notScheduledCount == 4) { DutiesNotScheduled4Date = thisMonday; DutiesNotScheduled4Display = ", " + midweekMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
+                        else if (notScheduledCount == 5) { DutiesNotScheduled5Date = thisMonday; DutiesNotScheduled5Display = ", " + midweekMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
+                        else if (notScheduledCount == 6) { DutiesNotScheduled6Date = thisMonday; DutiesNotScheduled6Display = ", " + midweekMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
+                        else if (notScheduledCount == 7) { DutiesNotScheduled6Display += "..."; }
                     }
                     else
                     {
                         if (JWSchedulerDataObject.IsAway(JWSchedulerDataObject.Congregation.ID + "-" + duty.UserID, midweekMeetingDateTime))
                         {
-                            i2++;
-                            if (i2 == 1) { DutiesAwayConflicts1Date = thisMonday; DutiesAwayConflicts1Display = midweekMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(duty.UserID); }
-                            else if (i2 == 2) { DutiesAwayConflicts2Date = thisMonday; DutiesAwayConflicts2Display = ", " + midweekMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(duty.UserID); }
-                            else if (i2 == 3) { DutiesAwayConflicts3Date = thisMonday; DutiesAwayConflicts3Display = ", " + midweekMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(duty.UserID); }
-                            else if (i2 == 4) { DutiesAwayConflicts4Date = thisMonday; DutiesAwayConflicts4Display = ", " + midweekMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(duty.UserID); }
-                            else if (i2 == 5) { DutiesAwayConflicts5Date = thisMonday; DutiesAwayConflicts5Display = ", " + midweekMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(duty.UserID); }
-                            else if (i2 == 6) { DutiesAwayConflicts6Date = thisMonday; DutiesAwayConflicts6Display = ", " + midweekMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(duty.UserID); }
-                            else if (i2 == 7) { DutiesAwayConflicts6Display += "..."; }
+                            awayConflictsCount++;
+                            if (awayConflictsCount == 1) { DutiesAwayConflicts1Date = thisMonday; DutiesAwayConflicts1Display = midweekMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(duty.UserID); }
+                            else if (awayConflictsCount == 2) { DutiesAwayConflicts2Date = thisMonday; DutiesAwayConflicts2Display = ", " + midweekMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(duty.UserID); }
+                            else if (awayConflictsCount == 3) { DutiesAwayConflicts3Date = thisMonday; DutiesAwayConflicts3Display = ", " + midweekMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(duty.UserID); }
+                            else if (awayConflictsCount == 4) { DutiesAwayConflicts4Date = thisMonday; DutiesAwayConflicts4Display = ", " + midweekMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(duty.UserID); }
+                            else if (awayConflictsCount == 5) { DutiesAwayConflicts5Date = thisMonday; DutiesAwayConflicts5Display = ", " + midweekMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(duty.UserID); }
+                            else if (awayConflictsCount == 6) { DutiesAwayConflicts6Date = thisMonday; DutiesAwayConflicts6Display = ", " + midweekMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(duty.UserID); }
+                            else if (awayConflictsCount == 7) { DutiesAwayConflicts6Display += "..."; }
                         }
                     }
                     if (JWSchedulerDataObject.Congregation.DutiesAssignBy == (int)DutyAssignByPeriods.Meeting)
@@ -66,35 +66,35 @@ namespace JW_Scheduler.ViewModels.MeViewModels
                         Duty weekendDuty = JWSchedulerDataObject.Duties.FirstOrDefault(x => x.Date.Date == upcomingSaturdayDate.Date && x.Type == dutyType && x.UserID > 0);
                         if (weekendDuty == null)
                         {
-                            i++;
-                            if (i == 1) { DutiesNotScheduled1Date = thisMonday; DutiesNotScheduled1Display = weekendMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
-                            else if (i == 2) { DutiesNotScheduled2Date = thisMonday; DutiesNotScheduled2Display = ", " + weekendMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
-                            else if (i == 3) { DutiesNotScheduled3Date = thisMonday; DutiesNotScheduled3Display = ", " + weekendMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
-                            else if (i == 4) { DutiesNotScheduled4Date = thisMonday; DutiesNotScheduled4Display = ", " + weekendMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
-                            else if (i == 5) { DutiesNotScheduled5Date = thisMonday; DutiesNotScheduled5Display = ", " + weekendMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
-                            else if (i == 6) { DutiesNotScheduled6Date = thisMonday; DutiesNotScheduled6Display = ", " + weekendMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
-                            else if (i == 7) { DutiesNotScheduled6Display += "..."; }
+                            notScheduledCount++;
+                            if (notScheduledCount == 1) { DutiesNotScheduled1Date = thisMonday; DutiesNotScheduled1Display = weekendMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
+                            else if (notScheduledCount == 2) { DutiesNotScheduled2Date = thisMonday; DutiesNotScheduled2Display = ", " + weekendMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
+                            else if (notScheduledCount == 3) { DutiesNotScheduled3Date = thisMonday; DutiesNotScheduled3Display = ", " + weekendMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
+                            else if (notScheduledCount == 4) { DutiesNotScheduled4Date = thisMonday; DutiesNotScheduled4Display = ", " + weekendMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
+                            else if (notScheduledCount == 5) { DutiesNotScheduled5Date = thisMonday; DutiesNotScheduled5Display = ", " + weekendMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
+                            else if (notScheduledCount == 6) { DutiesNotScheduled6Date = thisMonday; DutiesNotScheduled6Display = ", " + weekendMeetingDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
+                            else if (notScheduledCount == 7) { DutiesNotScheduled6Display += "..."; }
                         }
                         else
                         {
                             if (JWSchedulerDataObject.IsAway(JWSchedulerDataObject.Congregation.ID + "-" + weekendDuty.UserID, weekendMeetingDateTime))
                             {
-                                i2++;
-                                if (i2 == 1) { DutiesAwayConflicts1Date = thisMonday; DutiesAwayConflicts1Display = weekendMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(weekendDuty.UserID); }
-                                else if (i2 == 2) { DutiesAwayConflicts2Date = thisMonday; DutiesAwayConflicts2Display = ", " + weekendMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(weekendDuty.UserID); }
-                                else if (i2 == 3) { DutiesAwayConflicts3Date = thisMonday; DutiesAwayConflicts3Display = ", " + weekendMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(weekendDuty.UserID); }
-                                else if (i2 == 4) { DutiesAwayConflicts4Date = thisMonday; DutiesAwayConflicts4Display = ", " + weekendMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(weekendDuty.UserID); }
-                                else if (i2 == 5) { DutiesAwayConflicts5Date = thisMonday; DutiesAwayConflicts5Display = ", " + weekendMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(weekendDuty.UserID); }
-                                else if (i2 == 6) { DutiesAwayConflicts6Date = thisMonday; DutiesAwayConflicts6Display = ", " + weekendMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(weekendDuty.UserID); }
-                                else if (i2 == 7) { DutiesAwayConflicts6Display += "..."; }
+                                awayConflictsCount++;
+                                if (awayConflictsCount == 1) { DutiesAwayConflicts1Date = thisMonday; DutiesAwayConflicts1Display = weekendMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(weekendDuty.UserID); }
+                                else if (awayConflictsCount == 2) { DutiesAwayConflicts2Date = thisMonday; DutiesAwayConflicts2Display = ", " + weekendMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(weekendDuty.UserID); }
+                                else if (awayConflictsCount == 3) { DutiesAwayConflicts3Date = thisMonday; DutiesAwayConflicts3Display = ", " + weekendMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(weekendDuty.UserID); }
+                                else if (awayConflictsCount == 4) { DutiesAwayConflicts4Date = thisMonday; DutiesAwayConflicts4Display = ", " + weekendMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(weekendDuty.UserID); }
+                                else if (awayConflictsCount == 5) { DutiesAwayConflicts5Date = thisMonday; DutiesAwayConflicts5Display = ", " + weekendMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(weekendDuty.UserID); }
+                                else if (awayConflictsCount == 6) { DutiesAwayConflicts6Date = thisMonday; DutiesAwayConflicts6Display = ", " + weekendMeetingDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonDisplayName(weekendDuty.UserID); }
+                                else if (awayConflictsCount == 7) { DutiesAwayConflicts6Display += "..."; }
                             }
                         }
                     }
                 }
             }
-            if (i > 0) { DutiesNotScheduledDisplay = i.ToString() + " " + JWSchedulerDataObject.ProgramUI.DutiesNotScheduled; }
-            if (i2 > 0) { DutiesAwayConflictsDisplay = i2.ToString() + " " + JWSchedulerDataObject.ProgramUI.AwayPeriodConflicts; }
-            if (i == 0 && i2 == 0) { DutiesScheduledDisplay = JWSchedulerDataObject.ProgramUI.AllDutiesScheduled + " (" + JWSchedulerDataObject.Settings.DutiesNotScheduledPeriod + " " + JWSchedulerDataObject.ProgramUI.Weeks.ToLower() + ")"; }
+            if (notScheduledCount > 0) { DutiesNotScheduledDisplay = notScheduledCount.ToString() + " " + JWSchedulerDataObject.ProgramUI.DutiesNotScheduled; }
+            if (awayConflictsCount > 0) { DutiesAwayConflictsDisplay = awayConflictsCount.ToString() + " " + JWSchedulerDataObject.ProgramUI.AwayPeriodConflicts; }
+            if (notScheduledCount == 0 && awayConflictsCount == 0) { DutiesScheduledDisplay = JWSchedulerDataObject.ProgramUI.AllDutiesScheduled + " (" + JWSchedulerDataObject.Settings.DutiesNotScheduledPeriod + " " + JWSchedulerDataObject.ProgramUI.Weeks.ToLower() + ")"; }
         }
 
 
@@ -103,7 +103,7 @@ namespace JW_Scheduler.ViewModels.MeViewModels
             CleaningDutiesNotScheduledDisplay = CleaningDutiesScheduledDisplay = "";
             CleaningDutiesNotScheduled1Date = CleaningDutiesNotScheduled2Date = CleaningDutiesNotScheduled3Date = CleaningDutiesNotScheduled4Date = CleaningDutiesNotScheduled5Date = CleaningDutiesNotScheduled6Date = default;
             CleaningDutiesNotScheduled1Display = CleaningDutiesNotScheduled2Display = CleaningDutiesNotScheduled3Display = CleaningDutiesNotScheduled4Display = CleaningDutiesNotScheduled5Display = CleaningDutiesNotScheduled6Display = "";
-            int i = 0;
+            int notScheduledCount = 0;
             DateTime now = DateTime.Now;
             DateTime weekStartDate = HelperMethods.GetNextWeekday(now.AddDays(-6), DayOfWeek.Monday);
             for (DateTime thisMonday = weekStartDate; thisMonday < weekStartDate.AddDays(JWSchedulerDataObject.Settings.DutiesNotScheduledPeriod * 7); thisMonday = thisMonday.AddDays(7))
@@ -114,17 +114,17 @@ namespace JW_Scheduler.ViewModels.MeViewModels
                 Duty cleaningDuty = JWSchedulerDataObject.Duties.FirstOrDefault(x => x.Date == thisMonday.Date && HelperMethods.IsCleaningDuty(x.Type) && x.UserID > 0);
                 if (cleaningDuty == null)
                 {
-                    i++;
-                    if (i == 1) { CleaningDutiesNotScheduled1Date = thisMonday; CleaningDutiesNotScheduled1Display = thisMonday.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
-                    else if (i == 2) { CleaningDutiesNotScheduled2Date = thisMonday; CleaningDutiesNotScheduled2Display = ", " + thisMonday.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
-                    else if (i == 3) { CleaningDutiesNotScheduled3Date = thisMonday; CleaningDutiesNotScheduled3Display = ", " + thisMonday.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
-                    else if (i == 4) { CleaningDutiesNotScheduled4Date = thisMonday; CleaningDutiesNotScheduled4Display = ", " + thisMonday.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
-                    else if (i == 5) { CleaningDutiesNotScheduled5Date = thisMonday; CleaningDutiesNotScheduled5Display = ", " + thisMonday.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
-                    else if (i == 6) { CleaningDutiesNotScheduled6Date = thisMonday; CleaningDutiesNotScheduled6Display = ", " + thisMonday.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
-                    else if (i == 7) { CleaningDutiesNotScheduled6Display += "..."; }
+                    notScheduledCount++;
+                    if (notScheduledCount == 1) { CleaningDutiesNotScheduled1Date = thisMonday; CleaningDutiesNotScheduled1Display = thisMonday.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
+                    else if (notScheduledCount == 2) { CleaningDutiesNotScheduled2Date = thisMonday; CleaningDutiesNotScheduled2Display = ", " + thisMonday.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
+                    else if (notScheduledCount == 3) { CleaningDutiesNotScheduled3Date = thisMonday; CleaningDutiesNotScheduled3Display = ", " + thisMonday.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
+                    else if (notScheduledCount == 4) { CleaningDutiesNotScheduled4Date = thisMonday; CleaningDutiesNotScheduled4Display = ", " + thisMonday.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
+                    else if (notScheduledCount == 5) { CleaningDutiesNotScheduled5Date = thisMonday; CleaningDutiesNotScheduled5Display = ", " + thisMonday.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
+                    else if (notScheduledCount == 6) { CleaningDutiesNotScheduled6Date = thisMonday; CleaningDutiesNotScheduled6Display = ", " + thisMonday.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat); }
+                    else if (notScheduledCount == 7) { CleaningDutiesNotScheduled6Display += "..."; }
                 }
             }
-            if (i > 0) { CleaningDutiesNotScheduledDisplay = i.ToString() + " " + JWSchedulerDataObject.ProgramUI.CleaningDutiesNotScheduled; }
+            if (notScheduledCount > 0) { CleaningDutiesNotScheduledDisplay = notScheduledCount.ToString() + " " + JWSchedulerDataObject.ProgramUI.CleaningDutiesNotScheduled; }
         }
 
 
