@@ -255,7 +255,7 @@ namespace JW_Scheduler.ViewModels
                     _selectedRoleType = value;
                     RaisePropertyChanged("SelectedRoleType");
 
-                    // Applies the recommended access for the chosen role. Role 0 leaves the
+                    // Applies the recommended access for the chosen role. SelectRole leaves the
                     // current access untouched.
                     ChangeRecommendedUserAccess();
                 }
@@ -1186,8 +1186,8 @@ namespace JW_Scheduler.ViewModels
 
         private void ChangeRecommendedUserAccess()
         {
-            // Role 0 means no role was chosen, and the access is left as it is.
-            if (SelectedRoleType != 0)
+            // SelectRole means no role was chosen, and the access is left as it is.
+            if (SelectedRoleType != (int)Roles.SelectRole)
             {
                 SelectedUserAccess.LoadRecommendedUserAccess((Roles)SelectedRoleType);
 
@@ -1763,7 +1763,7 @@ namespace JW_Scheduler.ViewModels
         {
             // Resetting the role first means opening the dialog never re-applies a recommended
             // access.
-            SelectedRoleType = 0;
+            SelectedRoleType = (int)Roles.SelectRole;
 
             if (SelectedSharedPerson.UserAccess != null)
             {
