@@ -1383,9 +1383,11 @@ namespace JW_Scheduler.ViewModels
                 newItem.Date = SelectedDate.Date;
                 newItem.Type = AssignmentTypes.AwayPublicTalk;
                 newItem.PersonID = SelectedPublicSpeaker.PersonID;
-                // On this branch VisitingCongregationName is left as it was. The typed-name
-                // branch clears OutgoingTalkCongregationID so that the typed name is used.
+                // Each branch clears the other form's field, so switching an existing item from a
+                // typed name to a listed congregation, or back, leaves no old value that the
+                // display would prefer.
                 newItem.OutgoingTalkCongregationID = SelectedPublicSpeakerCongregation.ID;
+                newItem.VisitingCongregationName = "";
                 newItem.PublicSpeakerCongregationID = JWSchedulerDataObject.Congregation.ID;
                 newItem.OutlineNumber = outlineNumber;
             }
