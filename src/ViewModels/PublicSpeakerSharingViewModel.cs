@@ -237,7 +237,7 @@ namespace JW_Scheduler.ViewModels
             {
                 // Invoke runs the dialog on the UI thread. The command already runs there, so this
                 // executes straight away.
-                Application.Current.Dispatcher.Invoke((Action)(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     var message = JWSchedulerDataObject.ProgramUI.CoordinatorOfBodyOfEldersAbbreviation + " " + JWSchedulerDataObject.ProgramUI.Name + ": " + JWSchedulerDataObject.MyPublicSpeakerCongregation.COBEName + ", " + JWSchedulerDataObject.ProgramUI.Phone + ": " + JWSchedulerDataObject.MyPublicSpeakerCongregation.COBEPhone + ", " + JWSchedulerDataObject.ProgramUI.Email + ": " + JWSchedulerDataObject.MyPublicSpeakerCongregation.COBEEmail + Environment.NewLine +
                                   JWSchedulerDataObject.ProgramUI.PublicTalkCoordinator + " " + JWSchedulerDataObject.ProgramUI.Name + ": " + JWSchedulerDataObject.MyPublicSpeakerCongregation.PTCName + ", " + JWSchedulerDataObject.ProgramUI.Phone + ": " + JWSchedulerDataObject.MyPublicSpeakerCongregation.PTCPhone + ", " + JWSchedulerDataObject.ProgramUI.Email + ": " + JWSchedulerDataObject.MyPublicSpeakerCongregation.PTCEmail;
@@ -246,7 +246,7 @@ namespace JW_Scheduler.ViewModels
                     var errorMessage = new CustomMessageInformationBig(JWSchedulerDataObject.ProgramUI.PublicSpeakerSharingFirstEnterCOBEAndPTCDetails, message)
                         { Owner = Application.Current.MainWindow, DataContext = this };
                     errorMessage.ShowDialog();
-                }));
+                });
                 return;
             }
 
