@@ -207,7 +207,7 @@ namespace JW_Scheduler.ViewModels
         {
             get
             {
-                if (JWSchedulerDataObject.Congregation.CleaningAssignBy == 0)
+                if (JWSchedulerDataObject.Congregation.CleaningAssignBy == (int)CleaningAssignByTypes.FixedDaysOfWeek)
                     return JWSchedulerDataObject.ProgramUI.Weeks;
                 else
                     return JWSchedulerDataObject.ProgramUI.Meetings;
@@ -372,7 +372,7 @@ namespace JW_Scheduler.ViewModels
                     CleaningType4U2 = cleaningTypeU8
                 });
 
-                if (SelectedAssignByIndex == 1)
+                if (SelectedAssignByIndex == (int)CleaningAssignByTypes.WeekendOrMidweekMeeting)
                 {
                     // Monday plus five days is that week's Saturday, e.g. Monday 6 gives Saturday
                     // 11. Weekend-meeting duties are stored on that date, and its event comes from
@@ -520,7 +520,7 @@ namespace JW_Scheduler.ViewModels
         {
             // Week mode shows a Monday-to-Sunday range, e.g. Monday 6 gives 6 to 12. Meeting mode
             // shows a single meeting date plus its abbreviated day name in the program language.
-            if (SelectedAssignByIndex == 0)
+            if (SelectedAssignByIndex == (int)CleaningAssignByTypes.FixedDaysOfWeek)
             {
                 return HelperMethods.GetDateRangeString(date, date.AddDays(6), JWSchedulerDataObject.Settings.DateRangeFormat, JWSchedulerDataObject.ProgramLanguageCultureInfo, shortMonth, false);
             }
@@ -761,7 +761,7 @@ namespace JW_Scheduler.ViewModels
                 }
 
                 // In meeting mode each pass also fills the weekend meeting of the same week.
-                if (SelectedAssignByIndex == 1)
+                if (SelectedAssignByIndex == (int)CleaningAssignByTypes.WeekendOrMidweekMeeting)
                 {
                     DateTime weekendDate = date.AddDays(5);
                     // From a Monday the weekend date is five days later, e.g. Monday 6 gives

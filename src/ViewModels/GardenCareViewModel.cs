@@ -133,7 +133,7 @@ namespace JW_Scheduler.ViewModels
         {
             ObservableCollection<DisplayGardenCareSchedule> gardenCareSchedule = new ObservableCollection<DisplayGardenCareSchedule>();
 
-            bool byMonth = JWSchedulerDataObject.Congregation.GardenCareAssignByPeriod == 1;
+            bool byMonth = JWSchedulerDataObject.Congregation.GardenCareAssignByPeriod == (int)GardenCareAssignByPeriods.Month;
             DateTime startDate = byMonth
                 ? new DateTime(DateTime.Now.AddMonths(-3).Year, DateTime.Now.AddMonths(-3).Month, 1)
                 : HelperMethods.GetNextWeekday(DateTime.Now.Date.AddMonths(-3), DayOfWeek.Monday);

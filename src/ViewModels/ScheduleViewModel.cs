@@ -209,7 +209,7 @@ namespace JW_Scheduler.ViewModels
             {
                 // A DutiesAssignBy value of 1 means duties are shown per meeting. Any other value
                 // hides the section.
-                if (JWSchedulerDataObject.Congregation.DutiesAssignBy == 1)
+                if (JWSchedulerDataObject.Congregation.DutiesAssignBy == (int)Enums.DutyAssignByPeriods.Meeting)
                 {
                     return Visibility.Visible;
                 }
