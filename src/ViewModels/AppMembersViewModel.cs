@@ -147,7 +147,7 @@ namespace JW_Scheduler.ViewModels
                 // no delegate and app version differs from the latest, 4 has a delegate, 5
                 // contact-details request waiting. Any other value behaves like 0.
                 List<Member> filteredList = JWSchedulerDataObject.MembersListApp;
-                if (SelectedAppMembersFilter == 1)
+                if (SelectedAppMembersFilter == (int)AppPersonsFilter.DataWaiting)
                 {
                     // Away periods are matched on Member.ID, while reports, contact information
                     // and territories are matched on MemberID. Keep these keys as they are when
@@ -158,19 +158,19 @@ namespace JW_Scheduler.ViewModels
                     JWSchedulerDataObject.ReceivedAwayPeriods.Any(y => y.MemberID == x.ID) ||
                     JWSchedulerDataObject.ReceivedCheckedInTerritories.Any(y => y.PublisherID == x.MemberID)).ToList();
                 }
-                else if (SelectedAppMembersFilter == 2)
+                else if (SelectedAppMembersFilter == (int)AppPersonsFilter.NotConnected)
                 {
                     filteredList = JWSchedulerDataObject.MembersListApp.Where(x => x.IsAppConnected == false && x.DelegateID == 0).ToList();
                 }
-                else if (SelectedAppMembersFilter == 3)
+                else if (SelectedAppMembersFilter == (int)AppPersonsFilter.OldAppVersion)
                 {
                     filteredList = JWSchedulerDataObject.MembersListApp.Where(x => x.DelegateID == 0 && x.AppVersion != JWSchedulerDataObject.Settings.LatestAppVersion).ToList();
                 }
-                else if (SelectedAppMembersFilter == 4)
+                else if (SelectedAppMembersFilter == (int)AppPersonsFilter.Delegated)
                 {
                     filteredList = JWSchedulerDataObject.MembersListApp.Where(x => x.DelegateID != 0).ToList();
                 }
-                else if (SelectedAppMembersFilter == 5)
+                else if (SelectedAppMembersFilter == (int)AppPersonsFilter.WaitingForResponse)
                 {
                     filteredList = JWSchedulerDataObject.MembersListApp.Where(x => x.CheckCIWaiting).ToList();
                 }
