@@ -35,7 +35,7 @@ namespace JW_Scheduler.Models
                     case 2: return PersonsFilteredBySearch.Where(x => x.Active == true && x.Privilege != Privilege.No && (x.FieldServiceGroupID == SelectedFieldServiceGroup.ID || SelectedFieldServiceGroup.ID == -1)).ToList();
                     case 3: return PersonsFilteredBySearch.Where(x => x.Active == true && x.Privilege != Privilege.No && x.Regular == false && (x.FieldServiceGroupID == SelectedFieldServiceGroup.ID || SelectedFieldServiceGroup.ID == -1)).ToList();
                     case 4: return PersonsFilteredBySearch.Where(x => x.Active == false && x.Privilege != Privilege.No && (x.FieldServiceGroupID == SelectedFieldServiceGroup.ID || SelectedFieldServiceGroup.ID == -1)).ToList();
-                    case 5: return PersonsFilteredBySearch.Where(x => x.Privilege == Privilege.No && (x.FieldServiceGroupID == SelectedFieldServiceGroup.ID || SelectedFieldServiceGroup.ID == -1)).ToList();
+                    case 5: return PersonsFilteredBySearch.Where(x => x.Privilege == Privilege.P && (x.FieldServiceGroupID == SelectedFieldServiceGroup.ID || SelectedFieldServiceGroup.ID == -1)).ToList();
                     case 6: return PersonsFilteredBySearch.Where(x => x.Privilege == Privilege.UBP && (x.FieldServiceGroupID == SelectedFieldServiceGroup.ID || SelectedFieldServiceGroup.ID == -1)).ToList();
 
                     case 7: return PersonsFilteredBySearch.Where(x => x.Privilege == Privilege.No && (x.FieldServiceGroupID == SelectedFieldServiceGroup.ID || SelectedFieldServiceGroup.ID == -1)).ToList();

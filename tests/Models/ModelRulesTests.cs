@@ -1,6 +1,9 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Linq;
+using System.Runtime.Serialization;
 using JW_Scheduler.Models;
+using JW_Scheduler.UI_Objects;
 using Xunit;
 using static JW_Scheduler.UI_Objects.Enums;
 
@@ -197,6 +200,25 @@ namespace JW_Scheduler.Tests.Models
             report.Late = false;
             report.SetLateTickedDate.Execute(null);
             Assert.Equal(DateTime.MinValue, report.LateTickedDate);
+        }
+
+        /// <summary>
+        /// The persons list filtered to "Publishers" (filter 5) shows the baptised publishers, not
+        /// those with no privilege, which "Non-publishers" (filter 7) shows.
+        /// </summary>
+        [Fact]
+        public void PersonsFilter_PublishersAndNonPublishersAreApart()
+        {
+            var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            data.ProgramUI = new ProgramUI();
+            data.PersonSearchText = "";
+            data.FieldServiceGroups = new ObservableCollection<FieldServiceGroup>();
+            data.Persons = new ObservableCollection<Person> { new Person { PersonID = 1, FirstName = "Ann", Privilege = Privilege.PUB }, new Person { PersonID = 2, FirstName = "Ben", Privilege = Privilege.No } };
+
+            data.SelectedFilter = 5;
+            Assert.Equal(new[] { 1 }, data.PersonsFilter.Select(x => x.PersonID));
+            data.SelectedFilter = 7;
+            Assert.Equal(new[] { 2 }, data.PersonsFilter.Select(x => x.PersonID));
         }
     }
 }
