@@ -625,7 +625,7 @@ namespace JW_Scheduler.DataConnection
             JWSchedulerDataObject.Congregation.WatchtowerStudyConductorPersonID = elders[JWSchedulerDataObject.Random.Next(elders.Count())].PersonID;
             JWSchedulerDataObject.Congregation.AuxiliaryCounselorPersonID = elders[JWSchedulerDataObject.Random.Next(elders.Count())].PersonID;
             JWSchedulerDataObject.Congregation.PublicTalkCoordinatorPersonID = elders[JWSchedulerDataObject.Random.Next(elders.Count())].PersonID;
-            JWSchedulerDataObject.Congregation.MaintenanceCoordinatorPersonID = elders[JWSchedulerDataObject.Random.Next(msms.Count())].PersonID;
+            JWSchedulerDataObject.Congregation.MaintenanceCoordinatorPersonID = elders[JWSchedulerDataObject.Random.Next(elders.Count())].PersonID;
             JWSchedulerDataObject.Congregation.AttendantsServantPersonID = msms[JWSchedulerDataObject.Random.Next(msms.Count())].PersonID;
             JWSchedulerDataObject.Congregation.AttendantsServantAssistant1PersonID = msms[JWSchedulerDataObject.Random.Next(msms.Count())].PersonID;
             JWSchedulerDataObject.Congregation.SoundAndVideoServantPersonID = msms[JWSchedulerDataObject.Random.Next(msms.Count())].PersonID;
