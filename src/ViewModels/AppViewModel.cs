@@ -455,7 +455,7 @@ namespace JW_Scheduler.ViewModels
                 }
                 else
                 {
-                    foreach (var data in AppLogs.Where(x => x.Type == SelectedLogDataType && x.DataID == SelectedAppData.DataID).OrderByDescending(x => x.LogTimestamp))
+                    foreach (var data in AppLogs.Where(x => x.Type == SelectedLogDataType && (HelperMethods.IsGroupObjectAppDataType(x.Type) ? x.GroupID == SelectedAppData.GroupID : x.DataID == SelectedAppData.DataID)).OrderByDescending(x => x.LogTimestamp))
                     {
                         AppLogDataDetails += GetAppLogDataDetails(data) + Environment.NewLine;
                     }
