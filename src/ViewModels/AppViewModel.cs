@@ -413,7 +413,7 @@ namespace JW_Scheduler.ViewModels
             }
             else
             {
-                foreach (var temp in AppLogs.Where(x => x.Type == SelectedLogDataType).GroupBy(p => p.DataID).Select(g => g.First()))
+                foreach (var temp in AppLogs.Where(x => x.Type == SelectedLogDataType).GroupBy(p => new { p.DataID, p.ScheduleID }).Select(g => g.First()))
                 {
                     temp.DisplayName = GetAppLogDataDisplayName(temp);
                     tempDisplays.Add(temp);
@@ -455,7 +455,7 @@ namespace JW_Scheduler.ViewModels
                 }
                 else
                 {
-                    foreach (var data in AppLogs.Where(x => x.Type == SelectedLogDataType && (HelperMethods.IsGroupObjectAppDataType(x.Type) ? x.GroupID == SelectedAppData.GroupID : x.DataID == SelectedAppData.DataID)).OrderByDescending(x => x.LogTimestamp))
+                    foreach (var data in AppLogs.Where(x => x.Type == SelectedLogDataType && (HelperMethods.IsGroupObjectAppDataType(x.Type) ? x.GroupID == SelectedAppData.GroupID : x.DataID == SelectedAppData.DataID && x.ScheduleID == SelectedAppData.ScheduleID)).OrderByDescending(x => x.LogTimestamp))
                     {
                         AppLogDataDetails += GetAppLogDataDetails(data) + Environment.NewLine;
                     }

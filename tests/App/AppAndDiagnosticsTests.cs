@@ -5,6 +5,7 @@ using JW_Scheduler.ViewModels;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
@@ -84,6 +85,29 @@ namespace JW_Scheduler.Tests.App
             Assert.Empty(data.AppDataList);
             DocumentSnapshot person = await db.Collection("congs").Document("119-482-107").Collection("personObjects").Document("7").GetSnapshotAsync();
             Assert.Equal("Attendant", Assert.Single(person.GetValue<List<Dictionary<string, object>>>("dut"))["des"]);
+        }
+
+        /// <summary>
+        /// The app log lists a midweek schedule entry for each week that was sent, not one
+        /// entry for all weeks.
+        /// </summary>
+        [Fact]
+        public void AppLog_ListsEachMidweekScheduleWeek()
+        {
+            var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            data.FieldServiceGroups = new ObservableCollection<FieldServiceGroup>();
+            var appViewModel = new AppViewModel(data)
+            {
+                AppLogs = new List<AppData>
+                {
+                    new AppData { Type = AppDataTypes.CLMMeetingSchedule, ScheduleID = "20261207--2" },
+                    new AppData { Type = AppDataTypes.CLMMeetingSchedule, ScheduleID = "20261214--2" }
+                }
+            };
+
+            appViewModel.SelectedLogDataType = AppDataTypes.CLMMeetingSchedule;
+
+            Assert.Equal(new[] { "2026-12-07", "2026-12-14" }, appViewModel.AppLogDataList.Select(x => x.DisplayName));
         }
 
         /// <summary>
