@@ -512,12 +512,12 @@ namespace JW_Scheduler.ViewModels
             }
             else if (data.Type == AppDataTypes.CLMMeetingSchedule || data.Type == AppDataTypes.WeekendMeetingSchedule)
             {
-                // The first piece is the yyyyMMdd date, and the last piece is looked up as a field
-                // service group ID whose name is appended. If no group matches, nothing is
-                // appended.
+                // The first piece is the yyyyMMdd date, and the last piece is looked up as a
+                // language group ID (language groups are other groups) whose name is appended. If
+                // no group matches, as for the congregation's own -2, nothing is appended.
                 var date = data.ScheduleID.Split('-').FirstOrDefault();
                 var languageID = data.ScheduleID.Split('-').LastOrDefault();
-                return DateTime.ParseExact(date!, "yyyyMMdd", CultureInfo.InvariantCulture).ToString("yyyy-MM-dd") + JWSchedulerDataObject.FieldServiceGroups.FirstOrDefault(x => x.ID == int.Parse(languageID!))?.Name;
+                return DateTime.ParseExact(date!, "yyyyMMdd", CultureInfo.InvariantCulture).ToString("yyyy-MM-dd") + JWSchedulerDataObject.OtherGroups.FirstOrDefault(x => x.ID == int.Parse(languageID!))?.Name;
             }
             else if (data.Type == AppDataTypes.FieldServiceSchedule)
             {

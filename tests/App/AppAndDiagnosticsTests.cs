@@ -89,25 +89,26 @@ namespace JW_Scheduler.Tests.App
 
         /// <summary>
         /// The app log lists a midweek schedule entry for each week that was sent, not one
-        /// entry for all weeks.
+        /// entry for all weeks, and names a language group's week after the language group.
         /// </summary>
         [Fact]
         public void AppLog_ListsEachMidweekScheduleWeek()
         {
             var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
-            data.FieldServiceGroups = new ObservableCollection<FieldServiceGroup>();
+            data.FieldServiceGroups = new ObservableCollection<FieldServiceGroup> { new FieldServiceGroup { ID = 5, Name = "North" } };
+            data.OtherGroups = new ObservableCollection<OtherGroup> { new OtherGroup { ID = 5, Name = "Spanish", IsLanguageGroup = true } };
             var appViewModel = new AppViewModel(data)
             {
                 AppLogs = new List<AppData>
                 {
                     new AppData { Type = AppDataTypes.CLMMeetingSchedule, ScheduleID = "20261207--2" },
-                    new AppData { Type = AppDataTypes.CLMMeetingSchedule, ScheduleID = "20261214--2" }
+                    new AppData { Type = AppDataTypes.CLMMeetingSchedule, ScheduleID = "20261214-5" }
                 }
             };
 
             appViewModel.SelectedLogDataType = AppDataTypes.CLMMeetingSchedule;
 
-            Assert.Equal(new[] { "2026-12-07", "2026-12-14" }, appViewModel.AppLogDataList.Select(x => x.DisplayName));
+            Assert.Equal(new[] { "2026-12-07", "2026-12-14Spanish" }, appViewModel.AppLogDataList.Select(x => x.DisplayName));
         }
 
         /// <summary>
