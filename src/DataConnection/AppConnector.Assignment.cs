@@ -38,7 +38,7 @@ namespace JW_Scheduler.DataConnection
                 assignmentObject.pN = HelperMethods.HideString(JWSchedulerDataObject.GetPersonDisplayName(assignment.PersonID, false), HelperMethods.ComputeSha256Hash(JWSchedulerDataObject.Congregation.ID));//masked person name
                 if (assignment.LanguageGroupID > 0)
                 {
-                    assignmentObject.lGN = JWSchedulerDataObject.GetFieldServiceGroupName(assignment.LanguageGroupID);//language group name
+                    assignmentObject.lGN = JWSchedulerDataObject.GetOtherGroupName(assignment.LanguageGroupID);//language group name
                 }
                 assignmentObject.des = JWSchedulerDataObject.GetAssignmentNameCongregationLanguage(assignment.Type);
 

@@ -26,7 +26,7 @@ namespace JW_Scheduler.DataConnection
                 // Only positive group IDs get a group name, so -2 and 0 never produce lGN.
                 if (cLMAssignment.LanguageGroupID > 0)
                 {
-                    clmAssignmentObject.lGN = JWSchedulerDataObject.GetFieldServiceGroupName(cLMAssignment.LanguageGroupID);
+                    clmAssignmentObject.lGN = JWSchedulerDataObject.GetOtherGroupName(cLMAssignment.LanguageGroupID);
                 }
                 clmAssignmentObject.des = JWSchedulerDataObject.GetCLMPartDescription(cLMAssignment.Date, cLMAssignment.PartType);
                 clmAssignmentObject.pTh = JWSchedulerDataObject.GetCLMPartTheme(cLMAssignment);

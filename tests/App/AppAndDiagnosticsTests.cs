@@ -112,6 +112,30 @@ namespace JW_Scheduler.Tests.App
         }
 
         /// <summary>
+        /// A midweek part in a language group carries that group's name, not the name of the
+        /// field service group that happens to have the same ID.
+        /// </summary>
+        [Fact]
+        public void CLMAssignmentObject_NamesItsLanguageGroup()
+        {
+            var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            data.Congregation = new Congregation { ID = "119-482-107" };
+            data.Persons = new ObservableCollection<Person>();
+            data.MeetingsCongregationLanguage = new List<Meeting>();
+            data.MeetingsProgramLanguage = new List<Meeting>();
+            data.CongregationEvents = new ObservableCollection<CongregationEvent>();
+            data.CLMSchedules = new ObservableCollection<CLMSchedule>();
+            data.FieldServiceGroups = new ObservableCollection<FieldServiceGroup> { new FieldServiceGroup { ID = 3, Name = "North" } };
+            data.OtherGroups = new ObservableCollection<OtherGroup> { new OtherGroup { ID = 3, Name = "Spanish", IsLanguageGroup = true } };
+            var assignment = new CLMAssignment { ID = 1, PersonID = 7, LanguageGroupID = 3, PartType = PartTypes.Chairman, Date = new System.DateTime(2024, 3, 4) };
+            MethodInfo create = typeof(AppConnector).GetMethod("CreateCLMAssignmentObject", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            var record = (IDictionary<string, object>)create.Invoke(new AppConnector(data), new object[] { assignment });
+
+            Assert.Equal("Spanish", record["lGN"]);
+        }
+
+        /// <summary>
         /// A downloaded update archive that cannot be read is reported to the update step, which
         /// then keeps the old version number so that the next check tries again.
         /// </summary>
