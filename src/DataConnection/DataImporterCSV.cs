@@ -77,7 +77,7 @@ namespace JW_Scheduler.DataConnection
 
                     person.PhoneHome = personCSVRecord.PhoneHome;
                     person.PhoneCell = personCSVRecord.Phone;
-                    person.PhoneCell = personCSVRecord.PhoneCell;
+                    if (personCSVRecord.PhoneCell != "") { person.PhoneCell = personCSVRecord.PhoneCell; }
                     person.PhoneWork = personCSVRecord.PhoneWork;
                     person.Address = personCSVRecord.Address;
                     person.Email = personCSVRecord.Email;
