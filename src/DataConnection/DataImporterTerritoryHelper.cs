@@ -73,6 +73,7 @@ namespace JW_Scheduler.DataConnection
                         // the result starts with a line break.
                         Notes = Notes + Environment.NewLine + Description;
                     }
+                    territory.CustomNotes1 = Notes ?? "";
                     
                     // Coordinates
                     string type = (string)feature["geometry"]["type"];
