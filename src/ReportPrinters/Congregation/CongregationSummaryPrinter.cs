@@ -101,8 +101,8 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 Table publishersTable = document.Sections[0].Tables[1] as Table;
 
                 // The single-month value comes from the report dated exactly on the selected
-                // month's date, compared as whole days.
-                double totalUnitZeroProgress = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).ActivePublishersCount;
+                // month's date, compared as whole days. A month with no report yet shows 0.
+                double totalUnitZeroProgress = (JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date)?.ActivePublishersCount).GetValueOrDefault();
                 double totalUnitThreeProgress = 0;
 
                 // Months with zero active publishers are left out of these averages, so a month
@@ -146,7 +146,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                 // Unlike the active count, the inactive averages below include months whose value
                 // is zero.
-                double activityOneUnitZeroProgress = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).InactivePublishersCount;
+                double activityOneUnitZeroProgress = (JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date)?.InactivePublishersCount).GetValueOrDefault();
                 double activityOneUnitThreeProgress = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth).Average(x => x.InactivePublishersCount);
                 double activityOneUnitSixProgress = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
@@ -180,7 +180,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 // Irregular publishers follow the same rule as inactive ones. Each share uses the
                 // active-publisher count of the same column as its partner, so the rows do not add
                 // up to 100%.
-                double activityTwoUnitZeroProgress = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).IrregularPublishersCount;
+                double activityTwoUnitZeroProgress = (JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date)?.IrregularPublishersCount).GetValueOrDefault();
                 double activityTwoUnitThreeProgress = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.IrregularPublishersCount);
                 double activityTwoUnitSixProgress = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
@@ -209,7 +209,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                 // Unbaptised publishers are a plain average over every report in the window, zero
                 // months included, and no share is shown.
-                publishersTable.Rows[4].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).UnbaptisedPublishersCount.ToString();
+                publishersTable.Rows[4].Cells[1].Paragraphs[0].Text = (JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date)?.UnbaptisedPublishersCount).GetValueOrDefault().ToString();
                 publishersTable.Rows[4].Cells[2].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date && 
                                                                                                                             x.Date.Date <= reportUntilMonth.Date).Average(x => x.UnbaptisedPublishersCount).ToString("0");
                 publishersTable.Rows[4].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
@@ -223,14 +223,14 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 // the order of the assignments below.
                 Table congregationTable = document.Sections[0].Tables[2] as Table;
 
-                congregationTable.Rows[1].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).Elders.ToString();
+                congregationTable.Rows[1].Cells[1].Paragraphs[0].Text = (JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date)?.Elders).GetValueOrDefault().ToString();
                 congregationTable.Rows[1].Cells[2].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.Elders).ToString("0");
                 congregationTable.Rows[1].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.Elders).ToString("0");
                 congregationTable.Rows[1].Cells[4].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-12).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.Elders).ToString("0");
-                congregationTable.Rows[2].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).MS.ToString();
+                congregationTable.Rows[2].Cells[1].Paragraphs[0].Text = (JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date)?.MS).GetValueOrDefault().ToString();
                 congregationTable.Rows[2].Cells[2].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.MS).ToString("0");
                 congregationTable.Rows[2].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
@@ -240,7 +240,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
             
                 // Baptisms are summed over the window, not averaged. The trailing "*" marks a
                 // column value as a total, which sets it apart from the averaged rows.
-                congregationTable.Rows[3].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth).Baptised.ToString();
+                congregationTable.Rows[3].Cells[1].Paragraphs[0].Text = (JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth)?.Baptised).GetValueOrDefault().ToString();
                 congregationTable.Rows[3].Cells[2].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date && 
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Sum(x => x.Baptised).ToString() + "*";
                 congregationTable.Rows[3].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
@@ -280,7 +280,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                 // The value is kept as text so that it can go straight into the cell. The sums
                 // below are totals over the report windows, with the same bounds as the averages.
-                string newInactivePublishersUnitZeroCount = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth).NewInactivePublishersCount.ToString();
+                string newInactivePublishersUnitZeroCount = (JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth)?.NewInactivePublishersCount).GetValueOrDefault().ToString();
                 string newInactivePublishersUnitThreeCount = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
                                                                                                                             x.Date.Date <= reportUntilMonth.Date).Sum(x => x.NewInactivePublishersCount).ToString();
                 string newInactivePublishersUnitSixCount = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
@@ -295,7 +295,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                 // Reactivated publishers are summed in the same way as newly inactive ones, and
                 // they carry the same "*" total marker.
-                string reactivatedPublishersUnitZeroCount = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth).ReactivatedPublishersCount.ToString();
+                string reactivatedPublishersUnitZeroCount = (JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth)?.ReactivatedPublishersCount).GetValueOrDefault().ToString();
                 string reactivatedPublishersUnitThreeCount = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
                                                                                                                              x.Date.Date <= reportUntilMonth.Date).Sum(x => x.ReactivatedPublishersCount).ToString();
                 string reactivatedPublishersUnitSixCount = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
@@ -310,7 +310,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 
                 // The number of field service groups is averaged and rounded to a whole number, so
                 // 3.4 shows as 3.
-                congregationTable.Rows[7].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).FSGroups.ToString();
+                congregationTable.Rows[7].Cells[1].Paragraphs[0].Text = (JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date)?.FSGroups).GetValueOrDefault().ToString();
                 congregationTable.Rows[7].Cells[2].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.FSGroups).ToString("0");
                 congregationTable.Rows[7].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
@@ -377,7 +377,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                 // This is the reported publisher total. It is separate from the active count used
                 // in the first table.
-                int fieldServiceUnitZeroCount = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).PublishersCount;
+                int fieldServiceUnitZeroCount = (JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date)?.PublishersCount).GetValueOrDefault();
                 double fieldServiceUnitThreeCount = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
                                                                                                                      x.Date.Date <= reportUntilMonth.Date).Average(x => x.PublishersCount);
                 double fieldServiceUnitSixCount = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date && 
@@ -392,7 +392,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                 // Auxiliary pioneer averages include months with zero, so a month without any
                 // lowers the average. For example, 3, 0 and 6 averages to 3.
-                int auxillaryPioneersOne = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).AuxiliaryPioneersCount;
+                int auxillaryPioneersOne = (JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date)?.AuxiliaryPioneersCount).GetValueOrDefault();
                 double auxillaryPioneersThree = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
                                                                                                                 x.Date.Date <= reportUntilMonth.Date).Average(x => x.AuxiliaryPioneersCount);
                 double auxillaryPioneersSix = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
@@ -405,7 +405,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 fieldServiceTable.Rows[2].Cells[3].Paragraphs[0].Text = auxillaryPioneersSix.ToString("0");
                 fieldServiceTable.Rows[2].Cells[4].Paragraphs[0].Text = auxillaryPioneersTwelve.ToString("0");
 
-                int regularPioneersUnitZeroCount = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date).RegularPioneersCount;
+                int regularPioneersUnitZeroCount = (JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth.Date)?.RegularPioneersCount).GetValueOrDefault();
                 double regularPioneersUnitThreeCount = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
                                                                                                                      x.Date.Date <= reportUntilMonth.Date).Average(x => x.RegularPioneersCount);
                 double regularPioneersUnitSixCount = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
@@ -420,7 +420,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 
                 // Special pioneers are averaged over every month in the window, like the other
                 // pioneer rows.
-                fieldServiceTable.Rows[4].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth).SpecialPioneersCount.ToString();
+                fieldServiceTable.Rows[4].Cells[1].Paragraphs[0].Text = (JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Date == reportUntilMonth)?.SpecialPioneersCount).GetValueOrDefault().ToString();
                 fieldServiceTable.Rows[4].Cells[2].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-3).Date &&
                                                                                                                       x.Date.Date <= reportUntilMonth.Date).Average(x => x.SpecialPioneersCount).ToString("0");
                 fieldServiceTable.Rows[4].Cells[3].Paragraphs[0].Text = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > reportUntilMonth.AddMonths(-6).Date &&
