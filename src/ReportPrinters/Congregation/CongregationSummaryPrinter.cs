@@ -255,21 +255,20 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                                                                                        x.DateOfDisfellowshipped.HasValue &&
                                                                                        x.DateOfDisfellowshipped.Value.Date >= reportUntilMonth.Date && 
                                                                                        x.DateOfDisfellowshipped.Value.Date < (reportUntilMonth.Date).AddMonths(1));
-                // The windowed counts start on the same day of the month several months earlier
-                // and run to the end of the selected month. For a selected date of 1 March, the
-                // 3-month count covers 1 December to 31 March. Because the lower bound is
-                // inclusive, December is counted here, though it falls outside the report windows.
+                // The windowed counts cover the same months as the report windows, the selected
+                // month included. For a selected date of 1 March, the 3-month count covers 1
+                // January to 31 March.
                 int disfellowshippedThreeUnit = JWSchedulerDataObject.Persons.Count(x => x.Disfellowshipped == true &&
                                                                                          x.DateOfDisfellowshipped.HasValue &&
-                                                                                         x.DateOfDisfellowshipped.Value.Date >= reportUntilMonth.AddMonths(-3).Date && 
+                                                                                         x.DateOfDisfellowshipped.Value.Date >= reportUntilMonth.AddMonths(-2).Date && 
                                                                                          x.DateOfDisfellowshipped.Value.Date < (reportUntilMonth.Date).AddMonths(1));
                 int disfelloswshippedSixUnit = JWSchedulerDataObject.Persons.Count(x => x.Disfellowshipped == true &&
                                                                                         x.DateOfDisfellowshipped.HasValue &&
-                                                                                        x.DateOfDisfellowshipped.Value.Date >= reportUntilMonth.AddMonths(-6).Date &&
+                                                                                        x.DateOfDisfellowshipped.Value.Date >= reportUntilMonth.AddMonths(-5).Date &&
                                                                                         x.DateOfDisfellowshipped.Value.Date < (reportUntilMonth.Date).AddMonths(1));
                 int disfellowshippedTwelveUnit = JWSchedulerDataObject.Persons.Count(x => x.Disfellowshipped == true &&
                                                                                           x.DateOfDisfellowshipped.HasValue &&
-                                                                                          x.DateOfDisfellowshipped.Value.Date >= reportUntilMonth.AddMonths(-12).Date &&
+                                                                                          x.DateOfDisfellowshipped.Value.Date >= reportUntilMonth.AddMonths(-11).Date &&
                                                                                           x.DateOfDisfellowshipped.Value.Date < (reportUntilMonth.Date).AddMonths(1));
 
                 // Only the multi-month cells carry "*", which marks them as totals.
