@@ -411,14 +411,14 @@ namespace JW_Scheduler.DataConnection
                         else if (importType == ImportTypes.CLM)
                         {
                             // In a CLM-only import the row is matched on PersonID with the
-                            // persons read from names.csv. The match then goes through PersonID to
-                            // a person who is already stored. When no row in names.csv matches,
+                            // persons read from names.csv. That person's first and last name then
+                            // find the person who is already stored. When no row in names.csv matches,
                             // the assignment is dropped without a log line.
                             var clmPerson = clmPersons.FirstOrDefault(p => p.PersonID == assignment.PersonID);
 
                             if (clmPerson != null)
                             {
-                                var personFound = dataObject.Persons.FirstOrDefault(p => p.PersonID == clmPerson.PersonID);
+                                var personFound = dataObject.Persons.FirstOrDefault(p => p.FirstName == clmPerson.FirstName && p.LastName == clmPerson.LastName);
 
                                 if (personFound != null)
                                 {
