@@ -2194,14 +2194,9 @@ namespace JW_Scheduler.DataConnection
 
                     if (weekIndex < lineArray.Length && lineArray[weekIndex].Trim() != "")
                     {
-                        // The format order differs from GetKHSCLMAssignments. Month-first formats
-                        // come first here, so "03/04/24" is read as 4 March.
+                        // The format order is day-first, the same as GetKHSCLMAssignments, so
+                        // "03/04/24" is read as 3 April.
                         DateTime.TryParseExact(lineArray[weekIndex].Trim(), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out weekDate);
-
-                        if (weekDate == DateTime.MinValue)
-                        {
-                            DateTime.TryParseExact(lineArray[weekIndex].Trim(), "MM/dd/yy", CultureInfo.InvariantCulture, DateTimeStyles.None, out weekDate);
-                        }
 
                         if (weekDate == DateTime.MinValue)
                         {
@@ -2210,7 +2205,7 @@ namespace JW_Scheduler.DataConnection
 
                         if (weekDate == DateTime.MinValue)
                         {
-                            DateTime.TryParseExact(lineArray[weekIndex].Trim(), "MM-dd-yy", CultureInfo.InvariantCulture, DateTimeStyles.None, out weekDate);
+                            DateTime.TryParseExact(lineArray[weekIndex].Trim(), "MM/dd/yy", CultureInfo.InvariantCulture, DateTimeStyles.None, out weekDate);
                         }
 
                         if (weekDate == DateTime.MinValue)
@@ -2220,7 +2215,7 @@ namespace JW_Scheduler.DataConnection
 
                         if (weekDate == DateTime.MinValue)
                         {
-                            DateTime.TryParseExact(lineArray[weekIndex].Trim(), "MM/dd/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out weekDate);
+                            DateTime.TryParseExact(lineArray[weekIndex].Trim(), "MM-dd-yy", CultureInfo.InvariantCulture, DateTimeStyles.None, out weekDate);
                         }
 
                         if (weekDate == DateTime.MinValue)
@@ -2230,12 +2225,17 @@ namespace JW_Scheduler.DataConnection
 
                         if (weekDate == DateTime.MinValue)
                         {
-                            DateTime.TryParseExact(lineArray[weekIndex].Trim(), "MM-dd-yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out weekDate);
+                            DateTime.TryParseExact(lineArray[weekIndex].Trim(), "MM/dd/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out weekDate);
                         }
 
                         if (weekDate == DateTime.MinValue)
                         {
                             DateTime.TryParseExact(lineArray[weekIndex].Trim(), "dd-MM-yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out weekDate);
+                        }
+
+                        if (weekDate == DateTime.MinValue)
+                        {
+                            DateTime.TryParseExact(lineArray[weekIndex].Trim(), "MM-dd-yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out weekDate);
                         }
 
                         if (weekDate == DateTime.MinValue)
