@@ -641,7 +641,7 @@ namespace JW_Scheduler.DataConnection
                         speaker.PublicNotes = publicSpeaker.PublicNotes;
                         speaker.PublicTalksCanGive = publicSpeaker.PublicTalksCanGive;
                         if (speaker.UnavailablePeriods.Count != publicSpeaker.UnavailablePeriods.Count ||
-                            speaker.UnavailablePeriods.Count > 1 && publicSpeaker.UnavailablePeriods.Count > 1 &&
+                            speaker.UnavailablePeriods.Count > 0 && publicSpeaker.UnavailablePeriods.Count > 0 &&
                             speaker.UnavailablePeriods.Last().ToDate != publicSpeaker.UnavailablePeriods.Last().ToDate)
                         {
                             speaker.UnavailablePeriods = publicSpeaker.UnavailablePeriods;
