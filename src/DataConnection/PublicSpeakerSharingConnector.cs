@@ -113,7 +113,7 @@ namespace JW_Scheduler.DataConnection
 
                     if (auth.token != "")
                     {
-                        db = CreateFirestoreDbWithToken(auth.token, JWSchedulerDataObject.Config.FIREBASE_JW_SCHEDULER_PUBLIC_TALK_SHARING_WEB_API, JWSchedulerDataObject.Config.FIREBASE_JW_SCHEDULER_PUBLIC_TALK_SHARING_NAME);
+                        db = CreateFirestoreDbWithToken((string)auth.token, JWSchedulerDataObject.Config.FIREBASE_JW_SCHEDULER_PUBLIC_TALK_SHARING_WEB_API, JWSchedulerDataObject.Config.FIREBASE_JW_SCHEDULER_PUBLIC_TALK_SHARING_NAME);
                         return (status, "");
                     }
                     else

@@ -1,3 +1,4 @@
+using Flurl.Http.Testing;
 using Google.Cloud.Firestore;
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Models;
@@ -48,6 +49,27 @@ namespace JW_Scheduler.Tests.Speakers
             Assert.Equal(CircuitStatus.Requested, joined.Status);
             Assert.Equal("North", joined.Name);
             Assert.Equal("Abel", joined.COBEName);
+        }
+
+        /// <summary>
+        /// When the sharing function replies with a token, Connect hands the token on to sign in
+        /// to the sharing store (which the stand-in here refuses) instead of failing before it.
+        /// </summary>
+        [Fact]
+        public async Task Connect_HandsTheRepliedTokenOnToSignIn()
+        {
+            var data = (JWSchedulerDataObject)FormatterServices.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            data.Config = new Config { FIREBASE_JW_SCHEDULER_PUBLIC_TALK_SHARING_FUNCTION = "https://sharing.example/auth" };
+            data.Congregation = new Congregation { ID = "north-id", Name = "North", CircuitID = "c-1" };
+            data.Circuits = new ObservableCollection<Circuit>();
+            using (var http = new HttpTest())
+            {
+                http.RespondWithJson(new { result = "CREATE", token = "token-1" });
+
+                var (_, message) = await new PublicSpeakerSharingConnector(data).Connect(new Circuit { ID = "c-1", Name = "B-1" });
+
+                Assert.Contains("Sign-in failed", message);
+            }
         }
     }
 }
