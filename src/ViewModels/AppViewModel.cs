@@ -517,7 +517,7 @@ namespace JW_Scheduler.ViewModels
                 // no group matches, as for the congregation's own -2, nothing is appended.
                 var date = data.ScheduleID.Split('-').FirstOrDefault();
                 var languageID = data.ScheduleID.Split('-').LastOrDefault();
-                return DateTime.ParseExact(date!, "yyyyMMdd", CultureInfo.InvariantCulture).ToString("yyyy-MM-dd") + JWSchedulerDataObject.OtherGroups.FirstOrDefault(x => x.ID == int.Parse(languageID!))?.Name;
+                return DateTime.ParseExact(date!, "yyyyMMdd", CultureInfo.InvariantCulture).ToString("yyyy-MM-dd") + JWSchedulerDataObject.GetOtherGroupName(int.Parse(languageID!));
             }
             else if (data.Type == AppDataTypes.FieldServiceSchedule)
             {
